@@ -1,0 +1,14 @@
+namespace NoteDeFraisPortable.Model
+{
+    /// <summary>
+    /// ConfigSyncVersion is nullable, unlike SyncVersion.
+    /// </summary>
+    public interface IWithUserSyncVersion
+    {
+        long SyncVersion { get; set; }
+
+        long? ConfigSyncVersion { get; set; }
+
+        bool IsSyncVersionUpdated();
+    }
+}

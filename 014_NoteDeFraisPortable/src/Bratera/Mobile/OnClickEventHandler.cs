@@ -1,0 +1,7 @@
+namespace Bratera.Mobile
+{
+    /// <summary>
+    /// Parameterless click callback.
+    /// </summary>
+    public delegate void OnClickEventHandler();
+}

@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+
+namespace NoteDeFraisPortable.WebContracts
+{
+	/// <summary>
+	/// None is zero and is the default, which gives no sort.
+	/// </summary>
+	[DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
+	public enum CompanyOffersSortBy
+	{
+		[EnumMember]
+		None = 0,
+
+		[EnumMember]
+		StartDate = 10,
+	}
+}

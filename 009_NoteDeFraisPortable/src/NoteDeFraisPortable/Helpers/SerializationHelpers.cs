@@ -113,7 +113,7 @@ namespace NoteDeFraisPortable.Helpers
 		}
 
 	    /// <param name="escapeNonASCII">See Newtonsoft.Json.StringEscapeHandling .EscapeNonAscii</param>
-	    public static string ToSerializedString(this Object serializableObject, SerializationType serializationType, bool escapeNonASCII = false)
+	    public static string ToSerializedString(this Object serializableObject, SerializationType serializationType = SerializationType.Json, bool escapeNonASCII = false)
 	    {
             // Null in gives null out rather than an empty string.
             if(serializableObject == null) return null;
@@ -140,14 +140,14 @@ namespace NoteDeFraisPortable.Helpers
 			return null;
 		}
 
-        public static T FromSerializedString<T>(this string serializedObject, SerializationType serializationType)
+        public static T FromSerializedString<T>(this string serializedObject, SerializationType serializationType = SerializationType.Json)
         {
             // Empty or whitespace-only text gives default(T), for value types too.
             if(string.IsNullOrWhiteSpace(serializedObject)) return default(T);
             return DoFromString<T>(serializedObject, serializationType);
         }
 
-        public static T FromBinary<T>(this byte[] serializedObject, SerializationType serializationType) 
+        public static T FromBinary<T>(this byte[] serializedObject, SerializationType serializationType = SerializationType.Json) 
         {
             if (serializedObject == null || serializedObject.Length == 0) return default(T);
 	        return DoFromBinary<T>(serializedObject, serializationType);

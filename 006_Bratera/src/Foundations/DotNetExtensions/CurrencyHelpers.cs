@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+
+namespace Bratera.Foundations.DotNetExtensions
+{
+    public static class CurrencyHelpers
+    {
+        /// <summary>
+        /// ISO 4217 currencies whose minor unit is not the cent.
+        /// </summary>
+        private static readonly Dictionary<string, int> DigitsOtherThanTwo = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "BIF", 0 }, { "CLP", 0 }, { "DJF", 0 }, { "GNF", 0 }, { "ISK", 0 }, { "JPY", 0 }, { "KMF", 0 },
+            { "KRW", 0 }, { "PYG", 0 }, { "RWF", 0 }, { "UGX", 0 }, { "UYI", 0 }, { "VND", 0 }, { "VUV", 0 },
+            { "XAF", 0 }, { "XOF", 0 }, { "XPF", 0 },
+            { "BHD", 3 }, { "IQD", 3 }, { "JOD", 3 }, { "KWD", 3 }, { "LYD", 3 }, { "OMR", 3 }, { "TND", 3 },
+        };
+
+        /// <summary>
+        /// The number of decimals of an amount in the given currency: two unless ISO 4217 says
+        /// otherwise, and two for an unknown or missing code.
+        /// </summary>
+        public static int GetCurrencyDigitsCount(string currency)
+        {
+            return currency != null && DigitsOtherThanTwo.TryGetValue(currency.Trim(), out var digits) ? digits : 2;
+        }
+    }
+}

@@ -111,6 +111,7 @@ namespace NoteDeFraisPortable.Model
                         rates.RemoveAt((int)indexOfZeroRate);
                         values?.RemoveAt((int)indexOfZeroRate);
                         taxableAmounts?.RemoveAt((int)indexOfZeroRate);
+                        indexOfZeroRate = rates.IndexOf(0);
                         areZeroRates = indexOfZeroRate > -1 && (indexOfZeroRate == values?.IndexOf(0));
                     }
 

@@ -422,5 +422,47 @@ namespace Bratera.Service
 		[OpenApiIgnoreEnum]
 		HasMfaEnabled = 8016,
 		#endregion
+
+		#region Mobile app
+		/// <summary>
+		/// Codes the mobile app checks on answers and on its own results (status changes, tags, mileage).
+		/// </summary>
+		[EnumMember]
+		AuthenticationError = 9000,
+		[EnumMember]
+		InvalidStateError = 9001,
+		[EnumMember]
+		OpNotAllowedOnObject = 9002,
+		[EnumMember]
+		OpNotAllowedOfCaller = 9003,
+		[EnumMember]
+		MissionUpdateStatus_InvalidInvoicesState = 9004,
+		[EnumMember]
+		MissionUpdateStatus_InvalidBankAccount = 9005,
+		[EnumMember]
+		TagAssignmentUnauthorized = 9006,
+		[EnumMember]
+		TagAssignmentFailure = 9007,
+		[EnumMember]
+		NoDataToDisplay = 9008,
+		[EnumMember]
+		GoogleMapNotActivated = 9009,
+		[EnumMember]
+		ErrorInvalidEquation = 9010,
+		[EnumMember]
+		ErrorCheckMileageConfiguration = 9011,
+		#endregion
+		[EnumMember]
+		NotAllowedToDisplayMobileAttachFiles = 9012,
+		[EnumMember]
+		BadCaptcha = 9013,
+		[EnumMember]
+		Ok = Success,
+		[EnumMember]
+		OK = Success,
+		[EnumMember]
+		LOGIN_TEMP = IsTemporaryLogin,
+		[EnumMember]
+		ErrorConnectionInternet = NetworkError,
 	}
 }

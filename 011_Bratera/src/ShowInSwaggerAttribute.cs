@@ -16,4 +16,13 @@ public class ShowInSwaggerAttribute : Attribute
     {
         SwaggerFiles = swaggerFiles;
     }
+
+    /// <summary>
+    /// Names of the swagger files.
+    /// </summary>
+    public static class ApiSwaggerFiles
+    {
+        public const string BrateraPartnerManagement = nameof(BrateraPartnerManagement);
+        public const string BankingPartnerManagement = nameof(BankingPartnerManagement);
+    }
 }

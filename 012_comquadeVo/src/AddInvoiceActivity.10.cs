@@ -10,12 +10,10 @@ using Android.Content.PM;
 using Android.Content.Res;
 using Android.Graphics;
 using Android.OS;
-using Android.Text.Format;
 using Android.Views;
 using Android.Widget;
 using Android.Runtime;
 
-using Com.Google.Android.Material.Button;
 
 using Bratera.Foundations.Android.Dialogs;
 using Bratera.Foundations.Android.ViewExtensions;
@@ -49,14 +47,13 @@ using FieldType = NoteDeFraisPortable.Model.FieldType;
 
 namespace com.quadeVo
 {
-    [Activity(Theme = "@style/AppTheme.Bratera", ScreenOrientation = ScreenOrientation.Portrait, LaunchMode = LaunchMode.SingleTop)]
 	public partial class AddInvoiceActivity : FormulaireAjout.NewItemApplicationPage, View.IOnClickListener
 	{
 		/// <summary>
 		/// Recomputes the spending-rule result for the current form state and refreshes the rule
 		/// colour, notification and amount to refund. Does nothing when invoice is null.
 		/// </summary>
-		async Task ShowHideRuleNotification(Invoice invoice, Dictionary<Guid, CustomFieldValue> customFieldValues, bool shouldSetValueOnFlatRateRule)
+		async Task DoShowHideRuleNotification(Invoice invoice, Dictionary<Guid, CustomFieldValue> customFieldValues, bool shouldSetValueOnFlatRateRule)
 		{
             if (invoice != null)
             {

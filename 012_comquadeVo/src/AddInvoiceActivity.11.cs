@@ -25,7 +25,7 @@ namespace com.quadeVo
 	{
 		protected override async void OnStart()
 		{
-			this.nk();
+			base.OnStart();
 
 			await this.InitLocalItem(true);
 
@@ -259,7 +259,7 @@ namespace com.quadeVo
 			isExchangeRateDifferentFromDefault = false;
 
 			// Convertit la devise si besoin
-			await ConvertCurrencyAndDisplay(isFromOnDateSet: true);
+			await ConvertCurrencyAndDisplay(isDateChanging: true);
 			decimal invoiceValue = 0;
 			// If parsing fails, the value stays at 0 and is treated as zero for the rule
 			// notification.

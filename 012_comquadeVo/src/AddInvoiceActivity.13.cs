@@ -35,7 +35,6 @@ using com.quadeVo.UI;
 using com.quadeVo.Image;
 using com.quadeVo.Helpers;
 using Bratera.Helpers;
-using Javax.Security.Auth;
 using Bratera.TextOperations;
 using com.quadeVo.Browser;
 using System.Collections.Immutable;

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Android.Views;
 using Android.Widget;
-using Android.Renderscripts;
-using static Android.Media.TV.TvContract;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Helpers;
 using Android.Content;
@@ -21,11 +19,8 @@ using Plugin.CurrentActivity;
 using ThemableViews;
 using Xamarin.Essentials.Interfaces;
 using com.quadeVo.Home;
-using static Android.Provider.AlarmClock;
 using Xamarin.Essentials;
-using static Android.Provider.CallLog;
 using Android.OS;
-using static Android.Media.CamcorderProfile;
 using Bratera.Service.Common.Model;
 using Microsoft.IdentityModel.Clients.ActiveDirectory;
 using com.quadeVo.CustomCamera.ImageCropper;
@@ -299,6 +294,7 @@ namespace com.quadeVo
                 pickDate.Text = context.SelectedDates?.SingleOrDefault()?.ToLocalizedShortDateString();
             }
         }
+#if false // repeat: the fuller OnDateSet is in AddInvoiceActivity.11.cs
         private async void OnDateSet(object sender, DatePickerDialog.DateSetEventArgs e)
         {
             context.SelectedDates = new DateTime?[] { e.Date };
@@ -311,6 +307,7 @@ namespace com.quadeVo
                 await ViewModel.Current.UpdateMerchant(context.SelectedMerchant);
             }
         }
+#endif
 
         protected override Dialog OnCreateDialog(int id)
         {

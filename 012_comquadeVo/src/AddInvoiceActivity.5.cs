@@ -394,6 +394,7 @@ namespace com.quadeVo
             }
         }
 
+#if false // repeat: the fuller OnStart is in AddInvoiceActivity.11.cs
         protected override async void OnStart()
         {
             base.OnStart();
@@ -405,6 +406,7 @@ namespace com.quadeVo
                 await DoOnStart(invoice);
             }
         }
+#endif
 
         private async Task DoOnStart(Invoice invoice)
         {

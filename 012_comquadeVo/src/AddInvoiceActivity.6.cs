@@ -35,7 +35,6 @@ using Android.Provider;
 using com.quadeVo;
 using Android.Util;
 using System.IO;
-using DK.Ostebaronen.Droid.ViewPagerIndicator;
 using com.quadeVo.FormulaireAjout;
 using Debug = System.Diagnostics.Debug;
 using File = Java.IO.File;

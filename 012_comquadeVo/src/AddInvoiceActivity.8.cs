@@ -5,7 +5,6 @@ using Android.OS;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using AndHUD;
 using Bratera.Device;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.Globalization;
@@ -163,7 +162,7 @@ namespace com.quadeVo
                 this.viewDeductedValue.Visibility = ViewStates.Gone;
         }
 
-        public async Task ConvertCurrencyAndDisplay(bool isDateChanging = false)
+        public async Task DoConvertCurrencyAndDisplay(bool isDateChanging = false)
         {
             Invoice invoice = item as Invoice;
             string totalValue = GetInvoiceTotalValue();

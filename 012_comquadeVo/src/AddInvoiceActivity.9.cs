@@ -191,7 +191,7 @@ namespace com.quadeVo
             // ConvertCurrencyAndDisplay may still read them.
             if (shouldConvertCurrency || shouldComputeConversionRate || mustComputeConversionRate)
             {
-                await ConvertCurrencyAndDisplay(showMessage: false);
+                await ConvertCurrencyAndDisplay(false);
                 ViewModel.SelectedCurrencyFromXamlForms = null;
                 ViewModel.SelectedCountryFromXamlForms = null;
                 shouldComputeConversionRate = false;
@@ -200,7 +200,7 @@ namespace com.quadeVo
             {
                 // No new selection was made, but a custom rate is still in effect, so the
                 // displayed amounts are converted again to match it.
-                await ConvertCurrencyAndDisplay(showMessage: false);
+                await ConvertCurrencyAndDisplay(false);
             }
 
             SetupProject(invoice, RunOnUiThread, context.SelectedCountry, null);

@@ -18,6 +18,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Exception = System.Exception;
+using Bratera.Service.Common;
 
 namespace com.quadeVo
 {

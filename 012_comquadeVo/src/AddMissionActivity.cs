@@ -10,7 +10,6 @@ using com.bratera.quadeVo;
 using com.quadevo;
 using com.quadeVo.FormulaireAjout;
 using com.quadeVo.CustomCamera.ImageCropper;
-using Com.Refractored.FabLib;
 using com.quadevo.bratera.CustomWidget;
 using Bratera.Device;
 using Bratera.Mobile;
@@ -21,7 +20,6 @@ using XamlForms;
 using DialogFragment = AndroidX.Fragment.App.DialogFragment;
 using Bratera.Foundations.Globalization;
 using NoteDeFraisPortable.Model;
-using Binding.Intercom.Android.Base;
 using Bratera.Foundations.DeviceInformation;
 using Android.Views;
 using static NoteDeFraisPortable.Model.ViewModel;
@@ -29,6 +27,7 @@ using AlertDialog = Android.App.AlertDialog;
 using File = System.IO.File;
 using Math = Bratera.Common.Maths.Math;
 using Bratera.Foundations.ExchangeRates;
+using Bratera.Service.Common;
 
 namespace com.quadeVo
 {

@@ -14,6 +14,7 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using AndroidHUD;
+using MaskType = AndroidHUD.MaskType;
 using com.quadeVo.Image;
 using com.quadeVo.CustomCamera;
 using Bratera.Device;

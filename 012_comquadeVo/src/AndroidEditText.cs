@@ -6,7 +6,6 @@ using Bratera.Mobile;
 using System;
 using ThemableViews;
 using Android.Views.InputMethods;
-using Java.Text;
 using Java.Util;
 using Android.Graphics;
 

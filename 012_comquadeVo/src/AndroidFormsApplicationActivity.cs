@@ -20,6 +20,7 @@ using Android.Text.Style;
 using Android.Text;
 using com.quadeVo;
 using Xamarin.Essentials;
+using Bratera.Service.Common;
 
 namespace com.quadevo
 {

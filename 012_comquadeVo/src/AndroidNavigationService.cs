@@ -472,7 +472,7 @@ namespace com.quadeVo
 				}
 				else
 				{
-					ViewModel.Current.Localization.GetLocalizedString("browser.alert").DisplayAlertDialog();
+					ViewExtensions.DisplayAlertDialog(ViewModel.Current.Localization.GetLocalizedString("browser.alert"));
 				}
 			});
 		}

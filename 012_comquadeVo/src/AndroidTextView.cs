@@ -5,7 +5,6 @@ using Android.Widget;
 using Bratera.Mobile;
 using System;
 using Android.Views.InputMethods;
-using Java.Text;
 using Java.Util;
 using ThemableViews;
 

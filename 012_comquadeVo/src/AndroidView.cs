@@ -5,6 +5,7 @@ using Android.Views;
 using Android.Widget;
 using com.quadevo;
 using Bratera.Mobile;
+using NoteDeFraisPortable.Model;
 using Bratera.Service.Common;
 using Android.Runtime;
 using Android.App;

@@ -19,6 +19,7 @@ using Xamarin.Essentials;
 using static NoteDeFraisPortable.Model.ViewModel;
 using File = Java.IO.File;
 using Location = Android.Locations.Location;
+using Bratera.Service.Common;
 
 namespace com.quadeVo
 {

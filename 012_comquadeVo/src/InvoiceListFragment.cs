@@ -36,6 +36,7 @@ using XamlForms.Utils.Helpers;
 using XamlForms.Utils;
 using com.quadevo.bratera.Activities.Forms;
 using Google.Android.Material.BottomSheet;
+using Bratera.Service.Common;
 
 namespace com.quadeVo
 {

@@ -14,6 +14,7 @@ using com.quadevo.bratera.CustomWidget.SwipeMenuListView;
 using com.quadevo.bratera.Fragments;
 using com.quadevo.bratera.Utils;
 using AView = Android.Views.View;
+using Bratera.Service.Common;
 
 namespace com.quadeVo
 {

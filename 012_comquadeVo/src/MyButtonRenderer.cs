@@ -1,6 +1,5 @@
 using Android.Content;
 using Android.Graphics;
-using WebServiceLogin;
 using Xamarin.Forms;
 
 namespace com.quadevo

@@ -20,7 +20,6 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Graphics;
 using CarouselView.FormsPlugin.Droid;
-using Android.App.Admin;
 using com.quadeVo.DataBase;
 using com.quadevo.Resources;
 using NoteDeFraisPortable.Mobile.Utils;
@@ -34,6 +33,7 @@ using System.Threading.Tasks;
 using com.quadeVo.ThemableViews;
 using Bratera.Foundations.DotNetExtensions;
 using NoteDeFraisPortable.Service.Client.Model;
+using Bratera.Service.Common;
 
 namespace com.quadeVo
 {

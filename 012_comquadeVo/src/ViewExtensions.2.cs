@@ -19,9 +19,7 @@ using Android.Views.InputMethods;
 using ThemableViews;
 using com.quadevo.bratera.Callbacks;
 using Android.Content;
-using Average.Signature.Abstractions.iOSAndAndroid;
 using com.companyname.bratera1;
-using Code7248.android_spinner_drag_drop;
 using com.quadeVo.bratera.Fonts;
 using Bratera.Service.Common.Model;
 using NoteDeFraisPortable.DataBase.Managers;
@@ -37,7 +35,6 @@ using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
 using ImageView = Android.Widget.ImageView;
 using SearchView = AndroidX.AppCompat.Widget.SearchView;
 using TextView = Android.Widget.TextView;
-using Add_Expense_View;
 using Android.Graphics.Pdf;
 
 namespace com.quadeVo

@@ -25,7 +25,6 @@ using com.quadevo.bratera.CustomWidget;
 using com.quadevo.bratera.CustomWidget.SwipeMenuListView;
 using com.quadevo.bratera.PushNotifications;
 using com.quadevo.bratera.Utils.PushNotifications;
-using Com.ViewPagerIndicator;
 using Bratera.Device;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.ExchangeRates;
@@ -39,6 +38,7 @@ using NoteDeFraisPortable.Mobile.Utils.Device;
 using NoteDeFraisPortable.WebService;
 using ThemableViews;
 using XamlForms;
+using Bratera.Service.Common;
 
 namespace com.quadeVo
 {
@@ -58,7 +58,7 @@ namespace com.quadeVo
 
 		private static TypefaceSpan typefaceSpan = null;
 
-		public static Typeface GetFont(Context context)
+		public static Typeface GetFont(this Context context)
 		{
 			if (font is null)
 			{
@@ -78,7 +78,7 @@ namespace com.quadeVo
 			return typefaceSpan;
 		}
 
-		public static SpannableString GetFormattedText(string text)
+		public static SpannableString GetFormattedText(this string text)
 		{
 			SpannableString spannableText = new SpannableString(text);
 			// InclusiveInclusive lets text typed at either edge of the span take the same font.
@@ -627,7 +627,7 @@ namespace com.quadeVo
 			return menuItems;
 		}
 
-		public static int ConvertTagToInt(Java.Lang.Object tag)
+		public static int ConvertTagToInt(this Java.Lang.Object tag)
 		{
 			return Convert.ToInt32(tag.ToString());
 		}
@@ -1002,7 +1002,7 @@ namespace com.quadeVo
 			}
 		}
 
-		public static void EmptyField(View viewField)
+		public static void EmptyField(this View viewField)
 		{
 			EditText editText = viewField as EditText;
 			if (editText is not null)
@@ -1055,7 +1055,7 @@ namespace com.quadeVo
 			return result;
 		}
 
-		public static int GetSpinnerItemPositionForSpinnerWithObj<T>(Spinner spinner, Guid id) where T : ABindableWithSyncState
+		public static int GetSpinnerItemPositionForSpinnerWithObj<T>(this Spinner spinner, Guid id) where T : ABindableWithSyncState
 		{
 			if (spinner is not null)
 			{
@@ -1178,7 +1178,7 @@ namespace com.quadeVo
 			}
 		}
 
-		public static void SetMandatoryIndicator(View viewField)
+		public static void SetMandatoryIndicator(this View viewField)
 		{
 			SetMandatoryIndicatorIfNeeded(FieldStateEnum.Mandatory, viewField);
 		}

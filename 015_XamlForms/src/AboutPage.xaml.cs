@@ -4,9 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NoteDeFraisPortable;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.Device;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Interfaces.Services;
 
 namespace XamlForms
 {

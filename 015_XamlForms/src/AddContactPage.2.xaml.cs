@@ -3,9 +3,6 @@ using NoteDeFraisPortable.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Acr.UserDialogs;
-using XamlForms.Controls;
-using Bratera.Service.Common.ServiceClient;
-using NoteDeFraisPortable.Model.Manager;
 using Bratera.Helpers;
 using Plugin.HybridWebView;
 

@@ -20,7 +20,6 @@ namespace XamlForms
     using Bratera.Service.Common;
     using NoteDeFraisPortable.Archiving;
     using NoteDeFraisPortable.WebService;
-    using XamlForms.Helpers;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AttachedFilesPage : ContentPage

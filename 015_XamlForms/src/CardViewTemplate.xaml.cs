@@ -2,19 +2,9 @@ using XamlForms.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using XamlForms.ViewModels;
-using XamlForms.Services;
 using System;
-using XamlForms.Interfaces;
-using XamlForms.DynamicIcons;
-using XamlForms.ViewModels.Collections;
-using StringResources = Bratera.Service.Common.Model.Resources.Resources;
-using ServiceResources = Resources.Languages.Services;
-using Bratera.Service.Common.Model.Objects;
-using Bratera.Service.Common.Model.Objects.Enums;
 using XamlForms.Pages;
 using Xamarin.CommunityToolkit.ObjectModel;
-using Xamarin.CommunityToolkit.Extensions;
-using XamlForms.Pages.Popup;
 
 namespace XamlForms
 {

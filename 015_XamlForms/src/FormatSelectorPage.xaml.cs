@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Acr.UserDialogs;
-using Bratera.Foundations.DotNetExtensions.Deprecated;
 using NoteDeFraisPortable;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.WebService;
-using NoteDeFraisPortable.WebService.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -7,12 +7,11 @@ using Acr.UserDialogs;
 using Bratera.Foundations.DotNetExtensions;
 using NoteDeFraisPortable.Mobile.Utils;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.ViewModel;
 using NoteDeFraisPortable.WebService;
+using Bratera.Service.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using XamlForms.Models;
-using Group = NoteDeFraisPortable.Mobile.Utils.Group;
 
 namespace XamlForms
 {

@@ -1,4 +1,5 @@
 using NoteDeFraisPortable.Model;
+using Bratera.Service.Common.Model.Mileages;
 using System;
 namespace XamlForms
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using Bratera.Foundations.DotNetExtensions;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.WebService;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,11 +1,7 @@
 using Acr.UserDialogs;
-using Calritra.Bratera.Common.Enums;
-using Calritra.Bratera.Common.Helpers;
 using Bratera.Common.Taxes;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Helpers;
-using Bratera.Json.Request;
-using Bratera.Service.Common.Json.Request;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.PerDiem;
 using System;
@@ -152,7 +148,7 @@ namespace XamlForms
             }
 
             headerToReimburse.IsVisible = true;
-            valueToReimburse.IsVisible = true;
+            this.valueToReimburse.IsVisible = true;
 
             // The amount to reimburse is in the user's currency, with the part already taken from
             // an advance subtracted.

@@ -12,12 +12,13 @@ using Bratera.Helpers;
 using Bratera.Foundations.DotNetExtensions;
 using Acr.UserDialogs;
 using NoteDeFraisPortable.Model.PerDiem;
+using Bratera.Service.Common.Model.Mileages;
 
 namespace XamlForms
 {
     public partial class InvoiceSwipeItem : ContentPage
     {
-        private readonly int invoiceIndex;
+        internal readonly int invoiceIndex;
         private readonly string nbInvoices;
         private readonly MissionInvoicesCarouselPage missionInvoicesCarouselPage;
 

@@ -9,12 +9,9 @@ namespace XamlForms
 
     using Bratera.Foundations;
     using Bratera.Service.Common.Model;
-    using Bratera.Service.Common.Model.App;
 
     using NoteDeFraisPortable;
     using NoteDeFraisPortable.Model;
-    using NoteDeFraisPortable.Model.Localization;
-    using NoteDeFraisPortable.Model.ViewModel.NavigationService;
     using NoteDeFraisPortable.Mobile.Utils;
 
     using Xamarin.Forms;
@@ -23,7 +20,6 @@ namespace XamlForms
     /// <summary>
     /// The login page.
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoginPage : ContentPage, IThemableView
     {
         /// <summary>
@@ -41,7 +37,7 @@ namespace XamlForms
         /// </summary>
         private static SemaphoreSlim externalLoginSemaphoreSlim = new(1, 1);
 
-        private async Task<bool> HandleCompanySsoSettingsIfNeededAsync(CancellationToken cancellationToken)
+        private async Task<bool> TryGoToExternalLogin(CancellationToken cancellationToken)
         {
             try
             {
@@ -59,7 +55,7 @@ namespace XamlForms
                             
                             // A null service URL selects the production service; only a
                             // non-production environment passes its own base URL.
-                            var serviceUrl = productEvironment is null || productEvironment.CustomEnvironment == EnvironmentType.EnvironmentTypeProduction
+                            var serviceUrl = productEvironment is null || productEvironment.CustomEnvironment == Bratera.Service.Common.Model.Companies.Metadata.CustomEnvironment.Bratera
                                 ? null 
                                 : productEvironment?.ServiceBaseUrl;  
 
@@ -95,7 +91,7 @@ namespace XamlForms
             return false;
         }
 
-        private async Task<string> TryLogin(TryLoginResult loginResult)
+        private async Task<string> ValidateLoginResultOnLogin(TryLoginResult loginResult)
         {
             ViewModel.Current.Device.AppCenterTrackEvent("LoginPage.TryLogin", new Dictionary<string, string> { { "Email", UserLogin.Text }, { "State", loginResult?.State.ToString() }, { "CanUseApp", loginResult?.CanUseApp.ToString() }});
             if (loginResult?.CanUseApp == true)

@@ -6,7 +6,6 @@ namespace XamlForms
 	using System.Threading.Tasks;
 	using Acr.UserDialogs;
 	using Bratera.Helpers;
-	using Bratera.PickerView;
 	using Newtonsoft.Json;
 	using NoteDeFraisPortable;
 	using NoteDeFraisPortable.Model;

@@ -12,26 +12,15 @@ using Debug = System.Diagnostics.Debug;
 
 using Plugin.Clipboard;
 
-using Xamarin.CommunityToolkit.Extensions;
 
 using XamlForms.Utils.CustomComponents;
 
-using Bratera.Service.Common.IdentityProvider;
-using Bratera.Service.Common.IdentityProvider.AzureAD;
-using Bratera.Service.Common.IdentityProvider.Apple;
-using Bratera.Service.Common.IdentityProvider.Google;
-using Bratera.Service.Common.IdentityProvider.LinkedIn;
 
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Common;
 
-using XamlForms.Styles;
 using Bratera.Foundations.DotNetExtensions;
-using Bratera.Foundations.Serialization.Xml;
 using Bratera.Service.Common.Model;
 using Bratera.Helpers;
-using Xamarin.CommunityToolkit.UI.Views;
-using Constants = Bratera.Helpers.Constants;
 
 
 namespace XamlForms

@@ -1,13 +1,13 @@
 using Xamarin.Forms;
 using NoteDeFraisPortable.Model;
 using System;
-using NoteDeFraisPortable.Classes;
 using Acr.UserDialogs;
 using NoteDeFraisPortable.WebService;
 using Bratera.Service;
 using Bratera.Service.Common;
 using System.Threading.Tasks;
 using Bratera.Service.Common.Model;
+using XamlForms.Pages;
 
 namespace XamlForms
 {

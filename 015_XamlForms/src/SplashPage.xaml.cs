@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using XamlForms.Utils.Helpers;
-using NoteDeFraisPortable.Model.Models;
+using XamlForms.Pages;
 using Image = Xamarin.Forms.Image;
 
 namespace XamlForms

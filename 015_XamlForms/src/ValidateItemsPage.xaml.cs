@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using NoteDeFraisPortable.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static Bratera.Service.Common.ModelExtensions;
+using Bratera.Service.Common.ModelExtensions;
 
 namespace XamlForms
 {

@@ -9,6 +9,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Android;
 using Android.App;
+using Activity = Android.App.Activity;
 using Android.Content;
 using Android.Content.PM;
 using Android.Graphics;
@@ -20,7 +21,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Com.ViewPagerIndicator;
 using Bratera.Device;
 using Bratera.Extensions;
 using Bratera.Helpers;
@@ -34,14 +34,12 @@ using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Mobile.Utils;
 using Xamarin.TensorFlow.Lite;
 using Android.Content.Res;
-using QRCodeReader.Barcode.Camera;
 using Thread = System.Threading.Thread;
 using Camera = Android.Hardware.Camera;
 using ThemableViews;
 using AndroidX.Core.App;
 using Org.Tensorflow.Lite.Support.Common;
 using Java.Nio;
-using Android.Systems;
 
 namespace com.quadeVo.CustomCamera
 {

@@ -45,6 +45,7 @@ public abstract class NewItemApplicationPage : BaseActivity
     protected ABindableWithSyncStateAndReadOnly item = null;
     protected bool isFromVehicleList = false;
     protected Action<bool> enableOrDisableMenuItem;
+    protected NewItemContext<IView, NoteDeFraisPortable.Helpers.IUIContext> context;
 
     #region abstract methods
     protected abstract Task<ValidationResult> TryProcessForm(bool editMode, bool shouldCheckDuplicatedInvoices, bool ignoreVATValidation = false, bool saveAndSubmitVehicule = false, bool ignoreCIFNIFValidation = false, bool missionOrderTripWarningAlertAccepted = false);
@@ -151,7 +152,7 @@ public abstract class NewItemApplicationPage : BaseActivity
     /// </summary>
     public void SetReadOnlyMode(bool isReadOnly)
     {
-        var mContentView = FindViewById(Android.Resource.Id.Content);
+        var mContentView = FindViewById<ViewGroup>(Android.Resource.Id.Content);
         var relativeLayout = (ViewGroup)mContentView.GetChildAt(0);
         relativeLayout.DisableElements(isReadOnly);
     }

@@ -1365,7 +1365,7 @@ namespace com.quadeVo.Fragments
             Binding.Intercom.Android.Intercom.Client().Logout();
         }
 
-        public void ApplyTheme(NoteDeFraisPortable.Model.CompanyTheme companyTheme)
+        public void ApplyTheme(Bratera.Service.Common.CompanyTheme companyTheme)
         {
             // With no theme nothing changes. The colour strings must be parseable by
             // Color.ParseColor, which throws otherwise.

@@ -10,6 +10,7 @@ using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.DB;
 using Java.Lang;
 using String = Java.Lang.String;
+using Bratera.Service.Common;
 
 namespace com.quadeVo.Fragments {
     public class UpdatePerdiemDailyExpensesFragment : BaseFragment, IDailyAllowanceAdapterListener, IPerdiemFragmentsLifecycle {

@@ -28,6 +28,7 @@ using System.Text;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using NoteDeFraisPortable.Mobile.Utils;
+using ThemableViews;
 
 namespace com.quadeVo.Image
 {
@@ -244,7 +245,7 @@ namespace com.quadeVo.Image
             invoiceTempPicture.Delete();
         }
 
-        public static PhotoSource GetPhotoSourceFromIntent(Intent intent, string photoSourceKey)
+        public static PhotoSource GetPhotoSourceFromIntent(this Intent intent, string photoSourceKey)
         {
             var photoSource = PhotoSource.notSet;
             if (intent.HasExtra(photoSourceKey))

@@ -9,6 +9,7 @@ using com.quadevo.bratera;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Mobile.Utils;
 using System;
+using Bratera.Service.Common;
 
 namespace ThemableViews
 {

@@ -7,6 +7,7 @@ using AndroidX.Core.Graphics;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Mobile.Utils;
 using System;
+using Bratera.Service.Common;
 
 namespace ThemableViews
 {

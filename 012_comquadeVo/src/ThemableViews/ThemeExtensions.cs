@@ -11,6 +11,7 @@ using AndroidX.Core.Graphics;
 using Bratera.Foundations.DotNetExtensions;
 using NoteDeFraisPortable.Model;
 using System.Linq;
+using Bratera.Service.Common;
 
 namespace ThemableViews
 {
@@ -147,7 +148,7 @@ namespace ThemableViews
             compoundButton.ButtonTintList = colorStates;
         }
 
-        public static DatePickerDialog CreateDatePickerDialog(Context context, System.EventHandler<DatePickerDialog.DateSetEventArgs> onDateSet, int year, int month, int day)
+        public static DatePickerDialog CreateDatePickerDialog(this Context context, System.EventHandler<DatePickerDialog.DateSetEventArgs> onDateSet, int year, int month, int day)
         {
             // Only the grey-label context uses the dedicated dialog style; any other context keeps
             // the default theme.
@@ -155,13 +156,13 @@ namespace ThemableViews
             return new DatePickerDialog(context, GreyLabelStyleResourceId, onDateSet, year, month, day);
         }
 
-        public static DatePickerDialog CreateDatePickerDialog(Context context, DatePickerDialog.IOnDateSetListener? onDateSet, int year, int month, int day)
+        public static DatePickerDialog CreateDatePickerDialog(this Context context, DatePickerDialog.IOnDateSetListener? onDateSet, int year, int month, int day)
         {
             if (!ViewModel.Current.CompanyThemeHandler.IsGreyLabelContext) return new DatePickerDialog(context, onDateSet, year, month, day);
             return new DatePickerDialog(context, GreyLabelStyleResourceId, onDateSet, year, month, day);
         }
 
-        public static AlertDialog.Builder CreateAlertDialog(Context context)
+        public static AlertDialog.Builder CreateAlertDialog(this Context context)
         {
             if (!ViewModel.Current.CompanyThemeHandler.IsGreyLabelContext) return new AlertDialog.Builder(context);
             return new AlertDialog.Builder(context, GreyLabelStyleResourceId);

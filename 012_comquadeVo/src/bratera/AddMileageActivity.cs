@@ -24,16 +24,16 @@ using Bratera.Mobile;
 using Bratera.Helpers;
 using AndroidX.SwipeRefreshLayout.Widget;
 using AndroidX.RecyclerView.Widget;
-using Android.OS.Strictmode;
 using com.quadevo.bratera.Adapters;
 using Android.Util;
-using AndroidX.Core.View;
 using System.Threading.Tasks;
 using AndroidX.Core.Widget;
 using com.quadeVo.Helpers.DB;
 using RecyclerView = AndroidX.RecyclerView.Widget.RecyclerView;
 using Xamarin.Essentials;
 using Bratera.GoogleMaps.Helpers;
+using ThemableViews;
+using Bratera.Service.Common;
 
 namespace com.quadevo.bratera
 {

@@ -27,6 +27,7 @@ using Android.OS;
 using Android.Graphics.Drawables;
 using Xamarin.Forms.Platform.Android;
 using AndroidRes = Android.Resource;
+using Bratera.Service.Common;
 
 namespace com.quadevo.bratera
 {

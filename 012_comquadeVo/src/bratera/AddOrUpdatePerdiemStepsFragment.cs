@@ -19,6 +19,7 @@ using ThemableViews;
 using Xamarin.Essentials;
 
 using Context = Android.Content.Context;
+using Bratera.Service.Common;
 
 namespace com.quadevo.bratera
 {
@@ -275,6 +276,12 @@ namespace com.quadevo.bratera
             }
             this.optionListView.OnItemClickListener = this;
             adapter.NotifyDataSetChanged();
+        }
+
+        // Save deduction item state from the options list view
+        public void OnItemClick(AdapterView parent, View view, int position, long id)
+        {
+            this.perdiemHelper.UpdateDeductionState(position, this.optionListView.IsItemChecked(position));
         }
 
         #region Steps methods

@@ -19,9 +19,9 @@ using Bratera.Mobile;
 using NoteDeFraisPortable.Mobile.Utils;
 using AndroidX.AppCompat.Widget;
 using Bratera.Device;
-using AndroidX.Core.Content.Res;
 using com.quadevo.bratera.CustomWidget;
 using Bratera.Service.Common.Model;
+using Bratera.Service.Common;
 
 namespace com.quadevo.bratera
 {

@@ -10,8 +10,6 @@ using Xamarin.Forms;
 using Android.Content;
 using Bratera.Foundations.DotNetExtensions;
 using Xamarin.Forms.Internals;
-using AndroidApplicationFacade;
-using Com.Android.QuadeVo;
 using Android.Runtime;
 using Android.Views;
 using NoteDeFraisPortable.Helpers;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
-using Android.Database.Sqlite;
 using Android.Graphics;
 using Android.Graphics.Pdf;
 using Android.OS;
@@ -18,6 +17,7 @@ using System.Diagnostics;
 using com.quadevo.bratera.MyRenderers;
 using com.quadeVo;
 using ThemableViews;
+using Bratera.Service.Common;
 
 namespace com.quadevo.bratera
 {

@@ -11,6 +11,7 @@ using com.quadevo.bratera.CustomWidget.SwipeMenuListView;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Helpers;
 using NoteDeFraisPortable.Model;
+using Bratera.Service.Common;
 
 namespace com.quadevo.bratera
 {

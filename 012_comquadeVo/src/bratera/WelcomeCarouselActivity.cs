@@ -5,7 +5,6 @@ using Android.OS;
 using Acr.UserDialogs;
 using Xamarin.Forms;
 using Bratera.Foundations.Parsers;
-using Com.Viewpagerindicator;
 using static Android.Widget.AdapterView;
 using Android.Widget;
 using Android.Graphics;
@@ -14,12 +13,9 @@ using Android.Webkit;
 using Plugin.HybridWebView;
 using XamlForms;
 using Xamarin.Forms.Platform.Android;
-using ContentValues = Android.Content.ContentValues;
-using static Android.Provider.CallLog;
 using Android.Runtime;
 using Xamarin.Forms.Internals;
 using Android.Views;
-using Android.Preferences;
 
 namespace com.quadevo.bratera
 {

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Helpers;
+using Bratera.Service.Common;
 using Bratera.Service.Common.Model.File;
 using Bratera.Service.Common.Storage;
 
@@ -128,7 +129,7 @@ namespace NoteDeFraisPortable
                     }
                     else
                     {
-                        Logger.Trace("Trying to truncate a local database table that either unsupported or does not exist. Table name : " + tableNameToTruncate, logVisibility: true, debugSource: nameof(TruncateTablesByName));
+                        Logger.Trace("Trying to truncate a local database table that either unsupported or does not exist. Table name : " + tableNameToTruncate);
                     }
                 }
             }
@@ -364,7 +365,7 @@ namespace NoteDeFraisPortable
                 var invoices = extendedInvoices
                     .Where(i => i.Vehicle_Id == vehicle.Id && i.SyncState != SyncState.ToDelete)
                     .ToArray();
-                extendedVehicles.Add(new ExtendedVehicle(vehicle, invoices, hasWorkflowByVehicles: hasWorkflowByVehicles));
+                extendedVehicles.Add(new ExtendedVehicle(vehicle, invoices, null, hasWorkflowByVehicles));
             }
         }
         public void GetExtendedMissionOrders(IEnumerable<Category> allCategories, IEnumerable<PaymentInstrument> allPaymentInstruments, IEnumerable<Project> allProjects, out List<ExtendedInvoice> extendedMissionOrders)
@@ -373,7 +374,7 @@ namespace NoteDeFraisPortable
             var extendedMissions = new List<ExtendedMission>();
             // Missions marked ToDelete are excluded, so mission orders that point to them are
             // dropped in the loop below.
-            extendedMissions.AddRange(GetMissions().Where(i => i.SyncState != SyncState.ToDelete).Select(mission => new ExtendedMission(mission, null, null, null, null, hasWorkflow: true)));
+            extendedMissions.AddRange(GetMissions().Where(i => i.SyncState != SyncState.ToDelete).Select(mission => new ExtendedMission(mission, null, null, null, null)));
             // With no missions, extendedMissionOrders is left as an empty list, not null.
             if (extendedMissions.Count == 0) return;
 
@@ -443,7 +444,7 @@ namespace NoteDeFraisPortable
                 var extendedMissions = new List<ExtendedMission>();
                 // Only missions not marked ToDelete are wrapped. GetMissions has already removed
                 // Advance missions.
-                extendedMissions.AddRange(GetMissions().Where(b => b.SyncState != SyncState.ToDelete).Select(mission => new ExtendedMission(mission, hasWorkflow: true)));
+                extendedMissions.AddRange(GetMissions().Where(b => b.SyncState != SyncState.ToDelete).Select(mission => new ExtendedMission(mission, null, null)));
 
                 // With no missions there is nothing to attach invoices to, so the database is not
                 // read for invoices and both lists come back empty.
@@ -505,8 +506,8 @@ namespace NoteDeFraisPortable
                                     project,
                                     activePerdiemConfig,
                                     invoice.DeductedValueFromAdvance,
-                                    deductedValue.convertedDate,
-                                    deductedValue.convertedValue);
+                                    deductedValue.ConvertedDeductedValue,
+                                    deductedValue.ConvertedPrice);
                         var invoiceTags = model.GetObjectTags(extendedInvoice.Id, true);
                         if (!invoiceTags.IsNullOrEmpty())
                         {

@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Bratera.Common.Categories;
 using Bratera.Foundations.ExchangeRates;
 using Bratera.Service.Common;
-using Bratera.Service.Common.Settings;
 using Newtonsoft.Json;
 using System.Reflection;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.PerDiem;
-using NoteDeFraisPortable.Globalization;
 using NoteDeFraisPortable.Model.Payment;
 
 namespace NoteDeFraisPortable

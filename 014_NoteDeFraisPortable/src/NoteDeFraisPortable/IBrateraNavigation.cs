@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using static Bratera.Foundations.DotNetExtentions.Strings;
 
 namespace NoteDeFraisPortable
 {

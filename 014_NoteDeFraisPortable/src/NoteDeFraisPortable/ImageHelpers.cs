@@ -1,7 +1,5 @@
 using Bratera.Foundations.ImageToolKit;
-using Bratera.Service.Common.Platform;
-using Bratera.Service.Common.Platform.Logger;
-using NoteDeFraisPortable.Services.Security;
+using static Bratera.Service.Common.Platform;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;

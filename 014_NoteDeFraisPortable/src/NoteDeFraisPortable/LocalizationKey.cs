@@ -1,6 +1,6 @@
 namespace NoteDeFraisPortable
 {
-    public static class LocalizationKey
+    public static partial class LocalizationKey
     {
         public static class EmailSubject
         {

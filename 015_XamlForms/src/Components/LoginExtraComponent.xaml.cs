@@ -1,6 +1,5 @@
 using Bratera.Service.Common.Model;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using Bratera.Foundations.DotNetExtensions;
-using static Bratera.Foundations.DotNetExtensions.CollectionsExtensions;
 using static XamlForms.Constants;
 
 namespace XamlForms.Models

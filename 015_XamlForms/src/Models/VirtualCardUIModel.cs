@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.UserDialogs;
-using CarouselView.FormsPlugin.Abstractions;
 using Bratera.Service.Common;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.Payment;

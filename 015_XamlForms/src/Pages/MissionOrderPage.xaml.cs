@@ -3,17 +3,13 @@ namespace XamlForms.Pages
     using global::Bratera.Common.Taxes;
     using global::Bratera.Foundations.Serialization;
     using global::Bratera.Service.Common;
-    using global::Bratera.Service.Common.Model.Values;
-    using NoteDeFraisPortable.Mobile.Modeles.Managers;
     using NoteDeFraisPortable.Mobile.Utils;
     using NoteDeFraisPortable.Model;
     using System;
     using System.CodeDom.Compiler;
     using System.Collections.Generic;
-    using Xamarin.CommunityToolkit.UI.Views;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
-    using XamlForms.Startup;
     using XamlForms.Utils;
     using XamlForms.Utils.CustomComponents;
     using XamlForms.ViewModels;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CarouselView.FormsPlugin.Abstractions;
 using NoteDeFraisPortable.Model;
 
 namespace XamlForms.Pages

@@ -1,6 +1,5 @@
 using NoteDeFraisPortable.Device;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Services.Utils.Device;
 using NoteDeFraisPortable.WebService;
 using System;
 using System.Threading.Tasks;

@@ -6,10 +6,8 @@ using Bratera.Service.Common.Model;
 using Bratera.Service.Common.Model.Environment;
 
 using NoteDeFraisPortable;
-using NoteDeFraisPortable.Common.Localization;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.ViewModel;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

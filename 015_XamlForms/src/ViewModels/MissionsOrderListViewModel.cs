@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.UserDialogs;
-using CarouselView.FormsPlugin.Abstractions;
 using Bratera.Foundations.DotNetExtensions;
 using NoteDeFraisPortable;
 using NoteDeFraisPortable.Device;

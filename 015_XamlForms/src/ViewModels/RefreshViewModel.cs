@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using CarouselView.FormsPlugin.Abstractions;
 using NoteDeFraisPortable.Device;
 using NoteDeFraisPortable.Model;
 using Xamarin.CommunityToolkit.ObjectModel;

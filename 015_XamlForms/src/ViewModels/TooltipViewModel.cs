@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using CarouselView.FormsPlugin.Abstractions;
 using NoteDeFraisPortable.Device;
 using NoteDeFraisPortable.Model;
 using Xamarin.Essentials;

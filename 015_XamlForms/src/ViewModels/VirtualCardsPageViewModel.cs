@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using Bratera.Common.ViewModels.Card;
 using Bratera.Service.Client;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Service.Common.Model;
@@ -12,11 +11,9 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.CommunityToolkit.ObjectModel;
 using XamlForms.Models;
-using XamlForms.Tools;
 using Xamarin.Forms;
 using NoteDeFraisPortable.WebContracts;
 using Bratera.Foundations.Serialization;
-using Version = XamlForms.Tools.Version;
 using Xamarin.CommunityToolkit;
 
 namespace XamlForms.ViewModels

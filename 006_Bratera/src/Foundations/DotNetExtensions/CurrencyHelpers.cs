@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Bratera.Foundations.DotNetExtensions
 {
@@ -23,6 +24,38 @@ namespace Bratera.Foundations.DotNetExtensions
         public static int GetCurrencyDigitsCount(string currency)
         {
             return currency != null && DigitsOtherThanTwo.TryGetValue(currency.Trim(), out var digits) ? digits : 2;
+        }
+    
+        /// <summary>
+        /// The value rounded (half away from zero) to the decimals of the currency, or to
+        /// minimumPrecision decimals when that is more.
+        /// </summary>
+        public static decimal GetRoundedValueFromCurrency(this decimal value, string currency, int minimumPrecision = 0)
+        {
+            return Math.Round(value, Math.Max(GetCurrencyDigitsCount(currency), minimumPrecision), MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>
+        /// The value rounded to the decimals of the currency.
+        /// </summary>
+        public static decimal RoundForCurrency(this decimal value, string currency)
+        {
+            return GetRoundedValueFromCurrency(value, currency);
+        }
+
+        public static decimal? RoundForCurrency(this decimal? value, string currency)
+        {
+            return value.HasValue ? RoundForCurrency(value.Value, currency) : (decimal?)null;
+        }
+
+        /// <summary>
+        /// The amount with the decimals of its currency, in the current culture, followed by the
+        /// currency code, e.g. "12.50 EUR".
+        /// </summary>
+        public static string ToStringAmountWithCurrency(this decimal value, string currency)
+        {
+            var amount = RoundForCurrency(value, currency).ToString("N" + GetCurrencyDigitsCount(currency), CultureInfo.CurrentCulture);
+            return string.IsNullOrWhiteSpace(currency) ? amount : amount + " " + currency;
         }
     }
 }

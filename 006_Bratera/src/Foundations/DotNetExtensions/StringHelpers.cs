@@ -38,7 +38,7 @@ namespace Bratera.Foundations.DotNetExtensions
         /// <summary>
         /// We let a string null or empty version because we can have something like this : MyString.ContainsAll(string.Empty, ".", "+")
         /// </summary>
-        public static bool ContainsAll(string text = null, params string[] values)
+        public static bool ContainsAll(this string text, params string[] values)
         {
             if (!string.IsNullOrEmpty(text) && !values.IsNullOrEmpty())
             {
@@ -57,7 +57,7 @@ namespace Bratera.Foundations.DotNetExtensions
             return false;
         }
 
-        public static bool IsValidJson(string strInput)
+        public static bool IsValidJson(this string strInput)
         {
             // A null input throws here.
             strInput = strInput.Trim();
@@ -181,7 +181,7 @@ namespace Bratera.Foundations.DotNetExtensions
             return !string.IsNullOrWhiteSpace(stringTomodify) ? stringTomodify.Replace(space, stringToReplaceWith) : null;
         }
 
-        public static string TruncateString(string stringToTruncate, int maxDisplayedString, bool withThreePoints = true)
+        public static string TruncateString(this string stringToTruncate, int maxDisplayedString, bool withThreePoints = true)
         {
             if (string.IsNullOrEmpty(stringToTruncate))
             {

@@ -3,6 +3,8 @@ using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Text;
+using MessagePack;
+using MessagePack.Resolvers;
 using Newtonsoft.Json;
 
 namespace NoteDeFraisPortable.Helpers
@@ -11,7 +13,19 @@ namespace NoteDeFraisPortable.Helpers
 	{
 		Xml,
 		Json,
-	    XmlWithXmlSerializer
+	    XmlWithXmlSerializer,
+	    MessagePack,
+	    JSON = Json,
+	    REST = Json,
+	    JsonDataContract = Json,
+	    Xaml = Json,
+	    Default = Json,
+	    SystemTextJson = Json,
+	    ServiceEncoding = Json,
+	    Newtonsoft = Json,
+	    DotNetIndentedSerialization = Json,
+	    Binary = Json,
+	    JsonNet = Json,
 	}
 
     /// <summary>
@@ -42,6 +56,9 @@ namespace NoteDeFraisPortable.Helpers
 	            }
 	        case SerializationType.XmlWithXmlSerializer:
 	            return DoFromString<T>(Encoding.UTF8.GetString(serializedObject, 0, serializedObject.Length), serializationType);
+	        case SerializationType.MessagePack:
+	            // Members are keyed by name ([DataMember] names where the type has a data contract).
+	            return MessagePackSerializer.Deserialize<T>(serializedObject, ContractlessStandardResolverAllowPrivate.Options);
 	        }
 
 	        // An unknown serialization type yields default(T) instead of throwing.
@@ -134,6 +151,8 @@ namespace NoteDeFraisPortable.Helpers
 						SerializeToStream(serializableObject, ms, serializationType);
 						return ms.ToArray();
 					}
+				case SerializationType.MessagePack:
+					return MessagePackSerializer.Serialize(serializableObject.GetType(), serializableObject, ContractlessStandardResolverAllowPrivate.Options);
 				}
 			}
 			// Null input or an unknown type gives null.

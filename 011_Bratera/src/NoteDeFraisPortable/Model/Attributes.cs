@@ -17,8 +17,8 @@ namespace NoteDeFraisPortable.Model
     /// with no dropdown, no flag and no extra views.
     /// </summary>
     public FilterablePropertyAttribute(FilterTarget filterTarget, FieldType fieldType = FieldType.String,
-      string columnNameKey = null, CustomFilterOperator[] fieldOperators = null, string placeholder = null, string fieldName = null, string[] enumValues = null, ElementType elementType = ElementType.Invoice, 
-      DropdownFieldName dropdownFieldName = DropdownFieldName.None, bool isFlag = false, FiltersListView extraFiltersViews = FiltersListView.None)
+      string columnNameKey = null, ElementType elementType = ElementType.Invoice, CustomFilterOperator[] fieldOperators = null, string placeholder = null, string fieldName = null, string[] enumValues = null, 
+      DropdownFieldName dropdownFieldName = DropdownFieldName.None, bool enumIsBitField = false, FiltersListView filtersListView = FiltersListView.None)
     {
       FilterTarget = filterTarget;
       ColumnNameKey = columnNameKey;
@@ -29,8 +29,8 @@ namespace NoteDeFraisPortable.Model
       ElementType = elementType;
       DropdownFieldName = dropdownFieldName;
       FieldName = fieldName;
-      IsFlag = isFlag;
-      ExtraFiltersViews = extraFiltersViews;
+      IsFlag = enumIsBitField;
+      ExtraFiltersViews = filtersListView;
     }
 
     [DataMember]

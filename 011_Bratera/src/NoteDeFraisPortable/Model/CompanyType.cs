@@ -21,5 +21,7 @@ namespace NoteDeFraisPortable.Model
         [OpenApiIgnoreEnum]
         [EnumMember]
         Bugbash = 3,
+        [EnumMember]
+        Trial = 10,
     }
 }

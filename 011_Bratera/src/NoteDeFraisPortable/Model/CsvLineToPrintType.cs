@@ -1,6 +1,3 @@
-using NoteDeFraisPortable.Fonctions;
-using FlaubertExtensionsNet4;
-using FlaubertExtensionsNet3.Fonctions.Advance;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 

@@ -222,5 +222,21 @@ namespace NoteDeFraisPortable.Model
         [OpenApiIgnoreEnum]
         [EnumMember]
         CorporateDocuments,
+        [EnumMember]
+        Group,
+        [EnumMember]
+        MileageTarget,
+        [EnumMember]
+        Attribute,
+        [EnumMember]
+        IKRate,
+        [EnumMember]
+        Mileage,
+        [EnumMember]
+        Expense = Invoice,
+        [EnumMember]
+        ExpenseReport = Mission,
+        [EnumMember]
+        ProVehicle = Vehicle,
     }
 }

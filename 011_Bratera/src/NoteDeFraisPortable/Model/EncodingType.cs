@@ -21,5 +21,6 @@ namespace NoteDeFraisPortable.Model
         UTF8,
         UTF32,
         UTF8WithoutBOM,
+        UTF16 = Unicode,
     }
 }

@@ -61,5 +61,10 @@ namespace NoteDeFraisPortable.Model
         CustomFieldsGraph,
         LegalStorage,
         Translation,
+        ExportToFinance,
+        Import,
+        API = PublicAPI,
+        Unknown = None,
+        Default = None,
     }
 }

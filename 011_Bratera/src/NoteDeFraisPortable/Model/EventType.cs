@@ -874,6 +874,144 @@ namespace NoteDeFraisPortable.Model
 		/// Synchronisation désactivée
 		/// </summary>
 		[ElementTypeToEventType(ElementType.User)]
-		DesyncUser
+		DesyncUser,
+		[EnumMember]
+		AdvanceValidated,
+		[EnumMember]
+		AdvanceClosed,
+		[EnumMember]
+		BookingValidated,
+		[EnumMember]
+		FormToSign,
+		[EnumMember]
+		AutoReject,
+		[EnumMember]
+		MissionStateChanged,
+		[EnumMember]
+		MissionStateChangedStateNew,
+		[EnumMember]
+		MissionOrderStateChangedStateNew,
+		[EnumMember]
+		MissionStateChangedCancelledByUser,
+		[EnumMember]
+		MissionStateChangedDispute,
+		[EnumMember]
+		MissionStateChangedValidationOnHold,
+		[EnumMember]
+		MissionStateChangedExceptionnalCheck,
+		[EnumMember]
+		MissionStateChangedCancelAccounting,
+		[EnumMember]
+		AutomaticValidatedMissionAfterExport,
+		[EnumMember]
+		AllMyHistory,
+		[EnumMember]
+		OtherEvent,
+		[EnumMember]
+		VehicleConfigurationChanged,
+		[EnumMember]
+		ConfirmationAdress,
+		[EnumMember]
+		BookingCommandSubmittedSynchro,
+		[EnumMember]
+		Ready,
+		[EnumMember]
+		AdministrativeAvanceSubmitted,
+		[EnumMember]
+		ReadyForSubmit,
+		[EnumMember]
+		BookingRequestSubmitted,
+		[EnumMember]
+		BookingRequestModified,
+		[EnumMember]
+		BookingRequestRequestChanged,
+		[EnumMember]
+		VehicleReadyForCheckin,
+		[EnumMember]
+		Paid,
+		[EnumMember]
+		BookingConfirmed,
+		[EnumMember]
+		Registered,
+		[EnumMember]
+		BookingRejected,
+		[EnumMember]
+		BookingCancelled,
+		[EnumMember]
+		Clean,
+		[EnumMember]
+		AuditResetToHarmonization,
+		[EnumMember]
+		AuditResetToHarmonized,
+		[EnumMember]
+		AuditResetToReceived,
+		[EnumMember]
+		CardDeleted,
+		[EnumMember]
+		BookingRequestDeleted,
+		[EnumMember]
+		AdvanceCancellation,
+		[EnumMember]
+		None = 0,
+		[EnumMember]
+		MissionCreated = CreateMission,
+		[EnumMember]
+		MissionValidated = ValidateMission,
+		[EnumMember]
+		MissionSubmitted = SubmitMission,
+		[EnumMember]
+		MissionClosed = CloseMission,
+		[EnumMember]
+		MissionOrderCreated = CreateMissionOrder,
+		[EnumMember]
+		MissionOrderValidated = ValidateMissionOrder,
+		[EnumMember]
+		MissionOrderSubmitted = SubmitMissionOrder,
+		[EnumMember]
+		MissionOrderClosed = CloseMissionOrder,
+		[EnumMember]
+		CardCreated = RequestVirtualCard,
+		[EnumMember]
+		CardDisabled = DisableVirtualCard,
+		[EnumMember]
+		AutoApproved = RequestVirtualCardAndAutoApproved,
+		[EnumMember]
+		Submit = RequestVirtualCard,
+		[EnumMember]
+		Validate = ValidateVirtualCard,
+		[EnumMember]
+		Reject = RejectVirtualCard,
+		[EnumMember]
+		Approve = ApproveVirtualCard,
+		[EnumMember]
+		Disable = DisableVirtualCard,
+		[EnumMember]
+		MissionStateChangedSubmitted = SubmitMission,
+		[EnumMember]
+		MissionStateChangedSubmittedWithReviewer = ReviewAndSubmitMission,
+		[EnumMember]
+		MissionStateChangedRejected = RejectMission,
+		[EnumMember]
+		MissionStateChangedValidated = ValidateMission,
+		[EnumMember]
+		MissionOrderStateChangedSubmitted = SubmitMissionOrder,
+		[EnumMember]
+		MissionOrderStateChangedSubmittedWithReviewer = ReviewAndSubmitMissionOrder,
+		[EnumMember]
+		MissionOrderStateChangedRejected = RejectMissionOrder,
+		[EnumMember]
+		MissionOrderStateChangedValidated = ValidateMissionOrder,
+		[EnumMember]
+		MissionOrderStateChangedCancelledByUser = CancelMissionOrder,
+		[EnumMember]
+		MissionStateChangedOnValidationOnHold = MissionStateChangedValidationOnHold,
+		[EnumMember]
+		Reimbursed = ReimburseMission,
+		[EnumMember]
+		Rejected = RejectMission,
+		[EnumMember]
+		CardValidated = ValidateVirtualCard,
+		[EnumMember]
+		CardRejected = RejectVirtualCard,
 	}
 }

@@ -24,6 +24,20 @@ namespace NoteDeFraisPortable.Model
 
         [EnumMember]
         Hidden,
+        [EnumMember]
+        ReadOnly,
+        [EnumMember]
+        Empty,
+        [EnumMember]
+        HIDDEN = Hidden,
+        [EnumMember]
+        hidden = Hidden,
+        [EnumMember]
+        Hide = Hidden,
+        [EnumMember]
+        VISIBLE = Optional,
+        [EnumMember]
+        Enabled = Optional,
     }
 
     /// <summary>
@@ -68,6 +82,9 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         [Description( "From Banking Reseller (ALVONOR)" )]
         BankingReseller = 1 << 8,
-
+        [EnumMember]
+        Sync = 1 << 9,
+        [EnumMember]
+        Editable = 1 << 10,
     }
 }

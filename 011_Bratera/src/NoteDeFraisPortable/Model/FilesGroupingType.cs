@@ -23,6 +23,7 @@ namespace NoteDeFraisPortable.Model
         Project,
         Mission,
         Invoice,
-        Custom
+        Custom,
+        All,
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using NoteDeFraisPortable.Model;
 using Bratera.Service.Common;
-using WebServiceStorage;
 
 namespace NoteDeFraisPortable.Model
 {

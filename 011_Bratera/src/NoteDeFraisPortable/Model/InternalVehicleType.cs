@@ -16,6 +16,26 @@ namespace NoteDeFraisPortable.Model
         Personal = 1,
 
         [EnumMember]
-        Professional = 2
+        Professional = 2,
+        [EnumMember]
+        Bike = 3,
+        [EnumMember]
+        Car = 4,
+        [EnumMember]
+        Received = 5,
+        [EnumMember]
+        Fixed = 6,
+        [EnumMember]
+        Workflow = 7,
+        [EnumMember]
+        All = 8,
+        [EnumMember]
+        BIKE = Bike,
+        [EnumMember]
+        Mine = Personal,
+        [EnumMember]
+        Public = Professional,
+        [EnumMember]
+        NotSet = None,
     }
 }

@@ -59,6 +59,80 @@ namespace NoteDeFraisPortable.Model
         [Obsolete( "Dont assign this to mission's state, this state is calculated and it must not exist in DB" )]
         [ShowInSwagger( ShowInSwaggerAttribute.ApiSwaggerFiles.BrateraPartnerManagement )]
         InValidation = 50,
+        [EnumMember]
+        Dispute = 51,
+        [EnumMember]
+        CancelAccounting = 52,
+        [EnumMember]
+        ValidationOnHold = 53,
+        [EnumMember]
+        ExceptionnalCheck = 54,
+        [EnumMember]
+        Partner = 55,
+        [EnumMember]
+        APPROVED = 56,
+        [EnumMember]
+        ACCOUNTED = 57,
+        [EnumMember]
+        Invoiced = 58,
+        [EnumMember]
+        Sent = 59,
+        [EnumMember]
+        Recovered = 60,
+        [EnumMember]
+        Deleted = 61,
+        [EnumMember]
+        Ready = 62,
+        [EnumMember]
+        InProgress = 63,
+        [EnumMember]
+        Started = 64,
+        [EnumMember]
+        ValidationRefused = 65,
+        [EnumMember]
+        ValidationDelegated = 66,
+        [EnumMember]
+        ValidationImpossible = 67,
+        [EnumMember]
+        Prepared = 68,
+        [EnumMember]
+        MissionValidatedByCurrentApprover = 69,
+        [EnumMember]
+        MissionNotInValidationModifiable = 70,
+        [EnumMember]
+        MissionNotInValidationNotModifiable = 71,
+        [EnumMember]
+        None = Active,
+        [EnumMember]
+        Draft = Active,
+        [EnumMember]
+        Open = Active,
+        [EnumMember]
+        Refused = Rejected,
+        [EnumMember]
+        Exported = ValidatedAndExported,
+        [EnumMember]
+        EXPORTED = ValidatedAndExported,
+        [EnumMember]
+        Refunded = Reimbursed,
+        [EnumMember]
+        Submited = Submitted,
+        [EnumMember]
+        Valided = Validated,
+        [EnumMember]
+        VALIDATED = Validated,
+        [EnumMember]
+        Validating = InValidation,
+        [EnumMember]
+        UnderValidation = InValidation,
+        [EnumMember]
+        WaitingValidation = InValidation,
+        [EnumMember]
+        InReview = PreSubmitted,
+        [EnumMember]
+        CancelledByUser = Canceled,
+        [EnumMember]
+        Done = Closed,
     }
 
     /// <summary>

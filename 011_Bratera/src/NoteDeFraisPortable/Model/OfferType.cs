@@ -146,5 +146,7 @@ namespace NoteDeFraisPortable.Model
         [OpenApiIgnoreEnum]
         [OfferTier( OfferTier.Silver )]
         OrangeGoldFlexOffer = 22,
+        [EnumMember]
+        Ixriren = IxrirenSilverDefault,
     }
 }

@@ -1,5 +1,4 @@
 using Bratera.Service.Common;
-using NoteDeFraisPortable.WebService.Api.Attributes;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

@@ -16,5 +16,7 @@ namespace NoteDeFraisPortable.Model
 
         [EnumMember]
         Administrator = 1 << 1,
+        [EnumMember]
+        Admin = Administrator,
     }
 }

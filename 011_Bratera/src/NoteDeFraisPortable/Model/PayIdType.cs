@@ -31,5 +31,7 @@ namespace NoteDeFraisPortable.Model
 
         [EnumMember( Value = "5" )]
         PayId6,
+        [EnumMember( Value = "6" )]
+        None,
     }
 }

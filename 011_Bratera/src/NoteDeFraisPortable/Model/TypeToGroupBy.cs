@@ -55,5 +55,6 @@ namespace NoteDeFraisPortable.Model
         Vehicles = 1ul << 36,
         AllTransactions = 1ul << 37,
         UsersWithTransactions = 1ul << 38,
+        NothingAndSaveAmountInDb = 1ul << 39,
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model.FieldSettings;
-using NoteDeFraisPortable.Model.FieldSettings.DefaultConfigurations;
 using NoteDeFraisPortable.WebService.AdvancedFilters;
 using Bratera.Service.Common.Model;
 

@@ -7,30 +7,17 @@ namespace NoteDeFraisPortable.Model
 	using System.Reflection;
 	using System.Runtime.Serialization;
 	using Bratera.Service.Common;
-	using Bratera.Service.Common.BinaryData;
-	using Bratera.Service.Common.CarInspection;
-	using Bratera.Service.Common.Documents;
 	using Bratera.Service.Common.Model;
-	using Bratera.Service.Common.Model.Documents;
-	using Bratera.Service.Common.Model.Invoices;
-	using Bratera.Service.Common.Model.MasterData;
 	using Bratera.Service.Common.Model.Mileages;
-	using Bratera.Service.Common.Model.NonAccounting;
-	using Bratera.Service.Common.Model.Web;
-	using Bratera.Service.Common.OCR;
-	using Bratera.Service.Common.Persisted.Invoices;
-	using Bratera.Service.Common.Taxes;
-	using Bratera.Service.Common.TvaRates;
 	using NoteDeFraisPortable.Model.DB;
 	using NoteDeFraisPortable.WebService;
 	using NoteDeFraisPortable.WebService.AdvancedFilters;
-	using NoteDeFraisPortable.WebService.Payment;
 	using Newtonsoft.Json;
 	using Newtonsoft.Json.Linq;
 
 	[DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
 	[DebuggerDisplay("PayId={PayId};UserState={UserState}")]
-	public class User : UpdateSettingsInputWithoutLogin, IWithConfiguration, IWithMileageConfiguration, IWithWritableMileageConfiguration, IWithId, IPersistentObject, IWithPayIds, IWithROPayIds, ITaggable, IWithLastChangedBy, DB.IWithIKRatesId, IWithCompanyId, IWithAccessControlConfigurations
+	public class User : UpdateSettingsInputWithoutConfiguration, IWithConfiguration, IWithMileageConfiguration, IWithWritableMileageConfiguration, IWithId, IPersistentObject, IWithPayIds, IWithROPayIds, ITaggable, IWithLastChangedBy, DB.IWithIKRatesId, IWithCompanyId, IWithAccessControlConfigurations
 	{
 		/// <summary>
 		/// All six pay id properties share this set of list views, so a view added here makes every
@@ -292,7 +279,7 @@ namespace NoteDeFraisPortable.Model
 		public bool IsExternalUser()
 		{
 			// Both a null value and ExternalUserType.None mean an internal user.
-			return this.ExternalUserType is not null and not ExternalUserType.None;
+			return this.ExternalUserType is not null and not Bratera.Service.Common.ExternalUserType.None;
 		}
 
 		public bool IsAccountant()

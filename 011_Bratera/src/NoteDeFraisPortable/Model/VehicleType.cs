@@ -21,6 +21,30 @@ namespace NoteDeFraisPortable.Model
         Motocyle,
 
         [EnumMember]
-        Bicycle
+        Bicycle,
+        [EnumMember]
+        Electric = 6,
+        [EnumMember]
+        Physical = 7,
+        [EnumMember]
+        CarHorsePower = 8,
+        [EnumMember]
+        MileageExpenses = 9,
+        [EnumMember]
+        None = 0,
+        [EnumMember]
+        Motorcycle = Motocyle,
+        [EnumMember]
+        Motorbike = Motocyle,
+        [EnumMember]
+        MOTO_PERSO = Motocyle,
+        [EnumMember]
+        CAR_PERSO = Car,
+        [EnumMember]
+        Automobile = Car,
+        [EnumMember]
+        Bike = Bicycle,
+        [EnumMember]
+        ElectricCar = Electric,
     }
 }

@@ -3,6 +3,7 @@ using Android.Views;
 using AndroidX.Fragment.App;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Mobile.Utils;
+using Bratera.Service.Common;
 
 namespace com.quadevo.bratera.Fragments
 {

@@ -7,6 +7,7 @@ using Android.Widget;
 using com.quadeVo;
 
 using NoteDeFraisPortable.Model;
+using Bratera.Service.Common;
 
 namespace com.quadevo.bratera.Fragments
 {

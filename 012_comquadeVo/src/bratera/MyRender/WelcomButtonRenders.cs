@@ -22,7 +22,7 @@ namespace com.quadevo.bratera.MyRender
             // passed as Sp so the text follows the user's font scale. Example: 36px at density 2
             // gives 18sp.
             myButton.SetTextSize(ComplexUnitType.Sp, Resources.GetDimension(Resource.Dimension.txt_form_big_normal_size) / Resources.DisplayMetrics.Density);
-            myButton.SetTypeface(ViewExtensions.GetFont(Context), TypefaceStyle.Normal);
+            myButton.SetTypeface(com.quadeVo.ViewExtensions.GetFont(Context), TypefaceStyle.Normal);
 
             myButton.SetBackgroundColor(color);
         }

@@ -126,9 +126,14 @@ namespace Bratera.Device
 
 	    void AppCenterReportException(Exception exception, Dictionary<string, string> extraData = null, bool fromHandler = false);
 
-	    void AppCenterTrackEvent(string eventName, Dictionary<string, string> eventDetails = null);
+	    void AppCenterTrackEvent(string eventName, Dictionary<string, string> eventProperties = null);
 
 	    void AppCenterSetUserId(string currentUserMail, string tag = null);
+
+        /// <summary>
+        /// The platform a company signs up from.
+        /// </summary>
+        NoteDeFraisPortable.Model.SignupSource GetSignupSource();
 
         void ShowUserExperiencePopUp(string keyPopUpUserExperience, Action beforePopupShow = null, Action onPopupDone = null, object activity = null);
 

@@ -38,7 +38,7 @@ namespace Bratera.Helpers
 					// On a loop the field keeps depth 0, the error is reported, and sorting
 					// carries on, so one bad setup does not block the whole list.
 					badCustomFieldConfigurationDetected = true;
-					NoteDeFraisPortable.Model.ViewModel.AppCenterReportException(e, e.ExtraData, attachScreenshot: false, wholeDb: false);
+					NoteDeFraisPortable.Model.ViewModel.AppCenterReportException(e, e.ExtraData);
                 }
 				// The result is cached by id so later fields that have this one as an ancestor
 				// reuse its depth.
@@ -51,7 +51,7 @@ namespace Bratera.Helpers
                         new Dictionary<string, string>()
                         {
                             { nameof(CustomField) + nameof(CustomField.Id) + ":", customField?.Id.ToString() ?? "null" }
-                        }, attachScreenshot: false);
+                        });
                 }
                 customFieldToNumberOfParentDic.AddOrUpdate(customField, customFieldNumberOfParents);
             }

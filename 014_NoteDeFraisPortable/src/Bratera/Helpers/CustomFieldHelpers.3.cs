@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Bratera.Foundations.DotNetExtensions;
-using NoteDeFraisPortable.DTOs.Project;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Services;
 using Xamarin.Forms;
 
 // ReSharper disable UnusedTypeParameter

@@ -1,17 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bratera.Common.Categories.Validations.Model;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Helpers;
 using Bratera.Mobile;
 using LumenWorks.Framework.IO.Csv;
-using NoteDeFraisPortable.APIAbstractions;
-using NoteDeFraisPortable.GlobalInitializationCode.APIImplementations;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.DB;
 using Sentry;
+using Bratera.Service.Common;
 
 namespace Bratera.Helpers
 {
@@ -35,7 +33,7 @@ namespace Bratera.Helpers
             {
                 // Cells that no longer apply are dropped before the new set is computed, so a cell
                 // kept here is reused by the lookup below instead of being duplicated.
-                RemoveCustomCells<N, TCustomFieldViewCell, TFieldViewCell, TUIContext, TUIViews>(context.UIContext, ShouldRemoveCustomFieldCell(context, model, elementWithCustomFields));
+                RemoveCustomCells<N, TCustomFieldViewCell, TFieldViewCell, TUIContext, TUIViews>(context.UIContext, ShouldRemoveCustomFieldCell<string, TCustomFieldViewCell, TUIContext>(context, model, elementWithCustomFields));
             }
 
             // A null element gives a null dictionary, which the empty check below treats the same
@@ -181,7 +179,7 @@ namespace Bratera.Helpers
             }
             else
             {
-                RemoveCustomCells<N, TCustomFieldViewCell, TFieldViewCell, TUIContext, TUIViews>(context.UIContext, ShouldRemoveCustomFieldCell(context, model, elementWithCustomFields), tripStepsCount);
+                RemoveCustomCells<N, TCustomFieldViewCell, TFieldViewCell, TUIContext, TUIViews>(context.UIContext, ShouldRemoveCustomFieldCell<string, TCustomFieldViewCell, TUIContext>(context, model, elementWithCustomFields), tripStepsCount);
             }
 
             if (!suitableCustomFields.IsNullOrEmpty())
@@ -213,7 +211,7 @@ namespace Bratera.Helpers
 
                         if (customField.RequiresASpinner())
                         {
-                            model.RefreshCustomFieldValues(elementWithCustomFields, customField, context, out suitableSpinnerCustomFieldValues, fieldCell: null, out CustomFieldValue customFieldValue, showOrHideProject, showOrHideRuleNotification, mileage, dispatcher);
+                            model.RefreshCustomFieldValues(elementWithCustomFields, customField, context, out suitableSpinnerCustomFieldValues, selectedCustomFieldValue: null, out CustomFieldValue customFieldValue, showOrHideProject, showOrHideRuleNotification, mileage, dispatcher);
                             customFieldCell.SetValue(customFieldValue?.FullName);
                         }
                         else if (customField.RequiresATextBox() && !string.IsNullOrWhiteSpace(customField.DefaultValue))
@@ -255,7 +253,7 @@ namespace Bratera.Helpers
                     {
                         // An existing cell still refreshes its dropdown values so the visibility
                         // test below sees the current list for the current parent selection.
-                        model.RefreshCustomFieldValues(elementWithCustomFields, customField, context, out suitableSpinnerCustomFieldValues, fieldCell: null, out CustomFieldValue customFieldValue, showOrHideProject, showOrHideRuleNotification, mileage, dispatcher);
+                        model.RefreshCustomFieldValues(elementWithCustomFields, customField, context, out suitableSpinnerCustomFieldValues, selectedCustomFieldValue: null, out CustomFieldValue customFieldValue, showOrHideProject, showOrHideRuleNotification, mileage, dispatcher);
                     }
                     
                     // A cell is shown only when its field has no parent, or its parent is a
@@ -330,9 +328,9 @@ namespace Bratera.Helpers
                     var customFieldCellsThatRequiresADropDown = context.UIContext.CustomFieldsCells.Where(c => c.CustomField.RequiresASpinner()).ToList();
                     // All dropdown cells are refreshed since any of them may depend on the value
                     // just selected.
-                    RefreshAllCustomFieldsDropDown(elementWithCustomFields, customFieldValue, mileage, showOrHideProject, showOrHideRuleNotification, context, customFieldCellsThatRequiresADropDown, model, dispatcher, tripStepsCount);
+                    RefreshAllCustomFieldsDropDown<N, string, TCustomFieldViewCell, TFieldViewCell, TUIContext, TUIViews>(elementWithCustomFields, customFieldValue, mileage, showOrHideProject, showOrHideRuleNotification, context, customFieldCellsThatRequiresADropDown, model, dispatcher, tripStepsCount);
 
-                    SetCustomFieldValuesOnODMSelected(elementWithCustomFields, customFieldValue, context, model);
+                    SetCustomFieldValuesOnODMSelected<N, TCustomFieldViewCell, TFieldViewCell, TUIContext, TUIViews>(elementWithCustomFields, customFieldValue, context, model);
 
                     // Assignable categories are recomputed last so they reflect both the new value
                     // and the new project.

@@ -1,16 +1,15 @@
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Mobile;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.ManageProject;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Mobile.Utils;
-using NoteDeFraisPortable.Services;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
+using Bratera.Service.Common;
 
 
 namespace Bratera.Helpers
@@ -43,7 +42,7 @@ namespace Bratera.Helpers
                 bool isInsertingCustomFieldInDefaultPosition = false;
                 int defaultCustomFieldPosition = context.UIContext.GetDefaultCustomFieldDefaultPosition(isInvoice);
                 var tagListPositions = GetAllTagsInView(context.UIContext.CurrentViewModel,
-                    context.UIContext.MainLayout, elementWithTag: true);
+                    context.UIContext.MainLayout, useDefaultPosition: true);
                 int backendPosition = GetCustomFieldPositionFromBackend(customField, isInvoice);
                 mainLayout = GetInsertionLayout(context, isInvoice, backendPosition);
                 // The set is filled once from the view tags and then gains each inserted backend
@@ -150,14 +149,14 @@ namespace Bratera.Helpers
                     {
                         // Nothing was inserted; this is reported instead of thrown, so the form
                         // stays usable.
-                        context.UIContext.CurrentViewModel.Device.AppCenterReportException(new Exception("No reference cell for CustomField"), new Dictionary<string, string>() { { "customFieldId", customField?.Id.ToString() ?? "Null" }, { "InvoiceForm", (!isInvoice).ToString() } }, attachUserData: false);
+                        context.UIContext.CurrentViewModel.Device.AppCenterReportException(new Exception("No reference cell for CustomField"), new Dictionary<string, string>() { { "customFieldId", customField?.Id.ToString() ?? "Null" }, { "InvoiceForm", (!isInvoice).ToString() } });
                     }
                 }
                 catch (Exception ex)
                 {
                     // Any failure while placing the field is reported and swallowed, so one bad
                     // field does not break the form.
-                    context.UIContext.CurrentViewModel.Device.AppCenterReportException(ex, new Dictionary<string, string>() { { "customFieldId", customField?.Id.ToString() ?? "Null" }, { "InvoiceForm", (!isInvoice).ToString() } }, attachUserData: false);
+                    context.UIContext.CurrentViewModel.Device.AppCenterReportException(ex, new Dictionary<string, string>() { { "customFieldId", customField?.Id.ToString() ?? "Null" }, { "InvoiceForm", (!isInvoice).ToString() } });
                 }
             }
         }
@@ -264,7 +263,7 @@ namespace Bratera.Helpers
         {
             // OrderBy is stable, so fields with the same position keep their incoming order.
             activeCustomFields = activeCustomFields.OrderBy(c1 =>
-                 c1.GetPosition(displayMode: formType)).ToList();
+                 c1.GetPosition(formType)).ToList();
             return activeCustomFields;
 
         }
@@ -472,7 +471,7 @@ namespace Bratera.Helpers
                 // When hidden, the project still follows a custom field value that points to one;
                 // without it the project is cleared.
                 context.SelectedProject = customFieldValueProjectId?.Item2 != null
-                    ? context.UIContext.CurrentViewModel?.GetSortedProjects(context?.SelectedCategory.IsMileage(), context?.SelectedCategory.IsPerDiem(), customFieldValueProjectId.Item2.Value, customFieldsUseType: context.CustomFieldContext, selectedDates: context.SelectedDates).FirstOrDefault()
+                    ? context.UIContext.CurrentViewModel?.GetSortedProjects(context?.SelectedCategory.IsMileage(), context?.SelectedCategory.IsPerDiem(), customFieldValueProjectId.Item2.Value, customFieldContext: context.CustomFieldContext, invoiceDates: context.SelectedDates).FirstOrDefault()
                         : null;
 
                 context.UIContext.EditTextProject.Text = context.UIContext.CurrentViewModel.Localization.GetLocalizedString("invoice.form.noneProject");

@@ -6,24 +6,13 @@ using Acr.UserDialogs;
 using Newtonsoft.Json;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Mobile;
-using Bratera.Model;
-using NoteDeFraisPortable.Curry;
-using NoteDeFraisPortable.Formatters;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Helpers.DatePicker;
 using NoteDeFraisPortable.Localization;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.Car;
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Mobile;
 using NoteDeFraisPortable.Mobile.Utils;
-using NoteDeFraisPortable.Mobile.Utils.Enums;
-using NoteDeFraisPortable.View;
-using NoteDeFraisPortable.View.Fragments;
-using NoteDeFraisPortable.View.Rows;
-using NoteDeFraisPortable.View.Widgets;
-using NoteDeFraisPortable.Model.Reports;
-using static NoteDeFraisPortable.Mobile.Utils.FormConstants;
+using Bratera.Service.Common;
 
 namespace Bratera.Helpers
 {
@@ -351,7 +340,7 @@ namespace Bratera.Helpers
         {
             // The default project is looked up with the same mileage, per-diem and date filters as
             // the sorted list, so Contains compares like with like.
-            Project defaultProject = model.GetDefaultProject(selectedCategory.IsMileage(), selectedCategory.IsPerDiem(), selectedDates: selectedDates);
+            Project defaultProject = model.GetDefaultProject(selectedCategory.IsMileage(), selectedCategory.IsPerDiem(), invoiceDates: selectedDates);
 
             if (projectsChildren.Contains(defaultProject))
             {
@@ -363,7 +352,7 @@ namespace Bratera.Helpers
 
         private static List<Project> GetSortedProjects(IViewModel model, Category selectedCategory, DateTime?[] selectedDates)
         {
-            return model.GetSortedProjects(selectedCategory.IsMileage(), selectedCategory.IsPerDiem(), selectedDates: selectedDates);
+            return model.GetSortedProjects(selectedCategory.IsMileage(), selectedCategory.IsPerDiem(), invoiceDates: selectedDates);
         }
 
         // This function is necessary because we can not override an other Customfield position 
@@ -390,7 +379,7 @@ namespace Bratera.Helpers
             }
             else if (ViewModel.SelectedProjectFromXamlForms == null && customFieldValueProjectId.HasValue)
             {
-                selectedProject = model.GetSortedProjects(context.SelectedCategory.IsMileage(), context.SelectedCategory.IsPerDiem(), customFieldValueProjectId.Value, customFieldContext: context.CustomFieldContext, selectedDates: context.SelectedDates).FirstOrDefault();
+                selectedProject = model.GetSortedProjects(context.SelectedCategory.IsMileage(), context.SelectedCategory.IsPerDiem(), customFieldValueProjectId.Value, customFieldContext: context.CustomFieldContext, invoiceDates: context.SelectedDates).FirstOrDefault();
             }
 
             return selectedProject;

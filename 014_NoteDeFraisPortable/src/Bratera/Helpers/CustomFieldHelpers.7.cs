@@ -43,7 +43,7 @@ namespace Bratera.Helpers
 							mileage,
 							showOrHideRuleNotification,
 							dispatch: dispatch,
-							viewModel: viewModel
+							model: viewModel
 						);
 					};
 				}
@@ -98,8 +98,7 @@ namespace Bratera.Helpers
 								mileage,
 								showOrHideRuleNotification,
 								dispatch: dispatch,
-								viewModel: viewModel,
-								sequencialTask: null
+								model: viewModel
 							).Wait();
 						};
 			}

@@ -1,23 +1,18 @@
-using Bratera.Common.Tools;
 using Bratera.Foundations.Globalization;
-using Bratera.Foundations.Logger.Abstractions;
 using NoteDeFraisPortable.Exceptions;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Localization;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Serialization;
-using NoteDeFraisPortable.View;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Mobile.Utils;
-using Bratera.Common.Data;
 using Bratera.Foundations.DotNetExtensions;
 using Xamarin.Forms;
 using DropDownUseType = NoteDeFraisPortable.Model.DropDownUseType;
-using IOrderedCategory = NoteDeFraisPortable.Model.IOrderedCategory;
+using Bratera.Service.Common;
 
 namespace Bratera.Helpers
 {
@@ -140,7 +135,7 @@ namespace Bratera.Helpers
             return (dropDownUseType != null) && (dropDownUseType.Value.HasFlag(DropDownUseType.Invoice) || dropDownUseType.Value.HasFlag(DropDownUseType.MileageOnly | DropDownUseType.InvoiceOnly));
         }
 
-        public static DropDownUseType? SetCustomFieldValueUseTypesFromCustomField(CustomFieldUseTypeEnum? customFieldUseType)
+        public static DropDownUseType? SetCustomFieldValueUseTypesFromCustomField(this CustomFieldUseTypeEnum? customFieldUseType)
         {
             if (customFieldUseType != null)
             {

@@ -192,7 +192,7 @@ namespace Bratera.Helpers
 
             foreach (var invoice in listInvoices)
             {
-                if (invoice.ExportableElementType != ExportableElementType.Invoice)
+                if (invoice.ExportableElementType != ExportableElementGroupeType.InvoiceUseType)
                 {
                     continue;
                 }
@@ -294,7 +294,7 @@ namespace Bratera.Helpers
             return !string.IsNullOrWhiteSpace(countryCode) && countryCode.Length == 2;
         }
 
-        public static LoginResult GetLoginResultFromCookieSession(string session)
+        public static LoginResult GetLoginResultFromCookieSession(this string session)
         {
             if (string.IsNullOrEmpty(session))
                 return null;
@@ -460,7 +460,7 @@ namespace Bratera.Helpers
                 return true;
             }
 
-            var vatRates = KnownVatRateProvider.GetKnownVATRates(countryCode, billDate, utcNow, merchantCity);
+            var vatRates = KnownVatRateProvider.GetKnownVATRates(countryCode, billDate, utcNow, merchantCity, null, null);
             if (vatRates.IsNullOrEmpty())
             {
                 return true;
@@ -496,7 +496,7 @@ namespace Bratera.Helpers
             char[] numbsListChar = numbs.ToCharArray();
             char[] lowerBaseListChar = lowerBase.ToCharArray();
             char[] upperBaseListChar = upperBase.ToCharArray();
-            char[] allowedSpecialChars = Constants.PasswordAllowedSpecialCharacters;
+            char[] allowedSpecialChars = NoteDeFraisPortable.Constants.PasswordAllowedSpecialCharacters;
 
             // Ten is also the minimum length that MatchPasswordPattern requires, so every password
             // produced here satisfies that pattern's length lookahead.

@@ -30,7 +30,7 @@ namespace Bratera.Helpers
                                         int? year,
                                         bool isState,
                                         out string mileageConfigurationCurrency,
-                                        InternalVehicleType internalVehicleType = InternalVehicleType.Private,
+                                        InternalVehicleType internalVehicleType = InternalVehicleType.Personal,
                                         bool? isBytrip = null)
         {
             MileageTable mileageTable;
@@ -125,7 +125,7 @@ namespace Bratera.Helpers
                 }
 
                 // With a null year, x.Year < year is never true, so this loop adds nothing.
-                foreach (var mileageConfig in listMileagesConfigurationDataBase ?.Where(x => x.Year < year)?.OrderByDescending(x => x.Year) ?? new List<MileagesConfiguration>())
+                foreach (var mileageConfig in listMileagesConfigurationDataBase ?.Where(x => x.Year < year)?.OrderByDescending(x => x.Year) ?? Enumerable.Empty<MileagesConfiguration>())
                 {
 
                     if (mileageConfig.MileagesConfigurationDictionary.TryGetValue(vehicleType, out mileageTable))
@@ -281,7 +281,7 @@ namespace Bratera.Helpers
             else if (string.Equals(countryCode, CountryCodes.SwedenCode, StringComparison.OrdinalIgnoreCase))
             {
                 // A null internalVehicleType is not Private, so it picks the professional table.
-                return internalVehicleType == InternalVehicleType.Private
+                return internalVehicleType == InternalVehicleType.Personal
                     ? GetSwedenMileageConfiguration(companyCurrency)
                     : GetSwedishMileageConfigurationForProVehicle(companyCurrency);
             }
@@ -957,12 +957,12 @@ namespace Bratera.Helpers
             return mileageTable;
         }
 
-        public static decimal ConvertDistanceFromKmToMile(decimal distanceInKm)
+        public static decimal ConvertDistanceFromKmToMile(this decimal distanceInKm)
         {
             return distanceInKm * 0.621371m;
         }
 
-        public static decimal ConvertDistanceFromMileToKm(decimal distanceInMile)
+        public static decimal ConvertDistanceFromMileToKm(this decimal distanceInMile)
         {
             return distanceInMile * 1.609344m;
         }
@@ -1226,7 +1226,7 @@ namespace Bratera.Helpers
         /// but only when exactly one year has passed. After a longer gap it becomes zero. The
         /// yearly counters are then reset, and only the changed vehicles are reported.
         /// </summary>
-        public static void SetVehiclesDistancesOnYearChange<T>(IEnumerable<T> vehicles,
+        public static void SetVehiclesDistancesOnYearChange<T>(this IEnumerable<T> vehicles,
                                                                 out List<T> vehiclesToUpdate,
                                                                 DateTime? overrideUtcNow = null)
                                                                 where T : Vehicle
@@ -1405,7 +1405,7 @@ namespace Bratera.Helpers
             if (doCorrectConfig)
                 mileageConfigurations = CorrectMileageConfigurations(mileageConfigurations, out isValideConfig, doCheckConfig);
 
-            return SerializationHelpers.ToSerializedString(mileageConfigurations, indented: false);
+            return SerializationHelpers.ToSerializedString(mileageConfigurations);
         }
 
         /// <summary>
@@ -1892,7 +1892,7 @@ namespace Bratera.Helpers
         /// returns the input unchanged if there are no terms, no result currency, no distance unit
         /// on the first unit-bearing term, or if nothing differs.
         /// </summary>
-        public static async Task<string> ConvertMileageEquation(IViewModel model, string equation, string toCurrency,
+        public static async Task<string> ConvertMileageEquation(this IViewModel model, string equation, string toCurrency,
                                                                                             DistanceUnitEnum toDistanceUnit, bool hasElectricCarIncrease, DateTime conversionDate)
         {
             var terms = NoteDeFraisPortable.Constants.NumberWithOptionalUnitRegExp.Matches(equation).Cast<Match>().ToList();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NoteDeFraisPortable.Constants;
 using NoteDeFraisPortable.Extensions;
 using NoteDeFraisPortable.Helpers.Interfaces;
 using NoteDeFraisPortable.Helpers.PerdiemStrategies;
@@ -15,6 +14,7 @@ using Bratera.Foundations.ExchangeRates;
 using NoteDeFraisPortable.Helpers;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Service.Common;
+using static NoteDeFraisPortable.Constants;
 
 namespace Bratera.Helpers
 {
@@ -289,7 +289,7 @@ namespace Bratera.Helpers
                 }
 
                 var timeSpent = GetTheNumberOfSpentHours(startDateTime, endOfTheDay, calculateByTwentyFourHours, isGermanPerdiem);
-                var dayToCompute = new TripDay(isFirstDate, isLastDate, endOfTheDay, startDateTime, timeSpent);
+                var dayToCompute = new TripDay(isFirstDate, isLastDate, startDateTime, endOfTheDay); dayToCompute.SetDayHours(timeSpent);
                 var deductedItems = AdjustDeductedItemsIfNeeded(deductionFlag, perDiemType, dayToCompute);
 
                 // Only the Poland-style 24-hour flow checks whether the previous period was a full
@@ -305,7 +305,7 @@ namespace Bratera.Helpers
                 if (perDiemCalculationResult == null) return null;
                 totalValue += perDiemCalculationResult.TotalValue;
 
-                var dailyRegion = perDiemType == PerDiemType.IEG ? new ExtendedLocation(definedLocationForCurrentDay.Countries, definedLocationForCurrentDay.Cities, definedLocationForCurrentDay.ZipCodes, isLodgingLocated: true, locality: definedLocationForCurrentDay.Locality, administrativeAreaLevel2: definedLocationForCurrentDay.AdministrativeAreaLevel2) : definedLocationForCurrentDay;
+                var dailyRegion = perDiemType == PerDiemType.IEG ? new ExtendedLocation(definedLocationForCurrentDay.Countries, definedLocationForCurrentDay.Cities, definedLocationForCurrentDay.ZipCodes, locationIsIncluded: true, locality: definedLocationForCurrentDay.Locality, administrativeAreaLevel2: definedLocationForCurrentDay.AdministrativeAreaLevel2) : definedLocationForCurrentDay;
 
                 var dailyGoogleMapsData = GetTheDailyGoogleMapsData(convertedTripSteps, definedLocationForCurrentDay, isFirstDate, isLastDate, lastStepIndex, calculateByTwentyFourHours);
 

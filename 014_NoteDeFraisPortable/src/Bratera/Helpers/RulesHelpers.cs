@@ -67,7 +67,7 @@ namespace Bratera.Helpers
         }
 
         public static async Task<RulesResult> CheckRules(
-            IViewModel model,
+            this IViewModel model,
             Category category,
             decimal? units,
             string invoiceValueInCurrency,
@@ -464,7 +464,7 @@ namespace Bratera.Helpers
 
         public static async Task<decimal> GetComputedValueToReimburse(Invoice invoice, decimal? units, RulesResult rulesResult, decimal? invoiceValueToReimburse, bool exceptionAsked, Currency selectedCurrency, Category selectedCategory, string invoiceValue, string invoiceValueInCompanyCurrency, DateTime? invoiceDate, decimal? rateSelected, bool isToReimburse, bool isNewItem, List<Guest> guests, IViewModel model)
         {
-            var valueToReimburse = await model.ApplyRulesAndGetInvoiceValueToReimburse(invoice, isToReimburse, rulesResult, invoiceValueInCompanyCurrency, rateSelected, selectedCategory, selectedCurrency != null ? selectedCurrency.Symbol : invoice.Currency, null, invoiceValueToReimburse, units, exceptionAsked: exceptionAsked, isNewItem: isNewItem, invoiceDetails: null, guests: guests, invoiceValue: invoiceValue, invoiceDate: invoiceDate);
+            var valueToReimburse = await model.ApplyRulesAndGetInvoiceValueToReimburse(invoice, isToReimburse, rulesResult, invoiceValueInCompanyCurrency, rateSelected, selectedCategory, selectedCurrency != null ? selectedCurrency.Symbol : invoice.Currency, null, invoiceValueToReimburse, units, exceptionAsked: exceptionAsked, isNewItem: isNewItem, invoiceCoworkers: guests, invoiceValue: invoiceValue, selectedDateTime: invoiceDate);
 
             return valueToReimburse ?? 0;
         }
@@ -866,7 +866,7 @@ namespace Bratera.Helpers
                     case RuleType.Mandatory:
                         return new RulesResult(highPriorityRule.Id, RulesResultState.Failure, highPriorityRule.Name, $"{descriptionRule}{budgetExplanationInCurrency}", budgetRuleInCurrency.Item2, budgetRuleInCurrency.Item1, highPriorityRule.RuleType, true);
                     case RuleType.Warning:
-                        return new RulesResult(highPriorityRule.Id, RulesResultState.Warning, highPriorityRule.Name, $"{descriptionRule}{budgetExplanationInCurrency}", budgetRuleInCurrency.Item2, budgetRuleInCurrency.Item1, highPriorityRule.RuleType, unitBudget: highPriorityRule.Unit, showAlertDialog: true);
+                        return new RulesResult(highPriorityRule.Id, RulesResultState.Warning, highPriorityRule.Name, $"{descriptionRule}{budgetExplanationInCurrency}", budgetRuleInCurrency.Item2, budgetRuleInCurrency.Item1, highPriorityRule.RuleType, allowExceptions: null, ruleUnit: highPriorityRule.Unit);
                     case RuleType.ReimbursableByCeiling:
                     case RuleType.ReimbursableByFlatRate:
                         return new RulesResult(highPriorityRule.Id, RulesResultState.Warning, highPriorityRule.Name,
@@ -913,7 +913,7 @@ namespace Bratera.Helpers
             return ruleType == RuleType.ReimbursableByCeiling && ruleIntervals != null && !ruleIntervals.BrokenRuleIntervals.IsNullOrEmpty();
         }
 
-        public static decimal GetValueToReimburseFromRuleWithIntervals(RuleIntervals ruleIntervals, decimal unitsBudget)
+        public static decimal GetValueToReimburseFromRuleWithIntervals(this RuleIntervals ruleIntervals, decimal unitsBudget)
         {
             return (ruleIntervals?.BrokenRuleIntervals?.Sum(v => v.ReimbursedValueInInterval ?? 0) ?? 0) * unitsBudget;
         }

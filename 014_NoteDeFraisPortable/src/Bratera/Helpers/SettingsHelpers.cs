@@ -12,7 +12,7 @@ using Bratera.Service.Common.Model.Mileages;
 
 namespace Bratera.Helpers
 {
-    public static class SettingsHelpers
+    public static partial class SettingsHelpers
     {
         /// <summary>
         /// Settings kept in step between the user and company levels.
@@ -116,7 +116,7 @@ namespace Bratera.Helpers
             return null;
         }
 
-        public static ExpensesInTheFutureConfigurations GetExpensesInTheFutureConfigurations(Dictionary<string, string> companySettings)
+        public static ExpensesInTheFutureConfigurations GetExpensesInTheFutureConfigurations(this Dictionary<string, string> companySettings)
         {
             if (!companySettings.IsNullOrEmpty()
                 && companySettings.TryGetValue("ExpensesInTheFutureConfigurations", out var rawExpensesInTheFutureConfigurations)
@@ -215,7 +215,7 @@ namespace Bratera.Helpers
             return defaultValue;
         }
 
-        public static bool GetReimbursableDefaultValue(Dictionary<string, string> userSettings)
+        public static bool GetReimbursableDefaultValue(this Dictionary<string, string> userSettings)
         {
             // Return transaction reimbursable value ('ToReimburse' setting) or true if the value doesn't exists.
             if (userSettings != null
@@ -229,13 +229,13 @@ namespace Bratera.Helpers
             return true;
         }
 
-        public static bool GetAutoCropUserValue(Dictionary<string, string> userSettings)
+        public static bool GetAutoCropUserValue(this Dictionary<string, string> userSettings)
             => HasSetting(userSettings, "AutoCrop", true);
 
-        public static string GetDefaultPersonalPaymentInstrumentId(Dictionary<string, string> userSettings) =>
+        public static string GetDefaultPersonalPaymentInstrumentId(this Dictionary<string, string> userSettings) =>
             GetSettingValue(userSettings, "DefaultPersonalPaymentInstrumentId");
 
-        public static string GetDefaultProfessionalPaymentInstrumentId(Dictionary<string, string> userSettings) =>
+        public static string GetDefaultProfessionalPaymentInstrumentId(this Dictionary<string, string> userSettings) =>
             GetSettingValue(userSettings, "DefaultProfessionalPaymentInstrumentId");
 
         public static string GetSettingValue(Dictionary<string, string> settings, string settingKey)
@@ -248,7 +248,7 @@ namespace Bratera.Helpers
 
         #region CompanyConfigurationKeyExtractor
 
-        public static bool HasProjects(Dictionary<string, string> companySettings)
+        public static bool HasProjects(this Dictionary<string, string> companySettings)
         {
             var projectType = GetProjectTypeFromCompanyConfig(companySettings);
             return projectType != InvoiceProjectType.None;
@@ -261,7 +261,7 @@ namespace Bratera.Helpers
         /// counts as enabled. A non-empty stored value is compared case-insensitively with
         /// settingValue when one is given, and with "True" otherwise.
         /// </summary>
-        public static bool HasSetting(Dictionary<string, string> companySettings, string settingKey, string settingValue = null)
+        public static bool HasSetting(this Dictionary<string, string> companySettings, string settingKey, string settingValue = null)
         {
             if (companySettings == null
                 || !companySettings.TryGetValue(settingKey, out var configurationStr))
@@ -289,7 +289,7 @@ namespace Bratera.Helpers
         /// instead of true. Any non-empty value other than "True" (case-insensitive) returns false,
         /// so "1" or "yes" mean false.
         /// </summary>
-        public static bool HasSetting(Dictionary<string, string> settings, string setting, bool defaultValue)
+        public static bool HasSetting(this Dictionary<string, string> settings, string setting, bool defaultValue)
         {
             if (!settings.IsNullOrEmpty()
                  && settings.TryGetValue(setting, out var configurationStr)
@@ -300,7 +300,7 @@ namespace Bratera.Helpers
             return defaultValue;
         }
 
-        public static bool HasReimbursable(Dictionary<string, string> companySettings)
+        public static bool HasReimbursable(this Dictionary<string, string> companySettings)
         {
             if (companySettings == null
                 || !companySettings.TryGetValue("HasReimbursableField", out var configurationStr))
@@ -331,7 +331,7 @@ namespace Bratera.Helpers
             return string.IsNullOrEmpty(configurationStr) == false && mobileMileageIncrease != 0;
         }
 
-        public static bool HasBillable(Dictionary<string, string> companySettings)
+        public static bool HasBillable(this Dictionary<string, string> companySettings)
         {
             if (companySettings == null
                 || !companySettings.TryGetValue("HasBillableToClientField", out var configurationStr))
@@ -481,7 +481,7 @@ namespace Bratera.Helpers
         /// <param name="companySettings">the current company settings</param>
         /// <param name="userLocalCountry">the current user country code</param>
         /// <param name="companyCountryCode">the current company country code</param>
-        public static string GetAccountingCountryCode(Dictionary<string, string> companySettings, string userLocalCountry, string companyCountryCode)
+        public static string GetAccountingCountryCode(this Dictionary<string, string> companySettings, string userLocalCountry, string companyCountryCode)
         {
             // A blank user country falls back to the company country even when the setting asks
             // for the local country.
@@ -607,7 +607,7 @@ namespace Bratera.Helpers
             return AddOrUpdateOrDeleteOperationType.Update;
         }
 
-        public static bool IsVehicleRegistrationCertificateMandatory(Dictionary<string, string> companySettings)
+        public static bool IsVehicleRegistrationCertificateMandatory(this Dictionary<string, string> companySettings)
         {
             if (companySettings != null
                 && companySettings.TryGetValue("IsVehicleRegistrationCertificateMandatory", out var configurationStr))
@@ -646,7 +646,7 @@ namespace Bratera.Helpers
             return companySettings != null && companySettings.ContainsKey("HasAdvances");
         }
 
-        public static bool HasManualConsumptionAdvance(Dictionary<string, string> companySettings)
+        public static bool HasManualConsumptionAdvance(this Dictionary<string, string> companySettings)
         {
             if (companySettings != null
                 && companySettings.TryGetValue("HasManualConsumptionAdvance", out var confValue))
@@ -656,7 +656,7 @@ namespace Bratera.Helpers
             return false;
         }
 
-        public static bool HasBookings(Dictionary<string, string> companySettings)
+        public static bool HasBookings(this Dictionary<string, string> companySettings)
         {
             return HasSetting(companySettings, "HasBookings", false);
         }
@@ -727,7 +727,7 @@ namespace Bratera.Helpers
             return VatRegimeEnum.SubjectToVAT;
         }
 
-        public static bool HasWarningOnCIFNIF(Dictionary<string, string> companySettings)
+        public static bool HasWarningOnCIFNIF(this Dictionary<string, string> companySettings)
         {
             return HasSetting(companySettings, "HasWarningOnCIFNIF", false);
         }
@@ -803,7 +803,7 @@ namespace Bratera.Helpers
             return SerializationHelpers.FromSerializedString<UserFeedback>(churnConfiguration);
         }
 
-        public static BankAccountConfig GetBankAccountConfig(Dictionary<string, string> companySettings)
+        public static BankAccountConfig GetBankAccountConfig(this Dictionary<string, string> companySettings)
         {
             if (companySettings != null)
             {
@@ -819,7 +819,7 @@ namespace Bratera.Helpers
             return BankAccountConfig.EmployeeCanNotEditBankAccount;
         }
 
-        public static string GetFullNameStructure(Dictionary<string, string> companySettings)
+        public static string GetFullNameStructure(this Dictionary<string, string> companySettings)
         {
             if (companySettings == null
                 || !companySettings.TryGetValue("FullNameStructure", out var fullNameStructure))
@@ -858,15 +858,15 @@ namespace Bratera.Helpers
 
                     edocConfigDict = new Dictionary<LegalStorageDestination, string>
                     {
-                        {LegalStorageDestination.Edoc, edocLegalStorageConfDtoGlobal.ToSerializedString(serializationType: SerializationType.DotNetIndentedSerialization, includeNullValues: false)}
+                        {LegalStorageDestination.Edoc, edocLegalStorageConfDtoGlobal.ToSerializedString(serializationType: SerializationType.DotNetIndentedSerialization)}
                     };
 
                     // This mutates the caller's dictionary, not a copy.
-                    configurationSettings["HasCDCConfiguration"] = edocConfigDict.ToSerializedString(serializationType: SerializationType.DotNetIndentedSerialization, includeNullValues: false);
+                    configurationSettings["HasCDCConfiguration"] = edocConfigDict.ToSerializedString(serializationType: SerializationType.DotNetIndentedSerialization);
                 }
             }
 
-            return configurationSettings.ToSerializedString(serializationType: SerializationType.DotNetIndentedSerialization, includeNullValues: false);
+            return configurationSettings.ToSerializedString(serializationType: SerializationType.DotNetIndentedSerialization);
         }
 
         public static BankAccountTypeConfig GetBankAccountTypeConfig(Dictionary<string, string> companySettings)
@@ -917,10 +917,10 @@ namespace Bratera.Helpers
         public static void SetLegalStorageDestinationConfig(Dictionary<string, string> partnerOrCompanySettings, Dictionary<LegalStorageDestination, string> destinationDic) =>
             partnerOrCompanySettings["HasCDCConfiguration"] =
                 !destinationDic.IsNullOrEmpty()
-                ? destinationDic.ToSerializedString(serializationType: SerializationType.DotNetIndentedSerialization, includeNullValues: false)
+                ? destinationDic.ToSerializedString(serializationType: SerializationType.DotNetIndentedSerialization)
                 : false.ToString();
 
-        public static LegalStorageDestination? GetLegalStorageDestinationConfig(Dictionary<string, string> companySettings, string userLocalCountryCode)
+        public static LegalStorageDestination? GetLegalStorageDestinationConfig(this Dictionary<string, string> companySettings, string userLocalCountryCode)
         {
             var destinationDic = GetLegalStorageConfig(companySettings);
 
@@ -1084,7 +1084,7 @@ namespace Bratera.Helpers
             return goldOffreLegalStorageConfig;
         }
 
-        public static UserFunction? BillableFlagMandatoryFor(Dictionary<string, string> companySettings)
+        public static UserFunction? BillableFlagMandatoryFor(this Dictionary<string, string> companySettings)
         {
             if (companySettings == null
                 || !companySettings.TryGetValue("BillableFlagIsMandatoryFor", out var configurationStr))
@@ -1155,7 +1155,7 @@ namespace Bratera.Helpers
             return !countryCode.IsNullOrEmpty() && NoteDeFraisPortable.Constants.CountryWithoutVatList.Contains(countryCode, StringComparer.OrdinalIgnoreCase);
         }
 
-        public static Dictionary<string, FieldState> GetCategoryFieldStates(ICategory category)
+        public static Dictionary<string, FieldState> GetCategoryFieldStates(this ICategory category)
         {
             // A category that returns null states falls back to a fresh copy of the default
             // states, so callers may change the result.
@@ -1275,7 +1275,7 @@ namespace Bratera.Helpers
         public static string GetDefaultProjectAdvanceExternalID(Dictionary<string, string> userSettings) =>
             GetSettingValue(userSettings, "DefaultProjectAdvanceExternalID");
 
-        public static Guid? GetProjectDefaultValue(Dictionary<string, string> companySettings, Dictionary<string, string> userSettings, DropDownUseType? projectUseType = null)
+        public static Guid? GetProjectDefaultValue(this Dictionary<string, string> companySettings, Dictionary<string, string> userSettings, DropDownUseType? projectUseType = null)
         {
             var projectKey = "ProjectId";
 
@@ -1326,7 +1326,7 @@ namespace Bratera.Helpers
             return new Guid(projectDefaultValue);
         }
 
-        public static DistanceUnitEnum GetDistanceUnit(Dictionary<string, string> companySettings, Dictionary<string, string> userSettings)
+        public static DistanceUnitEnum GetDistanceUnit(this Dictionary<string, string> companySettings, Dictionary<string, string> userSettings)
         {
             // A user-level unit takes precedence over the company unit.
             var userDistanceUnit = GetDistanceUnitFromSettings(userSettings, "UserMileageDistanceUnit");
@@ -1361,7 +1361,7 @@ namespace Bratera.Helpers
             }
         }
 
-        public static WorkflowTypeEnum GetWorkflowType(Dictionary<string, string> companySettings)
+        public static WorkflowTypeEnum GetWorkflowType(this Dictionary<string, string> companySettings)
         {
             if (companySettings != null && companySettings.TryGetValue("WorkflowType", out var workflowTypeValue))
             {
@@ -1432,7 +1432,7 @@ namespace Bratera.Helpers
             return true;
         }
 
-        public static bool CanUpdateValueInCurrency(Dictionary<string, string> companySettings)
+        public static bool CanUpdateValueInCurrency(this Dictionary<string, string> companySettings)
         {
             if (companySettings != null
                 && companySettings.TryGetValue("CanUpdateValueInCurrency", out var configurationStr))
@@ -1553,7 +1553,7 @@ namespace Bratera.Helpers
                    && !string.IsNullOrEmpty(result) && result.ToLowerInvariant().Equals("true");
         }
 
-        public static bool HasCreditInvoices(Dictionary<string, string> companySettings)
+        public static bool HasCreditInvoices(this Dictionary<string, string> companySettings)
         {
             if (companySettings.IsNullOrEmpty()
                 || !companySettings.TryGetValue("HasCreditInvoices", out var configurationStr))
@@ -1574,7 +1574,7 @@ namespace Bratera.Helpers
             return !string.IsNullOrEmpty(configurationStr) && configurationStr.Equals(bool.TrueString, StringComparison.OrdinalIgnoreCase);
         }
 
-        public static bool HasCreditMileage(Dictionary<string, string> companySettings)
+        public static bool HasCreditMileage(this Dictionary<string, string> companySettings)
         {
             return HasSetting(companySettings, "HasCreditMileage");
         }
@@ -1694,7 +1694,7 @@ namespace Bratera.Helpers
             return HasSetting(companySettings, "HasRulesByDistance");
         }
 
-        public static bool HasPerDiem(Dictionary<string, string> companySettings)
+        public static bool HasPerDiem(this Dictionary<string, string> companySettings)
         {
             return HasSetting(companySettings, "HasPerDiem");
         }
@@ -1704,7 +1704,7 @@ namespace Bratera.Helpers
             return HasSetting(companySettings, "CanAddProPaymentInstrument");
         }
 
-        public static bool HasFraudDetection(Dictionary<string, string> companySettings)
+        public static bool HasFraudDetection(this Dictionary<string, string> companySettings)
         {
             return HasSetting(companySettings, "HasFraudDetection");
         }
@@ -1719,7 +1719,7 @@ namespace Bratera.Helpers
             return HasSetting(companySettings, "CanDuplicateMission");
         }
 
-        public static bool CanNotDeleteInvoiceWithTransactions(Dictionary<string, string> companySettings)
+        public static bool CanNotDeleteInvoiceWithTransactions(this Dictionary<string, string> companySettings)
         {
             return HasSetting(companySettings, "CanNotDeleteInvoiceWithTransactions");
         }
@@ -1744,12 +1744,12 @@ namespace Bratera.Helpers
             return HasSetting(companySettings, "HasSubscription");
         }
 
-        public static bool HasMissionOrder(Dictionary<string, string> companySettings)
+        public static bool HasMissionOrder(this Dictionary<string, string> companySettings)
         {
             return HasSetting(companySettings, "HasMissionOrder");
         }
 
-        public static bool IsMissionOrderContainer(Dictionary<string, string> companySettings)
+        public static bool IsMissionOrderContainer(this Dictionary<string, string> companySettings)
         {
             return HasSetting(companySettings, "IsMissionOrderContainer");
         }
@@ -1810,7 +1810,7 @@ namespace Bratera.Helpers
             return true;
         }
 
-        public static bool HasOnlineContactsOnly(Dictionary<string, string> companySettings)
+        public static bool HasOnlineContactsOnly(this Dictionary<string, string> companySettings)
         {
             if (companySettings == null
                 || !companySettings.TryGetValue("HasOnlineContactsOnly", out var configurationStr))
@@ -2078,7 +2078,7 @@ namespace Bratera.Helpers
             }
             catch (Exception e)
             {
-                Logger.TraceException(e, userMessage: nameof(GetSettingAsListString));
+                Logger.TraceException(e, memberName: nameof(GetSettingAsListString));
                 return new List<string>();
             }
         }
@@ -2098,7 +2098,7 @@ namespace Bratera.Helpers
             }
             catch (Exception e)
             {
-                Logger.TraceException(e, userMessage: nameof(GetSettingAsDictionary));
+                Logger.TraceException(e, memberName: nameof(GetSettingAsDictionary));
                 return new Dictionary<T, U>();
             }
         }
@@ -2146,7 +2146,7 @@ namespace Bratera.Helpers
             return null;
         }
 
-        public static FieldStateEnum GetAttachedFilesFieldStateByElementType(Dictionary<string, string> configurationSettings, ElementType elementType)
+        public static FieldStateEnum GetAttachedFilesFieldStateByElementType(this Dictionary<string, string> configurationSettings, ElementType elementType)
         {
             var attachedFilesFieldState = SettingsHelpers.GetAttachedFilesFieldState(configurationSettings);
 
@@ -2168,7 +2168,7 @@ namespace Bratera.Helpers
             return false;
         }
 
-        public static bool HasMultiStepMileage(Dictionary<string, string> companySettings)
+        public static bool HasMultiStepMileage(this Dictionary<string, string> companySettings)
         {
             if (companySettings != null
                 && companySettings.TryGetValue("HasMultiStepMileage", out var configurationStr))
@@ -2255,17 +2255,17 @@ namespace Bratera.Helpers
             return HasSetting(companySettings, "HasMandatoryRulesByIntervals", false);
         }
 
-        public static bool HasWorkflowByVehicles(Dictionary<string, string> companySettings)
+        public static bool HasWorkflowByVehicles(this Dictionary<string, string> companySettings)
         {
             return HasSetting(companySettings, "HasWorkflowByVehicles", false);
         }
 
-        public static bool HasVirtualCards(Dictionary<string, string> companySettings)
+        public static bool HasVirtualCards(this Dictionary<string, string> companySettings)
         {
             return HasSetting(companySettings, "HasVirtualPayment", false);
         }
 
-        public static bool HasOCRCustomFields(Dictionary<string, string> companySettings)
+        public static bool HasOCRCustomFields(this Dictionary<string, string> companySettings)
         {
             return HasSetting(companySettings, "HasOCRCustomFields", false);
         }
@@ -2290,7 +2290,7 @@ namespace Bratera.Helpers
             return HasSetting(companySettings, "HasGuestsDetection", true);
         }
 
-        public static bool HasAutoCrop(Dictionary<string, string> companySettings)
+        public static bool HasAutoCrop(this Dictionary<string, string> companySettings)
         {
             return HasSetting(companySettings, "HasAutoCrop", true);
         }
@@ -2349,7 +2349,7 @@ namespace Bratera.Helpers
                 }
                 catch (Exception e)
                 {
-                    Logger.TraceException(e, userMessage: nameof(GetIKRatesSetting));
+                    Logger.TraceException(e, memberName: nameof(GetIKRatesSetting));
                     return null;
                 }
             }
@@ -2415,7 +2415,7 @@ namespace Bratera.Helpers
 
             partnerSettings["ActivatedDefaultExportFormatForCompanies"] =
                 defaultExportFormats.ToSerializedString(
-                    serializationType: SerializationType.DotNetIndentedSerialization, includeNullValues: false);
+                    serializationType: SerializationType.DotNetIndentedSerialization);
         }
 
         public static bool HasDefaultExportFormatsForCompanies(Dictionary<string, string> partnerSettings, out string defaultExportFormatsStr)
@@ -2522,7 +2522,7 @@ namespace Bratera.Helpers
         public static bool HasKillBillsIntegration(Dictionary<string, string> settings)
             => HasSetting(settings, "HasKillBillsIntegration", true);
 
-        public static MissionOrderCompanyPolicyConfig GetMissionOrderCompanyPolicy(Dictionary<string, string> settings)
+        public static MissionOrderCompanyPolicyConfig GetMissionOrderCompanyPolicy(this Dictionary<string, string> settings)
         {
             // Any missing, blank or unreadable value gives the shared default policy constant.
             try
@@ -2536,7 +2536,7 @@ namespace Bratera.Helpers
             }
             catch (Exception e)
             {
-                Logger.TraceException(e, userMessage: nameof(GetMissionOrderCompanyPolicy));
+                Logger.TraceException(e, memberName: nameof(GetMissionOrderCompanyPolicy));
             }
 
             return NoteDeFraisPortable.Constants.DefaultODMCompanyPolicyConfiguration;
@@ -2654,7 +2654,7 @@ namespace Bratera.Helpers
                 }
                 catch (Exception ex)
                 {
-                    Logger.TraceException(ex, userMessage: nameof(GetMobilityAllowanceSetting));
+                    Logger.TraceException(ex, memberName: nameof(GetMobilityAllowanceSetting));
                     return null;
                 }
             }
@@ -2686,13 +2686,13 @@ namespace Bratera.Helpers
         public static bool HasCorporateDocuments(Dictionary<string, string> settings)
             => HasSetting(settings, "HasCorporateDocuments", false);
 
-        public static bool CanAddTransactionsWithDisabledCard(Dictionary<string, string> settings)
+        public static bool CanAddTransactionsWithDisabledCard(this Dictionary<string, string> settings)
             => HasSetting(settings, "CanAddTransactionsWithDisabledCard", false);
 
         public static bool ShowVatTaxableAmounts(Dictionary<string, string> settings)
             => HasSetting(settings, "ShowVatTaxableAmounts", false);
 
-        public static bool HasExpenseTypeDetection(Dictionary<string, string> settings)
+        public static bool HasExpenseTypeDetection(this Dictionary<string, string> settings)
             => HasSetting(settings, "HasExpenseType", false);
 
         public static bool HasBillingUsage(Dictionary<string, string> settings)
@@ -2704,7 +2704,7 @@ namespace Bratera.Helpers
         public static bool OptimizeProjectsSync(Dictionary<string, string> settings)
             => HasSetting(settings, "OptimizeProjectsSync", false);
 
-        public static FieldStateEnum GetDepartureFieldState(Dictionary<string, string> settings)
+        public static FieldStateEnum GetDepartureFieldState(this Dictionary<string, string> settings)
         {
             if (!settings.IsNullOrEmpty()
                 && settings.TryGetValue("DepartureFieldState", out var resultValue)
@@ -2717,7 +2717,7 @@ namespace Bratera.Helpers
             return FieldStateEnum.HIDDEN;
         }
 
-        public static bool HasSyncMileageStepsWithODM(Dictionary<string, string> settings)
+        public static bool HasSyncMileageStepsWithODM(this Dictionary<string, string> settings)
             => HasSetting(settings, "SyncMileageStepsWithODM", false);
 
         /// <summary>
@@ -2764,7 +2764,7 @@ namespace Bratera.Helpers
         public static bool CanUseOldApp(Dictionary<string, string> settings)
             => HasSetting(settings, "CanUseOldApp", true);
 
-        public static bool CanUseNewApp(Dictionary<string, string> settings)
+        public static bool CanUseNewApp(this Dictionary<string, string> settings)
             => HasSetting(settings, "CanUseNewApp", false);
 
         public static Guid GetMainAccountCompanyId(Dictionary<string, string> companySettings)

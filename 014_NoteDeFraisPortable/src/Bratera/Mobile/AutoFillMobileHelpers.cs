@@ -3,10 +3,8 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using Bratera.Common;
 using Bratera.Device;
-using Bratera.Foundations.Localization;
 using NoteDeFraisPortable;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Models;
 
 
 namespace Bratera.Mobile

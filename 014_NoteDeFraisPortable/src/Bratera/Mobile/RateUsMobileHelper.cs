@@ -1,8 +1,8 @@
 using NoteDeFraisPortable;
 using NoteDeFraisPortable.Model;
+using Bratera.Foundations.DotNetExtensions;
 using System;
 using System.Collections.Generic;
-using NoteDeFraisPortable.Extension;
 
 namespace Bratera.Mobile
 {

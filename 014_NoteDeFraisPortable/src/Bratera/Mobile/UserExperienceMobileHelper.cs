@@ -1,7 +1,6 @@
 using System;
 using Bratera.Common;
 using Bratera.Device;
-using Bratera.Foundations.Localization;
 using NoteDeFraisPortable.Model;
 
 namespace Bratera.Mobile

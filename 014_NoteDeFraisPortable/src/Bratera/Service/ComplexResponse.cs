@@ -57,11 +57,11 @@ namespace Bratera.Service
             }
             else if (subResponses.Any(response => response.IsSuccess()))
             {
-                return ResultCodeEnum.Warning;
+                return ResultCodeEnum.PartialSuccess;
             }
             else
             {
-                return ResultCodeEnum.GenericError;
+                return ResultCodeEnum.Failed;
             }
         }
 		
@@ -74,7 +74,7 @@ namespace Bratera.Service
 			if (!code.HasValue)
 				code = GetResultCode(subResponses);
 			if (userMessage == null)
-				userMessage = code == ResultCodeEnum.Success || code == ResultCodeEnum.Warning ? "generic.operation.success" : "generic.operation.failed";
+				userMessage = code == ResultCodeEnum.Success || code == ResultCodeEnum.PartialSuccess ? "generic.operation.success" : "generic.operation.failed";
 
 			// Messages are stored as keys and translated only when a localizer is given.
 			return new ComplexResponse<T>(code.Value, userMessage, subResponses).Localized(localizer);

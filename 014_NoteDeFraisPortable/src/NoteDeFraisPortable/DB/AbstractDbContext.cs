@@ -1,5 +1,4 @@
 using System;
-using NoteDeFraisPortable.Info;
 using SQLite.Net;
 using SQLite.Net.Interop;
 

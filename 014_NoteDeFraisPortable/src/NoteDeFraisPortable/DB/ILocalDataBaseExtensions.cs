@@ -1,8 +1,7 @@
 using System;
 using System.Linq;
-using NoteDeFraisPortable.Info;
+using Bratera.Service.Common;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.Extensions;
 using System.Collections.Generic;
 
 namespace NoteDeFraisPortable.DB

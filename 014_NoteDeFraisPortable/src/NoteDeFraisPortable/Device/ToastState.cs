@@ -16,6 +16,12 @@ namespace NoteDeFraisPortable.Device
         /// <summary>
         /// Value 2.
         /// </summary>
-        Info
+        Info,
+        Animate,
+        JustInfo,
+        ErrorConnection,
+        Failed,
+        OK,
+        Warning
     }
 }

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Runtime.Serialization;
-using static Bratera.Foundations.DotNetExtentions.Strings;
 
 namespace NoteDeFraisPortable.Helpers
 {

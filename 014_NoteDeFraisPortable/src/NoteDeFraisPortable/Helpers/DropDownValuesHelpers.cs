@@ -278,7 +278,7 @@ namespace NoteDeFraisPortable.Helpers
             {
                 // Empty-guid text is removed from the stored string before the XML is
                 // deserialized.
-                var customFieldsDeserialized = SerializationHelpers.FromSerializedString<Dictionary<Guid, string>>(customFieldValue.GetCustomFieldsStr().Replace(Guid.Empty.ToString(), null), Bratera.Foundations.Serialization.SerializationType.Xml);
+                var customFieldsDeserialized = SerializationHelpers.FromSerializedString<Dictionary<Guid, string>>(customFieldValue.GetCustomFieldsStr().Replace(Guid.Empty.ToString(), null), SerializationType.Xml);
                 return customFieldsDeserialized;
             }
             return null;

@@ -5,6 +5,7 @@ using Bratera.Common.Taxes;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.PerDiem;
 using NoteDeFraisPortable.Model.Service;
+using Bratera.Service.Common.Model.Mileages;
 
 namespace NoteDeFraisPortable.Helpers
 {

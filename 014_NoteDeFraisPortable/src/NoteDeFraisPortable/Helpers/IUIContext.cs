@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Bratera.Mobile;
 using NoteDeFraisPortable.Localization;
 using NoteDeFraisPortable.Model;
+using Bratera.Service.Common;
 
 namespace NoteDeFraisPortable.Helpers
 {

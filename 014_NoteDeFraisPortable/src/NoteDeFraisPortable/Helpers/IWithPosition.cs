@@ -28,7 +28,7 @@ namespace NoteDeFraisPortable.Helpers
         /// Both flags choose extra checks while the segmented control is built; action, if given,
         /// runs as a callback.
         /// </summary>
-        void SetSegmentControlField(string labelTitle, bool shouldCheckIfTristateSegmentedControl, bool shouldCheckIfHasWorkHomeDistance, Action action = null);
+        void SetSegmentControlField(string labelTitle, bool canBeEdited, bool isMandatory, Action onValidated = null);
 
         string GetValue();
 

@@ -1,9 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 
-using Bratera.Error.Model;
-using Bratera.Foundations.ExchangeRates.Model;
-using Bratera.Service.BackendServices;
 using Bratera.Service.Common;
 
 using NoteDeFraisPortable.Helpers;
@@ -33,7 +30,7 @@ namespace NoteDeFraisPortable.Model
         [PrimaryKey]
         [DataMember]
         [ColumnSettings(ImportColumnType.Guid, false, false, "-", null, PlatformTypes.Backend | PlatformTypes.Web, "Integration.Object.Id", new[] { "Id" })]
-        [ExportableProperty("Integration.Object.Id", 1, platformTypes: PlatformTypes.Backend)]
+        [ExportableProperty("Integration.Object.Id", 1, platform: PlatformTypes.Backend)]
         public Guid Id { get; set; }
 
         /// <summary>

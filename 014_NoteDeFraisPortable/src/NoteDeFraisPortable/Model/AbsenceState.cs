@@ -12,6 +12,8 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         Canceled = 0,
         [EnumMember]
-        Confirmed = 1
+        Confirmed = 1,
+        [EnumMember]
+        Undefined = 2,
     }
 }

@@ -2,12 +2,8 @@ using System;
 using System.Linq.Expressions;
 using System.Runtime.Serialization;
 
-using Bratera.Error.Model;
-using Bratera.Foundations.ExchangeRates.PublicApis;
-using Bratera.Service.BackendServices;
 using Bratera.Service.Common;
 
-using NoteDeFraisPortable.Skins;
 
 namespace NoteDeFraisPortable.Model
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
-using Bratera.Error.Model;
-using Bratera.Foundations.ExchangeRates.Model;
 using Bratera.Service.Common;
 
 namespace NoteDeFraisPortable.Model

@@ -5,8 +5,6 @@ using Bratera.Foundations.Globalization;
 using PCLStorage;
 
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Model.PaymentMethods;
-using NoteDeFraisPortable.Services;
 
 namespace NoteDeFraisPortable.Model
 {

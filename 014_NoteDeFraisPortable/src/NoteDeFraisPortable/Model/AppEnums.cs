@@ -58,7 +58,17 @@ namespace NoteDeFraisPortable.Model
         /// sent over the wire.
         /// </summary>
         [EnumMember]
-        Rejected = 9
+        Rejected = 9,
+        [EnumMember]
+        Absent = 10,
+        [EnumMember]
+        Reached = 11,
+        [EnumMember]
+        PendingValidation = PendingApproval,
+        [EnumMember]
+        Pending = PendingApproval,
+        [EnumMember]
+        ReadyForUse = PreSubmitted,
     }
 
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
@@ -98,7 +108,15 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         Alvonor = 40,
         [EnumMember]
-        Swan = 50
+        Swan = 50,
+        [EnumMember]
+        BudgetCard = Swan,
+        [EnumMember]
+        budget = Swan,
+        [EnumMember]
+        BudgetInsight = Swan,
+        [EnumMember]
+        Virtual = Alvonor,
     }
 
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
@@ -311,6 +329,24 @@ namespace NoteDeFraisPortable.Model
         [OpenApiIgnoreEnum]
         [EnumMember]
         Perdiem = 0x80000,
+        [EnumMember]
+        VehiclePersonal = PersonalVehicle,
+        [EnumMember]
+        VehicleProfessional = ProfessionalVehicle,
+        [EnumMember]
+        MobileContactEmployee = InternalContact,
+        [EnumMember]
+        MobileContactExternal = ExternalContact,
+        [EnumMember]
+        InvoiceItem = Invoice,
+        [EnumMember]
+        CategoryToInvoice = Invoice,
+        [EnumMember]
+        InvoiceForm = Invoice,
+        [EnumMember]
+        InvoiceProjectCategory = Invoice,
+        [EnumMember]
+        Mission_Order_Project = MissionOrder,
     }
 
     /// <summary>
@@ -422,6 +458,8 @@ namespace NoteDeFraisPortable.Model
         ExternalContact = 0x0800,
         [EnumMember]
         Perdiem = 0x1000,
+        [EnumMember]
+        Mission_Order_Project = MissionOrder,
     }
 
     /// <summary>
@@ -696,6 +734,20 @@ namespace NoteDeFraisPortable.Model
         MobileMileage,
         [EnumMember]
         MobileVehicle,
+        [EnumMember]
+        HighInvoice,
+        [EnumMember]
+        HighMileage,
+        [EnumMember]
+        Invoice = MobileInvoice,
+        [EnumMember]
+        NFPhoneFormAddInvoice = MobileInvoice,
+        [EnumMember]
+        Nouveau = MobileInvoice,
+        [EnumMember]
+        Mileage = MobileMileage,
+        [EnumMember]
+        NouveauKM = MobileMileage,
     }
 
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
@@ -747,7 +799,9 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         Project = 2,
         [EnumMember]
-        OCRField = 3
+        OCRField = 3,
+        [EnumMember]
+        Tag = 4,
     }
 
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
@@ -807,7 +861,19 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         MultipleScan = 1,
         [EnumMember]
-        MultiPageScan = 2
+        MultiPageScan = 2,
+        [EnumMember]
+        Save = 3,
+        [EnumMember]
+        Normal = SimpleScan,
+        [EnumMember]
+        None = SimpleScan,
+        [EnumMember]
+        MultiReceipt = MultipleScan,
+        [EnumMember]
+        MultiPage = MultiPageScan,
+        [EnumMember]
+        Multipage = MultiPageScan,
     }
 
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]

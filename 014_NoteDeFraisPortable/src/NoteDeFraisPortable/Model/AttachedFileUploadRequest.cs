@@ -59,6 +59,23 @@ namespace NoteDeFraisPortable.Model
 	{
 		[EnumMember] None = 0,
 		[EnumMember] Camera,
-		[EnumMember] FileExplorer
+		[EnumMember] FileExplorer,
+		[EnumMember] MobileGallery,
+		[EnumMember] Import,
+		[EnumMember] Application,
+		[EnumMember] InApp,
+		[EnumMember] Desktop,
+		[EnumMember] BackOffice,
+		[EnumMember] EmailReconciledWithTransaction,
+		[EnumMember] Scan,
+		[EnumMember] notSet = None,
+		[EnumMember] Photo = Camera,
+		[EnumMember] MobileCamera = Camera,
+		[EnumMember] CameraRolePicker = MobileGallery,
+		[EnumMember] MobileFolder = FileExplorer,
+		[EnumMember] File = FileExplorer,
+		[EnumMember] Pdf = FileExplorer,
+		[EnumMember] Imported = Import,
+		[EnumMember] shared = Application,
 	}
 }

@@ -1,7 +1,5 @@
 using System;
 
-using Bratera.Error.Model;
-using Bratera.Foundations.ExchangeRates.PublicApis;
 
 namespace NoteDeFraisPortable.Model
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Bratera.Common.Categories;
-using Bratera.Common.TaxCodes;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.Globalization;
 using Bratera.Helpers;
@@ -371,7 +369,7 @@ namespace NoteDeFraisPortable.Model
 
       public static decimal GetVatClaimRate(string accountingCountryCode, string invoiceMerchantCountry, decimal? claimRate, string vatClaimRatesStr, DateTime? dateInvoice, bool isPurchaseContext, bool isRecoverable = false)
       {
-         var actualCountryCodeOfDestination = invoiceMerchantCountry.GetCountryCodeFromInvoiceMerchantOverseasCountry();
+         var actualCountryCodeOfDestination = SettingsHelpers.GetCountryCodeFromInvoiceMerchantOverseasCountry(invoiceMerchantCountry);
 
          // A zero rate is returned when either country is missing. It is also returned for a
          // foreign merchant in a non-purchase, non-recoverable context, unless both countries are

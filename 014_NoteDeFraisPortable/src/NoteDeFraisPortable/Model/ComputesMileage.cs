@@ -66,7 +66,7 @@ namespace NoteDeFraisPortable.Model
 
             // convert input string to km, if required
             if (distanceUnit != DistanceUnitEnum.Kilometers && mileageTable.RateType == RateType.PerDistance)
-                currentDistance = MileageHelpers.ConvertDistanceFromMileToKm(mileage: currentDistance);
+                currentDistance = MileageHelpers.ConvertDistanceFromMileToKm(currentDistance);
 
             int[] trips = null;
 
@@ -84,15 +84,15 @@ namespace NoteDeFraisPortable.Model
             var cumulatedDistances = vehicle.ComputeCumulativeDistance(
                                                     yearToUse,
                                                     distanceUnitToUse,
-                                                    getOnlyReimbursableInvoices: computeMileagesInput.GetOnlyReimbursableInvoices,
+                                                    bringOnlyReimbursableInvoices: computeMileagesInput.GetOnlyReimbursableInvoices,
                                                     hasMileagePerPeriod: hasMileagePerPeriod,
                                                     mileageConfigPeriodStartDate: computeMileagesInput.MileageConfigPeriodStartDate,
                                                     mileageConfigPeriodEndDate: computeMileagesInput.MileageConfigPeriodEndDate,
-                                                    pivots: trips,
-                                                    claimDate: computeMileagesInput.Date,
-                                                    cumulType: computeMileagesInput.MileageConfigCumulType,
+                                                    pivotsForIsTripMileage: trips,
+                                                    dateFK: computeMileagesInput.Date,
+                                                    mileageConfigCumulType: computeMileagesInput.MileageConfigCumulType,
                                                     cumulateByIkrateInfo: cumulateByIkrateInfo,
-                                                    invoiceIdBeingEdited: computeMileagesInput.InvoiceIdBeingEdited);
+                                                    editedInvoiceId: computeMileagesInput.InvoiceIdBeingEdited);
 
             // The edited invoice's own distance is taken out of the cumulated totals so it is not
             // counted twice when its new distance is added.

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Bratera.Core;
 using NoteDeFraisPortable.Helpers;
-using Bratera.Common.Presence;
 
 namespace NoteDeFraisPortable.Model
 {

@@ -1,8 +1,8 @@
-using Bratera.Common.Categories;
 using Bratera.Common.Taxes;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.Globalization;
 using Bratera.Service.Common;
+using Bratera.Service.Common.Model.Mileages;
 using Bratera.Service.Common.Abstractions;
 using Bratera.Service.Common.Model;
 using Newtonsoft.Json;
@@ -10,9 +10,6 @@ using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model.Card;
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Model.Service;
-using NoteDeFraisPortable.Resources;
-using NoteDeFraisPortable.Service.Implementation;
-using NoteDeFraisPortable.ViewModel;
 using Sentry;
 using System;
 using System.Collections.Generic;
@@ -446,11 +443,11 @@ namespace NoteDeFraisPortable.Model
                 {
                     // The currency decides the number pattern, for example how many decimals are
                     // shown.
-                    string format = ViewModel.ViewModel.GetCurrencyFormatPattern(Currency);
+                    string format = ViewModel.GetCurrencyFormatPattern(Currency);
                     // The culture comes from LocContext's language, or "FR" when there is no
                     // context. When that lookup yields null, the current user's culture is used. A
                     // null Value formats as zero.
-                    return Value.GetValueOrDefault().ToString(format, BaseLocalizedResourceManager.GetCultureInfo(LocContext?.UserLanguage ?? "FR", null) ?? ViewModel.ViewModel.Current?.User?.GetCulture());
+                    return Value.GetValueOrDefault().ToString(format, BaseLocalizedResourceManager.GetCultureInfo(LocContext?.UserLanguage ?? "FR", null) ?? ViewModel.Current?.User?.GetCulture());
                 }
             }
         }

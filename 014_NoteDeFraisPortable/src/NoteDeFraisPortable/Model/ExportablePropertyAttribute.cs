@@ -37,13 +37,21 @@ namespace NoteDeFraisPortable.Model
     /// <summary>
     /// By default a column is exported on Backend and Web only; pass platform to include others.
     /// </summary>
-    public ExportablePropertyAttribute(string columnName, int order, bool isNestedClass = false, PlatformTypes platform = PlatformTypes.Backend | PlatformTypes.Web, string companySettingCondition = null)
+    public ExportablePropertyAttribute(string columnName, int order = 0, bool isNestedClass = false, PlatformTypes platform = PlatformTypes.Backend | PlatformTypes.Web, string companySettingCondition = null)
     {
       ColumnNameKey = columnName;
       Order = order;
       IsNestedClass = isNestedClass;
       PlatformType = platform;
       CompanySettingCondition = companySettingCondition;
+    }
+
+    /// <summary>
+    /// Same as above, for callers naming the arguments groupKey, order and platforms.
+    /// </summary>
+    public ExportablePropertyAttribute(string groupKey, int order, PlatformTypes platforms)
+      : this(groupKey, order, false, platforms)
+    {
     }
 
     public string ColumnNameToDisplay

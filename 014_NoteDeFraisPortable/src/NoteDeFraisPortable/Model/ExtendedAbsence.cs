@@ -2,9 +2,7 @@ using System;
 using System.Runtime.Serialization;
 
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Skins;
 using Bratera.Common.Taxes;
-using Bratera.Foundations.ExchangeRates.PublicApis;
 using Bratera.Service.Common;
 
 using Newtonsoft.Json;

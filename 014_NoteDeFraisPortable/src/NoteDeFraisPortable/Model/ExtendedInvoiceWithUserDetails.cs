@@ -189,6 +189,18 @@ namespace NoteDeFraisPortable.Model
 			SetOwnerData(owner);
 		}
 
+		/// <summary>
+		/// Builds the invoice as the base constructor does, then copies the owner details.
+		/// </summary>
+		public ExtendedInvoiceWithUserDetails(IInvoiceBase invoice, Category category, ExtendedMission mission, PaymentInstrument paymentInstrument, Project project,
+			LocContext locContext, string userCurrencyOverride, bool isUserAllowedToUse, UserAndLogin owner, SupplierInDb supplier, Vehicle vehicle,
+			decimal? deductedValueFromAdvance, Dictionary<string, string> companySubsidiaryConfigSettings = null)
+				: base(invoice, category, mission, paymentInstrument, project, locContext, userCurrencyOverride, isUserAllowedToUse, owner, supplier, vehicle,
+					companySubsidiaryConfigSettings: companySubsidiaryConfigSettings, deductedValueFromAdvance: deductedValueFromAdvance)
+		{
+			SetOwnerData(owner);
+		}
+
 		[DataMember]
 		public string OwnerMail { get; set; }
 

@@ -2,33 +2,21 @@ using Bratera.Common.Taxes;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.Globalization;
 using Bratera.Helpers;
-using Bratera.Helpers.Customization;
 using Bratera.Service;
 using Bratera.Service.Common;
 using Bratera.Service.Common.Model;
-using Bratera.Service.Common.Model.Attachedfiles;
-using Bratera.Service.Common.Model.CustomFields;
 using Bratera.Service.Common.Model.Mileages;
-using Bratera.Service.Common.Abstractions.Model.Invoices;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model.CrossGuestControl;
 using NoteDeFraisPortable.Model.DB;
-using NoteDeFraisPortable.Model.IWithImageFeatures;
 using NoteDeFraisPortable.WebService;
 using Newtonsoft.Json;
-using GarvoDexWS.SendPep.API_Portable.Model.CustomFields;
-using Service.Common.Model;
 using SQLite.Net.Attributes;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
-using Bratera.Service.Common.Abstractions.Model;
-using Bratera.Service.Common.Abstractions.Model.CustomFields;
-using Bratera.Service.Common.Abstractions.Model.Mission;
-using Bratera.Service.Common.Abstractions.Wf;
-using Bratera.Service.Common.Abstractions.Model.Workflows.Input;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -60,7 +48,7 @@ namespace NoteDeFraisPortable.Model
             Tags = tags;
         }
 
-        public ExtendedMission(Mission mission, LocContext locContext, string userCurrencySymbol, bool? overrideHasExternalProjectValidator, List<ExtendedInvoice> invoicesList = null, bool isUserAllowedToUse = true,
+        public ExtendedMission(Mission mission, LocContext locContext, string userCurrencySymbol, bool? overrideHasExternalProjectValidator = null, List<ExtendedInvoice> invoicesList = null, bool isUserAllowedToUse = true,
             MissionState? missionState = null, bool? hasInvoiceWithPendingTransactions = null):
             this(invoicesList, userCurrencySymbol)
         {
@@ -538,7 +526,7 @@ namespace NoteDeFraisPortable.Model
             ValidationOrRejectionMessage = locManager.GetLocalizedString("mission.rejectedWithMessageWithDelegatedUser", delegatedUserFullName, userFullName, latestEvent.EventDate.ToLocalizedShortDateString(BaseLocalizedResourceManager.GetCultureInfo(locContext?.UserLanguage) ?? ViewModel.Current.User.GetCulture()), latestEvent.Details);
         }
 
-        public Comment TryGetLatestValidationOrRejectionComment(Wf.Event wfElementEvent)
+        public Comment TryGetLatestValidationOrRejectionComment(Event wfElementEvent)
         {
             // Only an invoice event whose type equals the service-sourced event type for this
             // state can carry a matching comment.
@@ -557,7 +545,7 @@ namespace NoteDeFraisPortable.Model
             return null;
         }
 
-        public void SetValidationOrRejectionMessage(Wf.Event latestEvent)
+        public void SetValidationOrRejectionMessage(Event latestEvent)
         {
             var locManager = GetLocalizationManager();
             var comment = TryGetLatestValidationOrRejectionComment(latestEvent);
@@ -853,7 +841,7 @@ namespace NoteDeFraisPortable.Model
                 // local currency is used only when there is no current user.
                 ValueToReimburseInLocalCurrency = filteredInvoice.Sum(filtredInvoice =>
                      InvoicesHelpersExtenstions.ComputeValueToReimburseInLocalCurrency(filtredInvoice.GetValueToReimburse(), filtredInvoice.ValueInCurrency, filtredInvoice.ValueInLocalCurrency,
-                                                                                                                        localCurrency: currency ?? filtredInvoice.LocalCurrency));
+                                                                                                                        currency: currency ?? filtredInvoice.LocalCurrency));
             }
         }
 
@@ -1153,12 +1141,12 @@ namespace NoteDeFraisPortable.Model
         /// Self-approval needs the user to be self-manager, an approve/reject workflow or
         /// self-reviewer rights, and no external project validator on any invoice.
         /// </summary>
-        public bool UserCanAutoValidate(IViewModel model, Service.Common.LoginResult user) => user.IsSelfManager && (model.CompanySettings.GetWorkflowType() == WorkflowTypeEnum.ApproveReject || user.GetIsSelfReviewer()) && !HasExternalProjectValidator;
+        public bool UserCanAutoValidate(IViewModel model, Bratera.Service.Common.LoginResult user) => user.IsSelfManager && (model.CompanySettings.GetWorkflowType() == WorkflowTypeEnum.ApproveReject || user.GetIsSelfReviewer()) && !HasExternalProjectValidator;
 
         /// <summary>
         /// Auto-close also requires that the user has no accountant or is their own accountant.
         /// </summary>
-        public bool UserCanAutoClose(Service.Common.LoginResult user, bool canManagerExportToAccountant) => CanClose && (user.Accountant_Id == null || user.Accountant_Id == user.Id) && user.IsSelfManager && canManagerExportToAccountant;
+        public bool UserCanAutoClose(Bratera.Service.Common.LoginResult user, bool canManagerExportToAccountant) => CanClose && (user.Accountant_Id == null || user.Accountant_Id == user.Id) && user.IsSelfManager && canManagerExportToAccountant;
 
         decimal? GetInvoicesTransctionsSumInCurrency(List<ExtendedInvoice> listInvoices)
         {

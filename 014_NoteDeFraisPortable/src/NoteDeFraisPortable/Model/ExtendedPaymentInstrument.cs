@@ -48,7 +48,7 @@ namespace NoteDeFraisPortable.Model
 		[DataMember(IsRequired = false, EmitDefaultValue = false)]
 		public string OwnerLastName { get; set; }
 
-		[DataMember(IsRequired = false, EmitDefaultValue = false), ExportableProperty("GenExport.DefaultKeys.OwnerFullName", 3, false, Bratera.Service.Common.PlatformTypes.Backend | Bratera.Service.Common.PlatformTypes.Web)]
+		[DataMember(IsRequired = false, EmitDefaultValue = false), ExportableProperty("GenExport.DefaultKeys.OwnerFullName", 3, false, PlatformTypes.Backend | PlatformTypes.Web)]
 		public string OwnerFullName
 		{
 			get
@@ -79,10 +79,10 @@ namespace NoteDeFraisPortable.Model
 		[DataMember(IsRequired = false, EmitDefaultValue = false)]
 		public ExternalUserType OwnerExternalUserType { get; set; }
 
-		[DataMember(IsRequired = false, EmitDefaultValue = false), ExportableProperty("GenExport.DefaultKeys.OwnerMail", 4, false, Bratera.Service.Common.PlatformTypes.Backend | Bratera.Service.Common.PlatformTypes.Web)]
+		[DataMember(IsRequired = false, EmitDefaultValue = false), ExportableProperty("GenExport.DefaultKeys.OwnerMail", 4, false, PlatformTypes.Backend | PlatformTypes.Web)]
 		public string OwnerMail { get; set; }
 
-		[DataMember(IsRequired = false, EmitDefaultValue = false), ExportableProperty("GenExport.PaymentInstrument.PayId", 5, false, Bratera.Service.Common.PlatformTypes.Backend | Bratera.Service.Common.PlatformTypes.Web)]
+		[DataMember(IsRequired = false, EmitDefaultValue = false), ExportableProperty("GenExport.PaymentInstrument.PayId", 5, false, PlatformTypes.Backend | PlatformTypes.Web)]
 		public string PayId { get; set; }
 
 		/// <summary>

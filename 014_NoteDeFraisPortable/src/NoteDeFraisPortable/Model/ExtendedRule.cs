@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Bratera.Common.Categories;
 using Bratera.Service.Common;
 using Bratera.Helpers;
 using NoteDeFraisPortable.Helpers;
@@ -141,7 +140,7 @@ namespace NoteDeFraisPortable.Model
             this.AbsenceTypes = rule.AbsenceTypes;
 		}
 
-		[DataMember, ExportableProperty("Integration.Object.Tags", 6, false, Bratera.Service.Common.PlatformTypes.Backend | Bratera.Service.Common.PlatformTypes.Web)]
+		[DataMember, ExportableProperty("Integration.Object.Tags", 6, false, PlatformTypes.Backend | PlatformTypes.Web)]
 		public List<Tag> Tags { get; set; }
 
 		[DataMember]
@@ -159,10 +158,10 @@ namespace NoteDeFraisPortable.Model
 		[DataMember]
 		public string RuleCategoryIcon { get; set; }
 
-		[DataMember, ExportableProperty("GenExport.DefaultKeys.Currency", 5, false, Bratera.Service.Common.PlatformTypes.Backend | Bratera.Service.Common.PlatformTypes.Web)]
+		[DataMember, ExportableProperty("GenExport.DefaultKeys.Currency", 5, false, PlatformTypes.Backend | PlatformTypes.Web)]
 		public string RuleCurrency { get; set; }
 
-		[DataMember, ExportableProperty("GenExport.Rule.Budget", 4, false, Bratera.Service.Common.PlatformTypes.Backend | Bratera.Service.Common.PlatformTypes.Web)]
+		[DataMember, ExportableProperty("GenExport.Rule.Budget", 4, false, PlatformTypes.Backend | PlatformTypes.Web)]
 		public decimal? RuleBudget { get; set; }
 
         /// <summary>

@@ -6,7 +6,6 @@ using Bratera.Service.Common;
 using NoteDeFraisPortable.Helpers;
 using Newtonsoft.Json;
 using NoteDeFraisPortable.Model.Integrations.Imports;
-using Bratera.Service.Common.CustomFieldsValues;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -41,10 +40,10 @@ namespace NoteDeFraisPortable.Model
             this.SkipConditions = skipConditions;
         }
 
-        [DataMember, ColumnSettings(ImportColumnType.Mail, false, false, "-", null, Bratera.Service.Common.PlatformTypes.Backend | Bratera.Service.Common.PlatformTypes.Web, "Integration.Object.AdditionalValidatorMail0", "ValidatorMail-", "Integration.Object.AdditionalValidatorMail", DescriptionKey = "GenExport.Project.AdditionalValidatorMail0.Description"), ExportableProperty("Integration.Object.AdditionalValidatorMail0", 1, false, Bratera.Service.Common.PlatformTypes.Backend | Bratera.Service.Common.PlatformTypes.Web)]
+        [DataMember, ColumnSettings(ImportColumnType.Mail, false, false, "-", null, PlatformTypes.Backend | PlatformTypes.Web, "Integration.Object.AdditionalValidatorMail0", "ValidatorMail-", "Integration.Object.AdditionalValidatorMail", DescriptionKey = "GenExport.Project.AdditionalValidatorMail0.Description"), ExportableProperty("Integration.Object.AdditionalValidatorMail0", 1, false, PlatformTypes.Backend | PlatformTypes.Web)]
         public string Mail { get; set; }
 
-        [DataMember, ColumnSettings(ImportColumnType.String, false, false, "-", null, Bratera.Service.Common.PlatformTypes.Backend | Bratera.Service.Common.PlatformTypes.Web, "Integration.Object.AdditionalValidatorPayId0", "ValidatorPayId-", "Integration.Object.AdditionalValidatorPayId", DescriptionKey = "GenExport.Project.AdditionalValidatorSerialNumber0.Description"), ExportableProperty("Integration.Object.AdditionalValidatorPayId0", 2, false, Bratera.Service.Common.PlatformTypes.Backend | Bratera.Service.Common.PlatformTypes.Web)]
+        [DataMember, ColumnSettings(ImportColumnType.String, false, false, "-", null, PlatformTypes.Backend | PlatformTypes.Web, "Integration.Object.AdditionalValidatorPayId0", "ValidatorPayId-", "Integration.Object.AdditionalValidatorPayId", DescriptionKey = "GenExport.Project.AdditionalValidatorSerialNumber0.Description"), ExportableProperty("Integration.Object.AdditionalValidatorPayId0", 2, false, PlatformTypes.Backend | PlatformTypes.Web)]
         public string PayId { get; set; }
 
         [DataMember]
@@ -60,7 +59,7 @@ namespace NoteDeFraisPortable.Model
         /// Computed from AssignedRules and read-only, so importing this column cannot set it; null
         /// when no rules are assigned.
         /// </summary>
-        [DataMember(IsRequired = false, EmitDefaultValue = false), ColumnSettings(ImportColumnType.String, false, false, "-", null, Bratera.Service.Common.PlatformTypes.Backend | Bratera.Service.Common.PlatformTypes.Web, "Integration.Object.AdditionalValidatorRulesExternalIdToAssign0", "RulesExternalIdsToAssign-", "Integration.Object.AdditionalValidatorRulesExternalIdToAssign", DescriptionKey = "GenExport.Project.AdditionalValidatorRulesKey0.Description"), ExportableProperty("Integration.Object.AdditionalValidatorRulesExternalIdToAssign0", 5, false, Bratera.Service.Common.PlatformTypes.Backend | Bratera.Service.Common.PlatformTypes.Web)]
+        [DataMember(IsRequired = false, EmitDefaultValue = false), ColumnSettings(ImportColumnType.String, false, false, "-", null, PlatformTypes.Backend | PlatformTypes.Web, "Integration.Object.AdditionalValidatorRulesExternalIdToAssign0", "RulesExternalIdsToAssign-", "Integration.Object.AdditionalValidatorRulesExternalIdToAssign", DescriptionKey = "GenExport.Project.AdditionalValidatorRulesKey0.Description"), ExportableProperty("Integration.Object.AdditionalValidatorRulesExternalIdToAssign0", 5, false, PlatformTypes.Backend | PlatformTypes.Web)]
         public List<string> AssignedRulesExternalIds => AssignedRules?.Select(r => r.ExternalId)?.ToList();
 
         /// <summary>

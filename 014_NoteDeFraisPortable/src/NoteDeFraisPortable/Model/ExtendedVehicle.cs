@@ -15,7 +15,6 @@ using Newtonsoft.Json;
 using NoteDeFraisPortable.Model.Service;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Service.Common.Model;
-using NoteDeFraisPortable.Model.Db;
 namespace NoteDeFraisPortable.Model
 {
     /// <summary>
@@ -737,6 +736,36 @@ namespace NoteDeFraisPortable.Model
         public List<Guid> GetExternalValidators(UserAndLogin caller)
         {
             throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// The vehicle event that leads to the current state; on the owner's first submit an already
+        /// approved vehicle counts as auto approved.
+        /// </summary>
+        public EventType GetEventTypeFromStateAndEventSource(WorkflowTypeEnum? workflowType, bool? hasReviewer, bool? isOwnerFirstSubmitAction, EventSource eventSource)
+        {
+            if (isOwnerFirstSubmitAction == true)
+                return State == VehicleState.Approved ? EventType.AutoApproveVehicle : EventType.SubmitVehicle;
+            switch (State)
+            {
+                case VehicleState.Ready:
+                    return EventType.PreSubmitVehicle;
+                case VehicleState.Submitted:
+                    return EventType.SubmitVehicle;
+                case VehicleState.Approved:
+                    return EventType.ApproveVehicle;
+                case VehicleState.Rejected:
+                    return EventType.RejectVehicle;
+                case VehicleState.Active:
+                    return EventType.ValidateVehicle;
+                default:
+                    return EventType.DisableVehicle;
+            }
+        }
+
+        public string GetIdStr()
+        {
+            return "vehicleId";
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Runtime.Serialization;
+using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.Globalization;
 using Bratera.Service.Common;
 using NoteDeFraisPortable.Helpers;

@@ -11,7 +11,6 @@ using System.Runtime.Serialization;
 using NoteDeFraisPortable.WebService;
 using Bratera.Helpers;
 using NoteDeFraisPortable.Model.Payment;
-using Bratera.Service.Common.Model.Common;
 using Bratera.Service;
 
 namespace NoteDeFraisPortable.Model {
@@ -373,6 +372,13 @@ namespace NoteDeFraisPortable.Model {
 
         public string GetIdStr() {
             return "EmployeeBudgetId";
+        }
+
+        /// <summary>
+        /// A budget has no project approvers, so, as for vehicles, there are no external ones to ask for.
+        /// </summary>
+        public List<Guid> GetExternalValidators(UserAndLogin caller) {
+            throw new NotSupportedException();
         }
 
         void ResetAvailableAmount() {

@@ -70,7 +70,7 @@ namespace NoteDeFraisPortable.Model
 
         public static void SetFieldsStates(this ICategory category, SpecialFields fieldStates)
         {
-            category.FieldsStatesStr = fieldStates.ToSerializedString(compress: false);
+            category.FieldsStatesStr = fieldStates.ToSerializedString();
         }
 
         public static SpecialFields GetFieldsStates(this ICategory category)
@@ -106,7 +106,7 @@ namespace NoteDeFraisPortable.Model
         {
             // Same exact, case-sensitive entry test as IsMeal, so the two stay in step.
             var categoryMeal = category?.PrimitiveCategories?.Split(',').FirstOrDefault(p => p == "restaurant" || p == "food" || p == "bar" || p == "cafe");
-            return (mealsDetails != null && mealsDetails.GetMealTime() == Bratera.Service.Common.DayTime.Lunch) || 
+            return (mealsDetails != null && mealsDetails.GetMealTime() == Bratera.Service.Common.MealTime.Lunch) || 
                 (!string.IsNullOrWhiteSpace(categoryMeal) &&
                 (string.IsNullOrWhiteSpace(category.SpecialFieldsStr) || category.HasLunchTimeConstraints()));
         }

@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Bratera.Service.Common;
+using Bratera.Service.Common.Model.Mileages;
 using NoteDeFraisPortable.Helpers;
 using Bratera.Foundations.DotNetExtensions;
-using Bratera.Service.Common.Taxes;
 using Bratera.Common.Taxes;
-using Bratera.Common.Categories.Model;
 using Newtonsoft.Json;
-using Bratera.Core;
 using Bratera.Foundations.ExchangeRates;
-using Bratera.Common.ImageToolKit;
-using Bratera.Foundations.Logger.Abstractions;
 using Bratera.Foundations.ImageToolKit;
 using Bratera.Foundations.Globalization;
 

@@ -164,7 +164,7 @@ namespace NoteDeFraisPortable.Model
         /// </summary>
         public string SetMileageConfigurations(List<MileagesConfiguration> mileagesConfiguration)
         {
-            return MileageConfigurationsStr = SerializationHelpers.ToSerializedString(mileagesConfiguration, IsWebFormat: false);
+            return MileageConfigurationsStr = SerializationHelpers.ToSerializedString(mileagesConfiguration);
         }
     }
 

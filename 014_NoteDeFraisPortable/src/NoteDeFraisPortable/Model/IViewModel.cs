@@ -5,9 +5,7 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Bratera.Common;
-using Bratera.Common.Currency;
 using Bratera.Device;
-using Bratera.Foundations.DotNetExtensions.FileAndDirectory;
 using Bratera.Foundations.ExchangeRates;
 using Bratera.Foundations.ExchangeRates.Models;
 using Bratera.Foundations.Globalization;
@@ -19,20 +17,13 @@ using Bratera.Service.Client;
 using Bratera.Service.Common;
 using Bratera.Service.Common.Abstractions;
 using Bratera.Service.Common.Exceptions;
-using Bratera.Service.Common.Json;
-using Bratera.Service.Common.Mobile;
 using Bratera.Service.Common.Model;
 using Bratera.Service.Common.Model.Mileages;
-using Bratera.Service.Common.Model.Supplier;
 using Bratera.Service.Common.ModelExtensions;
-using Bratera.Service.Common.Projects;
-using Bratera.Service.Common.TripStep;
 using NoteDeFraisPortable.Archiving;
-using NoteDeFraisPortable.Devices;
 using NoteDeFraisPortable.Device;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Helpers.Interfaces;
-using NoteDeFraisPortable.Mobile.Requests.SignUp;
 using NoteDeFraisPortable.Model.Card;
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Model.Mileage;
@@ -40,13 +31,11 @@ using NoteDeFraisPortable.Model.Payment;
 using NoteDeFraisPortable.Model.PerDiem;
 using NoteDeFraisPortable.Model.SocialSSO;
 using NoteDeFraisPortable.Mobile.Utils;
-using NoteDeFraisPortable.Signup;
-using NoteDeFraisPortable.ViewModels;
-using NoteDeFraisPortable.VirtualCard;
 using NoteDeFraisPortable.WebService;
 using NoteDeFraisPortable.WebService.Card;
 using NoteDeFraisPortable.WebService.WebAuthenticator;
 using Xamarin.Essentials;
+using NoteDeFraisPortable.WebService.Vehicles;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -317,7 +306,7 @@ namespace NoteDeFraisPortable.Model
         Task<Stream> CreateFileAndGetStream(string fileName);
         Task<Stream> CreateImageFileAndGetStream(Guid id, string suffix = null);
         Task<UpdateVehicleStateResponse> CreateOrUpdateAndSubmitVehicle(Vehicle vehicle);
-        ValidationResult CustomFieldFieldValidation(Dictionary<Guid, string> customFieldsValue, string errorTitle);
+        ValidationResult CustomFieldFieldValidation(Dictionary<Guid, string> customFieldsValue, string errorTitle = null);
         bool DefaultIsToReimburse(PaymentInstrument paymentInstrument);
         /// <summary>
         /// objectIsNewItem is required here, unlike in AddAttachedFile, so every caller must state
@@ -416,7 +405,7 @@ namespace NoteDeFraisPortable.Model
         List<Category> GetCategoriesListFromStr(List<string> categoryIdsStr, List<Category> allAssignableCategories);
         Category GetCategory(Guid id);
         Category GetCategory(string id);
-        Task<CompaniesSearchResultResponse> GetCompaniesAutoCompleteList(string companyName, string selectedLanguage, string dUNSNumber = null, string country = null, string vatNumber = null);
+        Task<CompaniesSearchResultResponse> GetCompaniesAutoCompleteList(string companyName, string selectedLanguage, string siret = null, string country = null, string vatNumber = null);
         ContactCompany GetCompanyContact(Guid id);
         Task<ContactCompany> GetCompanyContact(string name);
         /// <summary>
@@ -472,7 +461,7 @@ namespace NoteDeFraisPortable.Model
         /// invoiceDates is a params array, so a call may pass no dates at all. The implementation
         /// then receives an empty array, not null.
         /// </summary>
-        List<CustomFieldValue> GetCustomFieldsValues(CustomField customField, Dictionary<Guid, string> invoiceCustomFields, bool? isMileage, bool? isPerdiem, CustomFieldContext? customFieldContext = null, Guid? projectId = null, List<Guid> selectedCustomFieldValuesIds = null, params DateTime?[] invoiceDates);
+        List<CustomFieldValue> GetCustomFieldsValues(CustomField customField, Dictionary<Guid, string> invoiceCustomFields, bool? isMileage, bool? isPerdiem, CustomFieldContext? customFieldContext = null, Guid? projectId = null, List<Guid> selectedCustomFieldValuesIds = null, params DateTime?[] selectedDates);
         CustomFieldValue GetCustomFieldValueById(CustomField customField, string customFieldValueIdStr, IWithCustomFields elementWithCustomFields);
         Task<Stream> GetCustomLogoStream();
         string GetDateFormat(DateTime date);
@@ -492,7 +481,7 @@ namespace NoteDeFraisPortable.Model
         /// </summary>
         Project GetDefaultProject(bool? isMileage, bool? isPerdiem, DropDownUseType? projectUseType = null, CustomFieldContext? customFieldContext = null, params DateTime?[] invoiceDates);
         Task<string> GetDefaultRate(Currency invoiceCurrency, string destinationCurrency, DateTime? invoiceDateInvoice);
-        object GetDefaultValueOf(string invoiceComponent, bool? isInvoiceToReimburse);
+        object GetDefaultValueOf(string invoiceComponent, bool? isInvoiceToReimburse = null);
         ExtendedVehicle GetDefaultVehicle(List<ExtendedVehicle> vehicles);
         MissionType GetDefautMissionType();
         Task<ListAndPagesCountResponse<ExtendedDelegatedUser>> GetDelegatedUsersWithPaging(string userToken);
@@ -614,9 +603,9 @@ namespace NoteDeFraisPortable.Model
         /// The cancellationToken defaults to none, so an uncancelled call runs to completion.
         /// </summary>
         Task<TraceRouteDataResponse> GetRouteFromGoogleMaps(List<BasicTripStep> tripsteps, VehicleType vehicleType, CancellationToken cancellationToken = default);
-        Country GetSelectedCountry(bool isNewItem, Country countryFromSelector, string invoiceCountryCode, Country selectedCountry);
+        Country GetSelectedCountry(bool isNewItem, Country countryFromSelector, string invoiceCountryCode, Country selectedCountry = null);
         List<Guest> GetSelectedCoworkers(List<Guest> coworkersFromSelector, List<Guest> invoiceCoworkers, List<Guest> selectedCoworkers);
-        Currency GetSelectedCurrency(bool isNewItem, Currency currencyFromSelector, string invoiceCurrencySymbol, Currency selectedCurrency, Country countryFromSelector = null);
+        Currency GetSelectedCurrency(bool isNewItem, Currency currencyFromSelector, string invoiceCurrencySymbol, Currency selectedCurrency = null, Country countryFromSelector = null);
         DateTime? GetSelectedDateWithInvoiceTime(Invoice invoice, DateTime? selectedDate);
         Project GetSelectedProject(Project projectFromSelector, Guid? invoiceProjectId, Project selectedProject, bool? isMileage, bool? isPerdiem, bool? isReadOnly, CustomFieldContext? customFieldContext = null, params DateTime?[] selectedDates);
         decimal? GetSelectedReimbursementRate(Category category, List<decimal> selectedCategoryReimbursementRatesList, decimal? selectedRate);
@@ -685,7 +674,7 @@ namespace NoteDeFraisPortable.Model
         string GetWhyItemIsReadOnly(Invoice invoice);
         Tuple<bool, bool> HandleInvoiceLegalArchivingLockDisplay(Invoice invoice);
         bool HasAccessToAddInvoice();
-        bool HasAnyAssignableProject(bool? isMileage, bool? isPerdiem, params DateTime?[] invoiceDates);
+        bool HasAnyAssignableProject(bool? isMileage = null, bool? isPerdiem = null, params DateTime?[] invoiceDates);
         bool HasAnyClosedMission();
         bool HasAttachedFilesInMemory<T>() where T : class, new();
         bool HasBookings();
@@ -736,7 +725,7 @@ namespace NoteDeFraisPortable.Model
         bool IsEligibleProject(Guid? projectId, bool? isMileage, bool? isPerdiem, CustomFieldContext? customFieldContext = null, params DateTime?[] invoiceDates);
         bool IsEligibleVehicleAssignment(ExtendedVehicle vehicle, bool filterPerDate, List<VehicleAssignment> activeVehicleAssignments, List<VehicleAssignment> vehicleAssignments, List<Guid> vehicleAssigmentsIds);
         bool IsBrateraCardAutoSuspended();
-        bool IsFieldMandatory(string field, IEnumerable<string> listHiddenFieldsForAllCatgories, Category category, Country country, bool shouldCheckFields);
+        bool IsFieldMandatory(string field, IEnumerable<string> listHiddenFieldsForAllCatgories, Category category, Country country, bool shouldCheckFields = true);
         bool IsFieldTypeRequiresMaxLength(FieldTypeEnum fieldType);
         bool IsFrenchLanguage();
         bool IsFullFRMealDetails();
@@ -806,7 +795,7 @@ namespace NoteDeFraisPortable.Model
         /// forUserSwitch and cannotUseApp change what logout does. navigateToLoginPage controls
         /// whether the login page is shown afterwards.
         /// </summary>
-        Task Logout(bool navigateToLoginPage, bool forUserSwitch, object context = null, bool cannotUseApp = false);
+        Task Logout(bool navigateToLoginPage, bool forUserSwitch = false, object context = null, bool cannotUseApp = false);
         bool MissionHasBudgetField();
         bool MissionHasPendingTransaction(ExtendedMission mission);
         Task<bool> MobilePayment(string userToken, OfferType offerType, string transactionReceipt, int activeUsers);
@@ -840,7 +829,7 @@ namespace NoteDeFraisPortable.Model
         /// Receives the Sentry transaction of the current sync so work done here is recorded under
         /// it.
         /// </summary>
-        Task ProcessResult(string syncToken, SyncResult syncResult, Action<Action> dispatch, Sentry.ITransaction currentSyncTransaction, object uiContext = null);
+        Task ProcessResult(string syncToken, SyncResult syncResult, Action<Action> dispatch, Sentry.ITransactionTracer currentSyncTransaction, object uiContext = null);
         void QueueAttachedFileForUpload(Guid invoiceId, string fileName, PhotoSource photoSource, bool isEncrypted);
         void QueueImageForDownload(Guid invoiceId);
         /// <summary>
@@ -1057,6 +1046,7 @@ namespace NoteDeFraisPortable.Model
         bool TryParseInt(string strValue, out int val);
         IEnumerable<decimal> TryParseToDecimal(IList<string> list);
         string TryProcessDecimalToString(decimal decimalValue);
+        string TryProcessDecimalToString(decimal decimalValue, string currency, bool formatUsingCurrency = true);
         /// <summary>
         /// Overload without a language uses the implementation's default formatting. The one below
         /// formats for the given language.

@@ -1,4 +1,3 @@
-using NoteDeFraisPortable.StorageProvider;
 using NoteDeFraisPortable.WebService;
 using System;
 using System.Collections.Generic;

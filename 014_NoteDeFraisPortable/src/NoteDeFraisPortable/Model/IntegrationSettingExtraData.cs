@@ -2,7 +2,6 @@ using System.Runtime.Serialization;
 using NoteDeFraisPortable.Localization;
 using NoteDeFraisPortable.Helpers;
 using Bratera.Foundations.DotNetExtensions;
-using NoteDeFraisPortable.Resources;
 
 namespace NoteDeFraisPortable.Model
 {

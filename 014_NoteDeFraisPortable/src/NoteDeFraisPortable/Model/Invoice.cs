@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NoteDeFraisPortable.Helpers;
-using Bratera.Foundations.GobalizationHelpers;
 using Bratera.Foundations.DotNetExtensions;
 using Newtonsoft.Json;
 using NoteDeFraisPortable.Model.Service;
@@ -10,16 +9,17 @@ using Bratera.Service.Common;
 using System.Runtime.Serialization;
 using Bratera.Helpers;
 using System.Diagnostics.CodeAnalysis;
-using Bratera.Common.Categories;
 using NoteDeFraisPortable.Model.PerDiem;
 using Bratera.Common.Taxes;
 using System.Globalization;
+using SQLite.Net.Attributes;
+using Bratera.Service.Common.Model.Mileages;
 using NoteDeFraisPortable.Archiving;
 
 namespace NoteDeFraisPortable.Model
 {
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
-    public class Invoice : ABindableWithSyncStateAndReadOnly, IWithCategoryId, IInvoiceBase, IWithIsPerdiem, IWithIsMileage, IWithAttachedFiles, IWithIsAdvance
+    public class Invoice : ABindableWithSyncStateAndReadOnly, IWithCategoryId, IInvoiceBase, IWithIsPerdiem, IWithIsMileage, IWithAttachedFiles, IWithIsAdvance, IWithCustomFields
 	{
 		const double DefaultOffsetForOldInvoices = 2;
 
@@ -614,7 +614,7 @@ namespace NoteDeFraisPortable.Model
 
         public decimal GetValueHTInCurrency(string toCurrency, Dictionary<string, string> companySettings = null, bool doRound = true)
         {
-            var result = (!companySettings.IsNullOrEmpty() && GetVAT().ShouldUseStoredTaxableAmounts(companySettings))
+            var result = (!companySettings.IsNullOrEmpty() && this.GetVAT().ShouldUseStoredTaxableAmounts(companySettings))
                 ? GetConversionRate(ValueInCurrency, toCurrency) * GetValueHT(companySettings) ?? 0
                 : ValueInCurrency == null || ValueInCurrency == 0 ? 0
                 : ValueInCurrency.Value - GetVATValueInCurrency(toCurrency, doRound);
@@ -623,7 +623,7 @@ namespace NoteDeFraisPortable.Model
 
         public decimal GetValueHTInLocalCurrency(string toCurrency, Dictionary<string, string> companySettings = null, bool doRound = true)
         {
-            var result = (!companySettings.IsNullOrEmpty() && GetVAT().ShouldUseStoredTaxableAmounts(companySettings))
+            var result = (!companySettings.IsNullOrEmpty() && this.GetVAT().ShouldUseStoredTaxableAmounts(companySettings))
                 ? GetConversionRate(ValueInLocalCurrency, toCurrency) * GetValueHT(companySettings) ?? 0
                 : ValueInLocalCurrency == null || ValueInLocalCurrency == 0 ? 0
                 : ValueInLocalCurrency.Value - GetVATValueInLocalCurrency(toCurrency);

@@ -7,6 +7,8 @@ namespace NoteDeFraisPortable.Model
     {
         ReadOnly,
         Deletable,
-        Editable
+        Editable,
+        Delete = Deletable,
+        Save = Editable,
     }
 }

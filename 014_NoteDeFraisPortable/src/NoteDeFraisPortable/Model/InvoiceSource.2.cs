@@ -44,7 +44,9 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         FlutterAndroidApp = 20,
         [EnumMember]
-        FlutterIosApp = 21
+        FlutterIosApp = 21,
+        [EnumMember]
+        InvalidSource = 22,
     }
 
     /// <summary>

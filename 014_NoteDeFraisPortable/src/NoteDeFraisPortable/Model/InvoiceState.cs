@@ -21,6 +21,28 @@ namespace NoteDeFraisPortable.Model
         ValidatedByAccountant = 4,
         [EnumMember]
         Rejected = 99,
+        [EnumMember]
+        Invoiced = 100,
+        [EnumMember]
+        None = 101,
+        [EnumMember]
+        NotSynced = 102,
+        [EnumMember]
+        InConfiguration = 103,
+        [EnumMember]
+        Empty = 104,
+        [EnumMember]
+        Picture = 105,
+        [EnumMember]
+        Pending = 106,
+        [EnumMember]
+        Undefined = 107,
+        [EnumMember]
+        InProgress = 108,
+        [EnumMember]
+        Active = Validated,
+        [EnumMember]
+        Draft = Uploading,
     }
 
     /// <summary>
@@ -46,7 +68,8 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         Approved,
         [EnumMember]
-        None
-
+        None,
+        [EnumMember]
+        Unassigned = UnClassified,
     }
 }

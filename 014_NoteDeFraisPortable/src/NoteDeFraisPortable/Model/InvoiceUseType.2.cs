@@ -16,7 +16,9 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         Subscription = 1 << 3,
         [EnumMember]
-        MissionOrder = 1 << 4
+        MissionOrder = 1 << 4,
+        [EnumMember]
+        Professional = Invoice,
     }
 
     /// <summary>

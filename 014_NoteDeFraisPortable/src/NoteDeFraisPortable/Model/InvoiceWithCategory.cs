@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using NoteDeFraisPortable.Model.Service;
 using Bratera.Service.Common;
-using NoteDeFraisPortable.Model.Attributes;
 using SQLite.Net.Attributes;
 using Newtonsoft.Json;
 

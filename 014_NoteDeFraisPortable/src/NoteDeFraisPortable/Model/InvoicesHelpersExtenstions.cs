@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Bratera.Helpers;
+using Bratera.Service.Common;
 using Bratera.Foundations.DotNetExtensions;
 using NoteDeFraisPortable.Helpers;
 using Bratera.Foundations.Globalization;
@@ -272,7 +273,7 @@ namespace NoteDeFraisPortable.Model
 			}
 		}
 
-		public static List<NotificationMessage> GetInvoiceImageFeaturesInfo(Invoice invoice, Func<string, string> getLocalizedString, bool shouldGetWarning, bool shouldGetError)
+		public static List<NotificationMessage> GetInvoiceImageFeaturesInfo(this Invoice invoice, Func<string, string> getLocalizedString, bool shouldGetWarning, bool shouldGetError)
 		{
 			var notificationMessages = new List<NotificationMessage>();
 
@@ -348,7 +349,7 @@ namespace NoteDeFraisPortable.Model
 				&& isForgedImage.Equals(true);
 		}
 
-		public static bool HaveMismatchedOcrValues(Invoice invoice)
+		public static bool HaveMismatchedOcrValues(this Invoice invoice)
 		{
 			if (invoice != null && invoice.HasPhoto && !invoice.ImageFeaturesStr.IsNullOrEmpty())
 			{
@@ -477,7 +478,7 @@ namespace NoteDeFraisPortable.Model
 			return null;
 		}
 
-		public static bool IsPerdiem(string categoryExtraDataStr)
+		public static bool IsPerdiem(this string categoryExtraDataStr)
         {
             try
             {
@@ -493,10 +494,10 @@ namespace NoteDeFraisPortable.Model
             }
         }
 
-		public static bool ShouldUseStoredTaxableAmounts(VAT vat, Dictionary<string, string> companySettings) =>
+		public static bool ShouldUseStoredTaxableAmounts(this VAT vat, Dictionary<string, string> companySettings) =>
 			SettingsHelpers.ShowVatTaxableAmounts(companySettings) && !InvoiceTaxableAmountsHaveIssues(vat);
 
-		public static bool InvoiceTaxableAmountsHaveIssues(VAT invoiceVat)
+		public static bool InvoiceTaxableAmountsHaveIssues(this VAT invoiceVat)
 		{
 			// An invoice without rates has no taxable amount issue.
 			if(invoiceVat != null && !invoiceVat.Rates.IsNullOrEmpty())

@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Service.Common;
-using NoteDeFraisPortable.Model.Attributes;
 
 namespace NoteDeFraisPortable.Model
 {

@@ -10,5 +10,7 @@ namespace NoteDeFraisPortable.Model
         Submit = 2,
         Validate = 3,
         Delete = 4,
+        Refuse = 5,
+        Valid = Validate,
     }
 }

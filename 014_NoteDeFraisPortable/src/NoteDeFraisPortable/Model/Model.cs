@@ -13,7 +13,11 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         Warning,
         [EnumMember]
-        Error
+        Error,
+        [EnumMember]
+        Alert,
+        [EnumMember]
+        FakeInvoice,
     }
 
     /// <summary>
@@ -35,7 +39,15 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         Advance = 3,
         [EnumMember]
-        MissionOrder = 4
+        MissionOrder = 4,
+        [EnumMember]
+        Report = 5,
+        [EnumMember]
+        Personal = Default,
+        [EnumMember]
+        Travel = TravelAgencyImport,
+        [EnumMember]
+        Trip = TravelAgencyImport,
     }
 
     /// <summary>
@@ -62,7 +74,9 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         ValidatedAndExported = 7,
         [EnumMember]
-        Canceled = 8
+        Canceled = 8,
+        [EnumMember]
+        none = None,
     }
 
     /// <summary>
@@ -186,7 +200,9 @@ namespace NoteDeFraisPortable.Model
     {
         [EnumMember] None,
         [EnumMember] Professional,
-        [EnumMember] Personal
+        [EnumMember] Personal,
+        [EnumMember] Corporate = Professional,
+        [EnumMember] CorporatePaymentInstrument = Professional,
     }
 
     public enum PaymentInstrumentAccountTypeFilter
@@ -225,7 +241,9 @@ namespace NoteDeFraisPortable.Model
         Advance = 7,
 
         [EnumMember]
-        Other = 99
+        Other = 99,
+        [EnumMember]
+        Flickr = 100,
     }
     
     /// <summary>
@@ -292,7 +310,17 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         ReimbursableByCeiling = 2,
         [EnumMember]
-        ReimbursableByFlatRate = 3
+        ReimbursableByFlatRate = 3,
+        [EnumMember]
+        Rest = 4,
+        [EnumMember]
+        InvoiceSetting = 5,
+        [EnumMember]
+        ValueToReimburse = 6,
+        [EnumMember]
+        Error = Mandatory,
+        [EnumMember]
+        FlatRate = ReimbursableByFlatRate,
     }
 
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
@@ -323,7 +351,9 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         Invoices = 0,
         [EnumMember]
-        VirtualCards = 1
+        VirtualCards = 1,
+        [EnumMember]
+        Invoice = Invoices,
     }
 
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
@@ -379,7 +409,9 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         Default = 0,
         [EnumMember]
-        WithReviewer = 1
+        WithReviewer = 1,
+        [EnumMember]
+        ApproveReject = 2,
     }
 
 
@@ -468,7 +500,17 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         ReceiptIsProcessing,
         [EnumMember]
-        ReceiptDoneProcessing
+        ReceiptDoneProcessing,
+        [EnumMember]
+        SyncInProgress,
+        [EnumMember]
+        SyncPending,
+        [EnumMember]
+        Waiting,
+        [EnumMember]
+        InProgress = ReceiptIsProcessing,
+        [EnumMember]
+        Success = ReceiptDoneProcessing,
     }
 
     /// <summary>
@@ -522,7 +564,9 @@ namespace NoteDeFraisPortable.Model
         Expire = 15,
         [OpenApiIgnoreEnum]
         [EnumMember]
-        Recall = 16
+        Recall = 16,
+        [EnumMember]
+        Approve = 17,
     }
 
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
@@ -564,7 +608,19 @@ namespace NoteDeFraisPortable.Model
         Rejected,
         [OpenApiIgnoreEnum]
         [EnumMember]
-        Ready
+        Ready,
+        [EnumMember]
+        ResentToValidation,
+        [EnumMember]
+        BeingMaintaine,
+        [EnumMember]
+        Denied = Rejected,
+        [EnumMember]
+        Pending = Submitted,
+        [EnumMember]
+        Requested = Submitted,
+        [EnumMember]
+        Draft = Ready,
     }
 
     /// <summary>
@@ -701,7 +757,8 @@ namespace NoteDeFraisPortable.Model
         Success,
         Failure,
         Warning,
-        IsTemporaryLogin
+        IsTemporaryLogin,
+        Error = Failure,
     }
 
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
@@ -714,7 +771,9 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         Manager,
         [EnumMember]
-        Accountant
+        Accountant,
+        [EnumMember]
+        Validator = Manager,
     }
 
     public enum SsoLandingPage
@@ -764,7 +823,10 @@ namespace NoteDeFraisPortable.Model
         NotPaid,
         IsTemporaryLogin,
         PasswordExpired,
-        NotAllowedToUseApp
+        NotAllowedToUseApp,
+        AppRequired,
+        CanNotUseAppBecauseThisUserPasswordIsExpiredShouldBeChanged = PasswordExpired,
+        CanNotUseAppBecauseThisUserPasswordIsTemporaryShouldBeChanged = IsTemporaryLogin,
     }
 
     public enum RulesResultState
@@ -772,7 +834,9 @@ namespace NoteDeFraisPortable.Model
         Success,
         Warning,
         Failure,
-        OfflineWarning
+        OfflineWarning,
+        Unchecked,
+        Error = Failure,
     }
 
     public enum VehicleButtonType
@@ -780,6 +844,11 @@ namespace NoteDeFraisPortable.Model
         Enable,
         Disable,
         Save,
-        SendToValidation
+        SendToValidation,
+        Add,
+        Active = Enable,
+        Disabled = Disable,
+        Desactivate = Disable,
+        Send = SendToValidation,
     }
 }

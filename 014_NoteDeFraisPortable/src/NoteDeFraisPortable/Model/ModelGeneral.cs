@@ -6,12 +6,10 @@ using System.Runtime.Serialization;
 using Bratera.Foundations.Globalization;
 using NoteDeFraisPortable.Helpers;
 using System.Diagnostics.Contracts;
+using Bratera.Foundations.DotNetExtensions;
 
 
 using Bratera.Service.Common;
-using Bratera.Service.Common.Mobile;
-using Bratera.Service.Common.Reports;
-using Bratera.Service.Common.Users;
 
 #if BUILDERBACKWEB
 using NoteDeFraisPortable.Model_Forwarders;
@@ -20,7 +18,6 @@ using NoteDeFraisPortable.WebService.Api.Interfaces;
 
 using Bratera.Service.Common.ModelExtensions;
 
-using FileIOPCL;
 
 using Newtonsoft.Json;
 
@@ -31,7 +28,6 @@ using PhoneNumbers;
 
 using Xamarin.Forms;
 
-using static Bratera.Foundations.Globalization.FoundationsGlobalization;
 
 namespace NoteDeFraisPortable.Model
 {

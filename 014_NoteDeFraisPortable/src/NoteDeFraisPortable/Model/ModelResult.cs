@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using NoteDeFraisPortable.Helpers;
 
-using Bratera.Service.Common.Mobile.Transaction.Integration.Model;
 
 using Acr.UserDialogs;
 

@@ -7,7 +7,6 @@ using Bratera.Foundations.Globalization;
 using Bratera.Service.Common.ModelExtensions;
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Model.Integrations.Imports;
-using FileIOPCL;
 
 using SQLite.Net.Attributes;
 
@@ -78,7 +77,7 @@ namespace NoteDeFraisPortable.Model
 		    TransactionDebitDate = transactionDebitDate;
 
             // For back compatibility, we don't receive TransactionDebitDate if the transaction is Cleared
-            if (paymentState == PaymentState.Cleared && transactionDebitDate == null)
+            if (paymentState == Model.PaymentState.Cleared && transactionDebitDate == null)
 		    {
                 // A cleared transaction received without a debit date takes its transaction date
                 // as its debit date. A debit date that was passed in is kept as it is.

@@ -8,8 +8,6 @@ using Bratera.Service.Common.ModelExtensions;
 using Newtonsoft.Json;
 using Bratera.Foundations.DotNetExtensions;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Model.Authentication;
-using NoteDeFraisPortable.ViewModels.CrossCuttings;
 
 namespace NoteDeFraisPortable.Model
 {

@@ -5,12 +5,10 @@ using Bratera.Foundations.Serialization;
 using Bratera.Service.Common.ModelExtensions;
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Model.Integrations.Imports;
-using NoteDeFraisPortable.ViewModels.Editors;
 using NoteDeFraisPortable.WebService.Api.Interfaces;
 using Bratera.Foundations.DotNetExtensions;
 using Newtonsoft.Json;
 using NoteDeFraisPortable.Helpers;
-using Bratera.Service.Common.Tags;
 using UserRightsEnum = Bratera.Service.Common.ModelExtensions.UserRightsEnum;
 
 namespace NoteDeFraisPortable.Model

@@ -1,5 +1,4 @@
 using Bratera.Service.Common;
-using Multilang;
 using NoteDeFraisPortable.Mobile.Utils;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using NoteDeFraisPortable.DataModel;
 using Bratera.Service;
 using System;
 using System.Runtime.Serialization;

@@ -1,3 +1,4 @@
+using Bratera.Service.Common;
 using Bratera.Service.Common.Model.Environment;
 using System;
 using System.Runtime.Serialization;

@@ -8,16 +8,12 @@ using NoteDeFraisPortable.Model.Card;
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Model.FieldSettings;
 using NoteDeFraisPortable.Model.Integrations;
-using NoteDeFraisPortable.Model.Integrations.Exports;
 using NoteDeFraisPortable.Model.Integrations.Imports;
-using NoteDeFraisPortable.Model.Mobile;
 using NoteDeFraisPortable.Model.Payment;
 using NoteDeFraisPortable.Utils;
-using NoteDeFraisPortable.Utils.DotNetExtensions;
 using NoteDeFraisPortable.WebService.Api.Interfaces;
 using SQLite.Net.Attributes;
 using static NoteDeFraisPortable.Constants;
-using Bratera.Service.Common.Model.Card;
 
 namespace NoteDeFraisPortable.Model
 {

@@ -4,12 +4,10 @@ using NoteDeFraisPortable.Model.Integrations;
 using NoteDeFraisPortable.Utils;
 using SQLite.Net.Attributes;
 using System.Runtime.Serialization;
-using NoteDeFraisPortable.Model.Mobile;
 using Bratera.Service.Common;
 using NoteDeFraisPortable.Model.Card;
 using NoteDeFraisPortable.Model.Payment;
 using Bratera.Service.Common.Model;
-using Bratera.Service.Common.Model.Card;
 
 namespace NoteDeFraisPortable.Model
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Bratera.Service.Common.Model;
-using Bratera.Service.Common.Model.Card;
 using NoteDeFraisPortable.Model.Payment;
 
 namespace NoteDeFraisPortable.Model

@@ -1,6 +1,4 @@
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.NoteDeFrais;
-using Bratera.Service.Common.Model.Category.PropertiesCategory;
 using System.Runtime.Serialization;
 
 namespace NoteDeFraisPortable.Model

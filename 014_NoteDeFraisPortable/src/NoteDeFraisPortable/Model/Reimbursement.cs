@@ -1,5 +1,3 @@
-using NoteDeFraisPortable.DataModel;
-using NoteDeFraisPortable.NoteDeFrais;
 using System;
 using System.Runtime.Serialization;
 

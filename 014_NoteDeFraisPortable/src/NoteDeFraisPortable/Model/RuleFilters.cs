@@ -1,5 +1,3 @@
-using NoteDeFraisPortable.NoteDeFrais;
-using NoteDeFraisPortable.Tools;
 using Bratera.Service;
 using Bratera.Service.Common;
 using System;

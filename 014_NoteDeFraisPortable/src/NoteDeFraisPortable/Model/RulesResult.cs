@@ -3,20 +3,14 @@ using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using System.Threading;
 using Acr.UserDialogs;
-using TranslateExtension;
 using NoteDeFraisPortable.Helpers;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.Serialization;
 using Bratera.Service.Common;
-using Bratera.Common.PhoneNumbers;
-using Bratera.Foundations.Globalization.ForeignTraits;
 using Bratera.Common.Taxes;
-using Bratera.Foundations.ImageToolKit.Features;
 using Bratera.Foundations.ExchangeRates;
 using System.Collections.Concurrent;
-using Bratera.Common.Categories.Model;
 using Bratera.Foundations.Globalization;
-using Bratera.CompanyInfoProviders.Abstractions;
 
 namespace NoteDeFraisPortable.Model
 {

@@ -1,5 +1,4 @@
 using Bratera.Service.Common;
-using Bratera.Service.Common.Models.Taxes;
 using NoteDeFraisPortable.Helpers;
 using System.Runtime.Serialization;
 

@@ -3,13 +3,11 @@ using System.Runtime.Serialization;
 
 using Bratera.Foundations.Globalization;
 using Bratera.Foundations.Serialization;
-using Bratera.Service.Common.Mobile.Transaction.Integration.Model;
 using Bratera.Service.Common.ModelExtensions;
 
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Model.Integrations.Imports;
 
-using static Bratera.Foundations.Globalization.FoundationsGlobalization;
 
 namespace NoteDeFraisPortable.Model
 {

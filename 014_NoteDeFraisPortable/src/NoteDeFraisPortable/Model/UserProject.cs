@@ -1,19 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using NoteDeFraisPortable.Model.Mobile.Shared;
-using NoteDeFraisPortable.Model.Settings;
 using NoteDeFraisPortable.Utils;
 using SQLite.Net.Attributes;
 using NoteDeFraisPortable.Model.Integrations;
 using Newtonsoft.Json;
 using NoteDeFraisPortable.Model.Integrations.Imports;
-using NoteDeFraisPortable.Model.Mobile;
 using NoteDeFraisPortable.Model.DB;
-using NoteDeFraisPortable.Model.Integrations.Exports;
 using Bratera.Service.Common;
-using NoteDeFraisPortable.Utils.DotNetExtensions;
-using NoteDeFraisPortable.Model.ExpertPreferences;
 using Bratera.Service.Common.Model;
 using Bratera.Service.Common.Model.Mileages;
 

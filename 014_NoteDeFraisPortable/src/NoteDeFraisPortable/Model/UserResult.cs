@@ -9,7 +9,6 @@ using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Model.SocialSSO;
 using NoteDeFraisPortable.WebService.Api.Interfaces;
-using NoteDeFraisPortable.WebService.Attributes;
 using Newtonsoft.Json;
 
 namespace NoteDeFraisPortable.Model

@@ -1,61 +1,14 @@
-using ExpenseReportV2.Common.Abstractions;
-using ExpenseReportV2.Model;
-using Bratera.Common.AuditServices.Model;
-using Bratera.Common.Categories;
-using Bratera.Common.CountryRestrictions;
-using Bratera.Common.Currencies.Model;
-using Bratera.Common.CustomFields.Model;
-using Bratera.Common.Datas.Model;
-using Bratera.Common.DataStructureSynchronisationApi.Model;
-using Bratera.Common.DotNetExtensions.JSON.Models;
-using Bratera.Common.Globalization;
-using Bratera.Common.Model.Addresses;
-using Bratera.Common.Model.ExpenseReports;
-using Bratera.Common.Model.Invoices;
-using Bratera.Common.Model.PersonalVehicles;
-using Bratera.Common.Model.Policies;
-using Bratera.Common.Model.PreviousExpenseReports;
-using Bratera.Common.Model.Settings;
-using Bratera.Common.Model.Settings.Columns;
-using Bratera.Common.Model.Taxes;
-using Bratera.Common.Model.TripAdvisor;
-using Bratera.Common.PaymentTypes;
-using Bratera.Common.Recurrences.Model;
-using Bratera.Common.UserExpenseTypeParameters;
-using Bratera.Common.Users;
-using Bratera.Common.Users.FieldProperties;
-using Bratera.CompanyInfoProviders.Abstractions.Model;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.ExchangeRates;
 using Bratera.Foundations.Globalization;
-using Bratera.Foundations.Serialization.Json;
 using Bratera.Helpers;
-using Bratera.MobileLogs.Abstractions;
-using Bratera.Service.Common.Model.Attributes.Categorizations;
-using Bratera.Service.Common.Model.Attributes.Tags;
-using Bratera.Service.Common.Model.DataElements;
-using Bratera.Service.Common.Model.Serialization.Json;
-using Bratera.Service.Common.Model.TaxCategories;
-using Bratera.Service.Common.Model.Tenants;
-using Bratera.Service.Common.Model.Trips;
 using Newtonsoft.Json;
-using NoteDeFraisPortable.Cart;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Mobile;
-using NoteDeFraisPortable.Model.API;
-using NoteDeFraisPortable.Model.API.Division;
-using NoteDeFraisPortable.Model.API.TripAdvisor;
 using NoteDeFraisPortable.Model.DB;
-using NoteDeFraisPortable.Mobile.Bridge;
 using NoteDeFraisPortable.Mobile.Helpers;
 using NoteDeFraisPortable.Mobile.Utils;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Resx;
-using NoteDeFraisPortable.Services;
-using NoteDeFraisPortable.Utilities;
-using NoteDeFraisPortable.Utilities.FileUtilities;
-using NoteDeFraisPortable.Utilities.FileUtilities.Providers;
-using NoteDeFraisPortable.Utilities.SQLite;
 using PCLStorage;
 using PhoneNumbers;
 using System;
@@ -66,19 +19,13 @@ using System.Security.Cryptography;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using static Bratera.Helpers.AmountHelpers;
-using static NoteDeFraisPortable.Helpers.AttachmentHelpers;
-using static NoteDeFraisPortable.Mobile.Helpers.DropDownValuesHelpers;
-using static NoteDeFraisPortable.Model.API.Tax;
-using Class = NoteDeFraisPortable.Service.Conditions.Addition.Class;
-using Country = NoteDeFraisPortable.Model.DB.Country;
-using Currency = NoteDeFraisPortable.Model.DB.Currency;
+using static NoteDeFraisPortable.Helpers.DropDownValuesHelpers;
+using Country = NoteDeFraisPortable.Model.Country;
+using Currency = NoteDeFraisPortable.Model.Currency;
 using Exception = System.Exception;
-using Bratera.Common.Model.Services.TwoFactorWidget;
 using Bratera.Foundations.ImageToolKit;
-using Bratera.Common.CategoryGroups.Model;
 using System.Collections.Immutable;
-using NoteDeFraisPortable.Model.Enums;
+using Bratera.Service.Common;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -217,10 +164,10 @@ namespace NoteDeFraisPortable.Model
             // and pay id rules instead.
             return (elementUserProject != null && IsEligibleUserProject(ElementType.Invoice, false, invoiceDates).Invoke(elementUserProject) 
                 || (project != null && IsEligibleProject(isMileage: isMileage, isPerdiem: isPerdiem,
-                                groups: GetGroupsExceptUserGroupsBasedOnSimpleTags(User.Id, GetObjectTags(User.Id)),
-                                payIdDict: GetUserPayIdsDict(),
-                                tagAssignementsPerElementIdToTags: GetTagAssignementsPerElementIdToTags(),
-                                useCustomFieldParams: false,
+                                groupsExceptUserGroupsBasedOnSimpleTag: GetGroupsExceptUserGroupsBasedOnSimpleTags(User.Id, GetObjectTags(User.Id)),
+                                userPayIds: GetUserPayIdsDict(),
+                                tagAssignementsPerElementId: GetTagAssignementsPerElementIdToTags(),
+                                takeActiveProjects: false,
                                 customFieldContext: customFieldContext,
                                 invoiceDates: invoiceDates).Invoke(project)));
         }
@@ -241,7 +188,7 @@ namespace NoteDeFraisPortable.Model
             {
                 // Any single eligible project in Projects is enough to allow the invoice.
                 var hasEligibleProjectsInProjects = Projects.Any(IsEligibleProject(isMileage, isPerdiem, groups, payIdDict, tagAssignmentPerElementIdToTags,
-                    useCustomFieldParams: true, limitToProjectId: invoice.Project_Id, invoiceDates: invoiceDates));
+                    takeActiveProjects: true, projectId: invoice.Project_Id, invoiceDates: invoiceDates));
 
                 if (hasEligibleProjectsInProjects)
                     return true;
@@ -287,7 +234,7 @@ namespace NoteDeFraisPortable.Model
         {
             var isMandatory = false;
             // Categories are read unordered because only the hidden-field state matters here.
-            var categories = GetAssignableCategories(invoice: invoice, orderByCategoryPriority: false);
+            var categories = GetAssignableCategories(elementWithCustomFields: invoice);
             if(!categories.IsNullOrEmpty())
             {
                 var hiddenFields = GetHiddenFieldsForAllCategories(categories);
@@ -323,7 +270,7 @@ namespace NoteDeFraisPortable.Model
         /// return true if you have any suitable project for you addreport, invoice, mileage or per Diem without specify project
         /// </summary>
         /// <returns></returns>
-        public bool HasAnyAssignableProject(bool? isMileage, bool? isPerdiem, params DateTime?[] invoiceDates)
+        public bool HasAnyAssignableProject(bool? isMileage = null, bool? isPerdiem = null, params DateTime?[] invoiceDates)
         {
             // stopAtCount of 1 lets the merge stop after the first match, because only existence
             // is asked.
@@ -460,7 +407,7 @@ namespace NoteDeFraisPortable.Model
                 // This is a lazy Where. The eligibility test runs when the merge enumerates it,
                 // still inside the lock.
                 var filteredProjects = projects.Where(IsEligibleProject(isMileage, isPerdiem, groups, payIdDict,
-                                tagAssignementsPerElementIdToTags, useCustomFieldParams: false, 
+                                tagAssignementsPerElementIdToTags, takeActiveProjects: false, 
                                                         customFieldContext: customFieldContext, invoiceDates: invoiceDates));
 
                 

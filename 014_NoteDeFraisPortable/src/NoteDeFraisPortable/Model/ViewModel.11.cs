@@ -9,12 +9,10 @@ using Bratera.Foundations.Globalization;
 using Xamarin.Forms;
 using Newtonsoft.Json;
 using static NoteDeFraisPortable.Helpers.DropDownValuesHelpers;
-using static NoteDeFraisPortable.Helpers.NetworkSettingsHelpers;
 using static NoteDeFraisPortable.Helpers.SerializationHelpers;
-using static Bratera.GuidLookup;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Mobile.Utils;
-using NoteDeFraisPortable.TreeViews;
+using Bratera.Service.Common;
 
 namespace NoteDeFraisPortable.Model
 {

@@ -5,14 +5,11 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Bratera.Device;
-using Bratera.Authentication;
-using Bratera.CommonsCapacitiesFn;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.ExchangeRates;
 using Bratera.Foundations.Globalization;
 using Bratera.Foundations.ImageToolKit;
 using Bratera.Foundations.Serialization;
-using Bratera.ISO4217;
 using Bratera.Service.Client;
 using NoteDeFraisPortable.WebService;
 using System.Threading;
@@ -21,15 +18,11 @@ using System.IO;
 using System.Linq;
 using PCLStorage;
 using PCLCrypto;
-using Bratera.Serialization.AnnotationItem;
 using Acr.UserDialogs;
 using Bratera.Service.Common.Model;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable_Android.Views;
 using Xamarin.Essentials;
-using Device = Xamarin.Essentials.DeviceInfo;
 using Bratera.Helpers;
-using Bratera.Foundations.Logger.Abstractions;
 using Object = System.Object;
 
 namespace NoteDeFraisPortable.Model
@@ -373,7 +366,7 @@ namespace NoteDeFraisPortable.Model
                     }
                     catch (Exception e)
                     {
-                        this.ReportBrateraExceptionAsErrorIfNeeded(e);
+                        ReportBrateraExceptionAsErrorIfNeeded(e);
                         // Blocks this thread for 500 ms after an error before moving to the next
                         // item.
                         Task.Delay(500).Wait();
@@ -393,7 +386,7 @@ namespace NoteDeFraisPortable.Model
         private async Task TryUploadNonBackground(Object context, Action<Action> dispatch, List<Guid> successfullItems, HashSet<Guid> failedItems, ImageUploadRequest queueItem, Invoice invoice)
         {
             queueItem.InBackgroundUpload = false;
-            var uploadResult = await this.UploadInvoiceImageToServerNonBackground(context, invoice, queueItem.GpsData, queueItem.DoSplit, queueItem.IsPaymentOcr);
+            var uploadResult = await this.TryAddInvoiceFromImageFile(invoice, queueItem.GpsData, queueItem.DoSplit, queueItem.IsPaymentOcr, context);
             // Success requires both IsSuccess and a message equal to "True" ignoring case; a
             // success with any other message leaves the item queued for another try.
             if (uploadResult.IsSuccess && string.Equals(bool.TrueString, uploadResult.Message, StringComparison.OrdinalIgnoreCase))
@@ -481,7 +474,7 @@ namespace NoteDeFraisPortable.Model
 
         public async Task<ValidationResult> DownloadInvoiceImageFromServerNonBackground(Invoice invoice, bool isPDF = false)
         {
-            this.AppCenterTrackEvent("DownloadInvoiceImageFromServerNonBackground", new Dictionary<string, string> { { "invoiceId", invoice != null ? invoice.Id.ToString() : "Null" } });
+            AppCenterTrackEvent("DownloadInvoiceImageFromServerNonBackground", new Dictionary<string, string> { { "invoiceId", invoice != null ? invoice.Id.ToString() : "Null" } });
             if (invoice == null)
                 return ValidationResult.Warning("NullInvoice");
             if (isPDF)
@@ -498,7 +491,7 @@ namespace NoteDeFraisPortable.Model
             }
             else
             {
-                using (var serviceStream = await this.Service.GetImage(this.User.UserToken, invoice.Id, !invoice.HasPhotoAndIsImage(), isTranslatedPDF: false, isApprovalInvoice: false, noTransactionPdf: true))
+                using (var serviceStream = await this.Service.GetImage(this.User.UserToken, invoice.Id, !invoice.HasPhotoAndIsImage(), isForTranslation: false))
                 {
                     // A null stream for a normal image counts as success, so the item leaves the
                     // download queue; for a PDF it is a warning.
@@ -625,7 +618,7 @@ namespace NoteDeFraisPortable.Model
         }
         public async Task<ValidationResult> DownloadTranslatedInvoicePDFFromServerNonBackground(Guid invoiceId)
         {
-            using (var serviceStream = await this.Service.GetImage(this.User.UserToken, invoiceId, false, isTranslatedPDF: true))
+            using (var serviceStream = await this.Service.GetImage(this.User.UserToken, invoiceId, false, isForTranslation: true))
             {
                 if (serviceStream == null)
                 {

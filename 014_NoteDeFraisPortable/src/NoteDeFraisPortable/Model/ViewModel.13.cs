@@ -10,33 +10,20 @@ using System.ComponentModel;
 using Newtonsoft.Json;
 
 using Bratera.Device;
-using Bratera.Diagnostics;
 using Bratera.Foundations.Globalization;
 using Bratera.Service.Client;
-using Bratera.Service.ClientPortable;
 using Bratera.Service.Common;
-using Bratera.Service.CommonPortable;
-using Bratera.Service.Portable.Providers.CompanyInfo;
 using NoteDeFraisPortable.Archiving;
-using NoteDeFraisPortable.CommonRestPortable;
 using NoteDeFraisPortable.WebService;
 using static Bratera.Helpers.SettingsHelpers;
-using NoteDeFraisPortable.Service;
 using NoteDeFraisPortable.Storage;
-using NoteDeFraisPortable.Export;
 using Bratera.Foundations.ImageToolKit;
 using System.Net.Http;
-using Bratera.Service.Client.ExpenseClassification;
-using Bratera.Service.ClientPortable.LocalHandler;
-using NoteDeFraisPortable.Model.PaymentMean;
 using NoteDeFraisPortable.Model.Payment;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model.PerDiem;
 using Bratera.Foundations.DotNetExtensions;
-using NoteDeFraisPortable.Resources;
 using Xamarin.Forms;
-using NoteDeFraisPortable.Common.TaxableBenefits;
-using Bratera.Common.Categories.ODM;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -79,7 +66,7 @@ namespace NoteDeFraisPortable.Model
 						{ "PhotoSource", photoSource?.ToString() }
 					}, false, false);
 				}
-				var result = await Service.AddImage(User.UserToken, imageId, imageStream, context, gpsData, doOcr, fileType: fileType, name: imageName, missionId: missionId, invoiceSource: invoiceSource, photoSource: photoSource, isMultiPagesInvoice: isMultiPagesInvoice, softwareVersionName: softwareVersionName, doSplit: doSplit);
+				var result = await Service.AddImage(User.UserToken, imageId, imageStream, context, gpsData, doOcr, false, fileType: fileType, imageName: imageName, missionId: missionId, invoiceSource: invoiceSource, photoSource: photoSource, isMultiPagesInvoice: isMultiPagesInvoice, softwareVersionName: softwareVersionName, doSplit: doSplit);
 				return new ValidationResult(ValidationResultState.Success, result.ToString(), true);
 			}
 			catch (Exception e)
@@ -171,14 +158,14 @@ namespace NoteDeFraisPortable.Model
             return UserHasPerdiem() && (IsUserLocalCountry(new List<string> { countryCode }) || string.Equals(User.PerdiemCountry, countryCode));
         }
 
-        public bool UserHasGermanPerdiem() => UserHasPerdiemInCountry(Country.DE.ToString());
+        public bool UserHasGermanPerdiem() => UserHasPerdiemInCountry(CountryCode.DE.ToString());
 
         public bool UserHasIEGPerdiem()
         {
             var hasActivePerdiemConfig = perdiemHelpers.IsActiveLastPerdiemConfig(GetPerDiemConfig(), out var perdiemConfig);
 
             // IEG per diem applies only for France and only when the active config is of type IEG.
-            return UserHasPerdiemInCountry(Country.FR.ToString()) && hasActivePerdiemConfig && (perdiemConfig.PerdiemType == PerDiemType.IEG);
+            return UserHasPerdiemInCountry(CountryCode.FR.ToString()) && hasActivePerdiemConfig && (perdiemConfig.PerdiemType == PerDiemType.IEG);
         }
 
         public bool IsReviewer()
@@ -505,7 +492,7 @@ namespace NoteDeFraisPortable.Model
 
         public bool IsCategoryMeal(Category category)
         {
-            return category != null && category.IsMeal() && User.Company.CountryCode.Equals(Country.FR.ToString(), StringComparison.OrdinalIgnoreCase);
+            return category != null && category.IsMeal() && User.Company.CountryCode.Equals(CountryCode.FR.ToString(), StringComparison.OrdinalIgnoreCase);
         }
 
         public static bool IsCategoryMeal(Category category, string country)
@@ -518,7 +505,7 @@ namespace NoteDeFraisPortable.Model
             // A local country in the signature info is enough; otherwise the icon shows only for
             // Spanish users whose company archives in Spain.
             return !string.IsNullOrEmpty(signatureInfo?.LocalCountry) ||
-                (Country.ES.ToString().Equals(User.GetLocalCountry(), StringComparison.OrdinalIgnoreCase) && HasBrateraLegalArchiving(Country.ES.ToString()));
+                (CountryCode.ES.ToString().Equals(User.GetLocalCountry(), StringComparison.OrdinalIgnoreCase) && HasBrateraLegalArchiving(CountryCode.ES.ToString()));
         }
 
         public Tuple<bool, bool> HandleInvoiceLegalArchivingLockDisplay(Invoice invoice)
@@ -543,7 +530,7 @@ namespace NoteDeFraisPortable.Model
 
             // The help shows only to Spanish users with legal archiving, for photo or import
             // sources, until the seen setting holds true.
-            return User != null && Country.ES.ToString().Equals(User.GetLocalCountry(), StringComparison.OrdinalIgnoreCase) &&
+            return User != null && CountryCode.ES.ToString().Equals(User.GetLocalCountry(), StringComparison.OrdinalIgnoreCase) &&
                 HasBrateraLegalArchiving(User.GetLocalCountry()) && !string.IsNullOrWhiteSpace(photoSource) &&
                 (photoSource.Equals(PhotoSource.Photo.ToString(), StringComparison.OrdinalIgnoreCase) || photoSource.Equals(PhotoSource.Import.ToString(), StringComparison.OrdinalIgnoreCase)) &&
                 (string.IsNullOrWhiteSpace(alertSeenSetting) || bool.FalseString.Equals(alertSeenSetting, StringComparison.OrdinalIgnoreCase) || string.IsNullOrWhiteSpace(alertSeenSetting));
@@ -594,7 +581,7 @@ namespace NoteDeFraisPortable.Model
         public bool UserCanAddMileage() => User.HasMileageFeature;
         public bool UserCanDisplayGermanPerdiemDetails(Invoice invoice)
         {
-            return UserHasGermanPerdiem() && Country.DE.ToString().Equals(invoice?.ExtendedInvoice?.PerdiemCountry, StringComparison.OrdinalIgnoreCase);
+            return UserHasGermanPerdiem() && CountryCode.DE.ToString().Equals(invoice?.ExtendedInvoice?.PerdiemCountry, StringComparison.OrdinalIgnoreCase);
         }
 
         public bool UserCanDisplayIEGPerdiemDetails(Invoice invoice)

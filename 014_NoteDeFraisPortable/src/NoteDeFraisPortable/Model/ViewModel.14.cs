@@ -7,16 +7,11 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
-using Bratera.Common.Categories;
-using Bratera.CompanyInfoProviders.Abstractions;
 using Bratera.Common.Taxes;
 using Bratera.Device;
-using Bratera.Device.SettingsHelpers;
-using Bratera.Device.StorageHelpers;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.Globalization;
 using Bratera.Foundations.Logger;
-using Bratera.Foundations.Logger.Abstractions;
 using Bratera.Helpers;
 using Bratera.Mobile;
 using Bratera.Service;
@@ -24,19 +19,13 @@ using Bratera.Service.Api;
 using Bratera.Service.Client;
 using Bratera.Service.Common;
 using Bratera.Service.Common.Model;
-using Bratera.Service.Models;
 using LumenWorks.Framework.IO.Csv;
 using Newtonsoft.Json;
-using NoteDeFraisPortable.Aad;
-using NoteDeFraisPortable.Api;
-using NoteDeFraisPortable.AppCenter;
-using NoteDeFraisPortable.ApplicationInsights;
 using NoteDeFraisPortable.Device;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model.FieldSettings;
 using NoteDeFraisPortable.Model.PerDiem;
 using NoteDeFraisPortable.Model.SocialSSO;
-using NoteDeFraisPortable.Sentry;
 using NoteDeFraisPortable.WebService;
 using PCLStorage;
 using UserRightsEnum = Bratera.Service.Common.ModelExtensions.UserRightsEnum;
@@ -216,7 +205,7 @@ namespace NoteDeFraisPortable.Model
             try
             {
                 HasMissionsToValidateResponse hasMissionsToValidate = await Service.HasCompanyMissions(User.UserToken, User.Company_Id, UserFunction.Validator,
-                    new MissionFilters(filteredMissionStates: missionStates, canFilterOnAdvanceUseType: true));
+                    new MissionFilters(missionStates: missionStates));
 
                 // The count is returned even when IsSuccess is false, so callers should check the
                 // flag before trusting the number.

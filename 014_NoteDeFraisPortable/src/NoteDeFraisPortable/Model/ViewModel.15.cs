@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Bratera.Common.Categories;
 using Bratera.Device;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.DotNetExtensions.Deprecated;
 using Bratera.Foundations.Globalization;
 using Bratera.Helpers;
 using Bratera.Service.Client;
-using Bratera.Service.Client.BodyObjects;
-using Bratera.Service.Client.Odata;
 using Bratera.Service.Common;
 using Microsoft.IdentityModel.Clients.ActiveDirectory;
 using NoteDeFraisPortable.Helpers;
@@ -357,7 +354,7 @@ namespace NoteDeFraisPortable.Model
 
             // DistinctBy keeps one instrument per id, so ToDictionary cannot throw on a duplicate
             // key.
-            var paymentInstrumentsDict = paymentInstruments.DistinctBy(p => p.Id)?.ToDictionary(p => p.Id);
+            var paymentInstrumentsDict = DeprecatedExtensions.DistinctBy(paymentInstruments, p => p.Id)?.ToDictionary(p => p.Id);
 
             return InvoicesHelpersExtenstions.GetDefaultProfessionalOrPersonalPaymentInstrument(
                 defaultProfessionalPaymentInstrumentId,
@@ -369,7 +366,7 @@ namespace NoteDeFraisPortable.Model
         {
             var defaultPersonalPaymentInstrumentId = GetDefaultPersonalPaymentInstrumentId();
 
-            var paymentInstrumentsDict = paymentInstruments.DistinctBy(p => p.Id)?.ToDictionary(p => p.Id);
+            var paymentInstrumentsDict = DeprecatedExtensions.DistinctBy(paymentInstruments, p => p.Id)?.ToDictionary(p => p.Id);
 
             return InvoicesHelpersExtenstions.GetDefaultPersonalPaymentInstrument(defaultPersonalPaymentInstrumentId, paymentInstrumentsDict);
         }

@@ -1,18 +1,14 @@
 using Acr.UserDialogs;
 using Bratera.Device;
-using Bratera.Device.Xamarin.Utils;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Helpers;
 using Bratera.Service.Client;
 using Bratera.Service.Common;
-using Bratera.Service.Common.Extensions;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using NoteDeFraisPortable.Exceptions;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Mobile.Utils;
-using NoteDeFraisPortable.Model.Enumerations;
-using NoteDeFraisPortable.Resources;
 using PCLStorage;
 using System;
 using System.Collections.Generic;
@@ -23,23 +19,17 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using static NoteDeFraisPortable.Apis.BrateraClient;
+using static Bratera.Service.Client.BrateraClient;
 using static Bratera.Helpers.Helpers;
 using static NoteDeFraisPortable.Helpers.MobileHelper;
-using static Bratera.Common.Misc.Constants;
-using static Bratera.Common.Misc.Enums;
 using System.IO.Compression;
-using Bratera.Foundations.Logging;
 using Path = System.IO.Path;
 using Bratera.Foundations.Serialization;
 using System.Diagnostics;
 using NoteDeFraisPortable.Model;
-using WebAudit.Databases;
 using System.Diagnostics.Contracts;
 using Newtonsoft.Json.Linq;
 using static NoteDeFraisPortable.Helpers.SerializationHelpers;
-using Syncfusion.SfBusyIndicator.XForms.Helper;
-using NoteDeFraisPortable.Ixtazo.Helpers;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -360,7 +350,7 @@ namespace NoteDeFraisPortable.Model
             }
         }
 
-        public bool IsFieldMandatory(string field, IEnumerable<string> listHiddenFieldsForAllCatgories, Category category, Country country, bool shouldCheckFields)
+        public bool IsFieldMandatory(string field, IEnumerable<string> listHiddenFieldsForAllCatgories, Category category, Country country, bool shouldCheckFields = true)
         {
             if (!shouldCheckFields)
                 return false;
@@ -474,7 +464,7 @@ namespace NoteDeFraisPortable.Model
             var dirName = Path.GetDirectoryName(path);
             var fName = Path.GetFileName(path);
 
-            using (var fs = await localDb.GetFileFromExternalStorage(dirName, fName))
+            using (var fs = await localDb.GetFileFromExternalStorage(dirName, fName, System.IO.FileAccess.Read))
             {
                 var r = new StreamReader(fs);
                 var pdfText = r.ReadToEnd();
@@ -513,9 +503,9 @@ namespace NoteDeFraisPortable.Model
             var dirName = Path.GetDirectoryName(path);
             var fName = Path.GetFileName(path);
 
-            using (var fs = await localDb.GetFileFromExternalStorage(dirName, fName))
+            using (var fs = await localDb.GetFileFromExternalStorage(dirName, fName, System.IO.FileAccess.Read))
             {
-                return fs.IsValidPDFHeader(out _);
+                return SharedPDFHelpers.IsValidPDFHeader(fs, out _);
             }
         }
         
@@ -524,7 +514,7 @@ namespace NoteDeFraisPortable.Model
             var dirName = System.IO.Path.GetDirectoryName(path);
             var fName = System.IO.Path.GetFileName(path);
 
-            using (var fs = await localDb.GetFileFromExternalStorage(dirName, fName))
+            using (var fs = await localDb.GetFileFromExternalStorage(dirName, fName, System.IO.FileAccess.Read))
             {
                 // A missing file is skipped silently, so the target stream is left untouched.
                 if (fs != null)
@@ -541,7 +531,7 @@ namespace NoteDeFraisPortable.Model
 
         public async Task<Stream> GetStreamFromPath(string directoryName, string fileName)
         {
-            return await localDb.GetFileFromExternalStorage(directoryName, fileName);
+            return await localDb.GetFileFromExternalStorage(directoryName, fileName, System.IO.FileAccess.Read);
         }
 
         public Invoice GetNewInvoice(bool isFromPdf, bool isMileage, Mission mission = null, bool fromPicture = true, DateTime? invoiceDate = null)
@@ -561,7 +551,7 @@ namespace NoteDeFraisPortable.Model
                 }
                 else
                 {
-                    ResetCollections();
+                    ResetCollections(false);
                     InitViewModel().Wait();
                 }
             }
@@ -632,7 +622,7 @@ namespace NoteDeFraisPortable.Model
         }
 
         
-        public object GetDefaultValueOf(string invoiceComponent, bool? isInvoiceToReimburse)
+        public object GetDefaultValueOf(string invoiceComponent, bool? isInvoiceToReimburse = null)
         {
             switch (invoiceComponent)
             {

@@ -6,15 +6,12 @@ using Bratera.Helpers;
 using Bratera.Service.Common.ModelExtensions;
 using Newtonsoft.Json;
 using NoteDeFraisPortable.Archiving;
-using NoteDeFraisPortable.DataAccessLayer;
 using NoteDeFraisPortable.Device;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Mobile.Utils;
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Model.Payment;
-using NoteDeFraisPortable.Validation;
 using NoteDeFraisPortable.WebContracts;
-using NoteDeFraisPortable.WebContractsExtensions;
 using NoteDeFraisPortable.WebService;
 using PhoneNumbers;
 using SQLite;
@@ -26,8 +23,9 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
-using static NoteDeFraisPortable.WebContractsExtensions.IInvoiceBaseExtensions;
-using Guest = NoteDeFraisPortable.WebService.Guest;
+using static NoteDeFraisPortable.Model.IInvoiceBaseExtensions;
+using Guest = NoteDeFraisPortable.Model.Guest;
+using Bratera.Service.Common;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -268,7 +266,7 @@ namespace NoteDeFraisPortable.Model
             {
                 // A manual sync runs before listing missions to validate so the mission from the
                 // notification is present locally.
-                await Sync(dispatch, context, false, isManualSync: true);
+                await Sync(dispatch, context, false, forceSync: true);
                 List<NoteDeFraisPortable.WebService.MissionsJoinUsersOutput> listMissionsToValidate = await ListMissionsToValidate(context);
                 if (!listMissionsToValidate.IsNullOrEmpty())
                     NavigationService.NavigateToWfElementsList(context);
@@ -513,7 +511,7 @@ namespace NoteDeFraisPortable.Model
         public bool ShouldShowCredit(ExtendedInvoice invoice)
         {
             return IsInvoiceState(invoice, new List<MissionState> { MissionState.Refunded, MissionState.Exported }) &&
-                IsInvoiceUseType(invoice) &&
+                invoice.IsInvoiceUseType() &&
                 (invoice.IsMileage ? HasCreditMileages() : HasCreditInvoices());
         }
 

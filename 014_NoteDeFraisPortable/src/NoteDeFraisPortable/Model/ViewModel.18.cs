@@ -1,37 +1,25 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Bratera.Alert;
-using Bratera.Dispatchers.Abstractions;
-using Bratera.Displays.Abstractions;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Helpers;
-using Bratera.Logging;
 using Bratera.Service;
 using Bratera.Service.Common;
 using Bratera.Service.Common.Model;
-using Bratera.Service.Common.Model.CompanyServicesConf;
-using Bratera.Service.Common.Model.CustomFields;
 using Bratera.Service.Common.Model.Mileages;
-using Bratera.Services.Abstractions;
 using Newtonsoft.Json;
 using NoteDeFraisPortable.Device;
-using NoteDeFraisPortable.Globals;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Model.CustomFields;
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Model.Mileage;
 using NoteDeFraisPortable.Model.PerDiem;
-using NoteDeFraisPortable.Search;
 using Xamarin.Forms;
-using OperatorCategory = Bratera.Service.Common.Model.OperatorCategory;
-using OperatorExportData = Bratera.Service.Common.Model.OperatorExportData;
-using OperatorInfos = Bratera.Service.Common.Model.OperatorInfos;
 
 namespace NoteDeFraisPortable.Model
 {
     public partial class ViewModel : BindableObject, IViewModel
     {
+#if LEGACY_EXPENSE_MODEL // left out of the build: the lesser repeat of TryProcessMileageExpenses in ViewModel.24.cs (it rests on an Expense model declared nowhere); ViewModel.MileageSave.cs routes this form there
         public async Task<ValidationResult> TryProcessMileageExpenses(System.Action<Action> dispatch, Invoice invoice, string nbOccurenceTxt, string workHomeDistance, string distanceTotal, Vehicle vehicleMileage, DateTime? dateTo, string distanceOccurence, decimal? autoComputedDistance,
             string cityFrom, Country countryFrom, List<PerdiemOrMileageTripStep> mileageTripSteps, string name, string valueBox, ExtendedMission extendedMission, Category category, DateTime? dateFrom, string mileageCurrencyStr, string description, Country countryTo, string cityTo,
             Project project, int? attachedFilesCount, List<Guest> contacts, bool? isBillable, bool shouldUpdate,
@@ -142,6 +130,7 @@ namespace NoteDeFraisPortable.Model
 
             return ValidationResult.Success();
         }
+#endif
 
         public static ValidationResult ValidateMileageSpecificFields(IViewModel model, string name, Invoice invoice, Category mileageCategory, Vehicle vehicle,
             DateTime? departureDate,
@@ -158,7 +147,7 @@ namespace NoteDeFraisPortable.Model
             var title = "exception.mileage.errorTitle";
             // Hidden fields are gathered over all assignable categories, valid or not. Mandatory
             // checks use this set.
-            var hiddenFields = model.GetHiddenFieldsForAllCategories(model.GetAssignableCategories(invoice, validOnly: false));
+            var hiddenFields = model.GetHiddenFieldsForAllCategories(model.GetAssignableCategories(invoice));
             if (model.IsFieldMandatory("InvoiceTitle", hiddenFields, mileageCategory, arrivalCountry) && string.IsNullOrEmpty(name))
             {
                 return new ValidationResult(ValidationResultState.Failure, title, "exception.mileage.nameRequired", true, "choice.ok");

@@ -3,54 +3,27 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Bratera.Service;
-using Bratera.Service.Model;
-using static NoteDeFraisPortable.RulesEngine;
 using Bratera.Service.Client;
 using Bratera.Device;
-using Bratera.Service.DataContract.Models;
-using Bratera.Service.Common.DataContract;
-using static Bratera.Service.DataContract.Models.DataContractFactory;
 using Bratera.Helpers;
 using Bratera.Service.Common.Model;
-using Bratera.Foundations.DotNetExtensions.DateTimeExtensions;
-using Bratera.Foundations.DotNetExtensions.TimeSpanExtensions;
-using Bratera.Foundations.DotNetExtensions.StringExtensions;
-using Bratera.Foundations.DotNetExtensions.DoubleExtensions;
-using Bratera.Service.Common.Model.Configuration;
-using Bratera.Service.DataContract.Models.Common;
-using Bratera.Common.Categories;
+using Bratera.Foundations.DotNetExtensions;
 using Acr.UserDialogs;
 using Bratera.Foundations.Globalization;
 using NoteDeFraisPortable.Helpers;
-using Bratera.Foundations.GlobalDefinitions;
-using Bratera.Service.Common.LoginExtension;
 using Newtonsoft.Json;
-using static Bratera.Service.Model.AdvancesAccountingStatus;
-using Bratera.Service.Common.CSVTaxes;
-using Bratera.Service.CSVTaxes;
 using Bratera.Common.Taxes;
-using NoteDeFraisPortable.OnlineModel;
 using NoteDeFraisPortable.Model;
-using Bratera.Service.DataContract.Models.Requests;
 using Newtonsoft.Json.Linq;
-using Acr.UserDialogs.Infrastructure;
-using static NoteDeFraisPortable.Helpers.ViewModelHelper.RefreshDistanceHelper;
 using static NoteDeFraisPortable.Helpers.SerializationHelpers;
-using NoteDeFraisPortable.Model.RecurringInvoices;
-using static NoteDeFraisPortable.Helpers.PerDiemHelpers;
-using Bratera.Foundations.GlobalDefinitions.Enumerators;
-using static Bratera.Foundations.GlobalDefinitions.Enumerators.Country;
-using static Bratera.Service.DataContract.Models.SDKVersionDetails;
-using NoteDeFraisPortable.Model.Products.Edocument;
+using static Bratera.Helpers.PerDiemHelpers;
 using LumenWorks.Framework.IO.Csv;
-using Bratera.Service.DataContract.Models.Requests.Common;
-using Bratera.Common.Categories.CategoryConfiguration;
 using NoteDeFraisPortable.Extensions;
 using Bratera.Foundations.Serialization;
-using NoteDeFraisPortable.ViewModels.InvoicesDisplayViewModels;
 using System.Security.Cryptography;
-using Bratera.CompanyInfoProviders.Abstractions;
 using NoteDeFraisPortable.Device;
+using Bratera.Service.Common;
+using NoteDeFraisPortable.WebService;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -310,7 +283,7 @@ namespace NoteDeFraisPortable.Model
         /// always mandatory, mandatory, length, max, min. Ids not found in CustomFields are
         /// skipped.
         /// </summary>
-        public ValidationResult CustomFieldFieldValidation(Dictionary<Guid, string> customFieldsValue, string errorTitle)
+        public ValidationResult CustomFieldFieldValidation(Dictionary<Guid, string> customFieldsValue, string errorTitle = null)
         {
             foreach (var customFieldId in customFieldsValue.Keys)
             {
@@ -356,7 +329,7 @@ namespace NoteDeFraisPortable.Model
         /// Validates the profile, then saves it online. On success it replaces User and the cached
         /// offline login. Name checks apply only to admins.
         /// </summary>
-        public async Task<ValidationResult> TryUpdateUserSetting(string lastName, string firstName, string address, string phone, string fax, string zipCode, Guid? defaultProjectId, bool defaultToReimburse, bool autoCropValue, NoteDeFraisPortable.Language language, object activityForToast = null)
+        public async Task<ValidationResult> TryUpdateUserSetting(string lastName, string firstName, string address, string phone, string fax, string zipCode, Guid? defaultProjectId, bool defaultToReimburse, bool autoCropValue, NoteDeFraisPortable.Model.Language language, object activityForToast = null)
         {
             if (User.IsAdmin() && (!TryValidateUserFirstNameOrLastName(lastName, false, out ValidationResult validationResult) || !TryValidateUserFirstNameOrLastName(firstName, true, out validationResult)))
                 return validationResult;

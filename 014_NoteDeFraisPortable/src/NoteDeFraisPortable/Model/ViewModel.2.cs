@@ -9,16 +9,11 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
 using Bratera.Service.Client;
-using Bratera.Service.Client.Authentication.Services;
-using Bratera.Service.Client.Metrics;
-using Bratera.Service.Client.WebApi;
 
 using Bratera.Device;
 using Bratera.Service.Common;
 using Bratera.Service.Common.Exceptions;
 using Bratera.Service.Common.Model;
-using Bratera.Service.Common.Model.CustomField.Export;
-using Bratera.Service.Common.Model.CustomField.Import;
 using Bratera.Service.Common.Model.Mileages;
 
 using Bratera.Common.Taxes;
@@ -28,59 +23,23 @@ using Bratera.Helpers;
 using NoteDeFraisPortable.Helpers;
 using Newtonsoft.Json;
 using Sentry.Internal.Extensions;
-using Bratera.Common.Taxes.Model;
 
 using NoteDeFraisPortable.WebService;
 using NoteDeFraisPortable.Mobile;
-using NoteDeFraisPortable.UploadQueue;
-using NoteDeFraisPortable.JsonModel;
 using NoteDeFraisPortable.Mobile.Utils;
 
 using static NoteDeFraisPortable.Mobile.Utils.Logger;
-using static NoteDeFraisPortable.Model.ProviderServices;
-using static NoteDeFraisPortable.Helpers.ApiResult;
 
-using static Bratera.Service.Common.BrateraServiceAdditionalHeaderNames;
 using Bratera.Foundations.ImageToolKit;
-using Bratera.Service.Common.Model.Users.ConnectionProviders;
-using Bratera.CompanyInfoProviders.Abstractions;
-using Bratera.Common.TrustNotification;
-using Bratera.Service.Common.Model.Users;
-using Bratera.Common.Categories.Model;
 using System.Collections.Immutable;
 using System.IO;
-using NoteDeFraisPortable.WebService.Request.MissionOther;
-using NoteDeFraisPortable.Model.WTF;
 using Bratera.Foundations.Logger;
 using NoteDeFraisPortable.Model.PerDiem;
-using NoteDeFraisPortable.Helpers.Ocr;
-using NoteDeFraisPortable.PublicAPI.Account;
-using DeviceInfo = NoteDeFraisPortable.Model.WTF.DeviceInfo;
-using NoteDeFraisPortable.BackgroundServices;
-using NoteDeFraisPortable.PublicAPI.Prediction;
-using Version = NoteDeFraisPortable.Model.WTF.Version;
-using NoteDeFraisPortable.PublicAPI.TimeTypes;
-using Bratera.Foundations.ExchangeRates.Common.Abstractions;
 using Acr.UserDialogs;
 using System.Threading.Tasks.Dataflow;
-using NoteDeFraisPortable.UploadQueue.Background;
-using Bratera.Foundations.ExchangeRates.Helpers;
-using NoteDeFraisPortable.WebService.Request.MissionOther.Responses;
 using Task = System.Threading.Tasks.Task;
-using Bratera.Service.Common.Model.Mileages.Requests;
-using NoteDeFraisPortable.WebService.Request;
-using Bratera.Service.Common.Model.Vehicles.Responses;
-using Bratera.Foundations.Serialization.Helpers;
-using Bratera.ScanProcessor.Contracts;
 using NoteDeFraisPortable.Model.Mileages;
-using NoteDeFraisPortable.Model.Settings;
-using Bratera.Service.Common.Model.Rules;
-using Bratera.Service.Common.Model.Paystubs;
-using NoteDeFraisPortable.PublicAPI.ScanReceiptMicroservice.Models.Response;
-using Module = NoteDeFraisPortable.Model.WTF.Module;
-using Bratera.NoteDeFraisPortable.Model.Invoices;
 using PhoneNumbers;
-using NoteDeFraisPortable.PublicAPI.Integration.KReport;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -88,7 +47,7 @@ namespace NoteDeFraisPortable.Model
     {
         #region List Management
 
-        public async Task ProcessResult(string syncToken, SyncResult syncResult, Action<Action> dispatch, Sentry.ITransaction currentSyncTransaction, object uiContext = null)
+        public async Task ProcessResult(string syncToken, SyncResult syncResult, Action<Action> dispatch, Sentry.ITransactionTracer currentSyncTransaction, object uiContext = null)
         {
             bool rulesHaveChanged = false;
             bool tagsOrTagAssignementsHaveChanged = false;
@@ -322,7 +281,7 @@ namespace NoteDeFraisPortable.Model
         public Task<bool> UpdateInvoiceFromReceipt(Guid imageId, Stream imageStream, GpsData gpsData, string fileType, InvoiceSource invoiceSource, PhotoSource? photoSource,
             string softwareVersionName = null, bool? doSplit = null, bool? doOcrForPaymentReceipt = null)
         {
-            return Service.AddImageForPaymentReceipt(User.UserToken, imageId, imageStream, gpsData, fileType: fileType, source: invoiceSource, photoSource: photoSource);
+            return Service.AddImageForPaymentReceipt(User.UserToken, imageId, imageStream, gpsData, false, fileType: fileType, invoiceSource: invoiceSource, photoSource: photoSource);
         }
 
         private void RefreshCache(bool tagsOrTagAssignementsHaveChanged, bool rulesHaveChanged, bool categoriesHaveChanged)
@@ -478,7 +437,7 @@ namespace NoteDeFraisPortable.Model
                 lock (objectToLock)
                 {
                     if (ContactCompanies.IsNullOrEmpty())
-                        ContactCompanies = localDb.GetContactCompanies(shouldTrancateResult);
+                        ContactCompanies = localDb.GetContactCompanies(shouldTrancateResult, false);
                 }
             }
         }
@@ -494,7 +453,7 @@ namespace NoteDeFraisPortable.Model
                 lock (objectToLock)
                 {
                     if (Contacts == null)
-                        Contacts = localDb.GetContacts(shouldTrancateResult)?.Where(c => c.GetIsActive())?.ToList();
+                        Contacts = localDb.GetContacts(shouldTrancateResult, false)?.Where(c => c.GetIsActive())?.ToList();
                 }
             }
         }
@@ -619,7 +578,7 @@ namespace NoteDeFraisPortable.Model
             // linked to them.
             if (!currentMissionOrders.IsNullOrEmpty() && !invoices.IsNullOrEmpty())
             {
-                var customFieldsValue = Bratera.Helpers.Helpers.GetCustomFieldValueFromMissionsOrder(currentMissionOrders, customField, invoices, hasSyncMileageSteps: Current.HasSyncMileageStepsWithODM());
+                var customFieldsValue = Bratera.Helpers.Helpers.GetCustomFieldValueFromMissionsOrder(currentMissionOrders, customField, invoices, shouldAddODMDetails: Current.HasSyncMileageStepsWithODM());
 
                 // Inactive values are still offered when they match the value already saved on the
                 // invoice, so an existing choice stays selectable. Results are sorted by display

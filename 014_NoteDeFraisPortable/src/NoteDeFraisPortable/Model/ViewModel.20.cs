@@ -1,33 +1,18 @@
 using Acr.UserDialogs;
 using Bratera.Common.Taxes;
 using Bratera.Device;
-using Bratera.Device.MessageSharing;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.Logger;
-using Bratera.Foundations.Logger.Abstractions;
 using Bratera.Helpers;
 using Bratera.Mobile;
-using Bratera.Mobile.Controls;
-using Bratera.Mobile.Elements;
-using Bratera.Mobile.Extensions;
-using Bratera.Network;
 using Bratera.Service.Common;
 using Bratera.Service.Common.Model;
-using Bratera.Service.Common.Model.ReportingFieldsPayloads;
 using Newtonsoft.Json;
-using NoteDeFraisPortable.ExchangeRate;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Helpers.Notifications;
 using NoteDeFraisPortable.Model.Payment;
-using NoteDeFraisPortable.Pages;
-using NoteDeFraisPortable.Pages.Dialogs;
-using NoteDeFraisPortable.Pages.Onboarding;
-using NoteDeFraisPortable.Pages.Settings;
-using NoteDeFraisPortable.Views;
 using SQLite.Net;
 using System;
 using System.Buffers;
-using System.Collections.Async;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.Immutable;
@@ -39,18 +24,11 @@ using System.Net.Http.Headers;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Web.Services.Description;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
-using NoteDeFraisPortable.Adapters;
-using NoteDeFraisPortable.Analytics;
-using NoteDeFraisPortable.Config;
-using NoteDeFraisPortable.Model.Rules;
-using Transaction = Bratera.Service.Common.Model.Transaction;
-using NoteDeFraisPortable.Tools.Analytics;
-using Bratera.Service.Common.Responses;
+using Transaction = NoteDeFraisPortable.Model.Transaction;
 using Application = Xamarin.Forms.Application;
 
 namespace NoteDeFraisPortable.Model
@@ -214,7 +192,7 @@ namespace NoteDeFraisPortable.Model
 
         public void SetInvalidInput(ValidationResult result, ITextBox textBox)
         {
-            textBox.SetValid(result.IsSuccess ? TextBoxValidity.Valid : TextBoxValidity.Invalid);
+            textBox.SetValid(result.IsSuccess ? TextBoxValidity.Valid : TextBoxValidity.Error);
         }
 
         private async Task<Tuple<decimal?, string>> GetValueToReimburseForRules(string invoiceValue, decimal? budget, decimal? units, decimal? invoiceValueToReimburse, RulesResult? rulesResult, Category category, decimal? rate, string mileageOccurenceInt, DateTime? invoicedate = null, bool? exceptionAsked = null, List<Guest>? invoiceCoworkers = null)

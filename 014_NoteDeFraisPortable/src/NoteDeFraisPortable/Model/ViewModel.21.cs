@@ -1,21 +1,9 @@
-using BrateraCashless.Model;
-using Bratera.Common.Categories;
 using Bratera.Common.Taxes;
-using Bratera.Foundations.Bratera;
 using Bratera.Foundations.Globalization;
-using Bratera.Foundations.Globalization.Model;
-using Bratera.Foundations.IIP;
-using Bratera.Foundations.Logger.Abstractions;
 using Bratera.Service.Common;
 using Bratera.Service.Common.Abstractions;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Mobile.Login;
-using NoteDeFraisPortable.Mobile.ServiceAccess;
-using NoteDeFraisPortable.Model.Extensions;
 using NoteDeFraisPortable.Model.PerDiem;
-using NoteDeFraisPortable.Request;
-using NoteDeFraisPortable.Response;
-using NoteDeFraisPortable.ServerConstants;
 using NoteDeFraisPortable.WebService;
 using System;
 using System.Collections;
@@ -24,11 +12,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using NoteDeFraisPortable.Mobile.Utils;
-using NoteDeFraisPortable.Mobile.Validation;
 using Bratera.Foundations.ExchangeRates;
 using PhoneNumbers;
-using NoteDeFraisPortable.Mobile.WebService;
-using NoteDeFraisPortable.Mobile.Selector;
 
 namespace NoteDeFraisPortable.Model
 {

@@ -1,5 +1,4 @@
 using Bratera.Common.Taxes;
-using Bratera.Common.Categories;
 using System;
 using System.Collections.Immutable;
 using System.Runtime.CompilerServices;
@@ -9,28 +8,18 @@ using Newtonsoft.Json.Linq;
 using NoteDeFraisPortable.Exceptions;
 using NoteDeFraisPortable.Extensions;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Logger;
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Model.PerDiem;
 using NoteDeFraisPortable.WebService;
 using Bratera.Foundations.ExchangeRates;
-using Tax = NoteDeFraisPortable.WebService.Tax;
-using Group = NoteDeFraisPortable.WebService.Group;
-using ViewModelHelpers2 = NoteDeFraisPortable.Helpers.ViewModelHelpers;
-using Status = NoteDeFraisPortable.WebService.Status;
 using Bratera.Service;
-using Bratera.Service.Abstractions;
 using SQLite.Net;
 using System.Text.Json;
 using Newtonsoft.Json;
-using NoteDeFraisPortable.Services;
 using Microsoft.IdentityModel.Clients.ActiveDirectory;
-using NoteDeFraisPortable.WebService.Analytics;
-using Bratera.Foundations.Logger.Abstractions;
 using Bratera.Device;
-using NoteDeFraisPortable.Helpers.VAT;
 using Microsoft.AppCenter.Crashes;
-using BrateraExceptionWrapper;
+using NoteDeFraisPortable.WebService.Vehicles;
 
 namespace NoteDeFraisPortable.Model
 {

@@ -8,6 +8,9 @@ using Bratera.Helpers;
 using NoteDeFraisPortable.Device;
 using NoteDeFraisPortable.Mobile.Utils;
 using NoteDeFraisPortable.Model.PerDiem;
+using Bratera.Service.Common;
+using Bratera.Service.Common.Model.Mileages;
+using NoteDeFraisPortable.Helpers;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -22,15 +25,15 @@ namespace NoteDeFraisPortable.Model
         /// </summary>
         private async Task<ValidationResult> CheckNewInvoice(Invoice invoice, Category category, decimal? units, string value, Currency currency, bool isCredit, bool? isBillable, bool toReimburse, List<Guest> contacts,
                                ObjectUseType objectUseType, Country merchantCountry, PaymentInstrument paymentInstrument, VAT vat, List<Transaction> transactionsToAssign,
-                               int? attachedFilesCount, Bratera.Service.Common.Model.Projects.Project project, bool ignoreCIFNIFValidation, bool ignoreVATValidation,
+                               int? attachedFilesCount, Project project, bool ignoreCIFNIFValidation, bool ignoreVATValidation,
                                Mission mission, Guid? vehicle_id, bool addedNewPhoto, bool deletedPhoto, string invoiceValueInLocalCurrency, DateTime? dateInvoice,
                                string merchantName, string merchantVatNumber, string name, string description, string merchantAddress, string merchantZipCode, string merchantCity,
                                decimal? reimbursementRate, decimal? valueToReimburse, decimal? computedValueToReimburse, string convertedValueStr,
                                bool shouldCheckDuplicatedInvoices, decimal? livePercent, decimal? cashbackAmount,
                                bool shouldUpdate, MileageExpenses mileageExpenses, PerDiemExpenses perDiemExpenses,
-                               Tuple<bool?, Guid?> customFieldValueProjectId, Dictionary<Guid, string> customFieldsValuesTosaveDic, Dictionary<Guid, string> selectedCustomFieldValues,
-                               string activityForToast, bool isDmsCnpCategory, string photoSource, bool exceptionAsked, LastKnownLocation lastKnownLocation,
-                               CustomFieldContext? invoiceCustomFieldContext, DateTime? fakeNowFromUT, string expenseType, List<ExpenseTypeAnswer> predefinedExpenseAnswers, string addedPhotoFileType, bool paymentOcrContext, bool isTaxiInInvoice, IEnumerable<CatalogLine> catalogLines, bool dispatch, decimal? personAttendingCount)
+                               Tuple<bool?, Guid?> customFieldValueProjectId, Dictionary<Guid, string> customFieldsValuesTosaveDic, List<CustomFieldValue> selectedCustomFieldValues,
+                               object activityForToast, bool isDmsCnpCategory, PhotoSource? photoSource, bool exceptionAsked, LastKnownLocation lastKnownLocation,
+                               CustomFieldContext? invoiceCustomFieldContext, DateTime? fakeNowFromUT, string expenseType, List<ExpenseTypeAnswer> predefinedExpenseAnswers, string addedPhotoFileType, bool paymentOcrContext, bool isTaxiInInvoice, IEnumerable<CatalogLine> catalogLines, Action<Action> dispatch, decimal? personAttendingCount)
         {
             string exceptionTitle = "exception.invoice.errorTitle";
 
@@ -161,13 +164,13 @@ namespace NoteDeFraisPortable.Model
 
             // The date checks run only when the date can be edited. A read-only date is taken as
             // it stands, even if it is null.
-            if (FieldState(category, merchantCountry, nameof(Invoice.InvoiceDate)) != FieldStateEnum.ReadOnly && IsSelectedDateNotEligible(project, dateInvoice))
+            if (FieldState(category, merchantCountry, nameof(Invoice.InvoiceDate), hiddenFields) != FieldStateEnum.ReadOnly && IsSelectedDateNotEligible(project, dateInvoice))
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.projectDate", true, "choice.ok");
             }
 
             // Treats DateTime.MinValue as no date, along with null.
-            if (FieldState(category, merchantCountry, nameof(Invoice.InvoiceDate)) != FieldStateEnum.ReadOnly && (dateInvoice == null || dateInvoice.Value.Date == DateTime.MinValue.Date))
+            if (FieldState(category, merchantCountry, nameof(Invoice.InvoiceDate), hiddenFields) != FieldStateEnum.ReadOnly && (dateInvoice == null || dateInvoice.Value.Date == DateTime.MinValue.Date))
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.date", true, "choice.ok");
             }
@@ -225,8 +228,8 @@ namespace NoteDeFraisPortable.Model
                 }
             }
 
-            var hasBeerContact = HasContactByType(contacts, beneficiary: true);
-            var hasCompanyContact = HasContactByType(contacts, beneficiary: false);
+            var hasBeerContact = HasContactByType(contacts, isInternal: true);
+            var hasCompanyContact = HasContactByType(contacts, isInternal: false);
 
             // dateInvoice.Value throws when the date field was read-only and left null, because
             // the date checks above were skipped. The invoice's own stored currency is passed, not
@@ -305,7 +308,7 @@ namespace NoteDeFraisPortable.Model
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.desc", true, "choice.ok");
             }
 
-            if (FieldState(category, merchantCountry, nameof(Invoice.InvoiceCountry)) == FieldStateEnum.Mandatory && merchantCountry == null)
+            if (FieldState(category, merchantCountry, nameof(Invoice.InvoiceCountry), hiddenFields) == FieldStateEnum.Mandatory && merchantCountry == null)
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.country", true, "choice.ok");
             }
@@ -362,7 +365,7 @@ namespace NoteDeFraisPortable.Model
                 }
             }
 
-            if (!IsSelectedCategoryIsMileage(category) && !ignoreVATValidation && FieldState(category, merchantCountry, nameof(Invoice.InvoiceVAT)) != FieldStateEnum.ReadOnly && vat != null)
+            if (!IsSelectedCategoryIsMileage(category) && !ignoreVATValidation && FieldState(category, merchantCountry, nameof(Invoice.InvoiceVAT), hiddenFields) != FieldStateEnum.ReadOnly && vat != null)
             {
                 // merchantCountry.Code is read without a null check. This step is reached only
                 // when VAT is present and the field is not read-only.

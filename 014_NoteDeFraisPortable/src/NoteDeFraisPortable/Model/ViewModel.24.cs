@@ -1,15 +1,9 @@
-using BrateraApp;
-using QuadeVo;
-using QuadeVo.Toolbox;
-using Bratera.Common.Mailing;
 using Bratera.Common.Taxes;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.ExchangeRates;
 using Bratera.Foundations.Globalization;
 using Bratera.Foundations.Logger;
 using Newtonsoft.Json;
-using NoteDeFraisPortable.BrowserResources;
-using NoteDeFraisPortable.Enumerator;
 using NoteDeFraisPortable.Exceptions;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model.DB;
@@ -26,25 +20,14 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static Bratera.Foundations.DotNetExtensions.Resources;
-using Bratera.Foundations.Logger.Abstractions;
-using NoteDeFraisPortable.Repository;
-using NoteDeFraisPortable.Model.Mission;
-using IGeolocalisationService = NoteDeFraisPortable.Repository.IGeolocalisationService;
 using Bratera.Service.Common;
 using NoteDeFraisPortable.Extensions;
-using NoteDeFraisPortable.SplitRule.Params;
 using System.Collections.Immutable;
-using NoteDeFraisPortable.Constants;
 using Bratera.Service.Common.Model;
-using NoteDeFraisPortable.Model.Guests;
 using Invoice = NoteDeFraisPortable.Model.Invoice;
-using MimeKit;
 using Bratera.Service.Common.Model.Mileages;
-using NoteDeFraisMobileDLL.Utils;
-using WebProxy = NoteDeFraisPortable.Model.WebProxy;
-using NoteDeFraisMobileDLL.Model.Mission;
 using Bratera.Foundations.Serialization;
+using static NoteDeFraisPortable.Constants;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -110,7 +93,7 @@ namespace NoteDeFraisPortable.Model
 			// Rules are applied to the converted amount in the user's currency, with the trip
 			// count and mileage rate, giving the amount to reimburse in that currency.
 			decimal? valueToReimburse = await this.ApplyRulesAndGetInvoiceValueToReimburse(invoice, toReimburse, rulesResult, convertedValueBox, null, category, User.Currency, nbOccurenceTxt, invoice.ValueToReimburse, null, mileageRate,
-				vehicle: vehicleMileage, providerCurrency: null, providerAmountHT: null, endDate: dateTo);
+				vehicle: vehicleMileage, selectedDateTime: dateTo);
 
 			var result = await TryAddOrUpdateInvoice(
 				dispatch: dispatch,
@@ -154,7 +137,7 @@ namespace NoteDeFraisPortable.Model
 				activity: activity,
 				customFieldValuesDicToSave: customFieldsValuesDicToSave,
 				customFieldsProjectId: customFieldValueProjectId,
-				invoiceUnits: GetInvoiceUnitsByCategory(category ?? Categories.FirstOrDefault(c => c.IsMileage()), contacts: contacts),
+				invoiceUnits: GetInvoiceUnitsByCategory(category ?? Categories.FirstOrDefault(c => c.IsMileage()), string.Empty, contacts),
 				invoiceSource: null,
 				documentDate: null
 			);
@@ -225,7 +208,7 @@ namespace NoteDeFraisPortable.Model
                     var returnValidation = await UploadStreamToServer(context, invoice.Id,
                                FinalInvoice, isInInstantCaptureConfig, gpsData,
                                 invoice.FileType, invoice.PhotoSource,
-                                invoice.Mission_Id, (InvoiceSource)(invoice.Source ?? (long)InvoiceSource.InvalidSource), true, VersionName, doSplit, invoice.Name);
+                                invoice.Mission_Id, (InvoiceSource)(invoice.Source ?? InvoiceSource.InvalidSource), true, VersionName, doSplit, invoice.Name);
 
                     return returnValidation;
                 }
@@ -243,7 +226,7 @@ namespace NoteDeFraisPortable.Model
 
                     ValidationResult valid = await UploadStreamToServer(context, invoice.Id, stream, isInInstantCaptureConfig, gpsData,
                             invoice.FileType, invoice.PhotoSource, invoice.Mission_Id,
-                                (InvoiceSource)(invoice.Source ?? (long)InvoiceSource.InvalidSource), false, VersionName, doSplit, invoice.Name);
+                                (InvoiceSource)(invoice.Source ?? InvoiceSource.InvalidSource), false, VersionName, doSplit, invoice.Name);
                     return valid;
                 }
             }

@@ -4,32 +4,23 @@ using System.Collections.Immutable;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
-using Bratera.Common.Categories;
 using Bratera.Common.Taxes;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.ExchangeRates;
 using Bratera.Foundations.Globalization;
-using Bratera.Foundations.Logger.Abstractions;
 using Newtonsoft.Json;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Model.Sync;
-using Bratera.CompanyInfoProviders.Abstractions;
 using NoteDeFraisPortable.Mobile.Utils;
 using NoteDeFraisPortable.WebService;
-using NoteDeFraisPortable.WebService.Mobile;
 using SQLite.Net;
 using Xamarin.Forms;
 using Newtonsoft.Json.Linq;
 using Bratera.Service.Common.Abstractions;
-using NoteDeFraisPortable.Common;
-using NoteDeFraisPortable.Resources;
 using Bratera.Foundations.Serialization;
 using System.Web;
 using Microsoft.AppCenter.Crashes;
 using System.Text.Json;
 using Bratera.Service.Common.Model;
-using static Bratera.Service.Common.Abstractions.ICurrentUserProvider;
-using NoteDeFraisPortable.ValidationProviders;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -288,7 +279,7 @@ namespace NoteDeFraisPortable.Model
 
         private async Task OnUpdateInvoice(Invoice existingInvoice, Invoice newInvoice)
         {
-            Logger.Trace($"OnUpdateInvoice | InvoiceId | {existingInvoice?.Id}", traces: true, origin: nameof(OnUpdateInvoice));
+            Logger.Trace($"OnUpdateInvoice | InvoiceId | {existingInvoice?.Id}", memberName: nameof(OnUpdateInvoice));
 
             if (newInvoice.HasPhoto)
             {
@@ -333,7 +324,7 @@ namespace NoteDeFraisPortable.Model
         {
             try
             {
-                Logger.Trace($"OnDeleteInvoice | DeletedInvoiceId | {invoiceToDelete?.Id}", traces: true, origin: nameof(OnDeleteInvoice));
+                Logger.Trace($"OnDeleteInvoice | DeletedInvoiceId | {invoiceToDelete?.Id}", memberName: nameof(OnDeleteInvoice));
                 // Only invoices marked with a photo have a local image to remove.
                 if (invoiceToDelete.HasPhoto)
                     await localDb.DeleteImage(invoiceToDelete.Id);
@@ -374,7 +365,7 @@ namespace NoteDeFraisPortable.Model
                             // and 2000 of a 2500-item batch.
                             if (added % 1000 == 0)
                             {
-                                Logger.Trace("Done: " + added.ToString(), traces: true, origin: nameof(DoProcessListSyncChangesToDb));
+                                Logger.Trace("Done: " + added.ToString(), memberName: nameof(DoProcessListSyncChangesToDb));
                             }
                         }
                     };

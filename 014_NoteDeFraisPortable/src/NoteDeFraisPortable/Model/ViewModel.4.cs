@@ -6,48 +6,23 @@ using System.Security.Cryptography;
 using System.Diagnostics;
 using System.Threading.Tasks;
 using System.Net.Http;
-using Bratera.Common.PaymentInstruments.FinancementTypes;
 using Bratera.Service.Client;
 using Bratera.Service.Common;
 using Bratera.Foundations.DotNetExtensions;
-using Bratera.Common.Categories;
-using Bratera.Common.VirtualCards;
 using Bratera.Common.Taxes;
-using Bratera.Common.Taxes.TaxTypes;
-using Bratera.Common.Cards;
-using Bratera.Common.PaymentInstruments;
-using Bratera.Common.Rules;
-using Bratera.Common.Rules.RuleActions;
-using Bratera.Common.Rules.RuleConditions;
-using Bratera.Common.Rules.RuleActionValues;
-using Bratera.Common.Rules.RuleConditionsSpecificValues;
-using Bratera.Common.Users;
 using Acr.UserDialogs;
-using Bratera.Foundations.Ocr;
-using Bratera.Foundations.Logger.Abstractions;
 using Bratera.Service.Common.Storage;
-using Bratera.Common.Travels;
-using Bratera.Service.Common.Passengers;
-using Bratera.Common.CategoriesCompliance;
-using Bratera.Foundations.Common.Cryptography;
-using TripsValues = Bratera.Service.Common.Passengers.TripsValues;
 using Bratera.Foundations.ImageToolKit;
 using System.Drawing;
 using System.Drawing.Imaging;
-using Bratera.Common.Entities.Abstractions.Extensions;
-using Bratera.Common.Projects;
 using Microsoft.AppCenter.Analytics;
 using Bratera.Device;
-using Bratera.Common.SecretsManager.Secrets;
 using SQLite.Net;
-using Bratera.Common.Taxes.Services;
 using Xamarin.Essentials;
 using Point = Xamarin.Forms.Point;
-using Bratera.Foundations.Localization;
 using System.Text.Json;
 using Bratera.Foundations.ExchangeRates;
 using Bratera.Service.Common.Model;
-using Microsoft.AppCenter.Distribute;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Mobile.Utils;
 
@@ -195,7 +170,7 @@ namespace NoteDeFraisPortable.Model
 
                 // The update routine is chosen from the runtime type of obj and receives the same
                 // context and action list.
-                var updateFunction = GetUpdateDBObjectFunction(obj, dispatch, ctx, actionsToExecuteOnUI);
+                var updateFunction = GetUpdateDBObjectFunction(obj, dispatch, ctx, actionsToExecuteOnUI, true);
                 updateFunction(dispatch, ctx, actionsToExecuteOnUI, obj);
                 ExecuteAll(actionsToExecuteOnUI, dispatch);
             }
@@ -418,7 +393,7 @@ namespace NoteDeFraisPortable.Model
                 catch (SQLiteException e)
                 {
                     if (i == tries)
-                        Device.AppCenterReportException(e, new Dictionary<string, string> { { "Poisonous object", invoice.ToSerializedString(SerializationType.Json) } }, shouldTranslateToast: false);
+                        Device.AppCenterReportException(e, new Dictionary<string, string> { { "Poisonous object", invoice.ToSerializedString(SerializationType.Json) } });
                     else
                     {
                         Device.AppCenterTrackEvent(e.Message);

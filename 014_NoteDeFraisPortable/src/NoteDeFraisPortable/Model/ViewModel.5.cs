@@ -6,21 +6,15 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using NoteDeFraisPortable.Api;
-using NoteDeFraisPortable.Resources.i18n;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Task = System.Threading.Tasks.Task;
 using Acr.UserDialogs;
-using Bratera.Common.Categories;
-using Bratera.CompanyInfoProviders.Abstractions;
-using Bratera.Foundations.DotNetExtensions.Optionals;
 using Bratera.Foundations.ExchangeRates;
 using Bratera.Foundations.Globalization;
 using Bratera.Foundations.ImageToolKit;
 using Bratera.Service.Common;
 using Newtonsoft.Json.Converters;
-using NoteDeFraisPortable.Model.Offline;
 using PCLStorage;
 #endregion
 
@@ -62,7 +56,7 @@ namespace NoteDeFraisPortable.Model
                 }
                 // newObj is cast with "as", so an object of another type reaches the updater as
                 // null.
-                return (d, c, a, newObj) => UpdateDBObject_Invoice(dispatch, dbContext, actionsToExecuteOnUI, collectionCache, newObj as Invoice);
+                return (d, c, a, newObj) => UpdateDBObject_Invoice(dbContext, actionsToExecuteOnUI, collectionCache, newObj as Invoice);
             } 
             else if (obj is Mission mission)
             {
@@ -86,7 +80,7 @@ namespace NoteDeFraisPortable.Model
                         collectionCache = doBuildCollectionCache ? PaymentInstruments?.ToDictionary(p => p.Id) : null;
                     }
                 }
-                return (d, c, a, newObj) => UpdateDBObject_PaymentInstrument(dispatch, dbContext, actionsToExecuteOnUI, collectionCache, newObj as PaymentInstrument);
+                return (d, c, a, newObj) => UpdateDBObject_PaymentInstrument(dbContext, actionsToExecuteOnUI, collectionCache, newObj as PaymentInstrument);
             }
             else if (obj is Category category)
             {
@@ -98,7 +92,7 @@ namespace NoteDeFraisPortable.Model
                         collectionCache = doBuildCollectionCache ? Categories?.ToDictionary(c => c.Id) : null;
                     }
                 }
-                return (d, c, a, newObj) => UpdateDBObject_Category(dispatch, dbContext, actionsToExecuteOnUI, collectionCache, newObj as Category);
+                return (d, c, a, newObj) => UpdateDBObject_Category(dbContext, actionsToExecuteOnUI, collectionCache, newObj as Category);
             }
             else if (obj is Rule rule)
             {
@@ -110,7 +104,7 @@ namespace NoteDeFraisPortable.Model
                         collectionCache = doBuildCollectionCache ? Rules?.ToDictionary(i => i.Id) : null;
                     }
                 }
-                return (d, c, a, newObj) => UpdateDBObject_Rule(dispatch, dbContext, actionsToExecuteOnUI, collectionCache, newObj as Rule);
+                return (d, c, a, newObj) => UpdateDBObject_Rule(dbContext, actionsToExecuteOnUI, collectionCache, newObj as Rule);
             }
             else if (obj is Vehicle vehicle)
             {
@@ -122,7 +116,7 @@ namespace NoteDeFraisPortable.Model
                         collectionCache = doBuildCollectionCache ? ExtendedVehicles?.ToDictionary(v => v.Id) : null;
                     }
                 }
-                return (d, c, a, newObj) => UpdateDBObject_Vehicle(dispatch, dbContext, actionsToExecuteOnUI, collectionCache, newObj as Vehicle);
+                return (d, c, a, newObj) => UpdateDBObject_Vehicle(dbContext, actionsToExecuteOnUI, collectionCache, newObj as Vehicle);
             }
             else if (obj is Project project)
             {
@@ -134,7 +128,7 @@ namespace NoteDeFraisPortable.Model
                 {
                     collectionCache = doBuildCollectionCache ? Projects?.ToDictionary(p => p.Id) : null;
                 }
-                return (d, c, a, newObj) => UpdateDBObject_Project(dispatch, dbContext, actionsToExecuteOnUI, collectionCache, newObj as Project);
+                return (d, c, a, newObj) => UpdateDBObject_Project(dbContext, actionsToExecuteOnUI, collectionCache, newObj as Project);
             }
             else if (obj is UserProject userProject)
             {
@@ -146,7 +140,7 @@ namespace NoteDeFraisPortable.Model
                         collectionCache = doBuildCollectionCache ? UserProjects?.ToDictionary(p => p.Id) : null;
                     }
                 }
-                return (d, c, a, newObj) => UpdateDBObject_UserProject(dispatch, dbContext, actionsToExecuteOnUI, collectionCache, newObj as UserProject);
+                return (d, c, a, newObj) => UpdateDBObject_UserProject(dbContext, actionsToExecuteOnUI, collectionCache, newObj as UserProject);
             }
             else if (obj is Contact contact)
             {
@@ -158,7 +152,7 @@ namespace NoteDeFraisPortable.Model
                         collectionCache = doBuildCollectionCache ? Contacts?.ToDictionary(c => c.Id) : null;
                     }
                 }
-                return (d, c, a, newObj) => UpdateDBObject_Contact(dispatch, dbContext, actionsToExecuteOnUI, collectionCache, newObj as Contact);
+                return (d, c, a, newObj) => UpdateDBObject_Contact(dbContext, actionsToExecuteOnUI, collectionCache, newObj as Contact);
             }
             else if (obj is ContactCompany contactCompany)
             {
@@ -170,7 +164,7 @@ namespace NoteDeFraisPortable.Model
                         collectionCache = doBuildCollectionCache ? ContactCompanies?.ToDictionary(c => c.Id) : null;
                     }
                 }
-                return (d, c, a, newObj) => UpdateDBObject_ContactCompany(dispatch, dbContext, actionsToExecuteOnUI, collectionCache, newObj as ContactCompany);
+                return (d, c, a, newObj) => UpdateDBObject_ContactCompany(dbContext, actionsToExecuteOnUI, collectionCache, newObj as ContactCompany);
             }
             else if (obj is CustomField customField)
             {

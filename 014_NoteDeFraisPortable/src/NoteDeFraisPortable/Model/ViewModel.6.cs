@@ -82,7 +82,7 @@ namespace NoteDeFraisPortable.Model
             );
         }
 
-        private void UpdateDBObject_Project(ILocalDbContext dbContext, List<Tuple<Action, object>> actionsToExecuteOnUI, IReadOnlyDictionary<Guid, Project> collectionCache, Project newProject, UserProject newUserProject)
+        private void UpdateDBObject_Project(ILocalDbContext dbContext, List<Tuple<Action, object>> actionsToExecuteOnUI, IReadOnlyDictionary<Guid, Project> collectionCache, Project newProject, UserProject newUserProject = null)
         {
             localDb.UpdateProject(newProject, dbContext);
             actionsToExecuteOnUI.Add(
@@ -1016,12 +1016,12 @@ namespace NoteDeFraisPortable.Model
 
         public async Task<Stream> GetExportedFile(string fileName)
         {
-            return await localDb.GetLocalFile("ExportFormat", fileName);
+            return await localDb.GetLocalFile("ExportFormat", fileName, FileAccess.Read);
         }
 
         public async Task<Stream> GetAttachedFile(string fileName)
         {
-            return await localDb.GetLocalFile(Device.GetFilesDirectoryPath("BrateraDownloads"), fileName);
+            return await localDb.GetLocalFile(Device.GetFilesDirectoryPath("BrateraDownloads"), fileName, FileAccess.Read);
         }
 
     }

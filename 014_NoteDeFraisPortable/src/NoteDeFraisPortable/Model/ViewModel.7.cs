@@ -10,51 +10,26 @@ using Device = Bratera.Device.IDevice;
 using Bratera.Service;
 using Bratera.Service.Common;
 using Bratera.Service.Client;
-using NoteDeFraisPortable.Service;
 using NoteDeFraisPortable.WebService;
 using NoteDeFraisPortable.Model.Payment;
-using NoteDeFraisPortable.Payments;
 using Invoice = NoteDeFraisPortable.Model.Invoice;
-using NoteDeFraisPortable.Task;
 using NoteDeFraisPortable.Helpers;
 using Xamarin.Forms.Xaml;
 using Acr.UserDialogs;
 
 using Xamarin;
-using NoteDeFraisPortable.HashTag;
-using NoteDeFraisPortable.Camera;
 using System.Runtime.CompilerServices;
 
 using Xamarin.Forms;
 
-using NoteDeFraisPortable.Model.Sync;
-using NoteDeFraisPortable.Model.DB.Migrations.V_2_14;
-using NoteDeFraisPortable.PerDiem;
 using System.Threading;
 using NoteDeFraisPortable.Model.PerDiem;
-using NoteDeFraisPortable.Model.PerDiem.Rates;
-using NoteDeFraisPortable.Helpers.Settings;
-using Bratera.Service.Client.MobileVersion;
 using NoteDeFraisPortable.Device;
-using Timer = Xamarin.Forms.Timer;
-using DocSMSType = NoteDeFraisPortable.Model.DocSMSType;
-using NoteDeFraisPortable.Model.DB.Migrations;
-using DesignColors = NoteDeFraisPortable.Styles.DesignColors;
 using Bratera.Device;
 using InvoiceState = NoteDeFraisPortable.Model.InvoiceState;
 using Mission = NoteDeFraisPortable.Model.Mission;
-using NoteDeFraisPortable.Model.Accounting;
-using Settings = NoteDeFraisPortable.Model.Settings;
-using NoteDeFraisPortable.Model.PerDiem.CountryClimate;
-using NoteDeFraisPortable.Model.Onboarding;
-using NoteDeFraisPortable.Model.Onboarding.WhatsNew;
 using Newtonsoft.Json;
-using NoteDeFraisPortable.Model.Onboarding.ProductTours;
-using NoteDeFraisPortable.Model.PerDiem.Pdfs;
 using Bratera.Foundations.DotNetExtensions;
-using Bratera.Device.Meltedor;
-using Event = NoteDeFraisPortable.Model.DB.Event;
-using NoteDeFraisPortable.Geolocation;
 
 #if __ANDROID__
 using Android.App;
@@ -65,83 +40,19 @@ using NoteDeFraisPortable.Device;
 using Sentry.Protocol;
 using MileageHelpers = Bratera.Helpers.MileageHelpers;
 using Bratera.Service.Common.Model;
-using NoteDeFraisPortable.Sync;
 using Xamarin.Essentials;
-using NoteDeFraisPortable.Model.Client.Tables;
 using IDevice = Bratera.Device.IDevice;
-using Bratera.Service.Client.StandardService.MobileV1;
-using Bratera.Service.Common.StandardService;
-using ServiceErrorProcessor = Bratera.Service.Client.ServiceErrorProcessor;
-using UserFunction = Bratera.Service.Common.UserFunction;
-using NoteDeFraisPortable.Common.Helpers;
-using CompanyConfigurationSettings = Bratera.Service.Common.CompanyConfigurationSettings;
-using NoteDeFraisPortable.Helpers.Search;
-using NoteDeFraisPortable.Helpers.Search.Redux;
-using NoteDeFraisPortable.Helpers.Settings;
-using CompanyDetailList = NoteDeFraisPortable.WebService.CompanyDetailList;
-using NoteDeFraisPortable.Client.Folder;
-using NoteDeFraisPortable.Helpers.Search.Redux.ReduxGroups;
+using UserFunction = NoteDeFraisPortable.Model.UserFunction;
 using PhoneNumbers;
 using Bratera.Foundations.ImageToolKit;
-using NoteDeFraisPortable.Bratera.Foundations.Proxy;
-using NoteDeFraisPortable.Bratera.Foundations.Redux;
-using BrateraUri = Bratera.Foundations.Proxy.BrateraUri;
-using NoteDeFraisPortable.Model.Onboarding.Tooltips;
-using Bratera.Common.Micro;
-using NoteDeFraisPortable.Controls.View;
-using NoteDeFraisPortable.Helpers.Ocr;
-using NoteDeFraisPortable.ApiOCR.Refacto;
-using NoteDeFraisPortable.Onboarding.WhatsNew;
-using NoteDeFraisPortable.Helpers.Search.Redux.ReduxReducers;
-using NoteDeFraisPortable.Device.DirectBridge;
-using NoteDeFraisPortable.ApiOCR.Refactor;
-using NoteDeFraisPortable.Model.Onboarding.Tooltips;
-using NoteDeFraisPortable.View.Impl;
 using Newtonsoft.Json.Serialization;
-using NoteDeFraisPortable.Device.Face;
-using WorkflowExecution = NoteDeFraisPortable.WorkflowExecution;
-using Bratera.Service.Common.DTO;
-using NoteDeFraisPortable.Model.Extensions;
-using NoteDeFraisPortable.Helpers.DataRights;
-using NoteDeFraisPortable.Papercut;
-using Bratera.Service.Common.StandardService.MobileV1;
 using Microsoft.IdentityModel.Clients.ActiveDirectory;
 using Bratera.Foundations.Serialization;
 using SQLite.Net.Attributes;
-using NoteDeFraisPortable.Service.Authentication;       
-using Bratera.Foundations.Redux.Extensions.Toast;
-using NoteDeFraisPortable.Model.DB.Builder;
-using NoteDeFraisPortable.Client;
-using NoteDeFraisPortable.Model.Migration.Services;
-using NoteDeFraisPortable.Model.Migration;
-using NoteDeFraisPortable.Model.Migration.Redux.Extensions;
-using NoteDeFraisPortable.Model.Migration.Redux.Reducer;
-using NoteDeFraisPortable.Model.Migration.Redux.State;
-using NoteDeFraisPortable.Model.Migration.Redux.Middlewares;
-using NoteDeFraisPortable.Dto.Inputs;
-using Bratera.Service.Common.DTO.StandardService.@base;
 using Bratera.Helpers;
 using Acr.UserDialogs;
-using Bratera.Service.Common.ResultCreator;
-using Bratera.Service.Client.Interface.Sap;
-using NoteDeFraisPortable.Model.Onboarding.Popups;
-using Bratera.Common.VirtualCard;
-using Mediafile = NoteDeFraisPortable.Bratera.Foundations.Redux.Duck.Mediafile;
-using NoteDeFraisPortable.Services.Inatec;
-using NoteDeFraisPortable.Services.Inatec.Helpers;
-using Bratera.Service.Common.AttachedFilesService;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
-using NoteDeFraisPortable.Model.Vehicle;
 using MissionType = NoteDeFraisPortable.Model.MissionType;
-using Bratera.Service.Common.Vehicle;
-using NoteDeFraisPortable.Helpers.ItemMenu;
-using NoteDeFraisPortable.AccountingCenter;
-using NoteDeFraisPortable.Model.Onboarding.Helpers;
-using StorageRightsType = Bratera.Service.Common.DataRights.StorageRightsType;
-using ServiceSettingsProvider = Bratera.Service.Client.ServiceSettingsProvider;
-using static NoteDeFraisPortable.Helpers.Ocr.OcrErrorHelper;
-using NoteDeFraisPortable.Modules.VirtualCard;
-using NoteDeFraisPortable.Modules.Invoice.AddItem.Fees.VirtualCardFee;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -357,7 +268,7 @@ namespace NoteDeFraisPortable.Model
 
         public async Task SetBrateraCardIfNeeded()
         {
-            var brateraCard = await GetBrateraCard(fromServer: false);
+            var brateraCard = await GetBrateraCard(shouldRefreshCard: false);
             BrateraCard = brateraCard?.ResultItem;
         }
 
@@ -438,10 +349,9 @@ namespace NoteDeFraisPortable.Model
                 User.UserToken,
                 addressToComplete,
                 sourceLocation,
-                adressesNumberLimit: 10,
+                autoCompleteListLength: 10,
                 vehicleType,
-                isForPerdiem,
-                computePerdiem: isForPerdiem);
+                isForPerdiem);
 		}
 
         public async Task<Bratera.Service.Common.TraceRouteDataResponse> GetRouteFromGoogleMaps(List<BasicTripStep> tripsteps, VehicleType vehicleType, CancellationToken cancellationToken = default(CancellationToken))
@@ -568,7 +478,7 @@ namespace NoteDeFraisPortable.Model
         {
             //store not synchronized data
             //synchronize
-            await Sync(dispatch, activity, forceSyncData: true);
+            await Sync(dispatch, activity, forceSync: true);
 
             var operationType = mission.UserCanAutoClose(User, CanManagerExportToAccountant()) ? "close" :
                 (mission.UserCanAutoValidate(this, User) ? "validate" : "submit");
@@ -650,7 +560,7 @@ namespace NoteDeFraisPortable.Model
                 {
                     //store not synchronized data
                     //synchronize
-                    await Sync(dispatch, activity, forceSyncData: true);
+                    await Sync(dispatch, activity, forceSync: true);
                 }
             }
 
@@ -689,7 +599,7 @@ namespace NoteDeFraisPortable.Model
         {
             //store not synchronized data
             //synchronize
-            await Sync(dispatch, activity, forceSyncData: true);
+            await Sync(dispatch, activity, forceSync: true);
 
             var missionInput = new UpdateMissionStateInput
             {
@@ -711,7 +621,7 @@ namespace NoteDeFraisPortable.Model
             {
                 //store not synchronized data
                 //synchronize
-                await Sync(dispatch, activity, forceSyncData: true);
+                await Sync(dispatch, activity, forceSync: true);
 
                 var invoicesIds = invoicesList.Select(invoice => invoice.Id).ToList();
                 var invoicesToPrepareResponse = await Service.PrepareMissionsToSubmitMobile(User.UserToken, invoicesIds);
@@ -739,7 +649,7 @@ namespace NoteDeFraisPortable.Model
             {
                 //store not synchronized data
                 //synchronize
-                await Sync(dispatch, activity, forceSyncData: true);
+                await Sync(dispatch, activity, forceSync: true);
 
                 var invoicesToPrepareResponse = await Service.SubmitAll(User.UserToken, missionToPrepare);
 
@@ -763,7 +673,7 @@ namespace NoteDeFraisPortable.Model
         {
             if (string.IsNullOrEmpty(userMail))
             {
-                return new ValidationResult(ValidationResultState.Failure, Localization.GetLocalizedString("signup.alert.mail"), logAsFailure: true);
+                return new ValidationResult(ValidationResultState.Failure, Localization.GetLocalizedString("signup.alert.mail"));
             }
 
             ResetUserPasswordResponse resetUserPassword =
@@ -771,37 +681,37 @@ namespace NoteDeFraisPortable.Model
 
             if (resetUserPassword != null && resetUserPassword.ResultCode == Bratera.Service.ResultCodeEnum.OK)
             {
-                return new ValidationResult(ValidationResultState.Success, string.Empty, logAsFailure: true);
+                return new ValidationResult(ValidationResultState.Success, string.Empty);
             }
 
             if (resetUserPassword != null && resetUserPassword.ResultCode == Bratera.Service.ResultCodeEnum.LOGIN_TEMP)
             {
-                return new ValidationResult(ValidationResultState.IsTemporaryLogin, string.Empty, logAsFailure: true);
+                return new ValidationResult(ValidationResultState.IsTemporaryLogin, string.Empty);
             }
 
 
             return new ValidationResult(ValidationResultState.Failure,
-                resetUserPassword != null ? resetUserPassword.UserMessage : string.Empty, logAsFailure: true);
+                resetUserPassword != null ? resetUserPassword.UserMessage : string.Empty);
         }
 
         public async Task<GetAttachedFilesMetadataResponse> GetAttachedFiles(Guid objectId, string objectType, bool filterOnAttachedFilesWithSourceMobile = false)
         {
             if (IsInvoiceAttachedFile(objectId, objectType))
             {
-                return await Service.GetInvoiceAttachedFiles(User.UserToken, objectId, canGetAttachedFilesOnUsersInvoices: false, addSignedHashInUrl: true, filterOnAttachedFilesWithSourceMobile);
+                return await Service.GetInvoiceAttachedFiles(User.UserToken, objectId, getWormVersion: false, isCallerMobile: true, filterOnAttachedFilesWithSourceMobile);
             }
 
             else if (objectType.Equals("NoteDeFraisPortable.Model.ExtendedVehicle", StringComparison.OrdinalIgnoreCase))
             {
-                return await Service.GetVehicleAttachedFiles(User.UserToken, objectId, addSignedHashInUrl: true, filterOnAttachedFilesWithSourceMobile);
+                return await Service.GetVehicleAttachedFiles(User.UserToken, objectId, isCallerMobile: true, filterOnAttachedFilesWithSourceMobile);
             }
             else if (objectType.Equals("NoteDeFraisPortable.Model.Mission", StringComparison.OrdinalIgnoreCase))
             {
-                return await Service.GetAttachedFiles(User.UserToken, objectId, ElementType.ExpenseReport, addSignedHashInUrl: true);
+                return await Service.GetAttachedFiles(User.UserToken, objectId, ElementType.ExpenseReport, isCallerMobile: true);
             }
             else
             {
-                return await Service.GetAttachedFiles(User.UserToken, objectId, ElementType.Expense, addSignedHashInUrl: true);
+                return await Service.GetAttachedFiles(User.UserToken, objectId, ElementType.Expense, isCallerMobile: true);
             }
         }
 

@@ -1,31 +1,23 @@
 using Acr.UserDialogs;
 
-using Bratera.CompanyInfoProviders.Abstractions;
 using Bratera.Device;
 using Bratera.Foundations.Globalization;
 using Bratera.Service.Client;
 using Bratera.Service.Common;
-using Bratera.Service.Common.Model.Tags;
-using Bratera.Source.Utils;
 
 using NoteDeFraisPortable.Device;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Helpers.Interfaces;
 using NoteDeFraisPortable.Mobile.Utils;
-using NoteDeFraisPortable.Mobile.Utils.AncillaryService;
 using NoteDeFraisPortable.Mobile.ViewModels;
 using NoteDeFraisPortable.Model.Card;
 using NoteDeFraisPortable.Model.Payment;
 using NoteDeFraisPortable.Model.PerDiem;
-using NoteDeFraisPortable.Services.BrateraApi.ClientSideRule;
-using NoteDeFraisPortable.Utils.Exceptions;
 using NoteDeFraisPortable.WebContracts;
 using NoteDeFraisPortable.WebService;
 using NoteDeFraisPortable.WebService.Card;
-using NoteDeFraisPortable.WebService.SyncWebService;
 using NoteDeFraisPortable.WebService.Vehicles;
 using NoteDeFraisPortable.WebService.WebAuthenticator;
-using NoteDeFraisPortable.Widget;
 
 using Newtonsoft.Json;
 
@@ -42,9 +34,9 @@ using System.Threading.Tasks;
 
 using PropertyChangedEventHandler = System.ComponentModel.PropertyChangedEventHandler;
 
-using static NoteDeFraisPortable.Mobile.Utils.AncillaryService.SyncService;
 using Xamarin.Essentials;
 using NoteDeFraisPortable.Model.FieldSettings;
+using Bratera.Service;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -308,7 +300,7 @@ namespace NoteDeFraisPortable.Model
         {
             // Asks the backend only for cards in pending states, as the manager. The cached list
             // becomes null when the response is null.
-            var result = await this.Service.ListCompanyVirtualCardsWithPaging(this.User.UserToken, this.User.Company_Id, UserFunction.Manager, onlyPendingStates: true);
+            var result = await this.Service.ListCompanyVirtualCardsWithPaging(this.User.UserToken, this.User.Company_Id, UserFunction.Manager, virtualCardsFilters: new BudgetFilters(bringOnlyVirtualCardsToValidate: true));
             this.VirtualCardToValidate = result?.List;
             return result;
         }
@@ -324,8 +316,7 @@ namespace NoteDeFraisPortable.Model
             var result = await this.Service.GetBudgets(
                 this.User.UserToken,
                 isManagerContext ? UserFunction.Manager : UserFunction.Employee,
-                sortBy: sortBy,
-                addLinkedBudgetInfo: isManagerContext);
+                sortBy: sortBy);
             // Replaces the cached list on every call, including with null when the response is
             // null.
             this.Budgets = result?.List;
@@ -403,7 +394,7 @@ namespace NoteDeFraisPortable.Model
         {
             // Always fetches the card of the signed-in user as an employee. refreshRemote is false
             // by default, so a refresh only happens when asked for.
-            var brateraCard = await this.Service.GetBrateraCardByUserId(this.User.UserToken, UserFunction.Employee, this.User.Id, refreshRemote: shouldRefreshCard);
+            var brateraCard = await this.Service.GetBrateraCardByUserId(this.User.UserToken, UserFunction.Employee, this.User.Id, shouldRefreshCard: shouldRefreshCard);
             return brateraCard;
         }
 

@@ -2,36 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Acr.UserDialogs;
-using Bratera.Common.Check.Mobile;
-using Bratera.Common.CurrentUser.Mobile;
-using Bratera.Common.PerDiem.Mobile;
-using Bratera.Common.Resources.Mobile;
 using Bratera.Device;
-using Bratera.Foundations.Logger.Abstractions;
 using Bratera.Helpers;
-using Bratera.Model;
-using Bratera.ResourceProvider;
 using Bratera.Service.Common.Abstractions;
-using Bratera.WebServiceClients.Json.Commons;
-using Bratera.Portable.Helpers;
 using Xamarin.Forms;
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Mobile.Utils;
-using Bratera.Device.Ocr;
-using BrateraPortable.Model;
-using Bratera.Common.Mobility.Mobile;
-using NoteDeFraisPortable.Mobile.Pages.Invoices.Cards;
-using Bratera.Serialization;
 using System.Collections.Immutable;
 using Bratera.Foundations.Globalization;
 using Bratera.Foundations.DotNetExtensions;
-using NoteDeFraisPortable.Mobile.Pages.Controls;
-using NoteDeFraisPortable.Mobile.Managers;
-using Bratera.Mobile.Helpers.Analytics;
-using Bratera.Helpers.Models;
-using Bratera.Common.Comment.Mobile;
-using Bratera.Common.Coordinates.Mobility.Mobile;
-using Bratera.WebServiceClients.Epengo;
+using Bratera.Service.Common;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -367,7 +347,7 @@ namespace NoteDeFraisPortable.Model
             SelectedProjectFromXamlForms = null;
             if (projectFromSelector == null && selectedProject == null && invoiceProjectId != null && Projects.Count > 0)
             {
-                var invoiceProject = GetSortedProjects(isMileage, isPerdiem, invoiceProjectId.Value, customFieldContext: customFieldContext, selectedDates: selectedDates).FirstOrDefault();
+                var invoiceProject = GetSortedProjects(isMileage, isPerdiem, invoiceProjectId.Value, customFieldContext: customFieldContext, invoiceDates: selectedDates).FirstOrDefault();
                 if (invoiceProject == null && isReadOnly == true)
                 {
                     invoiceProject = GetProject(invoiceProjectId.Value);
@@ -385,7 +365,7 @@ namespace NoteDeFraisPortable.Model
                 if (selectedProject == null)
                 {
                     // With no explicit choice, the default project is used. It can still be null.
-                    selectedProject = GetDefaultProject(isMileage, isPerdiem, customFieldContext: customFieldContext, selectedDates: selectedDates);
+                    selectedProject = GetDefaultProject(isMileage, isPerdiem, customFieldContext: customFieldContext, invoiceDates: selectedDates);
                 }
 
                 if (selectedProject != null)
@@ -426,7 +406,7 @@ namespace NoteDeFraisPortable.Model
             }
 
             var projectsIds = GetProjectsIdsFromCustomFieldValues(invoice, selectedCategory, invoiceDates, selectedCustomFieldValues, customFieldUseType, customFieldContext);
-            var filteredProjects = GetFilteredProjects(selectedCategory, selectedCustomFieldValues, customFieldContext: customFieldContext, customFieldUseType: customFieldUseType, selectedDates: invoiceDates);
+            var filteredProjects = GetFilteredProjects(selectedCategory, selectedCustomFieldValues, customFieldContext: customFieldContext, customFieldUseTypeEnum: customFieldUseType, invoiceDates: invoiceDates);
 
             // If the project is hidden from the user and not mandatory, or if no projects remain,
             // or if the custom field values already cover every remaining project, the result

@@ -4,10 +4,8 @@ using Bratera.Helpers;
 using Bratera.Service.Client;
 using Microsoft.AppCenter.Crashes;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Mobile.Component;
 using NoteDeFraisPortable.Mobile.Utils;
 using NoteDeFraisPortable.Model.SyncObject;
-using NoteDeFraisPortable.Resx;
 using NoteDeFraisPortable.WebService;
 using Sentry;
 using System;
@@ -120,8 +118,8 @@ namespace NoteDeFraisPortable.Model
                                     vehiclesNotSynced = localDb.GetVehicles();
                                     // When the company uses online contacts only, no local
                                     // contacts are sent. FillSyncInput skips a null list.
-                                    contactsNotSynced = CompanySettings.HasOnlineContactsOnly() ? null : localDb.GetContacts(didSync: false, hasChanged: true);
-                                    contactCompaniesNotSynced = localDb.GetContactCompanies(didSync: false, hasChanged: true);
+                                    contactsNotSynced = CompanySettings.HasOnlineContactsOnly() ? null : localDb.GetContacts(false, true);
+                                    contactCompaniesNotSynced = localDb.GetContactCompanies(false, true);
                                     invoiceTransactionsNotSynced = localDb.GetInvoiceTransactions();
 
                                     // The flag is cleared as soon as the rows are read. Changes
@@ -352,8 +350,6 @@ namespace NoteDeFraisPortable.Model
                                         syncToken,
                                         versionNameOverride ?? VersionName,
                                         syncInput,
-                                        refreshToken: false,
-                                        extraLogInformation: false,
                                         correlationId: syncCorrelationId);
             }
 
@@ -426,7 +422,7 @@ namespace NoteDeFraisPortable.Model
         /// <param name="uiContext">UI context.</param>
         /// <param name="syncResult">Sync result.</param>
         /// <param name="syncToken">Sync token.</param>
-        private async Task ProcessSyncResult(Action<Action> dispatch, object uiContext, SyncResult syncResult, string syncToken, ITransaction sentrySyncTransaction)
+        private async Task ProcessSyncResult(Action<Action> dispatch, object uiContext, SyncResult syncResult, string syncToken, ITransactionTracer sentrySyncTransaction)
         {
             if (syncResult == null)
                 return;
@@ -438,7 +434,7 @@ namespace NoteDeFraisPortable.Model
             {
                 Logger.Trace("Resetting Collections and Recreating LocalDB");
 
-                ResetCollections();
+                ResetCollections(false);
 
                 localDb.DeleteDataBaseAndRecreate();
             }

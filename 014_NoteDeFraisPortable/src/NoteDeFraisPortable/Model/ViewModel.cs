@@ -1,7 +1,5 @@
 using Acr.UserDialogs;
 using Bratera.Device;
-using Bratera.Device.Model;
-using Bratera.Foundations.DependencyInjection;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.ExchangeRates;
 using Bratera.Foundations.ExchangeRates.Models;
@@ -9,38 +7,12 @@ using Bratera.Foundations.Globalization;
 using Bratera.Foundations.Logger;
 using Bratera.Helpers;
 using Bratera.Service.Client;
-using Bratera.Service.Common.Abstractions.Model;
-using Bratera.Service.Common.Abstractions.Services.Clients;
-using Bratera.Service.Common.Abstractions.Services.ServiceClients;
 using Bratera.Service.Common.Model;
-using Bratera.Service.Common.Model.Centralization;
-using Bratera.Service.Common.Model.Documents;
 using Bratera.Service.Common.Model.Mileages;
-using Bratera.Service.Common.Model.Trips;
-using Bratera.Service.Common.Model.Trips.Dto;
-using Bratera.Service.Common.Model.Trips.TripsPerdiem;
-using Bratera.Service.Common.Model.Trips.TripsSearch;
-using Bratera.Service.Common.Model.Trips.TripsTickets;
-using Bratera.Service.Common.Model.VirtualCards;
-using Bratera.Service.Common.Model.Workflow;
-using Bratera.Service.Common.Model.WSSearch;
-using Bratera.Service.Configuration;
-using Bratera.Service.WorkflowParser;
-using Bratera.Service.WorkflowParser.Extensions;
-using Bratera.Utils;
-using Bratera.WSAbstration;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Helpers.BarcodeHelpers;
 using NoteDeFraisPortable.Localization;
-using NoteDeFraisPortable.Logging;
-using NoteDeFraisPortable.Messages;
 using NoteDeFraisPortable.Mobile.Utils;
-using NoteDeFraisPortable.Model.Centralization;
 using NoteDeFraisPortable.Model.PerDiem;
-using NoteDeFraisPortable.Model.ServiceDebugging;
-using NoteDeFraisPortable.Model.ServiceResponse;
-using NoteDeFraisPortable.Notifications;
-using NoteDeFraisPortable.Sync;
 using NoteDeFraisPortable.WebService;
 using NoteDeFraisPortable.WebService.WebAuthenticator;
 using PhoneNumbers;
@@ -54,14 +26,9 @@ using System.Net.Http;
 using System.Net.NetworkInformation;
 using System.Threading;
 using System.Threading.Tasks;
-using Bratera.Service.Common.Abstractions.Services.Messages;
-using Bratera.Service.Common.Abstractions.Services.Helpers.Roles;
-using Bratera.Service.Common.Abstractions.Services.Helpers.Categories;
-using Bratera.Foundations.Services;
 using Xamarin.Essentials;
-using Bratera.Service.WorkflowParser.Modules;
-using Bratera.Service.Common.Model.Settings;
-using Bratera.Service.Common.Constants;
+using DevicePlatform = Bratera.Device.DevicePlatform;
+using Bratera.Service.Common;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -216,7 +183,7 @@ namespace NoteDeFraisPortable.Model
                 // A null authenticator falls back to the built-in BrateraWebAuthenticator.
                 WebAuthenticator = webAuthenticator is not null ? webAuthenticator : new BrateraWebAuthenticator();
                 perdiemHelpers = new PerDiemHelpers();
-                ResetCollections();
+                ResetCollections(false);
                 Languages = new List<Language>
                 {
                     new Language("Deutsch", "DE"),
@@ -252,7 +219,7 @@ namespace NoteDeFraisPortable.Model
                 AppCenterReportException(ex);
                 // Any failure during construction clears the local values, so the next start does
                 // not reuse state that might be broken.
-                Logout(deleteLocalValues: true);
+                Logout(false, false);
             }
         }
 
@@ -393,7 +360,7 @@ namespace NoteDeFraisPortable.Model
             catch (Exception e)
             {
                 AppCenterReportException(e);
-                Logout(deleteLocalValues: true);
+                Logout(false, false);
             }
             finally
             {

@@ -1,17 +1,12 @@
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Mobile.ServiceAccess;
-using NoteDeFraisPortable.Model.Extensions;
 using NoteDeFraisPortable.Mobile.Utils;
 using NoteDeFraisPortable.WebService;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using BrateraCashless.Model;
 using Bratera.Service.Common;
 using System.Collections.Concurrent;
-using NoteDeFraisPortable.ServerConstants;
-using Bratera.Foundations.Logger.Abstractions;
 
 namespace NoteDeFraisPortable.Model
 {

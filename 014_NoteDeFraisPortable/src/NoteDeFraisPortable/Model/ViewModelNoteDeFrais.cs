@@ -1,26 +1,17 @@
 using Bratera.Device;
 using Bratera.Foundations.ExchangeRates.Models;
 using Bratera.Foundations.Globalization;
-using Bratera.IconProvider.Abstractions;
 using Bratera.Service.Common.Model;
-using NoteDeFraisPortable.BrateraAzureFunctions;
 using NoteDeFraisPortable.Helpers;
 using SQLite.Net;
 using System;
 using System.Threading.Tasks;
 using System.Linq;
 using Newtonsoft.Json;
-using NoteDeFraisPortable.Service;
-using NoteDeFraisPortable.Themes;
 using NoteDeFraisPortable.Localization;
-using NoteDeFraisPortable.Views;
 using Xamarin.Forms;
 using System.Collections.Generic;
-using Bratera.Common.Categories;
 using Bratera.Common.Taxes;
-using Bratera.Service.Common.Model.Photos;
-using NoteDeFraisPortable.Helpers.AttachedFiles;
-using NoteDeFraisPortable.Helpers.ImageMarkup;
 using Bratera.Foundations.Serialization;
 using NoteDeFraisPortable.Exceptions;
 using Bratera.Foundations.DotNetExtensions;
@@ -76,7 +67,7 @@ namespace NoteDeFraisPortable.Model
         /// <param name="invoiceCurrencySymbol">Invoice currency symbol.</param>
         /// <param name="selectedCurrency">Currently selected currency.</param>
         /// <param name="countryFromSelector">Country selected in the selector's popup.</param>
-        public Currency GetSelectedCurrency(bool isNewItem, Currency currencyFromSelector, string invoiceCurrencySymbol, Currency selectedCurrency, Country countryFromSelector = null)
+        public Currency GetSelectedCurrency(bool isNewItem, Currency currencyFromSelector, string invoiceCurrencySymbol, Currency selectedCurrency = null, Country countryFromSelector = null)
         {
             // Priority order: a country picked in the selector wins over a picked currency, then
             // the current selection, then the invoice symbol or the user's default.
@@ -120,7 +111,7 @@ namespace NoteDeFraisPortable.Model
         /// <param name="countryFromSelector">Country coming from the country selector.</param>
         /// <param name="invoiceCountryCode">Invoice country code.</param>
         /// <param name="selectedCountry">Currently selected country.</param>
-        public Country GetSelectedCountry(bool isNewItem, Country countryFromSelector, string invoiceCountryCode, Country selectedCountry)
+        public Country GetSelectedCountry(bool isNewItem, Country countryFromSelector, string invoiceCountryCode, Country selectedCountry = null)
         {
             // Priority order: selector country, then current selection, then a lookup by code.
             if (countryFromSelector != null)

@@ -1,19 +1,15 @@
-using BrateraCashless.Model;
 using Bratera.Foundations.ExchangeRates;
 using Bratera.Foundations.Globalization;
-using Bratera.Foundations.IIP;
 using Bratera.Service.Common;
 using Bratera.Service.Common.Abstractions;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Mobile.Utils;
 using NoteDeFraisPortable.Model.PerDiem;
-using NoteDeFraisPortable.ServerConstants;
 using NoteDeFraisPortable.WebService;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Bratera.Service.Common.Abstractions.Advance;
 using Xamarin.Essentials;
 
 namespace NoteDeFraisPortable.Model

@@ -1,12 +1,6 @@
-using BrateraCashless.Model;
 using Bratera.Service.Common;
 using Bratera.Service.Common.Abstractions;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Mobile.ServiceAccess;
-using NoteDeFraisPortable.Model.Extensions;
-using NoteDeFraisPortable.Request;
-using NoteDeFraisPortable.Response;
-using NoteDeFraisPortable.ServerConstants;
 using NoteDeFraisPortable.WebService;
 using System;
 using System.Collections.Concurrent;

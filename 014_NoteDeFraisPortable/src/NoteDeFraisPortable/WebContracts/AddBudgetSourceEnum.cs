@@ -17,5 +17,11 @@ namespace NoteDeFraisPortable.WebContracts
 		[EnumMember] MobileNotification,
 		[EnumMember] MobileInvoiceFloatingActionButton,
 		[EnumMember] AdminWebForm,
+		[EnumMember] AddVirtualCard,
+		[EnumMember] BrateraCards,
+		[EnumMember] FromVirtualCardsListView,
+		[EnumMember] ProfilEmptyState,
+		[EnumMember] RefundedTransactionOpen,
+		[EnumMember] VirtualCardManagement,
 	}
 }

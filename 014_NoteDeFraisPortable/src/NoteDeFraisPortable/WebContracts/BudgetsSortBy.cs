@@ -43,5 +43,9 @@ namespace NoteDeFraisPortable.WebContracts
 
 		[EnumMember]
 		BudgetTypeAndAvailableAmount = 110,
+		[EnumMember]
+		HolderNameDesc = 120,
+		[EnumMember]
+		TotalBalanceDesc = 130,
 	}
 }

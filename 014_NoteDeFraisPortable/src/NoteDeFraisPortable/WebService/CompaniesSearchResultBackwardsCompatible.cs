@@ -5,7 +5,6 @@ using Bratera.CompanyInfoProviders.Dto;
 using Bratera.Service;
 using Newtonsoft.Json;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Model.Legacy;
 using Bratera.Service.Common;
 
 namespace NoteDeFraisPortable.WebService

@@ -59,7 +59,7 @@ namespace NoteDeFraisPortable.WebService
         public static string GetLegalStorageConfigStr(CompanyEdocLegalStorageConfig legalStorageInput)
         {
             // Written compactly so the string stays short where it is stored.
-            return legalStorageInput.ToSerializedString(prettyPrint: false);
+            return legalStorageInput.ToSerializedString();
         }
 
         /// <summary>

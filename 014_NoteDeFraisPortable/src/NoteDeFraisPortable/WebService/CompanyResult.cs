@@ -1,18 +1,11 @@
 using System;
 using System.Runtime.Serialization;
 using Bratera;
-using Bratera.Common.CompanySettings;
-using Bratera.Common.CompanySettings.VirtualPayment;
 using Bratera.Common.Taxes;
 using Bratera.Foundations.Serialization;
 using Bratera.Helpers;
-using Bratera.Service.Administration;
-using Bratera.Service.Administration.Companies.Configurations.VirtualPayment;
 using Bratera.Service.Common.Model.Companies.Metadata;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.Currencies;
-using NoteDeFraisPortable.Model.CustomFields;
-using NoteDeFraisPortable.Model.Invoices;
 using BrateraHelpers = Bratera.Helpers.Helpers;
 
 namespace NoteDeFraisPortable.WebService

@@ -2,9 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using NoteDeFraisPortable.Model;
 using Bratera.Service.Common.Model.Mileages;
-using NoteDeFraisPortable.Model.Invoices.Reimbursements;
-using NoteDeFraisPortable.Model.Projects;
-using NoteDeFraisPortable.Model.Users;
 
 namespace NoteDeFraisPortable.WebService
 {

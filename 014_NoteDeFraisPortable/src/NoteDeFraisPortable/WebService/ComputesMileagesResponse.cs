@@ -120,7 +120,7 @@ namespace NoteDeFraisPortable.WebService
         {
             // KmCummul is held in kilometres, so it is converted only for a mile unit. Every other
             // unit value returns the kilometre figure unchanged.
-            return distanceUnit == DistanceUnitEnum.Kilometer ? KmCummul : KmCummul.ConvertDistanceFromKmToMile();
+            return distanceUnit == DistanceUnitEnum.Kilometre ? KmCummul : MileageHelpers.ConvertDistanceFromKmToMile(KmCummul);
         }
 
         public ComputesMileagesResponse(){}

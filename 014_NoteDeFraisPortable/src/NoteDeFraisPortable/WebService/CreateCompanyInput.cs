@@ -1,20 +1,15 @@
 using System;
 using System.Runtime.Serialization;
-using Bratera.Common.CompanySettings.VirtualPayment;
 using Bratera.Service.Common.Model.Companies.Metadata;
-using Bratera.Service.VirtualPayment;
 using Bratera.Foundations.Serialization;
 using Bratera.GoogleCaptcha.Models;
 using Bratera.Service;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.Accounting.Models;
 using Newtonsoft.Json;
 using NoteDeFraisPortable.Model.Integrations;
 using NoteDeFraisPortable.Model.SocialSSO;
-using NoteDeFraisPortable.Model.Sso;
 using NoteDeFraisPortable.WebService.Api.Input;
 using Bratera.Helpers;
-using NoteDeFraisPortable.Model.Industry;
 
 namespace NoteDeFraisPortable.WebService
 {

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 using Bratera.Service.Common;
 using Bratera.Service.Common.Model;

@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.TransactionsForAccounting;
-using NoteDeFraisPortable.Model.Utils;
 
 namespace NoteDeFraisPortable.WebService
 {

@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.Runtime.Serialization;
 using NoteDeFraisPortable.Model;
+using Bratera.Service.Common;
 
 namespace NoteDeFraisPortable.WebService
 {

@@ -1,5 +1,4 @@
 using Autofac;
-using CarouselView.FormsPlugin.Abstractions;
 using HtmlAgilityPack;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;

@@ -22,6 +22,8 @@ namespace Bratera.Service.Common
         /// <summary>
         /// Admin can  read/write
         /// </summary>
-        ReadWrite = 2
+        ReadWrite = 2,
+        None = Forbidden,
+        NotAccessible = Forbidden,
     }
 }

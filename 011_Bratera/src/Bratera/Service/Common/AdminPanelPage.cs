@@ -72,6 +72,14 @@ namespace Bratera.Service.Common
         PasswordManagement = 27,
         [OpenApiIgnoreEnum]
         [EnumMember]
-        AbsencesManagement = 28
+        AbsencesManagement = 28,
+        [EnumMember]
+        AccountLookup = 29,
+        [EnumMember]
+        UserList = Users,
+        [EnumMember]
+        AdminTeam = Users,
+        [EnumMember]
+        AccountantList = AccountLookup,
     }
 }

@@ -10,6 +10,10 @@ namespace Bratera.Service.Common
         [EnumMember]
         SocieteInfo,
         [EnumMember]
-        HitHorizons
+        HitHorizons,
+        [EnumMember]
+        EASummerchant,
+        [EnumMember]
+        Idf,
     }
 }

@@ -25,6 +25,16 @@ namespace Bratera.Service.Common
         /// It is a partner user
         /// </summary>
         [EnumMember]
-        FromPartner = 2
+        FromPartner = 2,
+        [EnumMember]
+        ExternalAdministrator = 3,
+        [EnumMember]
+        Backend = FromBackend,
+        [EnumMember]
+        Partner = FromPartner,
+        [EnumMember]
+        ExternalAccountant = FromPartner,
+        [EnumMember]
+        Finance = FromPartner,
     }
 }

@@ -16,6 +16,8 @@ namespace Bratera.Service.Common
         [EnumMember]
         Sync,
         [EnumMember]
-        ResellerDistributor
+        ResellerDistributor,
+        [EnumMember]
+        Account = Accountant,
     }
 }

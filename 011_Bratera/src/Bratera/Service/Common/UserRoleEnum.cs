@@ -87,6 +87,8 @@ namespace Bratera.Service.Common
         [OpenApiIgnoreEnum]
         [EnumMember]
         AbsencesManagement = 1073741824, // 2^30
+        [EnumMember]
+        None = All,
     }
 
     /// <summary>
@@ -101,6 +103,8 @@ namespace Bratera.Service.Common
         Validated = 1 << 0,
         [EnumMember]
         Active = 1 << 1,
+        [EnumMember]
+        Activated = Active,
     }
 
     /// <summary>
@@ -180,5 +184,11 @@ namespace Bratera.Service.Common
         [ShowInSwagger(nameof(ApiType.BrateraManagement))]
         [EnumMember]
         UserTypeToIgnore = NotUpdatedInImport | NotDisabledInImport | CanRefund,
+        [EnumMember]
+        Extra = 1 << 6,
+        [EnumMember]
+        All = Employee | Administrator | Accountant,
+        [EnumMember]
+        Admin = Administrator,
     }
 }

@@ -16,5 +16,11 @@ namespace NoteDeFraisPortable.Model.SocialSSO
 
         [EnumMember]
         LinkedIn = 2,
+        [EnumMember]
+        APPLE = Apple,
+        [EnumMember]
+        GOOGLE = Google,
+        [EnumMember]
+        LINKEDIN = LinkedIn,
     }
 }

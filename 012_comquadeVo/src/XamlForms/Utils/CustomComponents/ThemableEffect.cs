@@ -10,7 +10,7 @@ using Android.Widget;
 
 using Xamarin.Forms.Platform.Android;
 
-using ThemableViews;
+using Bratera.Service.Common;
 
 using NoteDeFraisPortable.Model;
 

@@ -16,13 +16,11 @@ using System.Threading.Tasks;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Service.Client;
 using Bratera.Service.Client.Http.Handlers;
-using Bratera.Service.Common.Network;
 using Bratera.Service.Common.Requests;
 using NoteDeFraisPortable;
 using NoteDeFraisPortable.Handlers.Http;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Models;
 using Sentry;
 
 namespace Bratera.Service.Client

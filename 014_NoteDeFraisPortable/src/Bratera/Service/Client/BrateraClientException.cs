@@ -13,7 +13,7 @@ namespace Bratera.Service.Client
 		/// <summary>
 		/// The message shows "(null)" when no status code was received.
 		/// </summary>
-		public BrateraClientException(string fullUrl, HttpStatusCode? statusCode, System.Exception innerException, byte[] rawResponse = null) : base("An exception was throws by BrateraClient, with StatusCode = " + (statusCode == null ? "(null)" : statusCode.Value.ToString()), innerException)
+		public BrateraClientException(string fullUrl, HttpStatusCode? statusCode, System.Exception innerException = null, byte[] rawResponse = null) : base("An exception was throws by BrateraClient, with StatusCode = " + (statusCode == null ? "(null)" : statusCode.Value.ToString()), innerException)
 		{
 			this.StatusCode = statusCode;
 			this.FullUrl = fullUrl;

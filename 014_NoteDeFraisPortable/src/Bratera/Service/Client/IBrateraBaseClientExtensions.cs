@@ -6,7 +6,6 @@ using System.IO;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
-using Bratera.Common.Categories;
 using Bratera.Device;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.ExchangeRates.Models;
@@ -30,6 +29,8 @@ using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.WebService.Card;
 using NoteDeFraisPortable.WebService.Vehicles;
 using NoteDeFraisPortable.Model.CrossGuestControl;
+using ModelExtensions = Bratera.Service.Common.ModelExtensions;
+using Constants = NoteDeFraisPortable.Constants;
 
 namespace Bratera.Service.Client
 {
@@ -644,14 +645,14 @@ namespace Bratera.Service.Client
                 string.Format(CultureInfo.InvariantCulture, "payment/physicalCard/resume/?userToken={0}&userFunction={1}&devicePlatform={2}", userToken, userFunction, devicePlatform), brateraCardId.ToString(), Constants.PaymentServiceProviderTimeOut);
         }
 
-        public static Task<BaseResponse<string>> GetPhysicalCardSensitiveData(this IBrateraBaseClient client, string userToken, string redirectUrl, DevicePlatform? devicePlatform = null)
+        public static Task<BaseResponse<string>> GetPhysicalCardSensitiveData(this IBrateraBaseClient client, string userToken, string redirectUrl = null, DevicePlatform? devicePlatform = null)
         {
             return client.CallGETSafe<BaseResponse<string>>(
                 string.Format(CultureInfo.InvariantCulture, "payment/physicalCard/sensitiveData/?userToken={0}&redirectUrl={1}&devicePlatform={2}",
                 userToken, redirectUrl, devicePlatform));
         }
 
-        public static Task<BaseResponse<string>> GetVirtualCardSensitiveData(this IBrateraBaseClient client, string userToken, string redirectUrl, DevicePlatform? devicePlatform = null)
+        public static Task<BaseResponse<string>> GetVirtualCardSensitiveData(this IBrateraBaseClient client, string userToken, string redirectUrl = null, DevicePlatform? devicePlatform = null)
         {
             return client.CallGETSafe<BaseResponse<string>>(
                 string.Format(CultureInfo.InvariantCulture, "payment/card/sensitiveData/?userToken={0}&redirectUrl={1}&devicePlatform={2}",
@@ -1035,21 +1036,21 @@ namespace Bratera.Service.Client
                 if (clientEx.IsServiceError)
                 {
                     ViewModel.AppCenterReportExceptionAsEvent(ex);
-                    return TrackAndReturn<T>(ResultCodeEnum.HttpError, relativeUrl, clientEx, "exception.client.serviceError");
+                    return TrackAndReturn<T>(ResultCodeEnum.ServiceError, relativeUrl, clientEx, "exception.client.serviceError");
                 }
 
                 if (clientEx.IsTimeOut)
                 {
-                    return TrackAndReturn<T>(ResultCodeEnum.TimeOut, relativeUrl, clientEx, "exception.client.serviceTimeout");
+                    return TrackAndReturn<T>(ResultCodeEnum.SocketTimeOutError, relativeUrl, clientEx, "exception.client.serviceTimeout");
                 }
                 // Client exceptions that are neither service errors nor timeouts map to
                 // NetworkConnectionUnavailable, but they use the unknown-error message.
-                return TrackAndReturn<T>(ResultCodeEnum.NetworkConnectionUnavailable, relativeUrl, clientEx, "exception.client.unknownError");
+                return TrackAndReturn<T>(ResultCodeEnum.NetworkError, relativeUrl, clientEx, "exception.client.unknownError");
             }
             else
             {
                 T r = new T();
-                r.ResultCode = ResultCodeEnum.NetworkConnectionUnavailable;
+                r.ResultCode = ResultCodeEnum.NetworkError;
                 r.UserMessage = "Unable to contact bratera.com, please check your internet connectivity";
                 // The technical description goes into Details, not into the user message.
                 r.Details = ex.Describe();

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using static Bratera.Foundations.DotNetExtentions.Strings;
 
 namespace Bratera.Service.Common
 {

@@ -97,7 +97,7 @@ namespace Bratera.Service.Common
                 if (string.IsNullOrWhiteSpace(FieldsStr))
                     return null;
 
-                return SerializationHelpers.FromSerializedString<List<CollectorField>>(FieldsStr,SerializationType.JsonStd); ;
+                return SerializationHelpers.FromSerializedString<List<CollectorField>>(FieldsStr,SerializationType.Json); ;
             }
         }
 
@@ -113,7 +113,7 @@ namespace Bratera.Service.Common
                 if (string.IsNullOrWhiteSpace(CapabilitiesStr))
                     return null;
 
-                return SerializationHelpers.FromSerializedString<List<string>>(CapabilitiesStr, SerializationType.JsonStd);
+                return SerializationHelpers.FromSerializedString<List<string>>(CapabilitiesStr, SerializationType.Json);
             }
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using NoteDeFraisPortable.API_Output;
 using NoteDeFraisPortable.Model;
 
 namespace Bratera.Service.Common

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using NoteDeFraisPortable.Model;
 
 namespace Bratera.Service.Common
 {

@@ -1,4 +1,5 @@
 using Bratera.Service.Common.Model.Environment;
+using NoteDeFraisPortable.Model;
 using System.Runtime.Serialization;
 
 namespace Bratera.Service.Common

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Runtime.Serialization;
-using static Bratera.Foundations.DotNetExtentions.Strings;
 
 namespace Bratera.Service.Common
 {

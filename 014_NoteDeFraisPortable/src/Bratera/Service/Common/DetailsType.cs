@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using static Bratera.Foundations.DotNetExtentions.Strings;
 
 namespace Bratera.Service.Common
 {

@@ -12,9 +12,7 @@ using Bratera.Helpers;
 
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.ExportServices;
 using NoteDeFraisPortable.WebService.Api.Interfaces;
-using CountryInfo = NoteDeFraisPortable.Model.CountryInfo;
 using Bratera.Foundations.ExchangeRates;
 
 namespace Bratera.Service.Common

@@ -1,4 +1,3 @@
-using static Bratera.Foundations.DotNetExtentions.Strings;
 
 namespace Bratera.Service.Common
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Bratera.Service.Common.SQL;
 
 namespace Bratera.Service.Common
 {

@@ -1,5 +1,4 @@
 using Bratera.Foundations.DotNetExtensions;
-using Bratera.Foundations.DotNetExtensions.Converters;
 using Bratera.Service.Common.Exceptions;
 using Bratera.Service.Common.Model;
 using System;

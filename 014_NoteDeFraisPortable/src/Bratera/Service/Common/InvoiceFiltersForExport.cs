@@ -13,6 +13,26 @@ namespace Bratera.Service.Common
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
     public class InvoiceFiltersForExport : InvoiceFilters
     {
+        public InvoiceFiltersForExport()
+            : base()
+        { }
+
+        /// <summary>
+        /// The invoice criteria go to the base filters; the mission-level ones are kept here.
+        /// </summary>
+        public InvoiceFiltersForExport(Guid? missionId = null, Guid? categoryId = null, string invoiceNameSubString = null, DateTime? startDate = null, DateTime? endDate = null, MissionState? missionState = null, List<InvoiceState> invoiceStates = null, SyncState? syncState = null, bool? toReimburse = null, List<Guid> userIds = null, List<Guid> missionIds = null, List<Guid> invoiceIds = null, string missionNameSubString = null, string missionIdShortSubstring = null, List<MissionState> missionStates = null, DateFilterType? dateFilterType = null, string payId2 = null, string accountingPeriod = null, string luceneQuery = null)
+            : base(missionId, categoryId, invoiceNameSubString, startDate, endDate, missionState, invoiceStates, syncState, toReimburse, dateFilterType: dateFilterType, invoiceIds: invoiceIds)
+        {
+            UserIds = userIds;
+            MissionIds = missionIds;
+            MissionNameSubString = missionNameSubString;
+            MissionIdShortSubstring = missionIdShortSubstring;
+            MissionStates = missionStates;
+            PayId2 = payId2;
+            AccountingPeriod = accountingPeriod;
+            LuceneQuery = luceneQuery;
+        }
+
         [DataMember(IsRequired = false)]
         public List<Guid> UserIds { get; set; }
 

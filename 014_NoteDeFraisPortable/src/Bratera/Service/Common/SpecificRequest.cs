@@ -8,7 +8,6 @@ using System.Collections.Immutable;
 using System.Linq;
 using System.Runtime.Serialization;
 using Bratera.Service.Common;
-using Bratera.Foundations.Logger.Abstractions;
 
 namespace Bratera.Service.Common
 {
@@ -23,7 +22,7 @@ namespace Bratera.Service.Common
         /// goes to the base, which always gets isSyncStatePrepared set to false.
         /// </summary>
         public PartnerInvoiceFiltersForExport(string companyMissionsIdsStr = null, Guid? companyId = null, Guid? missionId = null, Guid? categoryId = null, string invoiceNameSubString = null, DateTime? startDate = null, DateTime? endDate = null, MissionState? missionState = null, List<InvoiceState> invoiceStates = null, SyncState? syncState = null, bool? toReimburse = null, List<Guid> userIds = null, List<Guid> missionIds = null, List<Guid> invoiceIds = null, string missionNameSubString = null, string missionIdShortSubstring = null, List<MissionState> missionStates = null, DateFilterType? dateFilterType = null, string payId2 = null, string accountingPeriod = null)
-            : base(missionId, categoryId, invoiceNameSubString, startDate, endDate, missionState, invoiceStates, syncState, toReimburse, userIds, missionIds, invoiceIds, missionNameSubString, missionIdShortSubstring, missionStates, dateFilterType, payId2, accountingPeriod, null, isSyncStatePrepared: false)
+            : base(missionId, categoryId, invoiceNameSubString, startDate, endDate, missionState, invoiceStates, syncState, toReimburse, userIds, missionIds, invoiceIds, missionNameSubString, missionIdShortSubstring, missionStates, dateFilterType, payId2, accountingPeriod, null)
         {
             // Stored as a JSON string so it crosses the data contract as one field; read it back
             // through GetCompanyMissionsIds.

@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
 using System.Runtime.Serialization;
-using NoteDeFraisPortable.Internals;
-using NoteDeFraisPortable.Localisation;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.WebService.Api.Input;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using CountryInfo = NoteDeFraisPortable.Model.CountryInfo;
 using System.Runtime.Serialization;
 
 using Newtonsoft.Json;

@@ -1,4 +1,5 @@
 using NoteDeFraisPortable.Model;
+using Bratera.Service.Common;
 
 namespace NoteDeFraisPortable.Mobile.Utils
 {

@@ -1,13 +1,5 @@
 using Bratera.Foundations.DotNetExtensions;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.DataBaseManager;
-using NoteDeFraisPortable.Model.GeolocSettings;
-using NoteDeFraisPortable.Model.Jobs;
-using NoteDeFraisPortable.Model.Projects;
-using NoteDeFraisPortable.Model.Reports;
-using NoteDeFraisPortable.Model.Rib;
-using NoteDeFraisPortable.Services;
-using NoteDeFraisPortable.Xamarin;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +7,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using Xamarin.Essentials;
+using NoteDeFraisPortable.Device;
 
 namespace NoteDeFraisPortable.Mobile.Utils
 {
@@ -38,9 +31,10 @@ namespace NoteDeFraisPortable.Mobile.Utils
         private static string MobileInstallId;
         private static int deletableCharsCount;
 
-        public static void Trace(string message, Dictionary<string, string> details = null, bool shouldDebugWriteline = true, [System.Runtime.CompilerServices.CallerMemberName] string memberName = "")
+        public static void Trace(string message, Dictionary<string, string> details = null, bool shouldDebugWriteline = true, [System.Runtime.CompilerServices.CallerMemberName] string memberName = "", bool showToast = false, string toastTitle = null, bool withOutSentry = false)
         {
             if (String.IsNullOrEmpty(message)) return;
+            if (showToast) ViewModel.Current?.Device?.QueueToast(message, toastTitle ?? string.Empty, ToastState.Info);
 
             var newLog = GetFormattedLog(memberName, message);
             if(shouldDebugWriteline)

@@ -10,7 +10,7 @@ namespace NoteDeFraisPortable.Mobile.Utils
         /// <summary>
         /// May return null when the item started no transaction.
         /// </summary>
-        public ITransaction GetTransaction()
+        public ITransactionTracer GetTransaction()
         {
             return this.sentryDisposableItem.Transaction;
         }

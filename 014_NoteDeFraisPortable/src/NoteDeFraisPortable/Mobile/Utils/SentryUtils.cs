@@ -8,7 +8,7 @@ namespace NoteDeFraisPortable.Mobile.Utils
         /// A null transaction is allowed; StartItem then creates no span and DisposeItem does
         /// nothing.
         /// </summary>
-        public DisposableSentrySpan(string operation, string description, ITransaction transaction) : base(operation, description)
+        public DisposableSentrySpan(string operation, string description, ITransactionTracer transaction) : base(operation, description)
         {
             Transaction = transaction;
         }
@@ -38,7 +38,7 @@ namespace NoteDeFraisPortable.Mobile.Utils
     /// </summary>
     public abstract class DisposableSentryItem
     {
-        public ITransaction Transaction { get; set; }
+        public ITransactionTracer Transaction { get; set; }
         protected ISpan span;
         protected string operation;
         protected string description;

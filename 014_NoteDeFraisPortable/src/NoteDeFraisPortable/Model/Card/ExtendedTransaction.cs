@@ -6,10 +6,8 @@ using System.Runtime.Serialization;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.Globalization;
 using Bratera.Service.Common;
-using Bratera.Service.Common.APIHelpers;
 using Newtonsoft.Json;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Managers;
 using NoteDeFraisPortable.Model.Payment;
 using SQLite.Net.Attributes;
 
@@ -84,7 +82,7 @@ namespace NoteDeFraisPortable.Model.Card
             TransactionSource = GetTransactionSource(paymentInstrument);
             // Only Bratera card transactions keep the payment state they were stored with.
             // Virtual card and external transactions are always shown as Cleared.
-            PaymentState = TransactionSource == TransactionSourceEnum.BrateraCard ? PaymentState : PaymentState.Cleared;
+            PaymentState = TransactionSource == TransactionSourceEnum.BrateraCard ? PaymentState : Model.PaymentState.Cleared;
             Manager_Id = userAndLogin.Manager_Id;
         }
 
@@ -367,7 +365,6 @@ namespace NoteDeFraisPortable.Model.Card
                             return "#C49F1D";
                         case Model.MissionState.Refused:
                             return "#D23F3F";
-                        case Model.MissionState.Rejected:
                         case Model.MissionState.Done:
                             return "#2F455C";
                     }
@@ -426,7 +423,6 @@ namespace NoteDeFraisPortable.Model.Card
                             return StateStyle.GetStateStyleByColor("yellow");
                         case Model.MissionState.Refused:
                             return StateStyle.GetStateStyleByColor("red");
-                        case Model.MissionState.Rejected:
                         case Model.MissionState.Done:
                             return StateStyle.GetStateStyleByColor("grey");
                     }

@@ -9,7 +9,8 @@ namespace NoteDeFraisPortable.Model.Card
     {
         BrateraCard,
         AlvonorVirtualCard,
-        FromImport
+        FromImport,
+        ExternalTransaction = FromImport,
     }
 
     /// <summary>

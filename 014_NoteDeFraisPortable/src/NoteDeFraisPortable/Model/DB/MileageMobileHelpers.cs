@@ -304,7 +304,7 @@ namespace NoteDeFraisPortable.Model.DB
         /// </summary>
         void ToggleToReimBurseCheckBox(Vehicle vehicle, bool shouldUpdateToReimburseCheckedState = false)
         {
-            var isToReimburseReadOnly = vehicle != null && vehicle.InternalVehicleType == InternalVehicleType.ProfessionalVehicle && !SettingsHelpers.HasReimburseMileagesWithProVehicles(model.CompanySettings);
+            var isToReimburseReadOnly = vehicle != null && vehicle.InternalVehicleType == InternalVehicleType.Professional && !SettingsHelpers.HasReimburseMileagesWithProVehicles(model.CompanySettings);
             ToReimBurseCheckBox.SetReadOnly(isToReimburseReadOnly);
 
             if (shouldUpdateToReimburseCheckedState)
@@ -1336,7 +1336,7 @@ namespace NoteDeFraisPortable.Model.DB
 
                 // The reimburse state is reset only when switching to or from a professional
                 // vehicle. Otherwise the user's choice is kept.
-                var shouldUpdateToReimburseCheckedState = vehicle?.InternalVehicleType == InternalVehicleType.ProfessionalVehicle || previousSelectedVehicle?.InternalVehicleType == InternalVehicleType.ProfessionalVehicle;
+                var shouldUpdateToReimburseCheckedState = vehicle?.InternalVehicleType == InternalVehicleType.Professional || previousSelectedVehicle?.InternalVehicleType == InternalVehicleType.Professional;
                 ToggleToReimBurseCheckBox(vehicle, shouldUpdateToReimburseCheckedState);
             }
             else

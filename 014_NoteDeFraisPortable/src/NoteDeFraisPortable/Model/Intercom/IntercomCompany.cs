@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Intercom.Converters.AttributeConverters;
 using NoteDeFraisPortable.Model.Intercom.Core;
 
 namespace NoteDeFraisPortable.Model.Intercom

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Intercom.Converters.AttributeConverters;
 using Newtonsoft.Json;
 
 namespace NoteDeFraisPortable.Model.Intercom

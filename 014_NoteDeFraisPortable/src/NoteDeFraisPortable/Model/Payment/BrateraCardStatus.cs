@@ -23,6 +23,8 @@ namespace NoteDeFraisPortable.Model.Payment
 		[EnumMember] Processing = 9,
 		[EnumMember]
 		[OpenApiIgnoreEnum]
-		Restricted = 10
+		Restricted = 10,
+		[EnumMember]
+		Activated = Enabled,
 	}
 }

@@ -1,4 +1,3 @@
-using Bratera.Foundations.Serialization.BackwardCompatibility;
 using System;
 
 namespace NoteDeFraisPortable.Model.Payment

@@ -16,5 +16,9 @@ namespace NoteDeFraisPortable.Model.Payment
 		[EnumMember] Canceling = 4,
 		[EnumMember] ToActivate = 5,
 		[EnumMember] Renewed = 6,
+		[EnumMember] None = 7,
+		[EnumMember] Destroyed = 8,
+		[EnumMember] Suspend = Suspended,
+		[EnumMember] WaitingForActivation = ToActivate,
 	}
 }

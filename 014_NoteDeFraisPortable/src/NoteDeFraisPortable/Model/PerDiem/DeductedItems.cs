@@ -27,5 +27,7 @@ namespace NoteDeFraisPortable.Model.PerDiem
 		NightWithReciept = 128,
 		[EnumMember]
 		NightWithBreakFast  = 256,
+		[EnumMember]
+		DinnerWithBreakFast = 512,
 	}
 }

@@ -29,5 +29,11 @@ namespace NoteDeFraisPortable.Model.PerDiem
 		[EnumMember] BetweenFiveAndTwelveHours = 9,
 		[EnumMember] BetweenTwelveAndEighteenHours = 10,
 		[EnumMember] OverEighteenHours = 11,
+		[EnumMember] GermanMoreThanEightHours = BetweenEightAndTwentyFourHours,
+		[EnumMember] GreaterThanOrEqual12Hours = AboveTwelveHours,
+		[EnumMember] GreaterThanOrEqual8LessThan12Hours = BetweenEightAndTwelveHours,
+		[EnumMember] LessThan8Hours = LessThanEightHours,
+		[EnumMember] MSP_24HoursPerDiem = TwentyFourHours,
+		[EnumMember] GreaterThanOrEqual8LessThanOrEqual24Hours = BetweenEightAndTwentyFourHours,
 	}
 }

@@ -1,4 +1,3 @@
-using NoteDeFraisPortable.Helpers.Extensions;
 
 namespace NoteDeFraisPortable.Model.PerDiem
 {

@@ -16,5 +16,7 @@ namespace NoteDeFraisPortable.Model.PerDiem
 		Step = 2,
 		[EnumMember]
 		Arrival = 3,
+		[EnumMember]
+		RoundTripReturn = 4,
 	}
 }

@@ -1,4 +1,3 @@
-using Bratera.Service.Common.Model.TripSteps;
 using System.Runtime.Serialization;
 
 namespace NoteDeFraisPortable.Model.PerDiem

@@ -1,6 +1,7 @@
 using System;
 using Bratera.Common.Taxes;
 using Bratera.Service.Common;
+using Bratera.Service.Common.Model.Mileages;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model.Mileage;
 

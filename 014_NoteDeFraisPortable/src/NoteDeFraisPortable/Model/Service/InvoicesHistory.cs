@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using NoteDeFraisPortable.Model.DB;
 
 namespace NoteDeFraisPortable.Model.Service
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Bratera.Service.Common.Model.Mileages;
 using NoteDeFraisPortable.Helpers;
 
 namespace NoteDeFraisPortable.Model.Service

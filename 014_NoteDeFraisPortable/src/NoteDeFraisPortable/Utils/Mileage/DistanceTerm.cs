@@ -5,7 +5,6 @@ using NoteDeFraisPortable.Utils;
 
 using System.Linq.Expressions;
 using System.Diagnostics.CodeAnalysis;
-using NoteDeFraisPortable.Globalization;
 
 namespace NoteDeFraisPortable.Utils.Mileage
 {

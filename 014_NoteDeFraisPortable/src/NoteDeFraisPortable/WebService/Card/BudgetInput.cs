@@ -29,7 +29,7 @@ namespace NoteDeFraisPortable.WebService.Card
         }
 
         public BudgetInput(string name, string description, decimal amount, string expirationDate,
-            string currency, Guid? projectId, string customFieldsStr)
+            string currency = null, Guid? projectId = null, string customFieldsStr = null)
         {
             Name = name;
             Amount = amount;

@@ -1,4 +1,3 @@
-using Bratera.Common.Service;
 using NoteDeFraisPortable.Model;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

@@ -10,7 +10,7 @@ namespace Bratera.Service.Common.Integrations
         /// No parameterless constructor, so every setting has to state file type, operation and
         /// validation mode.
         /// </summary>
-        public ImportSetting(ImportFileType importFileType, ImportOperationType importOperationType, bool shouldValidateImport)
+        public ImportSetting(ImportFileType importFileType, ImportOperationType importOperationType, bool shouldValidateImport = false)
         {
             ImportFileType = importFileType;
             ImportOperationType = importOperationType;

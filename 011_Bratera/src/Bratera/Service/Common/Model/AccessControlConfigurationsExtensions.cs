@@ -131,7 +131,7 @@ namespace Bratera.Service.Common.Model
         /// <param name="adminPanelPages">The list of admin panel pages to querry for read rights.</param>
         /// <returns>True whether all admin panel pages have read/read and write access.</returns>
         public static bool HasReadAccessControl(this AccessControlConfigurations accessControlConfigurations,
-                                                AdminPanelPage[] adminPanelPages) =>
+                                                params AdminPanelPage[] adminPanelPages) =>
             !adminPanelPages.IsNullOrEmpty() &&
               adminPanelPages.All(adminPanelPage => HasReadAccessControl(accessControlConfigurations, adminPanelPage));
 
@@ -169,7 +169,7 @@ namespace Bratera.Service.Common.Model
         /// <param name="adminPanelPages">The admin panel pages to be verified.</param>
         /// <returns>True whether every configured page matches the rule above.</returns>
         public static bool HasFullAccessOnlyForSpecifiedPages(this AccessControlConfigurations accessControlConfigurations,
-                                                              AdminPanelPage[] adminPanelPages)
+                                                              params AdminPanelPage[] adminPanelPages)
         {
             var accessRightsPerAdminPanelPage = accessControlConfigurations?.AccessRightsPerAdminPanelPage;
 

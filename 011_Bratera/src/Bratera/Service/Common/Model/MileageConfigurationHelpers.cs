@@ -11,7 +11,7 @@ namespace Bratera.Service.Common.Model
         /// Reads mileage settings from stored text and fills gaps: an empty currency takes the
         /// supplied currency, and a missing source takes the supplied default.
         /// </summary>
-        public static List<MileagesConfiguration> GetMileageConfigurations(string mileageConfigurationsStr, string currency, MileageConfigSourceEnum? mileageConfigSource = default)
+        public static List<MileagesConfiguration> GetMileageConfigurations(string mileageConfigurationsStr, string currency = null, MileageConfigSourceEnum? mileageConfigSource = default)
         {
             // Any failure while deserializing or patching returns null, so callers cannot tell bad
             // text from absent text.

@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using Bratera.Helpers;
 using Bratera.Service.Common.Model;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.ExportServices;
 using NoteDeFraisPortable.Model.Integrations.Imports;
 using NoteDeFraisPortable.WebService;
 using NoteDeFraisPortable.WebService.Api.Interfaces;

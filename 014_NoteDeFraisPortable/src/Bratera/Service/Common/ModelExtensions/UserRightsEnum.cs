@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using static Bratera.Foundations.DotNetExtentions.Strings;
 
 namespace Bratera.Service.Common.ModelExtensions
 {
@@ -72,6 +71,12 @@ namespace Bratera.Service.Common.ModelExtensions
 		/// Bit value 512; the next right takes 1024.
 		/// </summary>
 		[EnumMember]
-		VehicleAsManager = 512
+		VehicleAsManager = 512,
+		[EnumMember]
+		ManageMissions = Manager,
+		[EnumMember]
+		ManageVirtualCards = VirtualCardAsManager,
+		[EnumMember]
+		ValidateMissionOrder = MissionOrderAsManager,
 	}
 }

@@ -49,13 +49,13 @@ namespace NoteDeFraisPortable.Mobile.Utils.Device
         /// <param name="name">name of the transaction</param>
         /// <param name="operation">operation of the span</param>
         /// <returns>Transaction Item</returns>
-        ITransaction SentryStartTransaction(string name, string operation);
+        ITransactionTracer SentryStartTransaction(string name, string operation);
 
         /// <summary>
         /// Set the tag performance on scoop, indentifiable on the list of all Events, tags used : environmentname, country tag, and maintag for this panel
         /// </summary>
         /// <param name="transaction">Sentry item transaction to use</param>
-        void SentryConfigureScoopedTransaction(ITransaction transaction);
+        void SentryConfigureScoopedTransaction(ITransactionTracer transaction);
 
         /// <summary>
         /// Create the small task liked a Transaction with her child (span), to track the component of the transaction like loading page, checking file existing ...
@@ -64,13 +64,13 @@ namespace NoteDeFraisPortable.Mobile.Utils.Device
         /// <param name="operation">operation of the span</param>
         /// <param name="description">description of the opperation</param>
         /// <returns>Span item</returns>
-        ISpan SentryStartSpan(ITransaction transaction, string operation, string description);
+        ISpan SentryStartSpan(ITransactionTracer transaction, string operation, string description);
 
         /// <summary>
         /// Terminate Transaction and send to sentry.io the result
         /// </summary>
         /// <param name="transaction">Transaction item to terminate and send the result to sentry.</param>
-        void FinishTransaction(ITransaction transaction);
+        void FinishTransaction(ITransactionTracer transaction);
 
         /// <summary>
         /// Terminate Performance element Span

@@ -8,7 +8,6 @@ namespace NoteDeFraisPortable.Model.Integrations.Imports
     using Bratera.Foundations.DotNetExtensions;
     using Bratera.Service.Common;
     using Bratera.Service.Common.Abstractions;
-    using Bratera.Service.Common.Models;
 
     using LumenWorks.Framework.IO.Csv;
 
@@ -203,6 +202,14 @@ namespace NoteDeFraisPortable.Model.Integrations.Imports
             this.NamePrefixKey = namePrefixKey;
         }
 
+        /// <summary>
+        /// For callers naming the arguments required, columnName (the header) and resourceNameKey.
+        /// </summary>
+        public ColumnSettings(ImportColumnType type, bool required, string columnName, string resourceNameKey)
+            : this(type, required, false, minus, null, PlatformTypes.Backend | PlatformTypes.Web, resourceNameKey, columnName)
+        {
+        }
+
         public ColumnSettings()
         {
         }
@@ -351,7 +358,7 @@ namespace NoteDeFraisPortable.Model.Integrations.Imports
                     case ImportColumnType.Currency:
                         // Matches the mapping's values exactly, so case and surrounding spaces in
                         // the cell count.
-                        if (!CurrencyHelpers.CurrencyCodesMapping.ContainsValue(valueStr))
+                        if (!Bratera.Service.Common.CurrencyHelpers.CurrencyCodesMapping.ContainsValue(valueStr))
                         {
                             errors.Add(new FieldValidationError(
                                 localizer.GetLocalizedString(

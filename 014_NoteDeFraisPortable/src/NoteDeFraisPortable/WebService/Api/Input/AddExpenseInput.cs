@@ -192,7 +192,7 @@ namespace NoteDeFraisPortable.WebService.Api.Input
         public void SetCustomFieldsWithValuesStr(Dictionary<Guid, string> customFieldsWithValues)
         {
             // This replaces any previous value. Keys are the custom field identifiers.
-            CustomFieldsWithValuesStr = customFieldsWithValues.ToSerializedString(SerializationType.JSON);
+            CustomFieldsWithValuesStr = customFieldsWithValues.ToSerializedString(SerializationType.Json);
         }
 
         /// <summary>
@@ -204,7 +204,7 @@ namespace NoteDeFraisPortable.WebService.Api.Input
             try
             {
                 // Expects a JSON object whose keys are GUIDs and whose values are strings.
-                return CustomFieldsWithValuesStr.FromSerializedString<Dictionary<Guid, string>>(SerializationType.JSON);
+                return CustomFieldsWithValuesStr.FromSerializedString<Dictionary<Guid, string>>(SerializationType.Json);
             }
             catch (Exception)
             {

@@ -1,3 +1,4 @@
+using System;
 using Bratera.Service.Common;
 using NoteDeFraisPortable.Model;
 

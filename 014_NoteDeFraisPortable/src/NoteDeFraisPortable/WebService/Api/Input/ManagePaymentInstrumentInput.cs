@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Bratera.Foundations.DotNetExtensions.Helpers;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.WebService.Api.Interfaces;
 using Newtonsoft.Json;

@@ -1,5 +1,4 @@
 using Bratera.Service.Common;
-using Bratera.Service.Common.Constants;
 using Bratera.Service.Common.Model;
 using System;
 using System.Collections.Generic;
@@ -8,20 +7,12 @@ using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.WebService.Api.Interfaces;
 using System.Runtime.Serialization;
 using System.ComponentModel;
-using NoteDeFraisPortable.WebService.Api.Attributes;
-using NoteDeFraisPortable.WebService.Api.Output;
-using NoteDeFraisPortable.WebService.Api.Configuration;
-using NoteDeFraisPortable.WebService.Api.ApiOperationsFilters;
 using System.Net.Http;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.WebService.Api.Essentials;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using NoteDeFraisPortable.WebService.Api.Helpers;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Common.Taxes;
-using Bratera.Foundations.ImageToolKit;
-using Bratera.Common.Categories;
 
 namespace NoteDeFraisPortable.WebService.Api.Input
 {

@@ -1,5 +1,4 @@
 using System;
-using Bratera.Common.Categories;
 using System.Runtime.Serialization;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Helpers;

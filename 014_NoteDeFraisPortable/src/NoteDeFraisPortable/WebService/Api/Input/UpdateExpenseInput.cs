@@ -8,12 +8,9 @@ namespace NoteDeFraisPortable.WebService.Api.Input
 	using System.Runtime.Serialization;
 	using Bratera.Common.Taxes;
 	using Bratera.Foundations.DotNetExtensions;
-	using NoteDeFraisPortable.CleanArchitecture.UseCase;
 	using NoteDeFraisPortable.Helpers;
 	using NoteDeFraisPortable.Model;
 	using NoteDeFraisPortable.WebService.Api.Interfaces;
-	using NoteDeFraisPortable.WebService.Controllers;
-	using NoteDeFraisPortable.WebService.Services.InvoiceAuditService;
 
 	/// <summary>
 	/// This class has no DataContract attribute, so its DataMember names and required flags are not

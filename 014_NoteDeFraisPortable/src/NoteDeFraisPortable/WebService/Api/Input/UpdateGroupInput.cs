@@ -3,10 +3,8 @@ namespace NoteDeFraisPortable.WebService.Api.Input
 	using System.Collections.Generic;
 	using System.ComponentModel;
 	using System.Runtime.Serialization;
-	using NoteDeFraisPortable.CleanArchitecture.UseCase.Group.OutputMessages;
 	using NoteDeFraisPortable.Helpers;
 	using NoteDeFraisPortable.WebService.Api.Interfaces;
-	using NoteDeFraisPortable.WebService.Controllers;
 
 	/// <summary>
 	/// Represents the Group edit request input.

@@ -4,10 +4,6 @@ namespace NoteDeFraisPortable.WebService.Api.Input
 	using System.Collections.Generic;
 	using System.ComponentModel;
 	using System.Runtime.Serialization;
-	using NoteDeFraisPortable.CleanArchitecture.UseCase;
-	using NoteDeFraisPortable.CleanArchitecture.UseCase.Project.OutputMessages;
-	using NoteDeFraisPortable.WebService.Controllers;
-	using NoteDeFraisPortable.WebService.Helpers;
 
 
 	/// <summary>

@@ -4,12 +4,7 @@ namespace NoteDeFraisPortable.WebService.Api.Input
 	using System.ComponentModel;
 	using System.Net.Http;
 	using System.Runtime.Serialization;
-	using NoteDeFraisPortable.CleanArchitecture.UseCase;
-	using NoteDeFraisPortable.CleanArchitecture.UseCase.AssignUserToCustomFieldValueUC.OutputMessages;
-	using NoteDeFraisPortable.CleanArchitecture.UseCase.Project.OutputMessages;
 	using NoteDeFraisPortable.Helpers;
-	using NoteDeFraisPortable.Model.Info;
-	using NoteDeFraisPortable.WebService.Controllers;
 
 	/// <summary>
 	/// Represents the UserAssignmentToCustomFieldValue edit request Input.

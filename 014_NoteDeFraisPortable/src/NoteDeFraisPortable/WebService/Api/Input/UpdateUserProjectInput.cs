@@ -3,7 +3,6 @@ namespace NoteDeFraisPortable.WebService.Api.Input
 	using System;
 	using System.ComponentModel;
 	using System.Runtime.Serialization;
-	using NoteDeFraisPortable.CleanArchitecture.UseCase.Project.OutputMessages;
 	using NoteDeFraisPortable.Helpers;
 	using NoteDeFraisPortable.WebService.Api.Interfaces;
 

@@ -1,3 +1,4 @@
+using System;
 using NoteDeFraisPortable.Model;
 
 namespace NoteDeFraisPortable.WebService.Api.Interfaces;

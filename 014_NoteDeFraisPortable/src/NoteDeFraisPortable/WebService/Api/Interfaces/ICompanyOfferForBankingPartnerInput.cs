@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Bratera.Service.Common;
 using NoteDeFraisPortable.Model;
 

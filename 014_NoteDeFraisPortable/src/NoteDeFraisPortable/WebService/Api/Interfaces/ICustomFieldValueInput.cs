@@ -1,3 +1,4 @@
+using System;
 namespace NoteDeFraisPortable.WebService.Api.Interfaces;
 
 /// <summary>

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using NoteDeFraisPortable.Model;
 
 namespace NoteDeFraisPortable.WebService.Api.Interfaces;

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.Serialization;
+using PerDiem = NoteDeFraisPortable.Model.PerDiem;
 
 namespace NoteDeFraisPortable.WebService.Api.Response
 {

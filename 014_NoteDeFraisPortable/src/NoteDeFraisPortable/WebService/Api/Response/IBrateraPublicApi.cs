@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using NoteDeFraisPortable.Model;
+using Category = Bratera.Service.Common.Category;
 using Bratera.Service;
 
 namespace NoteDeFraisPortable.WebService.Api.Response
@@ -313,7 +314,7 @@ namespace NoteDeFraisPortable.WebService.Api.Response
                 // date's year is looked up in it, so the same category can report different rates
                 // for invoices in different years. The flat rate is used only when the string is
                 // null or empty.
-                VatClaimRate = CategoriesHelper.GetVatClaimRateFromInvoiceDate(invoiceDate, category.VatClaimRatesStr);
+                VatClaimRate = CategoriesHelper.GetVatClaimRateFromInvoiceDate(invoiceDate, category.VatClaimRatesStr, category.VatClaimRate);
                 // The year string is copied only on this branch, so when the category has no
                 // yearly rates, VatClaimRates stays null in the response.
                 VatClaimRatesStr = category.VatClaimRatesStr;

@@ -39,7 +39,7 @@ namespace NoteDeFraisPortable.WebService.Api.Response
         /// </summary>
         public ListAndPagesCountResult(ListAndPagesCountResponse<T> listAndPagesCount)
         {
-            ResultCode = listAndPagesCount?.ResultCode ?? ResultCodeEnum.TechnicalException;
+            ResultCode = listAndPagesCount?.ResultCode ?? ResultCodeEnum.TechnicalError;
             Message = listAndPagesCount?.UserMessage;
             List = listAndPagesCount?.List;
             PagesCount = listAndPagesCount?.PagesCount ?? 0;

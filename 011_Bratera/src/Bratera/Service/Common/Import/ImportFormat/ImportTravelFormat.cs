@@ -1,4 +1,3 @@
-using NoteDeFraisPortable.ScheduledImport;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

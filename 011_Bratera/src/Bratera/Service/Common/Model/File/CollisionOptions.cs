@@ -8,5 +8,7 @@ namespace Bratera.Service.Common.Model.File
         ReplaceExisting = 1,
         FailIfExists = 2,
         OpenIfExists = 3,
+        OpenOrCreate = OpenIfExists,
+        OverwriteFile = ReplaceExisting,
     }
 }

@@ -24,6 +24,22 @@ namespace Bratera.Service.Common.Model.Mileages
         [EnumMember]
         FromUser,
         [EnumMember]
-        FromCompany
+        FromCompany,
+        [EnumMember]
+        GroupConfiguration,
+        [EnumMember]
+        FixedRate,
+        [EnumMember]
+        NoConfigSource = None,
+        [EnumMember]
+        CustomFieldMileageConfiguration = FromCustomField,
+        [EnumMember]
+        ProjectConfiguration = FromProject,
+        [EnumMember]
+        UserConfiguration = FromUser,
+        [EnumMember]
+        UserAccount = FromUser,
+        [EnumMember]
+        IKRates = FromIkRates,
     }
 }

@@ -94,5 +94,14 @@ namespace Bratera.Service.Common.Model.Mileages
             // RateType must also be FixedRate; uniform rows alone are not enough.
             return Configuration != null && RateType == RateType.FixedRate && isFixedRate;
         }
+
+        /// <summary>
+        /// The distance pivots of a by-trip table: its band limits, without the open last band
+        /// (written -1), so a trip's distance fills one band more than there are pivots.
+        /// </summary>
+        public int[] GetPivotsForByTripMileages()
+        {
+            return ListOfDistances == null ? new int[0] : ListOfDistances.Where(distance => distance > 0).ToArray();
+        }
     }
 }

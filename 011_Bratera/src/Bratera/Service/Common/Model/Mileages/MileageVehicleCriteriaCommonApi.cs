@@ -13,7 +13,25 @@ namespace Bratera.Service.Common.Model.Mileages
         [EnumMember]
         Mile,
         [EnumMember]
-        CompanyDefault
+        CompanyDefault,
+        [EnumMember]
+        Kilometer = Kilometre,
+        [EnumMember]
+        Kilometers = Kilometre,
+        [EnumMember]
+        Kilometres = Kilometre,
+        [EnumMember]
+        Km = Kilometre,
+        [EnumMember]
+        km = Kilometre,
+        [EnumMember]
+        Mi = Mile,
+        [EnumMember]
+        Miles = Mile,
+        [EnumMember]
+        mile = Mile,
+        [EnumMember]
+        Default = CompanyDefault,
     }
     /// <summary>
     /// Rate and ConstantValue are decimal to avoid binary rounding on money amounts.

@@ -23,5 +23,19 @@ namespace Bratera.Service.Common.Model.Mileages
         /// </summary>
         [EnumMember]
         FixedRate = 3,
+        [EnumMember]
+        PerDistance = 4,
+        [EnumMember]
+        PerTrip = 5,
+        [EnumMember]
+        Fixed = FixedRate,
+        [EnumMember]
+        Distance = State,
+        [EnumMember]
+        RateBySegmentAndPower = State,
+        [EnumMember]
+        TAX_TABLES = State,
+        [EnumMember]
+        DISTANCE_TYPES = PerDistance,
     }
 }

@@ -1,9 +1,7 @@
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Service.Client;
 using Bratera.Service.Common;
-using Bratera.Service.Common.ClientPlatform;
 using Bratera.Service.Common.Exceptions.Auth;
-using Bratera.Service.Common.Exceptions.Users;
 using System;
 using System.Linq;
 using System.Net;

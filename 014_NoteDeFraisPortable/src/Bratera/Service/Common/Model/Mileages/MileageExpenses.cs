@@ -5,12 +5,9 @@ using System.Runtime.Serialization;
 using Bratera.Foundations.Globalization;
 using Bratera.Service.Common;
 using Bratera.Service.Common.Model.Mileages;
-using NoteDeFraisPortable.Converters;
 using NoteDeFraisPortable.Model.Mileage;
 using Newtonsoft.Json;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.Proof;
-using NoteDeFraisPortable.Model.SelfOnCallLeave;
 using NoteDeFraisPortable;
 
 namespace Bratera.Service.Common.Model.Mileages

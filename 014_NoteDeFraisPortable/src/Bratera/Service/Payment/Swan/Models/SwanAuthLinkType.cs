@@ -1,5 +1,3 @@
-using static Bratera.Foundations.DotNetExtentions.Strings;
-
 namespace Bratera.Service.Payment.Swan.Models
 {
     /// <summary>

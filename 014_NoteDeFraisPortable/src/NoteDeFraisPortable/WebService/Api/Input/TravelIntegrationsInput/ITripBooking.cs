@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using NoteDeFraisPortable.Model;
 
 namespace NoteDeFraisPortable.WebService.Api.Input.TravelIntegrationsInput;

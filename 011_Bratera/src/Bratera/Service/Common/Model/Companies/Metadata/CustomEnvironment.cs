@@ -6,6 +6,7 @@ namespace Bratera.Service.Common.Model.Companies.Metadata
     public enum CustomEnvironment
     {
         Bratera,
-        ALVONOR
+        ALVONOR,
+        FinanceManager,
     }
 }

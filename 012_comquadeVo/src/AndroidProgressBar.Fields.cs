@@ -1,0 +1,12 @@
+using Android.Widget;
+
+namespace com.quadevo
+{
+    /// <summary>
+    /// The native progress bar.
+    /// </summary>
+    partial class AndroidProgressBar
+    {
+        ProgressBar nativeProgressBar;
+    }
+}

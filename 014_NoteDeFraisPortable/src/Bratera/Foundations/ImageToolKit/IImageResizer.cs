@@ -1,0 +1,9 @@
+namespace Bratera.Foundations.ImageToolKit
+{
+    /// <summary>
+    /// Resizes images to a given format.
+    /// </summary>
+    public interface IImageResizer
+    {
+    }
+}

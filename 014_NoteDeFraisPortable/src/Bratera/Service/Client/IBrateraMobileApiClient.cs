@@ -1,0 +1,9 @@
+namespace Bratera.Service.Client
+{
+	/// <summary>
+	/// Client of the mobile/ endpoints.
+	/// </summary>
+	public interface IBrateraMobileApiClient : InternalBrateraBaseClient
+	{
+	}
+}

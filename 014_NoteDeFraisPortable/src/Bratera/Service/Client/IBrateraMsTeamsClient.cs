@@ -1,0 +1,9 @@
+namespace Bratera.Service.Client
+{
+	/// <summary>
+	/// Client of the Microsoft Teams endpoints.
+	/// </summary>
+	public interface IBrateraMsTeamsClient : InternalBrateraBaseClient
+	{
+	}
+}

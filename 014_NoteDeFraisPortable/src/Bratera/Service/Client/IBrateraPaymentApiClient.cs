@@ -1,0 +1,9 @@
+namespace Bratera.Service.Client
+{
+	/// <summary>
+	/// Client of the payment endpoints.
+	/// </summary>
+	public interface IBrateraPaymentApiClient : InternalBrateraBaseClient
+	{
+	}
+}

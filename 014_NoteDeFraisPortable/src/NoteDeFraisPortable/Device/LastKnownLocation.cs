@@ -1,0 +1,9 @@
+namespace NoteDeFraisPortable.Device
+{
+    /// <summary>
+    /// The last position the device reported.
+    /// </summary>
+    public class LastKnownLocation
+    {
+    }
+}

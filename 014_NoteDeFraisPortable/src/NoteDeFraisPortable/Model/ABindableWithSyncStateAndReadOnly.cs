@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+
+namespace NoteDeFraisPortable.Model
+{
+    /// <summary>
+    /// A synchronised model object whose subclasses tell from their own state whether it may still
+    /// be edited.
+    /// </summary>
+    [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
+    public abstract class ABindableWithSyncStateAndReadOnly : ABindableWithSyncState, IWithReadOnly
+    {
+        public abstract bool IsReadOnly { get; }
+    }
+}

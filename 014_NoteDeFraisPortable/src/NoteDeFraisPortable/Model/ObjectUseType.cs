@@ -1,0 +1,9 @@
+namespace NoteDeFraisPortable.Model
+{
+    /// <summary>
+    /// What an expense is used for.
+    /// </summary>
+    public enum ObjectUseType
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace NoteDeFraisPortable.WebService.Api.Interfaces;
+
+/// <summary>
+/// Payment instrument management request of the public API.
+/// </summary>
+public interface IManagePaymentInstrumentInput
+{
+}

@@ -1,0 +1,8 @@
+namespace NoteDeFraisPortable.WebService.Api.Interfaces;
+
+/// <summary>
+/// Answer of a payment instrument management request of the public API.
+/// </summary>
+public interface IManagePaymentInstrumentResponse
+{
+}

@@ -1,0 +1,9 @@
+namespace NoteDeFraisPortable.WebService.Api.Response
+{
+    /// <summary>
+    /// Category as exposed by the public API.
+    /// </summary>
+    public interface ICategoryPublicAPI
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System.Runtime.Serialization;
+
+namespace NoteDeFraisPortable.WebService.Api.Response
+{
+    /// <summary>
+    /// User as returned by the public API.
+    /// </summary>
+    [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
+    public class UserResponse
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace XamlForms
+{
+    /// <summary>
+    /// Button whose text keeps its case.
+    /// </summary>
+    public class LowerButton : Button
+    {
+    }
+}

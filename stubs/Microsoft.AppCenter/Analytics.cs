@@ -1,0 +1,12 @@
+// Stand-in for Microsoft.AppCenter.Analytics (not served here): events go nowhere.
+using System.Collections.Generic;
+
+namespace Microsoft.AppCenter.Analytics
+{
+    public static class Analytics
+    {
+        public static void TrackEvent(string name, IDictionary<string, string> properties = null)
+        {
+        }
+    }
+}

@@ -1,0 +1,146 @@
+// Stand-in for Mono.Android (not on this host): broadcast receivers, intent filters and shared
+// preferences (kept in memory for the process).
+using System;
+using System.Collections.Generic;
+
+namespace Android.Content
+{
+    public abstract partial class BroadcastReceiver : Java.Lang.Object
+    {
+        public abstract void OnReceive(Context context, Intent intent);
+
+        public void AbortBroadcast()
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed partial class BroadcastReceiverAttribute : Attribute
+    {
+        public bool Enabled { get; set; }
+
+        public bool Exported { get; set; }
+    }
+
+    public partial class IntentFilter : Java.Lang.Object
+    {
+        readonly List<string> actions = new List<string>();
+
+        public IntentFilter(string action)
+        {
+            actions.Add(action);
+        }
+
+        public int Priority { get; set; }
+
+        internal bool HasAction(string action)
+        {
+            return actions.Contains(action);
+        }
+    }
+
+    public partial class ActivityNotFoundException : Java.Lang.RuntimeException
+    {
+        public ActivityNotFoundException(string message)
+            : base(message)
+        {
+        }
+    }
+
+    public partial interface ISharedPreferences
+    {
+        ISharedPreferencesEditor Edit();
+
+        string GetString(string key, string defValue);
+    }
+
+    public partial interface ISharedPreferencesEditor
+    {
+        bool Commit();
+
+        ISharedPreferencesEditor PutString(string key, string value);
+
+        ISharedPreferencesEditor Remove(string key);
+    }
+
+    sealed partial class SharedPreferences : Java.Lang.Object, ISharedPreferences, ISharedPreferencesEditor
+    {
+        static readonly Dictionary<string, SharedPreferences> all = new Dictionary<string, SharedPreferences>();
+        readonly Dictionary<string, string> values = new Dictionary<string, string>();
+
+        internal static SharedPreferences Get(string name)
+        {
+            lock (all)
+            {
+                if (!all.TryGetValue(name, out var preferences))
+                    all[name] = preferences = new SharedPreferences();
+                return preferences;
+            }
+        }
+
+        public ISharedPreferencesEditor Edit()
+        {
+            return this;
+        }
+
+        public string GetString(string key, string defValue)
+        {
+            lock (values)
+                return values.TryGetValue(key, out var value) ? value : defValue;
+        }
+
+        public bool Commit()
+        {
+            return true;
+        }
+
+        public ISharedPreferencesEditor PutString(string key, string value)
+        {
+            lock (values)
+                values[key] = value;
+            return this;
+        }
+
+        public ISharedPreferencesEditor Remove(string key)
+        {
+            lock (values)
+                values.Remove(key);
+            return this;
+        }
+    }
+}
+
+namespace Android.Content
+{
+    /// <summary>Opens a uri's content; on this host only file uris have content.</summary>
+    public partial class ContentResolver : Java.Lang.Object
+    {
+        static string FilePath(Android.Net.Uri uri)
+        {
+            if (uri?.Scheme != "file" && uri?.Scheme != null)
+                throw new Java.IO.FileNotFoundException("No content provider: " + uri);
+            return uri.Path;
+        }
+
+        public System.IO.Stream OpenInputStream(Android.Net.Uri uri)
+        {
+            return System.IO.File.OpenRead(FilePath(uri));
+        }
+
+        public System.IO.Stream OpenOutputStream(Android.Net.Uri uri)
+        {
+            return System.IO.File.Create(FilePath(uri));
+        }
+
+        public Android.OS.ParcelFileDescriptor OpenFileDescriptor(Android.Net.Uri uri, string mode)
+        {
+            return Android.OS.ParcelFileDescriptor.Open(new Java.IO.File(FilePath(uri)), Android.OS.ParcelFileMode.ReadOnly);
+        }
+
+        /// <summary>No provider answers queries on this host.</summary>
+        public Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
+        {
+            return null;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for Mono.Android (not on this host): the base of bound Java enums.
+using System;
+using Android.Runtime;
+
+namespace Java.Lang {
+
+	public abstract partial class Enum : Object {
+
+		protected Enum ()
+		{
+		}
+
+		protected Enum (IntPtr javaReference, JniHandleOwnership transfer)
+			: base (javaReference, transfer)
+		{
+		}
+	}
+}

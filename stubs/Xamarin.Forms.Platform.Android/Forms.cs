@@ -1,0 +1,280 @@
+// Stand-in for Xamarin.Forms.Platform.Android (the package's Android half, built only against
+// Mono.Android): Forms.Init and the activity that hosts a Forms application. Forms.Init hands the
+// served Xamarin.Forms core what the Android platform gives it: the platform services (main-thread
+// calls run at once on the caller's thread, timers on System.Threading.Timer, named font sizes,
+// MD5 hashes, "Android" as the platform), the device info of the host's display, the system
+// resources provider Application asks for, and the app's exported renderers and effects.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Xamarin.Forms.Internals;
+
+namespace Xamarin.Forms
+{
+    public static partial class Forms
+    {
+        static readonly object initLock = new object();
+
+        public static bool IsInitialized { get; private set; }
+
+        /// <summary>The activity Forms was last initialized with.</summary>
+        [Obsolete("Context is obsolete as of version 2.5. Please use a local context instead.")]
+        public static Context Context { get; private set; }
+
+        public static void SetFlags(params string[] flags)
+        {
+            Device.SetFlags(flags);
+        }
+
+        public static void Init(Context activity, Bundle bundle)
+        {
+            lock (initLock)
+            {
+#pragma warning disable CS0618
+                Context = activity;
+#pragma warning restore CS0618
+                if (IsInitialized)
+                    return;
+
+                var metrics = activity.Resources.DisplayMetrics;
+                Device.SetIdiom(TargetIdiom.Phone);
+                Device.PlatformServices = new Platform.Android.AndroidPlatformServices();
+                Device.Info = new Platform.Android.AndroidDeviceInfo(metrics.WidthPixels, metrics.HeightPixels, metrics.Density);
+                DependencyService.Register<ISystemResourcesProvider, Platform.Android.ResourcesProvider>();
+                DependencyService.Register<IDeserializer, Platform.Android.Deserializer>();
+                Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
+                IsInitialized = true;
+            }
+        }
+    }
+}
+
+namespace Xamarin.Forms.Platform.Android
+{
+    /// <summary>An activity that shows a Forms application: LoadApplication makes it the current one and passes the activity's lifecycle on to it.</summary>
+    public partial class FormsApplicationActivity : Activity
+    {
+        Xamarin.Forms.Application application;
+
+        protected void LoadApplication(Xamarin.Forms.Application application)
+        {
+            this.application = application ?? throw new ArgumentNullException(nameof(application));
+            Xamarin.Forms.Application.SetCurrentApplication(application);
+        }
+
+        protected override void OnStart()
+        {
+            base.OnStart();
+            application?.SendStart();
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            application?.SendResume();
+        }
+
+        protected override void OnPause()
+        {
+            application?.SendSleep();
+            base.OnPause();
+        }
+    }
+
+    sealed class AndroidPlatformServices : IPlatformServices
+    {
+        public bool IsInvokeRequired
+        {
+            get { return false; }
+        }
+
+        public OSAppTheme RequestedTheme
+        {
+            get { return OSAppTheme.Light; }
+        }
+
+        public string RuntimePlatform
+        {
+            get { return Device.Android; }
+        }
+
+        public void BeginInvokeOnMainThread(Action action)
+        {
+            action();
+        }
+
+        public Ticker CreateTicker()
+        {
+            return new TimerTicker();
+        }
+
+        public Assembly[] GetAssemblies()
+        {
+            return AppDomain.CurrentDomain.GetAssemblies();
+        }
+
+        public string GetHash(string input)
+        {
+            return GetMD5Hash(input);
+        }
+
+        public string GetMD5Hash(string input)
+        {
+            var bytes = MD5.HashData(Encoding.UTF8.GetBytes(input));
+            var hash = new StringBuilder(bytes.Length * 2);
+            foreach (var b in bytes)
+                hash.Append(b.ToString("x2"));
+            return hash.ToString();
+        }
+
+        // The sizes Xamarin.Forms gives on Android, in scaled pixels.
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
+        {
+            switch (size)
+            {
+                case NamedSize.Micro:
+                    return 10;
+                case NamedSize.Small:
+                    return 14;
+                case NamedSize.Medium:
+                    return 17;
+                case NamedSize.Large:
+                    return 22;
+                case NamedSize.Body:
+                    return 16;
+                case NamedSize.Caption:
+                    return 12;
+                case NamedSize.Header:
+                    return 96;
+                case NamedSize.Subtitle:
+                    return 16;
+                case NamedSize.Title:
+                    return 24;
+                default:
+                    return 14;
+            }
+        }
+
+        public Color GetNamedColor(string name)
+        {
+            return Color.Default;
+        }
+
+        public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
+        {
+            using (var client = new HttpClient())
+            {
+                var response = await client.GetAsync(uri, cancellationToken).ConfigureAwait(false);
+                return response.IsSuccessStatusCode ? await response.Content.ReadAsStreamAsync().ConfigureAwait(false) : null;
+            }
+        }
+
+        public IIsolatedStorageFile GetUserStoreForApplication()
+        {
+            throw new NotSupportedException("No isolated storage on this host.");
+        }
+
+        public void OpenUriAction(Uri uri)
+        {
+        }
+
+        public void StartTimer(TimeSpan interval, Func<bool> callback)
+        {
+            Timer timer = null;
+            timer = new Timer(_ =>
+            {
+                if (!callback())
+                    timer.Dispose();
+            }, null, interval, interval);
+        }
+
+        public void QuitApplication()
+        {
+        }
+
+        public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
+        {
+            return new SizeRequest(Size.Zero);
+        }
+    }
+
+    // Animation frames from a System.Threading.Timer, about 60 a second.
+    sealed class TimerTicker : Ticker
+    {
+        Timer timer;
+
+        protected override void EnableTimer()
+        {
+            timer = new Timer(_ => SendSignals(), null, 0, 16);
+        }
+
+        protected override void DisableTimer()
+        {
+            timer?.Dispose();
+            timer = null;
+        }
+    }
+
+    sealed class AndroidDeviceInfo : DeviceInfo
+    {
+        readonly Size pixelScreenSize;
+        readonly double scalingFactor;
+
+        internal AndroidDeviceInfo(int widthPixels, int heightPixels, double density)
+        {
+            pixelScreenSize = new Size(widthPixels, heightPixels);
+            scalingFactor = density;
+            CurrentOrientation = DeviceOrientation.Portrait;
+        }
+
+        public override Size PixelScreenSize
+        {
+            get { return pixelScreenSize; }
+        }
+
+        public override Size ScaledScreenSize
+        {
+            get { return new Size(pixelScreenSize.Width / scalingFactor, pixelScreenSize.Height / scalingFactor); }
+        }
+
+        public override double ScalingFactor
+        {
+            get { return scalingFactor; }
+        }
+    }
+
+    // Application asks for the platform's system styles; this host has none.
+    sealed class ResourcesProvider : ISystemResourcesProvider
+    {
+        public IResourceDictionary GetSystemResources()
+        {
+            return new ResourceDictionary();
+        }
+    }
+
+    // Application.Properties are kept for the process only.
+    sealed class Deserializer : IDeserializer
+    {
+        IDictionary<string, object> properties = new Dictionary<string, object>();
+
+        public Task<IDictionary<string, object>> DeserializePropertiesAsync()
+        {
+            return Task.FromResult<IDictionary<string, object>>(new Dictionary<string, object>(properties));
+        }
+
+        public Task SerializePropertiesAsync(IDictionary<string, object> properties)
+        {
+            this.properties = new Dictionary<string, object>(properties);
+            return Task.CompletedTask;
+        }
+    }
+}

@@ -1,0 +1,154 @@
+// Stand-in for Xamarin.Google.Android.Material (not served off an Android SDK): the Material views
+// the app uses, as plain views keeping what the app sets; a tab selected from code raises TabSelected.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Content.Res;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+
+namespace Google.Android.Material.Tabs
+{
+    public partial class TabLayout : HorizontalScrollView
+    {
+        readonly List<Tab> tabs = new List<Tab>();
+
+        public TabLayout(Context context)
+            : base(context)
+        {
+        }
+
+        public TabLayout(Context context, IAttributeSet attrs)
+            : base(context, attrs)
+        {
+        }
+
+        public event EventHandler<TabSelectedEventArgs> TabSelected;
+
+        public Tab NewTab()
+        {
+            return new Tab(this);
+        }
+
+        public void AddTab(Tab tab)
+        {
+            tab.Position = tabs.Count;
+            tabs.Add(tab);
+        }
+
+        public Tab GetTabAt(int index)
+        {
+            return index >= 0 && index < tabs.Count ? tabs[index] : null;
+        }
+
+        public void SetupWithViewPager(AndroidX.ViewPager.Widget.ViewPager viewPager)
+        {
+        }
+
+        public partial class Tab : Java.Lang.Object
+        {
+            readonly TabLayout parent;
+
+            internal Tab(TabLayout parent)
+            {
+                this.parent = parent;
+            }
+
+            public int Position { get; internal set; }
+
+            public string Text { get; private set; }
+
+            public Tab SetText(string text)
+            {
+                Text = text;
+                return this;
+            }
+
+            public void Select()
+            {
+                parent.TabSelected?.Invoke(parent, new TabSelectedEventArgs(this));
+            }
+        }
+
+        public partial class TabSelectedEventArgs : EventArgs
+        {
+            public TabSelectedEventArgs(Tab tab)
+            {
+                Tab = tab;
+            }
+
+            public Tab Tab { get; private set; }
+        }
+    }
+}
+
+namespace Google.Android.Material.FloatingActionButton
+{
+    public partial class FloatingActionButton : ImageButton
+    {
+        public FloatingActionButton(Context context)
+            : base(context)
+        {
+        }
+
+        public FloatingActionButton(Context context, IAttributeSet attrs)
+            : base(context, attrs)
+        {
+        }
+    }
+}
+
+namespace Google.Android.Material.BottomSheet
+{
+    public partial class BottomSheetDialog : global::Android.App.Dialog
+    {
+        public BottomSheetDialog(Context context)
+            : base(context)
+        {
+        }
+    }
+}
+
+namespace Google.Android.Material.Navigation
+{
+    /// <summary>The drawer's menu (from the app's menu resource when the host has it) and header views.</summary>
+    public partial class NavigationView : FrameLayout
+    {
+        readonly List<View> headerViews = new List<View>();
+
+        public IMenu Menu { get; } = new MenuStandIn();
+
+        public ColorStateList ItemIconTintList { get; set; }
+
+        public event EventHandler<NavigationItemSelectedEventArgs> NavigationItemSelected;
+
+        public View GetHeaderView(int index)
+        {
+            return index >= 0 && index < headerViews.Count ? headerViews[index] : null;
+        }
+
+        public partial class NavigationItemSelectedEventArgs : EventArgs
+        {
+            public NavigationItemSelectedEventArgs(bool handled, IMenuItem menuItem)
+            {
+                Handled = handled;
+                MenuItem = menuItem;
+            }
+
+            public bool Handled { get; set; }
+
+            public IMenuItem MenuItem { get; private set; }
+        }
+
+        public NavigationView(Context context)
+            : base(context)
+        {
+        }
+
+        public NavigationView(Context context, IAttributeSet attrs)
+            : base(context, attrs)
+        {
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace XamlForms.Tests
+{
+    /// <summary>
+    /// Starts Forms as the launcher does (Forms.Init with an activity) once for all the tests.
+    /// </summary>
+    public static class FormsHost
+    {
+        private static readonly object initLock = new object();
+
+        public static void Init()
+        {
+            lock (initLock)
+            {
+                if (!Forms.IsInitialized)
+                    Forms.Init(new Android.App.Activity(), null);
+            }
+        }
+    }
+
+    /// <summary>
+    /// An implementation of an interface whose members do nothing and answer defaults (completed
+    /// tasks for async members), recording each call by member name.
+    /// </summary>
+    public class Recorder<T> : DispatchProxy where T : class
+    {
+        public List<string> Calls { get; } = new List<string>();
+
+        public Func<MethodInfo, object[], object> Answer { get; set; }
+
+        public static T Create(out Recorder<T> recorder)
+        {
+            var proxy = DispatchProxy.Create<T, Recorder<T>>();
+            recorder = (Recorder<T>)(object)proxy;
+            return proxy;
+        }
+
+        protected override object Invoke(MethodInfo targetMethod, object[] args)
+        {
+            lock (Calls)
+                Calls.Add(targetMethod.Name);
+            var answer = Answer?.Invoke(targetMethod, args);
+            return answer ?? DefaultOf(targetMethod.ReturnType);
+        }
+
+        public List<string> Snapshot()
+        {
+            lock (Calls)
+                return Calls.ToList();
+        }
+
+        private static object DefaultOf(Type type)
+        {
+            if (type == typeof(void))
+                return null;
+            if (type == typeof(Task))
+                return Task.CompletedTask;
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Task<>))
+            {
+                var result = type.GetGenericArguments()[0];
+                return typeof(Task).GetMethod(nameof(Task.FromResult)).MakeGenericMethod(result).Invoke(null, new[] { DefaultValue(result) });
+            }
+            return DefaultValue(type);
+        }
+
+        private static object DefaultValue(Type type) => type.IsValueType ? Activator.CreateInstance(type) : null;
+    }
+}

@@ -456,13 +456,9 @@ namespace Bratera.Service
 		NotAllowedToDisplayMobileAttachFiles = 9012,
 		[EnumMember]
 		BadCaptcha = 9013,
-		[EnumMember]
 		Ok = Success,
-		[EnumMember]
 		OK = Success,
-		[EnumMember]
 		LOGIN_TEMP = IsTemporaryLogin,
-		[EnumMember]
 		ErrorConnectionInternet = NetworkError,
 	}
 }

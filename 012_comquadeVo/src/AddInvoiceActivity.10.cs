@@ -15,11 +15,7 @@ using Android.Widget;
 using Android.Runtime;
 
 
-using Bratera.Foundations.Android.Dialogs;
-using Bratera.Foundations.Android.ViewExtensions;
 using Bratera.Foundations.Globalization;
-using Bratera.GoogleMaps.Validation.XFExtensions;
-using Bratera.Service.Common.Enum;
 using Bratera.Foundations.DotNetExtensions;
 
 using NoteDeFraisPortable.Helpers;
@@ -27,23 +23,20 @@ using NoteDeFraisPortable.Model;
 
 using Bratera.Helpers;
 
-using Bratera.Service.Common.Dto.Client;
 using Bratera.Service.Common.Model;
 
-using NoteDeFraisPortable.Controls;
 using NoteDeFraisPortable.Model.DB;
 
 using System;
 
 using static NoteDeFraisPortable.Model.DB.MileageMobileHelpers;
-using Bratera.Foundations.Android;
 
 using Color = Android.Graphics.Color;
 using FileInfo = Java.IO.File;
 using Font = Android.Graphics.Typeface;
 using Debug = System.Diagnostics.Debug;
 using Application = Android.App.Application;
-using FieldType = NoteDeFraisPortable.Model.FieldType;
+using Bratera.Service.Common;
 
 namespace com.quadeVo
 {
@@ -78,10 +71,10 @@ namespace com.quadeVo
                     ViewModel.HasContactByType(selectedGuests, false),
                     context.SelectedDates?.Single(),
                     GetSelectedReimbursementRate(), 
-                    customFieldValues: customFieldValueIds,
+                    customFields: customFieldValueIds,
                     projectId: context.SelectedProject?.Id,
                     shouldSetValueOnFlatRateRule: shouldSetValueOnFlatRateRule, 
-                    categoryName: invoiceTotalValue,
+                    invoiceValue: invoiceTotalValue,
                     invoiceId: invoice.Id,
                     guests:selectedGuests
                 );
@@ -204,7 +197,7 @@ namespace com.quadeVo
 		/// Fills every form field from a stored receipt and returns the same instance. invoice must
 		/// not be null: it is dereferenced at once.
 		/// </summary>
-		public async Task<ABindableWithSyncStateAndReadOnly> FillInvoiceModel(Invoice invoice)
+		public async Task<ABindableWithSyncStateAndReadOnly> GetItemAndFillForm(Invoice invoice)
 		{
 			photoSource = invoice.PhotoSource;
             // Set before the rule checks below so ShowHideRuleNotification decides exceptionAsked
@@ -346,7 +339,7 @@ namespace com.quadeVo
 		/// Returns the local file path when no download is needed, otherwise asks the API for the
 		/// image path.
 		/// </summary>
-		public async Task<string> GetPhotoApiPath(Invoice invoice)
+		public async Task<string> GetTempPath(Invoice invoice)
 		{
 			string imagePathFromApi = null;
 

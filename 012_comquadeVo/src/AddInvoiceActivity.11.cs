@@ -11,13 +11,10 @@ using com.quadeVo.Image;
 using Bratera.Device;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Helpers;
-using Bratera.Mobile.UI.Controls;
-using NoteDeFraisPortable.Controls;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.DB;
 using NoteDeFraisPortable.Model.PerDiem;
-using NoteDeFraisPortable.Model.RulesBased;
 
 namespace com.quadeVo
 {
@@ -153,7 +150,7 @@ namespace com.quadeVo
 
 						if (!string.IsNullOrEmpty(filePdfPath) && addedPhotoFileType.Equals("pdf"))
 						{
-							await ImageTools.SaveDataFromPdfFile(uploadProcess: false, filePdfPath, this, invoice: invoice, gpsData: gpsData);
+							await ImageTools.SaveDataFromPdfFile(isFastScan: false, filePdfPath, this, invoice: invoice, gpsData: gpsData);
 						}
 
 						await ProcessActivityResultWithImages((int)RequestCode.PickInvoicePhoto, Result.Ok, null, this, SetImage);
@@ -221,7 +218,7 @@ namespace com.quadeVo
 				{
 					// The flag is set in a continuation, after the full sync finishes, so it
 					// reflects attachments the sync left marked as modified for this item.
-					await SyncData(fullSync:true).ContinueWith(
+					await SyncData(forceSync:true).ContinueWith(
 						_ => item.AttachmentsNeedUploading = ViewModel.Current.Attachments.Any(a => a.ItemId == item.Id && a.WasModified)
 					);
 				}

@@ -1,7 +1,6 @@
 using Android.Views;
 using Android.Widget;
 using NoteDeFraisPortable.Mobile.Utils;
-using com.quadeVo.Adapters;
 using com.quadeVo.FormulaireAjout;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Helpers;
@@ -22,7 +21,7 @@ namespace com.quadeVo
         /// Handles radio, text and spinner changes for the form. Each branch is chosen by the
         /// caller type together with the view id.
         /// </summary>
-        async void HandleCheckedChanged(object caller, EventArgs eventArgs)
+        async void RecomputeView(object caller, EventArgs eventArgs)
         {
             Invoice invoice = item as Invoice;
             bool shouldSetValueOnFlatRateRule = false;
@@ -223,7 +222,7 @@ namespace com.quadeVo
         /// Works out the refundable amount shown and saved for the invoice, taking rate rules and
         /// any advance deduction into account.
         /// </summary>
-        private async Task ComputeReimbursableValue(Invoice invoice, decimal? units, RulesResult rulesResult, decimal? invoiceValueToReimburse)
+        private async Task ReimbursableValueWithRateToDisplay(Invoice invoice, decimal? units, RulesResult rulesResult, decimal? invoiceValueToReimburse)
         {
             // Starts from the company-currency amount. It is replaced only when refundable rates
             // apply, so without rates the full converted amount is saved.

@@ -8,15 +8,11 @@ using static NoteDeFraisPortable.Model.ViewModel;
 using static Bratera.Device.IDevice;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.PerDiem;
-using static NoteDeFraisPortable.Model.LocalResources;
-using NoteDeFraisPortable.Model.CustomFields;
 using AlertDialog = Android.App.AlertDialog;
-using AlertDialogUtils = Bratera.Alert.AlertDialogUtils;
 using Application = Android.App.Application;
 using Uri = Android.Net.Uri;
 using Android.Text;
 using Exception = System.Exception;
-using NoteDeFraisPortable.Plugins;
 using Android.Widget;
 using Android.Content;
 using Android.OS;
@@ -28,20 +24,11 @@ using Android.Provider;
 using Android;
 using Android.Content.PM;
 using AndroidX.AppCompat.App;
-using NoteDeFraisPortable.Model.BrateraBusiness;
-using Bratera.Business;
 using com.quadeVo.FormulaireAjout;
-using com.quadeVo.UI;
 using com.quadeVo.Image;
-using com.quadeVo.Helpers;
 using Bratera.Helpers;
-using Bratera.TextOperations;
-using com.quadeVo.Browser;
 using System.Collections.Immutable;
 using Bratera.Foundations.Globalization;
-using com.quadeVo.Events;
-using MTI = com.quadeVo.Events.MissionTransportationInfos;
-using Bratera.Service.Common.Abstractions.Classes;
 
 namespace com.quadeVo
 {
@@ -54,7 +41,7 @@ namespace com.quadeVo
         /// reimbursement amount is used only when useValueToReimburse is true; otherwise null is
         /// passed.
         /// </summary>
-        async Task UpdateDeductedFromAdvanceValueViewAsync(PaymentInstrument paymentInstrument, bool useValueToReimburse, Invoice invoice)
+        async Task SetDeductedValueToDisplay(PaymentInstrument paymentInstrument, Invoice invoice, bool useValueToReimburse)
         {
             context.UIContext.ToReimBurseCheckBox.SetReadOnly(true);
             viewDeductedValue.Visibility = ViewStates.Visible;
@@ -77,7 +64,7 @@ namespace com.quadeVo
         /// Validates and saves the expense. On success, it records usage events and, when a new
         /// photo or PDF was added, stores the file and queues it for upload.
         /// </summary>
-        private async Task<ValidationResult> DoAddNewInvoiceAsync(bool editMode = false, bool shouldCheckDuplicatedInvoices = false, bool ignoreVATValidation = false, bool ignoreCIFNIFValidation = false)
+        protected override async Task<ValidationResult> TryProcessForm(bool editMode, bool shouldCheckDuplicatedInvoices, bool ignoreVATValidation = false, bool saveAndSubmitVehicule = false, bool ignoreCIFNIFValidation = false, bool missionOrderTripWarningAlertAccepted = false)
         {
                       // While canSaveInvoice is false, the save is refused with an error result
                       // that shows the calculation-loading message.

@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using com.quadevo.bratera.CustomWidget;
-using com.quadevo.bratera.Services;
 using com.quadevo.bratera.Helpers;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
@@ -16,30 +15,23 @@ using Bratera.Service.Common;
 using Action = System.Action;
 using Android.Content;
 using Binding.Intercom.Android;
-using com.quadevo.fr.bratera.Services.IntercomConversation;
 using NoteDeFraisPortable.Extensions;
 using Android.Runtime;
 using com.quadevo.bratera.Activities;
 using System.Linq;
 using com.quadevo.bratera;
 using Bratera.Mobile;
-using NoteDeFraisPortable.Services;
 using Android;
 using Android.Content.PM;
 using AndroidX.Core.App;
 using AndroidX.Core.Content;
-using Bratera.Foundations.Dates;
-using com.quadevo.bratera.Activities.Supervisors.Reports;
 using Bratera.Helpers;
 using Android.App;
 using com.quadeVo.FormulaireAjout;
 using Bratera.Foundations.ExchangeRates;
-using Bratera.Helpers.ExchangeRates;
 using User = Android.App.Dialog;
 using NoteDeFraisPortable.WebService;
 using Xamarin.Essentials;
-using PermissionStatus = Xamarin.Essentials.PermissionStatus;
-using com.quadevo.fr.bratera.CustomWidgets;
 
 namespace com.quadeVo
 {
@@ -79,7 +71,7 @@ namespace com.quadeVo
             // Yes and No map to checked and unchecked. The billable control below also gets a
             // third, not-concerned state.
             context.UIContext.ToReimBurseCheckBox = new quadevo.AndroidCheckBox(
-                radioGroupToReimburse: radioGroupToReimburse, checkedResourceId: toReimburseYes.Id, uncheckedResourceId: toReimburseNo.Id, relativeLayout: toReimburseElements);
+                radioGroupToReimburse, toReimburseYes.Id, toReimburseNo.Id, view: toReimburseElements);
             var billableElements = FindViewById<RelativeLayout>(Resource.Id.viewBillable);
             var radioGroupBillable = FindViewById<RadioGroup>(Resource.Id.checkboxBillable);
             var billableYes = FindViewById<RadioButton>(Resource.Id.billableYes);

@@ -15,10 +15,7 @@ using Android;
 using Android.Views.Animations;
 using Bratera.Helpers;
 using Android.Graphics.Drawables;
-using Plugin.CurrentActivity;
 using ThemableViews;
-using Xamarin.Essentials.Interfaces;
-using com.quadeVo.Home;
 using Xamarin.Essentials;
 using Android.OS;
 using Bratera.Service.Common.Model;
@@ -206,6 +203,7 @@ namespace com.quadeVo
             }
         }
 
+#if false // repeat: the fuller ReimbursableValueWithRateToDisplay is in AddInvoiceActivity.12.cs
         public async Task ReimbursableValueWithRateToDisplay(Invoice invoice, decimal? units, RulesResult rulesResult, decimal? invoiceValueToReimburse)
         {
             // An explicit value to reimburse wins; otherwise it is computed from the invoice
@@ -246,7 +244,9 @@ namespace com.quadeVo
             // produced.
             await CheckRuleFromReimbursableValue(invoice, invoice.RawValueToReimburse, units, invoice.AmountToDisplay ?? 0, rulesResult);
         }
+#endif
 
+#if false // repeat: the fuller SetDeductedValueToDisplay is in AddInvoiceActivity.13.cs
         public async Task SetDeductedValueToDisplay(PaymentInstrument paymentInstrument, Invoice invoice, bool useValueToReimburse)
         {
             // Only for augmented debit-card amounts: the field is filled from the stored value or
@@ -261,6 +261,7 @@ namespace com.quadeVo
                 editTextValueToReimburse.Enabled = false;
             }
         }
+#endif
 
         public void SetVatFreeAmountsLabels()
         {

@@ -24,7 +24,6 @@ using AndroidX.Core.Content;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Helpers;
 using Bratera.Mobile;
-using Bratera.Models;
 using Android;
 using Xamarin.Essentials;
 using NoteDeFraisPortable;
@@ -32,11 +31,7 @@ using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Mobile;
 using NoteDeFraisPortable.Mobile.Utils;
-using NoteDeFraisPortable.Model.Entities;
-using NoteDeFraisPortable.Model.Signature;
-using NoteDeFraisPortable.Service.Common.Helper;
 using NoteDeFraisPortable.Storage;
-using NoteDeFraisPortable.Webservices.Areas.Images;
 using Xamarin.Forms;
 using XamlForms.Models;
 using com.quadeVo.Image;
@@ -51,6 +46,7 @@ using Uri = Android.Net.Uri;
 using Color = Android.Graphics.Color;
 using View = Android.Views.View;
 using Sentry;
+using com.quadeVo.FormulaireAjout;
 
 namespace com.quadeVo
 {
@@ -96,6 +92,7 @@ namespace com.quadeVo
 			return await GetItemAndFillForm(invoice);
 		}
 
+#if false // repeat: the fuller GetItemAndFillForm(Invoice) is in AddInvoiceActivity.10.cs
 		private async Task<ABindableWithSyncStateAndReadOnly> GetItemAndFillForm(Invoice invoice)
 		{
 			try
@@ -441,6 +438,7 @@ namespace com.quadeVo
 
 			return invoice;
 		}
+#endif
 
 		private void ShowOrHideReimbursementRates(Invoice invoice)
 		{
@@ -623,7 +621,7 @@ namespace com.quadeVo
 				ViewModel.SelectedProjectFromXamlForms = context.SelectedProject;
 				intent.PutExtra("DateInvoice", date.ToLocalizedShortDateString());
 				intent.PutExtra("CategoryId", ViewModel.GetCategoryIdStr(context.SelectedCategory));
-				intent.PutExtra("SelectedCustomFieldValues", context.GetSelectedCustomFieldValues()?.ToSerializedString(compressed:false));
+				intent.PutExtra("SelectedCustomFieldValues", context.GetSelectedCustomFieldValues()?.ToSerializedString(escapeNonASCII: false));
 
 				StartActivityForResult(intent, 7);
 			};
@@ -694,9 +692,10 @@ namespace com.quadeVo
 
 		private async void CheckBeforeTakePicture(object sender, EventArgs eventArgs)
 		{
-			TakePicture();
+			TakePicture(this);
 		}
 
+#if false // repeat: the fuller TryProcessForm is in AddInvoiceActivity.13.cs
 		protected override async Task<ValidationResult> TryProcessForm(bool editMode, bool shouldCheckDuplicatedInvoices, bool ignoreVATValidation = false, bool saveAndSubmitVehicule = false, bool ignoreCIFNIFValidation = false, bool missionOrderTripWarningAlertAccepted = false)
 		{
 			var invoiceState = item.State;
@@ -783,6 +782,7 @@ namespace com.quadeVo
 
 			return validationResult;
 		}
+#endif
 
 		private bool IsCellVisible(TableRow layoutValueToReimburse)
 		{

@@ -5,7 +5,6 @@ using Android.OS;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using NoteDeFraisPortable.Services;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,34 +13,19 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using com.quadeVo.CustomCamera;
 using com.quadeVo.CustomCamera.ImageCropper;
-using com.quadeVo.CustomCamera.ImageCropper.Ui;
-using com.quadeVo.CustomViews;
-using com.quadeVo.Extensions;
 using com.quadeVo.FormulaireAjout;
-using com.quadeVo.Helpers;
-using com.quadeVo.Helpers.CustomViewsHelpers;
-using com.quadeVo.Helpers.FragmentHelpers;
 using com.quadeVo.Image;
-using com.quadeVo.Populate;
-using com.quadeVo.Spinner;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.ExchangeRates.Models;
-using Bratera.Foundations.ExchangeRates.Notifications;
 using Bratera.Helpers;
 using Bratera.Mobile;
-using Bratera.Service.Common.Constants;
-using Bratera.Service.Common.Managers;
-using Bratera.Service.Common.Models.Taxes;
 using Microsoft.IdentityModel.Clients.ActiveDirectory;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.OCR;
 using XamlForms.Models;
-using Settings = com.quadeVo.Helpers.Settings;
-using com.quadeVo.Helpers.CustomFieldHelpers;
 using CustomFieldHelpers = Bratera.Helpers.CustomFieldHelpers;
 using Android.Content;
-using com.quadeVo.CustomViews.ItemFormLayout;
+using Bratera.Service.Common;
 
 namespace com.quadeVo
 {
@@ -100,7 +84,7 @@ namespace com.quadeVo
                 () => ViewModel.Current.IsBillableInvoice(newInvoice)
                 , context.UIContext.BillableCheckBox
             );
-            FillingSpinner(newInvoice);
+            FillingSpinner(newInvoice, true);
             
             radioGroupToReimburse.Check(ViewModel.Current.DefaultIsToReimburse(GetSelectedPaymentInstrument(newInvoice))? toReimburseYes.Id:toReimburseNo.Id);
             context.CustomFieldsUseType = CustomFieldUseTypeEnum.InvoiceItem;
@@ -435,6 +419,7 @@ namespace com.quadeVo
             }
         }
 
+#if false // repeat: the fuller ConnectivityChanged is in AddInvoiceActivity.8.cs
         public override void ConnectivityChanged(object sender, Xamarin.Essentials.ConnectivityChangedEventArgs e)
         {
             base.ConnectivityChanged(sender, e);
@@ -447,6 +432,7 @@ namespace com.quadeVo
                 resultLoadSync.ResetTransactionIsInvoiceSended();
             }
         }
+#endif
 
         private async Task SetInvoiceImageFromPDFIfNeeded(Invoice invoice)
         {
@@ -458,7 +444,7 @@ namespace com.quadeVo
                 // Offline, the local copy of the PDF is used as it stands.
                 if (ViewModel.Current.IsOnline())
                 {
-                    await ViewModel.Current.DownloadInvoiceImageFromServerNonBackground(invoice, force: true);
+                    await ViewModel.Current.DownloadInvoiceImageFromServerNonBackground(invoice, isPDF: true);
                 }
 
                 RunOnUiThread(async () =>
@@ -470,7 +456,7 @@ namespace com.quadeVo
                     {
                         // The rendered bitmap is disposed at the end of the using block, after it
                         // is shown and copied to the temporary file.
-                        using (var bitmapFromPdf = ImageTools.GetBitmapFromPdf(ImageTools.GetInvoicePdfPath(invoice.Id, this, isTempFile: true)))
+                        using (var bitmapFromPdf = ImageTools.GetBitmapFromPdf(ImageTools.GetInvoicePdfPath(invoice.Id, this, isIcon: true)))
                         {
                             SetBitmapToLayout(bitmapFromPdf);
                             //On a besoin de copier l'image du PDF dans un fichier temporaire sinon on obtient une exception
@@ -625,9 +611,10 @@ namespace com.quadeVo
 
             // Fields are refreshed after their input types change, so their content follows the
             // credit state.
-            OnIsCreditChanged(refreshFields: true);
+            OnIsCreditChanged(isFromRadioButton: true);
         }
 
+#if false // repeat: the fuller Current_ModelChanged is in AddInvoiceActivity.8.cs
         async void Current_ModelChanged()
         {
             // Refreshes apply only while this page watches the model and the selection is an item.
@@ -640,6 +627,7 @@ namespace com.quadeVo
                 }
             }
         }
+#endif
 
         private async Task RefreshItem(Invoice invoiceFromDb)
         {
@@ -655,6 +643,7 @@ namespace com.quadeVo
         }
 
 
+#if false // repeat: the fuller Current_ItemProcessingStateChanged is in AddInvoiceActivity.8.cs
         public async void Current_ItemProcessingStateChanged()
         {
             if (watchingModel && ViewModel.Current.SelectedModelType == SelectedModelTypeEnum.Item)
@@ -756,6 +745,7 @@ namespace com.quadeVo
                 }
             }
         }
+#endif
 
         protected override void OnDestroy()
         {

@@ -38,13 +38,10 @@ using System.IO;
 using com.quadeVo.FormulaireAjout;
 using Debug = System.Diagnostics.Debug;
 using File = Java.IO.File;
-using Resource = Bratera.Foundations.Globalization.Resource;
 using Android.Content.PM;
 using Xamarin.Essentials;
-using com.quadeVo.v14.renewal.Scanner;
-using NoteDeFraisPortable.WebService.ExtendedDatas;
 using AndroidGraphics = Android.Graphics;
-using Setting = NoteDeFraisPortable.Model.Setting;
+using Bratera.Service.Common;
 
 namespace com.quadeVo
 {
@@ -97,7 +94,7 @@ namespace com.quadeVo
             catch (Exception e)
             {
                 if (e is ThreadInterruptedException || e is ThreadAbortException)
-                    Logger.Trace("RecomputeView thread aborted", logType: true, context: "ShowHideRuleNotification");
+                    Logger.Trace("RecomputeView thread aborted", shouldDebugWriteline: true, memberName: "ShowHideRuleNotification");
                 else
                     throw;
             }

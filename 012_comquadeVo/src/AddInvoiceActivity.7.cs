@@ -11,26 +11,17 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.App;
 
-using XamlForms.Extensions;
 using XamlForms.Models;
-using XamlForms.Services;
 using XamlForms.Utils;
 
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.WebService;
-using NoteDeFraisPortable.Model.CustomFieldManagers;
-using NoteDeFraisPortable.Model.DicoValidationRule.ReportData;
 
-using com.quadeVo.adapters;
 using com.quadevo.bratera;
 using com.quadeVo.FormulaireAjout;
 
 using Bratera.Mobile;
-using Bratera.Mobile.Taxes;
-using Bratera.Mobile.Helpers;
-using Bratera.Mobile.ArianeCampus;
-using Bratera.Mobile.ExchangeRates;
 using Bratera.Foundations.Globalization;
 using Bratera.Foundations.DotNetExtensions;
 using Microsoft.AppCenter.Crashes;

@@ -87,7 +87,7 @@ namespace com.quadeVo
                 ShowOrHideLabelAlert(lblAlert, false, "");
         }
 
-        public async void ItemProcessingStateChanged(object sender, ProcessingStateEventArgs e)
+        public async void Current_ItemProcessingStateChanged()
         {
             Invoice currentInvoice = item as Invoice;
             // currentInvoice is dereferenced without a null check, so this handler assumes item is
@@ -102,14 +102,14 @@ namespace com.quadeVo
                 // is reloaded from the database, then the start logic runs against the OCR
                 // invoice.
                 await FillOrUpdateFormWithOcrFields(ocrInvoice);
-                await InitLocalItem(loadDBObject: true);
+                await InitLocalItem(isAddInvoiceActivity: true);
                 DoOnStart(ocrInvoice);
             }
         }
 
-        internal async void Connectivity_ConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
+        public override async void ConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
         {
-            OnConnectivityChanged(sender, e);
+            base.ConnectivityChanged(sender, e);
 
             ViewModel.Current.Device.AppCenterTrackEvent("AddInvoiceActivity.ConnectivityChanged",
               new Dictionary<string, string> { { "Switched connectivity - State : ", NetworkAccess == NetworkAccess.None ? "Offline" : "Online" } });
@@ -125,7 +125,7 @@ namespace com.quadeVo
             }
         }
 
-        private async void Current_ModelChanged(object sender, EventArgs e)
+        private async void Current_ModelChanged()
         {
             Invoice invoice = item as Invoice;
             // Only invoices still being processed are refreshed here; ready invoices keep any
@@ -145,7 +145,7 @@ namespace com.quadeVo
             await RefreshItem(updatedInvoice);
         }
 
-        private async Task DisplayValueToReimburse(Invoice invoice)
+        private async Task DisplayDeductedValueIfNeeded(Invoice invoice)
         {
             bool isAdvancePayment = ViewModel.SelectedPaymentInstrumentFromXamlForms != null &&
                 ViewModel.SelectedPaymentInstrumentFromXamlForms.GetIsAdvancePayment();

@@ -8,17 +8,12 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using com.quadeVo.FormulaireAjout;
-using com.quadeVo.Interface;
-using com.quadeVo.Tags;
-using com.quadeVo.Utils;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.ExchangeRates.Models;
 using Bratera.Helpers;
-using Bratera.Service.Common.Abstractions.DTO.Enums;
 using NoteDeFraisPortable.Model;
 using Plugin.HybridWebView.Droid;
 using static com.quadeVo.Image.ImageTools;
-using static NoteDeFraisPortable.InterfaceNotifyIcons;
 
 namespace com.quadeVo
 {
@@ -115,7 +110,7 @@ namespace com.quadeVo
             else if (XamlForms.InvoiceImageViewerPage.IsToRetake)
             {
                 // The retake flag is cleared only after the camera has been launched.
-                BaseActivity.TakePicture(this, isFromFab: false, null, default(FastScanType), null);
+                BaseActivity.TakePicture(this, canUseOcrAgain: false, null, default(FastScanType), null);
                 XamlForms.InvoiceImageViewerPage.IsToRetake = false;
             }
 
@@ -145,7 +140,7 @@ namespace com.quadeVo
 
             // The payment instrument is resolved into the shared static field. It is cleared again
             // below only when there are assignable instruments.
-            ViewModel.SelectedPaymentInstrumentFromXamlForms = GetSelectedPaymentInstrument(invoice, isNewItem: true);
+            ViewModel.SelectedPaymentInstrumentFromXamlForms = GetSelectedPaymentInstrument(invoice, shouldDisplayInvoicePaymentInstrument: true);
 
             if (!invoice.IsReadOnly)
             {
@@ -221,7 +216,7 @@ namespace com.quadeVo
                 {
                     // The VAT indicator is only ever expanded here, never collapsed, when the
                     // helper reports a message.
-                    ShowHideViewIndicator(vatMobileHelper.IndicatorVat, isCollapsed: false, makeAccessible: false);
+                    ShowHideViewIndicator(vatMobileHelper.IndicatorVat, false, true);
                 }
             });
 

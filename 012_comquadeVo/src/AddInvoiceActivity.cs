@@ -7,7 +7,6 @@ using com.quadevo.bratera;
 using com.quadevo.bratera.CustomWidget;
 using com.quadevo.bratera.Enums;
 using com.quadeVo.FormulaireAjout;
-using com.quadeVo.Utils;
 using Bratera.Mobile;
 using NoteDeFraisPortable.Mobile.Utils;
 using NoteDeFraisPortable.Model;

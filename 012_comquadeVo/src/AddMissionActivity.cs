@@ -6,7 +6,6 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Widget;
-using com.bratera.quadeVo;
 using com.quadevo;
 using com.quadeVo.FormulaireAjout;
 using com.quadeVo.CustomCamera.ImageCropper;
@@ -15,17 +14,14 @@ using Bratera.Device;
 using Bratera.Mobile;
 using NDF = NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.DB;
-using NoteDeFraisPortable.Model.Interfaces;
 using XamlForms;
 using DialogFragment = AndroidX.Fragment.App.DialogFragment;
 using Bratera.Foundations.Globalization;
 using NoteDeFraisPortable.Model;
-using Bratera.Foundations.DeviceInformation;
 using Android.Views;
 using static NoteDeFraisPortable.Model.ViewModel;
 using AlertDialog = Android.App.AlertDialog;
 using File = System.IO.File;
-using Math = Bratera.Common.Maths.Math;
 using Bratera.Foundations.ExchangeRates;
 using Bratera.Service.Common;
 
@@ -503,7 +499,7 @@ namespace com.quadeVo
 		protected async override void OnActivityResult(int requestCode, [Android.Runtime.GeneratedEnum] Result resultCode, Intent data)
 		{
 			base.OnActivityResult(requestCode, resultCode, data);
-			if (requestCode == BaseActivity.PICTURE_TAKEN_REQUEST_CODE)
+			if (requestCode == Constants.CameraRequestCode)
 			{
 				// A null value means the photo was not started from this screen's quick-scan
 				// button, so the result is ignored.

@@ -34,6 +34,7 @@ using Firebase.Messaging;
 using AndroidX.Core.App;
 using Environment = System.Environment;
 using ProgressDialog = Android.App.ProgressDialog;
+using ImageCropper = com.quadeVo.CustomCamera.ImageCropper;
 
 namespace com.quadeVo
 {
@@ -62,7 +63,7 @@ namespace com.quadeVo
 
         #region IDevice
 
-        public DevicePlatform Platform => DevicePlatform.Droid;
+        public DevicePlatform Platform => DevicePlatform.Android;
 
         public string GetSetting(string settingName)
         {
@@ -494,6 +495,14 @@ namespace com.quadeVo
             Microsoft.AppCenter.Analytics.Analytics.TrackEvent(eventName, ViewModel.Current.SetEventDetails(eventDetails));
         }
 
+        /// <summary>
+        /// Companies created from this app sign up from the mobile app.
+        /// </summary>
+        public SignupSource GetSignupSource()
+        {
+            return SignupSource.Mobile;
+        }
+
         public void AppCenterSetUserId(string currentUserMail, string tag = null)
         {
             string userMail = ViewModel.GetUserMailFromLocalSettingsIfNeeded(this, currentUserMail);
@@ -501,7 +510,7 @@ namespace com.quadeVo
             Microsoft.AppCenter.AppCenter.SetUserId(reprotedEmail);
             SentrySdk.ConfigureScope(scope =>
             {
-                scope.User = new Sentry.User { Email = reprotedEmail };
+                scope.User = new SentryUser { Email = reprotedEmail };
             });
         }
 
@@ -842,7 +851,7 @@ namespace com.quadeVo
         {
             // The store link is read from the English e-mail constants under
             // "Bratera.GooglePlay".
-            Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(Constants.EmailConstantsEN["Bratera.GooglePlay"].ToString()));
+            Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(NoteDeFraisPortable.Constants.EmailConstantsEN["Bratera.GooglePlay"].ToString()));
             ((Activity)activity).StartActivity(intent);
         }
 

@@ -14,7 +14,12 @@ namespace com.quadeVo
         bool isReadOnlyItem;
         bool isFromSettingFragment;
 
-        public bool IsFocused { get; private set; }
+        public bool IsFocused { get; set; }
+
+        /// <summary>
+        /// Set by the VAT helper around its own text changes; the box keeps it for the helper to read.
+        /// </summary>
+        public bool ShouldSkipTextChangedEvent { get; set; }
 
         public TextBoxValidity TextBoxValidity { get; private set; }
     }

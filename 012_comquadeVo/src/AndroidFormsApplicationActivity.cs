@@ -21,6 +21,7 @@ using Android.Text;
 using com.quadeVo;
 using Xamarin.Essentials;
 using Bratera.Service.Common;
+using DB = NoteDeFraisPortable.Model.DB;
 
 namespace com.quadevo
 {

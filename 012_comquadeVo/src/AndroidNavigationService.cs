@@ -26,6 +26,7 @@ using XamlForms.Models;
 using XamlForms.Selector;
 using Task = System.Threading.Tasks.Task;
 using OneClickSignup = com.quadevo.bratera.OneClickSignup;
+using DictionaryWithNullValues = System.Collections.Generic.Dictionary<string, string>;
 
 namespace com.quadeVo
 {
@@ -710,7 +711,7 @@ namespace com.quadeVo
 			BrateraApplication.GetCurrentActivity().StartActivity(intent);
 		}
 
-		public void AddOrDeleteWarningButtonItems(List<(string label, Action action)> items, bool shouldDeleteButtons)
+		public void AddOrDeleteWarningButtonItems(List<(string, Action)> items, bool shouldDeleteButtons)
 		{
 		}
 

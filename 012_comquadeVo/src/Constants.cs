@@ -34,6 +34,11 @@ namespace com.quadeVo
 
         public const string ApplicationName = "Bratera";
 
+        /// <summary>
+        /// The host the app's https links are declared for (AndroidManifest.xml intent filter).
+        /// </summary>
+        public const string ElrivioAppLinksHost = "https://app.company.example";
+
         public const string KeyVehicleId = "VehicleId";
         public const string KeyDateInvoice = "DateInvoice";
         public const string KeyCategoryId = "CategoryId";

@@ -15,6 +15,8 @@ using com.quadeVo.Image;
 using Bratera.Foundations.DotNetExtensions;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Storage;
+using Bratera.Service.Common;
+using ImageCropper = com.quadeVo.CustomCamera.ImageCropper;
 
 namespace com.quadeVo
 {
@@ -205,7 +207,7 @@ namespace com.quadeVo
                 holder.State.Text = invoice.StateStr;
                 holder.State.SetStateColor(state);
 
-                this.GetViewStateFromImageFeaturesInfo(invoice?.GetImageFeaturesInfo(), holder.HasImageFeaturesInfo, invoice?.FileType);
+                ViewExtensions.GetViewStateFromImageFeaturesInfo(invoice?.GetImageFeaturesInfo(), holder.HasImageFeaturesInfo, invoice?.FileType);
 
                 if (invoice.HasPhoto)
                 {

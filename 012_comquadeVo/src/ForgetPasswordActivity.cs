@@ -3,7 +3,6 @@ using Android.Content.PM;
 using Android.OS;
 using com.quadevo;
 using NoteDeFraisPortable;
-using static Bratera.Wrapper.Utils.Enums;
 using XamlForms;
 
 namespace com.quadeVo

@@ -17,7 +17,6 @@ using NoteDeFraisPortable.Model;
 using Bratera.Foundations.DotNetExtensions;
 using NoteDeFraisPortable.Mobile.ViewModels;
 using NoteDeFraisPortable.WebService;
-using Bratera.Service.BaseParameters;
 using com.quadevo;
 using com.quadevo.bratera;
 
@@ -132,7 +131,7 @@ namespace com.quadeVo
                 if (!string.IsNullOrWhiteSpace(loginMail) && ssoSettings != null)
                 {
                     var parent = BrateraApplication.GetCurrentActivity();
-                    var platformParameters = new PlatformParameters(parent);
+                    var platformParameters = new PlatformParameters(PromptBehavior.Auto, null);
 
                     var isAreasClient = ViewModel.IsAreasClient(ssoSettings.CompanyDomain);
                     // Redirect-free SSO types end here with no page change and no message.

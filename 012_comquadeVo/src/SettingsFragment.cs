@@ -16,10 +16,8 @@ using Bratera.Service.Common;
 using NoteDeFraisPortable.Mobile.Helpers;
 using NoteDeFraisPortable.Mobile.Utils;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.Services;
 using NoteDeFraisPortable.Model.SocialSSO;
 using ThemableViews;
-using Message = Bratera.Foundations.Serialization.Message;
 
 namespace com.quadeVo
 {
@@ -48,13 +46,14 @@ namespace com.quadeVo
         private ImageView defaultReimbusableHelp;
         private ImageView resetDefaultProject;
         private ImageView imageViewCurrentUser;
+        private ViewGroup rootView;
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);
             user = ViewModel.Current.User;
             // With a null parent, layout parameters on the layout's root element are not applied.
-            var view = (ViewGroup)inflater.Inflate(Resource.Layout.setting_layout, null);
+            var view = rootView = (ViewGroup)inflater.Inflate(Resource.Layout.setting_layout, null);
             ViewModel.Current.Device.AppCenterTrackEvent($"SettingsFragment", null);
             this.InitComponents(view);
             // This makes the fragment take part in the options menu.

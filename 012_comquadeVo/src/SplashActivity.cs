@@ -6,7 +6,6 @@ using Android.Net;
 using Bratera.Device;
 
 using NoteDeFraisPortable.Storage;
-using NoteDeFraisPortable.DataBase;
 using NoteDeFraisPortable.Model;
 using Bratera.Service.Client;
 
@@ -21,18 +20,15 @@ using Android.OS;
 using Android.Graphics;
 using CarouselView.FormsPlugin.Droid;
 using com.quadeVo.DataBase;
-using com.quadevo.Resources;
 using NoteDeFraisPortable.Mobile.Utils;
 using android = Android;
 using Xamarin.Forms;
 using NoteDeFraisPortable;
-using NoteDeFraisPortable.Service.Client;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using com.quadeVo.ThemableViews;
+using ThemableViews;
 using Bratera.Foundations.DotNetExtensions;
-using NoteDeFraisPortable.Service.Client.Model;
 using Bratera.Service.Common;
 
 namespace com.quadeVo
@@ -135,7 +131,7 @@ namespace com.quadeVo
             {
                 try
                 {
-                    Logger.Trace("App Starting...", includeExternalLogger: true);
+                    Logger.Trace("App Starting...", shouldDebugWriteline: true);
 
                     Xamarin.Essentials.Platform.Init(this, savedInstanceState);
                     HybridWebViewRenderer.Initialize();
@@ -244,7 +240,7 @@ namespace com.quadeVo
 
             InvoiceToAttachPictureTo.PhotoSource = PhotoSource.Application;
 
-            var imagePath = await com.quadeVo.Image.ImageTools.CopyFileToCacheAndGetPath(context, imageUri, isPicture: true);
+            var imagePath = await com.quadeVo.Image.ImageTools.CopyFileToCacheAndGetPath(context, imageUri, isCache: true);
 
             var intent = new Intent(context, typeof(com.quadeVo.CustomCamera.ImageCropper.CropActivity));
             intent.PutExtra("ImagePath", imagePath);

@@ -19,23 +19,19 @@ using Android.Views.InputMethods;
 using ThemableViews;
 using com.quadevo.bratera.Callbacks;
 using Android.Content;
-using com.companyname.bratera1;
-using com.quadeVo.bratera.Fonts;
 using Bratera.Service.Common.Model;
-using NoteDeFraisPortable.DataBase.Managers;
-using Xamarin.CommunityToolkit.Extensions;
 using XamlForms;
 using XamlForms.Models;
 using Color = Android.Graphics.Color;
 using Trace = Android.OS.Trace;
 using Android.Util;
 using Android.OS;
-using Xamarin.TensorFlow.Lite.Java.Core;
 using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
 using ImageView = Android.Widget.ImageView;
 using SearchView = AndroidX.AppCompat.Widget.SearchView;
 using TextView = Android.Widget.TextView;
 using Android.Graphics.Pdf;
+using Bratera.Service.Common;
 
 namespace com.quadeVo
 {

@@ -30,7 +30,6 @@ using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.ExchangeRates;
 using Bratera.Helpers;
 using Bratera.Mobile;
-using Bratera.StateManagement;
 using NoteDeFraisPortable.Device;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
@@ -39,6 +38,7 @@ using NoteDeFraisPortable.WebService;
 using ThemableViews;
 using XamlForms;
 using Bratera.Service.Common;
+using NoteDeFraisPortable;
 
 namespace com.quadeVo
 {
@@ -112,7 +112,7 @@ namespace com.quadeVo
 			textView.SetTextColor(Color.ParseColor(stateStyle.TextColor));
 		}
 
-		public static int GetResourceFromVehiculeType(VehicleType vehiculeType)
+		public static int GetResourceFromVehiculeType(this VehicleType vehiculeType)
 		{
 			switch(vehiculeType)
 			{
@@ -207,7 +207,7 @@ namespace com.quadeVo
 			}
 		}
 
-		public static void GetViewStateFromImageFeaturesInfo(List<NotificationMessage> imageFeaturesInfo, ImageView imageview, string fileType)
+		public static void GetViewStateFromImageFeaturesInfo(this List<NotificationMessage> imageFeaturesInfo, ImageView imageview, string fileType)
 		{
 			if (!imageFeaturesInfo.IsNullOrEmpty() && !"pdf".Equals(fileType, StringComparison.OrdinalIgnoreCase))
 			{
@@ -615,7 +615,7 @@ namespace com.quadeVo
 			return menuItems;
 		}
 
-		public static List<IMenuItem> ToInvoiceMenu(this Invoice invoice, IMenu menu, DateTime? dateFrom)
+		public static List<IMenuItem> ToInvoiceMenu(this Invoice invoice, IMenu menu, DateTime? dateFrom = null)
 		{
 			List<IMenuItem> menuItems = new List<IMenuItem>();
 			var menuType = ViewModel.Current.GetInvoiceMenuType(invoice, dateFrom);
@@ -1253,7 +1253,7 @@ namespace com.quadeVo
 			}
 		}
 
-		public static void RemoveViewByTag(NewItemContext<IView, IUIContext> context, IView view)
+		public static void RemoveViewByTag(this NewItemContext<IView, IUIContext> context, IView view)
 		{
 			if (view != null)
 			{

@@ -33,6 +33,11 @@ namespace AndroidX.AppCompat.App
         {
         }
 
+        public void SetHomeActionContentDescription(Java.Lang.ICharSequence description)
+        {
+            SetHomeActionContentDescription(description?.ToString());
+        }
+
         public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d)
         {
         }

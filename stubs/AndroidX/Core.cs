@@ -65,3 +65,15 @@ namespace AndroidX.Core.Widget
         }
     }
 }
+
+namespace AndroidX.Core.Content
+{
+    /// <summary>Shares the app's files under content://AUTHORITY/PATH; nothing else reads them on this host.</summary>
+    public partial class FileProvider : Java.Lang.Object
+    {
+        public static Android.Net.Uri GetUriForFile(Android.Content.Context context, string authority, Java.IO.File file)
+        {
+            return Android.Net.Uri.Parse("content://" + authority + file.AbsolutePath);
+        }
+    }
+}

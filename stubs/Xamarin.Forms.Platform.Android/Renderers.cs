@@ -57,6 +57,9 @@ namespace Xamarin.Forms.Platform.Android
 
         public TElement Element { get; private set; }
 
+        /// <summary>Whether the renderer makes the renderers of the element's children; nothing does here.</summary>
+        protected bool AutoPackage { get; set; } = true;
+
         public void SetElement(TElement element)
         {
             var oldElement = Element;

@@ -3,5 +3,10 @@
 namespace Xamarin.TensorFlow.Lite {
 
 	public partial class Tensor : Java.Lang.Object {
+
+		public int [] Shape ()
+		{
+			return new int [0];
+		}
 	}
 }

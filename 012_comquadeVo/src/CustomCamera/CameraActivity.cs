@@ -22,7 +22,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Bratera.Device;
-using Bratera.Extensions;
 using Bratera.Helpers;
 using Firebase.Messaging;
 using com.quadeVo.CustomCamera.ImageCropper;

@@ -5,7 +5,6 @@ using Android.Util;
 using AndroidX.AppCompat.App;
 using com.quadevo.bratera;
 using com.quadevo.bratera.Utils.CustomWidgets;
-using com.quadevo.bratera.Utils.Helpers;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Helpers;
 using Bratera.Mobile;
@@ -23,6 +22,8 @@ using Android.Views;
 using Android.Widget;
 using NoteDeFraisPortable.Device;
 using ThemableViews;
+using Bratera.Service.Common.Model.Mileages;
+using NoteDeFraisPortable;
 
 namespace com.quadeVo.FormulaireAjout;
 
@@ -262,7 +263,7 @@ public abstract class NewItemApplicationPage : BaseActivity
 
     void NavigateToRulesListPage()
     {
-        ViewModel.NavigationService.NavigateTo(nameof(BrokenRulesListPage), null);
+        ViewModel.NavigationService.NavigateTo(BrateraPages.BrokenRulesListPage, null);
     }
 
     protected async Task SetUpProjectAndRefreshCustomFieldsValues(MileageMobileHelpers mileage = null)
@@ -422,7 +423,7 @@ public abstract class NewItemApplicationPage : BaseActivity
                         {"Menu item is null", (menu == null).ToString()},
                         {"Is ViewModel Initialized", ViewModel.Current.IsViewModelInitialized.ToString()}
                     };
-            ViewModel.Current.Device.AppCenterReportException(ex, properties, showWarning: false);
+            ViewModel.Current.Device.AppCenterReportException(ex, properties, fromHandler: false);
             ViewModel.Current.Device.AppCenterTrackEvent("OnCreateOptionsMenu", properties);
         }
         return true;

@@ -1145,7 +1145,7 @@ namespace com.quadeVo.Fragments
                     if (data != null && data.HasExtra("PickedFileUrl"))
                     {
                         // Case of a pdf
-                        string errorMessageResource = await ImageTools.SaveDataFromPdfFile(true, data.GetStringExtra("PickedFileUrl"), this, invoiceToAttachPictureTo: InvoiceToAttachPictureTo, doCreateInvoiceFromPdf: DoCreateInvoiceFromPdfFile, gpsData: gpsData);
+                        string errorMessageResource = await ImageTools.SaveDataFromPdfFile(true, data.GetStringExtra("PickedFileUrl"), this, invoice: InvoiceToAttachPictureTo, doCreateInvoiceFromPdfFile: DoCreateInvoiceFromPdfFile, gpsData: gpsData);
 
                         BaseActivity.TryHideCameraProgress();
 

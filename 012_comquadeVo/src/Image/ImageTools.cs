@@ -10,7 +10,6 @@ using Android.OS.Storage;
 using Android.Provider;
 using Android.Text;
 using AndroidX.Core.Content;
-using com.quadeVo.Almoullim;
 using com.quadeVo.CustomCamera.ImageCropper;
 using Bratera.Common.Archiving;
 using Bratera.Foundations.DotNetExtensions;
@@ -357,7 +356,7 @@ namespace com.quadeVo.Image
             return string.Empty;
         }
 
-        public static void ShowPdfError(Context context, string message, EventHandler<DialogClickEventArgs> eventHandler)
+        public static void ShowPdfError(this Context context, string message, EventHandler<DialogClickEventArgs> eventHandler)
         {
             // The message is a localization key, such as the one returned by SaveDataFromPdfFile,
             // and is translated here.
@@ -461,7 +460,7 @@ namespace com.quadeVo.Image
             }
         }
 
-        public static void DeleteTempFiles(string[] paths)
+        public static void DeleteTempFiles(this string[] paths)
         {
             foreach (string path in paths)
             {
@@ -511,7 +510,7 @@ namespace com.quadeVo.Image
         /// <summary>
         /// Receive file and copy it to the App cache directory and get the local path
         /// </summary>
-        public static async Task<string> CopyFileToCacheAndGetPath(Context context, Android.Net.Uri uri, bool isCache)
+        public static async Task<string> CopyFileToCacheAndGetPath(Context context, Android.Net.Uri uri, bool isCache = true)
         {
             if (context.ContentResolver != null)
             {

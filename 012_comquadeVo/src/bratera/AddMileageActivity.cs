@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using FieldEnum = NoteDeFraisPortable.Model.InvoiceFieldEnum;
 using com.quadeVo;
-using com.quadeVo.Activities;
 using Bratera.Service.Common.Model;
 using com.quadevo.bratera.Helpers;
 using NoteDeFraisPortable.Model;
@@ -28,10 +27,8 @@ using com.quadevo.bratera.Adapters;
 using Android.Util;
 using System.Threading.Tasks;
 using AndroidX.Core.Widget;
-using com.quadeVo.Helpers.DB;
 using RecyclerView = AndroidX.RecyclerView.Widget.RecyclerView;
 using Xamarin.Essentials;
-using Bratera.GoogleMaps.Helpers;
 using ThemableViews;
 using Bratera.Service.Common;
 
@@ -60,6 +57,7 @@ namespace com.quadevo.bratera
         private TextView lblWorkHomeDistance;
         private TextView lblDateMileageFrom;
         private TextView lblDateMileageTo;
+        private AndroidDatePicker dateFromPicker, dateToPicker;
         private TextView txtCoworkersCount;
         private TextView lblmileageCalculationDetails;
         private TextView lblDistanceAugmentedAlert;
@@ -236,7 +234,7 @@ namespace com.quadevo.bratera
             this.PrepareMainLayout();
 
             this.viewProject = FindViewById<LinearLayout>(Resource.Id.viewProject);
-            this.context.UIContext.EditTextProject = new AndroidEditText(FindViewById<EditText>(Resource.Id.editTextProject), viewParent: viewProject);
+            this.context.UIContext.EditTextProject = new AndroidEditText(FindViewById<EditText>(Resource.Id.editTextProject), linearLayout: viewProject);
 
             this.viewBillable = FindViewById<RelativeLayout>(Resource.Id.viewBillable);
             RadioGroup billableRadioGroup = FindViewById<RadioGroup>(Resource.Id.radioGroupBillable);
@@ -251,7 +249,7 @@ namespace com.quadevo.bratera
             RadioGroup toReimburseRadioGroup = FindViewById<RadioGroup>(Resource.Id.rgMileageToReimburse);
             RadioButton toReimburseYes = FindViewById<RadioButton>(Resource.Id.radMileageToReimburseYes);
             RadioButton toReimburseNo = FindViewById<RadioButton>(Resource.Id.radMileageToReimburseNo);
-            this.context.UIContext.ToReimBurseCheckBox = new AndroidCheckBox(toReimburseRadioGroup, toReimburseYes.Id, toReimburseNo.Id, viewParent: this.viewToReimburse);
+            this.context.UIContext.ToReimBurseCheckBox = new AndroidCheckBox(toReimburseRadioGroup, toReimburseYes.Id, toReimburseNo.Id, view: this.viewToReimburse);
             // Changing the to-reimburse choice changes the amount owed, so the mileage is computed
             // again; before an invoice is loaded the event is ignored.
             this.context.UIContext.ToReimBurseCheckBox.CheckedChanged += async (o, e) =>
@@ -619,7 +617,7 @@ namespace com.quadevo.bratera
             if (this.invoice.IsReadOnly)
             {
                 this.readOnlyIndicator.DetailsText = ViewModel.Current.GetWhyItemIsReadOnly(this.invoice);
-                ShowHideViewIndicator(this.readOnlyIndicator, !this.readOnlyIndicator.isCollapsed, shouldShowHideImageAlways: true);
+                ShowHideViewIndicator(this.readOnlyIndicator, !this.readOnlyIndicator.isCollapsed, show: true);
 
                 lblmileageCalculationDetails.Enabled = true;
                 this.viewShowTag.Enabled = true;
@@ -1224,7 +1222,7 @@ namespace com.quadevo.bratera
                 this.readOnlyIndicator.TitleText = ViewModel.Current.Localization.GetLocalizedString("mileage.credit.notification.title");
                 this.readOnlyIndicator.DetailsText = ViewModel.Current.Localization.GetLocalizedString("mileage.credit.notification.details");
                 readOnlyIndicator.SetBackgroundResource(Resource.Drawable.invoice_credit_indicator_background);
-                ShowHideViewIndicator(this.readOnlyIndicator, !this.readOnlyIndicator.isCollapsed, shouldShowHideImageAlways: true);
+                ShowHideViewIndicator(this.readOnlyIndicator, !this.readOnlyIndicator.isCollapsed, show: true);
             }
         }
 

@@ -22,7 +22,6 @@ using NoteDeFraisPortable.Mobile.Utils;
 using AndroidX.AppCompat.Widget;
 using Bratera.Helpers;
 using Android.Views;
-using NoteDeFraisPortable.Properties;
 using Android.OS;
 using Android.Graphics.Drawables;
 using Xamarin.Forms.Platform.Android;

@@ -69,7 +69,7 @@ namespace com.quadevo.bratera
             this.tripStepHelper = addOrUpdatePerdiemActivity.TripStepsHelper;
             if(this.perdiemHelper != null)
             {
-                this.perdiemHelper.SetTitleBox(new AndroidEditText(this.txtName, MandatoryAsterisk: null));
+                this.perdiemHelper.SetTitleBox(new AndroidEditText(this.txtName, tableRow: null));
             }
         }
 
@@ -245,8 +245,8 @@ namespace com.quadevo.bratera
                 this.stepsRecyclerView,
                 this.tripStepHelper.PerdiemOrMileageTripSteps,
                 this,
-                isMileage: false,
-                canProceedOnInsertingUpdatingDeleting: !this.perdiemHelper.Invoice.IsReadOnly, this.tripStepHelper);
+                isMileageContext: false,
+                isEnabled: !this.perdiemHelper.Invoice.IsReadOnly, this.tripStepHelper);
 
             this.stepsRecyclerView.SetAdapter(this.stepAdapter);
             this.linearLayoutManager = new LinearLayoutManager(Context);

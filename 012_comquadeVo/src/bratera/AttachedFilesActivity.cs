@@ -4,7 +4,6 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
-using com.quadevo.bratera.Providers;
 using com.quadeVo.Image;
 using Java.IO;
 using NoteDeFraisPortable.Model;

@@ -1,7 +1,6 @@
 using Android.App;
 using Android.OS;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.ViewModel;
 
 using Xamarin.Forms;
 

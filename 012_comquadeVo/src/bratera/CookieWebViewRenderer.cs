@@ -8,12 +8,10 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.ViewModelStorer;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using XamlForms;
-using XamlForms.Design;
 using Application = Android.App.Application;
 
 namespace com.quadevo.bratera

@@ -25,7 +25,6 @@ using static NoteDeFraisPortable.Model.ViewModel;
 using NoteDeFraisPortable.Helpers;
 using com.quadevo.bratera;
 using Plugin.HybridWebView;
-using XamlForms.Helpers;
 using XamlForms;
 
 namespace com.quadevo.bratera

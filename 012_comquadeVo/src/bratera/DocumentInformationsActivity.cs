@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content.PM;
 using Android.OS;
-using NoteDeFraisPortable.Model.Migrations;
 using Xamarin.Forms;
 using XamlForms;
 

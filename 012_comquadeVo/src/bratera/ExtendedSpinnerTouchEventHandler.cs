@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content;
 using Android.Views;
-using com.quadevo.bratera.Selector;
 using Bratera.Service.Common;
 using NoteDeFraisPortable.Model;
 using System;

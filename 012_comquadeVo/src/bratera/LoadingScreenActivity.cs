@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Widget;
 using NoteDeFraisPortable.Model;
 using static NoteDeFraisPortable.Model.ViewModel;
-using static AlertHelper.Helper;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Android.Content;

@@ -48,7 +48,7 @@ namespace com.quadevo.bratera
             // VehicleType.None.
             if (Intent.HasExtra("AddressAutoComplete") && Intent.HasExtra("LocationAutoComplete"))
             {
-                GoogleMapsData googleMapsData = FromSerializedString<GoogleMapsData>(Intent.GetStringExtra("AddressAutoComplete"));
+                GoogleMapsData googleMapsData = Intent.GetStringExtra("AddressAutoComplete").FromSerializedString<GoogleMapsData>();
                 string locationAutoComplete = Intent.GetStringExtra("LocationAutoComplete");
                 string vehicleTypeAsString = Intent.GetStringExtra("VehicleType");
                 bool isForPerdiem = Intent.GetBooleanExtra("IsForPerdiem", false);

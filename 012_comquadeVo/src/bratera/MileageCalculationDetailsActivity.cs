@@ -34,7 +34,7 @@ namespace com.quadevo.bratera {
 
             // An empty or missing payload passes null expenses to the page rather than failing to
             // deserialise.
-            var mileageExpenses = !string.IsNullOrEmpty(SerializedMileageExpenses) ? NoteDeFraisPortable.Helpers.SerializationHelpers.FromSerializedString<NoteDeFraisPortable.Model.MileageExpenses>(SerializedMileageExpenses) : null;
+            var mileageExpenses = !string.IsNullOrEmpty(SerializedMileageExpenses) ? NoteDeFraisPortable.Helpers.SerializationHelpers.FromSerializedString<Bratera.Service.Common.Model.Mileages.MileageExpenses>(SerializedMileageExpenses) : null;
 			
             if (Intent.HasExtra("MileageMobileHelperValues")) {
                 // Deserialised only when present; otherwise the page receives null details.

@@ -21,7 +21,7 @@ namespace com.quadevo.bratera
             {
                 // Only editors bound to a VirtualCardsManager stay editable and keep their own
                 // text colour; all others lose key input and get a fixed grey.
-                bool isVirtualCard = e.NewElement.BindingContext is XamlForms.VirtualCardsManager;
+                bool isVirtualCard = e.NewElement.BindingContext is XamlForms.IVirtualCardsManager;
                 if (!isVirtualCard)
                 {
                     // A null KeyListener stops keyboard input while the text stays displayed.

@@ -3,7 +3,6 @@ using Android.App;
 using Android.Content.PM;
 using Android.OS;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.UI;
 
 
 namespace com.quadevo.bratera {

@@ -8,7 +8,6 @@ using Android.OS;
 using Bratera.Foundations.DotNetExtensions;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.ViewModel;
 using Xamarin.Forms;
 using XamlForms;
 using XamlForms.Selector;

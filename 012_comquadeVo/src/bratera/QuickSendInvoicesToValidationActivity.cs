@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content.PM;
 using Android.OS;
-using com.quadevo.bratera.Selector;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
 using Xamarin.Forms;

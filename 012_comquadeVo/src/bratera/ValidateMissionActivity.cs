@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.ViewModel;
 using Xamarin.Forms;
 using XamlForms;
 

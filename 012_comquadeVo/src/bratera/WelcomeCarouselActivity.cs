@@ -4,7 +4,6 @@ using Android.Content.PM;
 using Android.OS;
 using Acr.UserDialogs;
 using Xamarin.Forms;
-using Bratera.Foundations.Parsers;
 using static Android.Widget.AdapterView;
 using Android.Widget;
 using Android.Graphics;

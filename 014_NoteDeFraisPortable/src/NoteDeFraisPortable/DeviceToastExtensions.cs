@@ -19,6 +19,14 @@ namespace NoteDeFraisPortable
                 device.QueueToast(new ToastMessage(title, message, state), activity);
         }
 
+        /// <summary>
+        /// Shows the toast now (not queued).
+        /// </summary>
+        public static void ShowToast(this IDevice device, string message, string title, ToastState state, object activity = null)
+        {
+            device.ShowToast(new ToastMessage(title, message, state), activity);
+        }
+
         public static void QueueToast(this IDevice device, string message, ToastState type = ToastState.Success, object context = null)
         {
             device.QueueToast(new ToastMessage(string.Empty, message, type), context);

@@ -131,17 +131,17 @@ namespace NoteDeFraisPortable.Tests.Storage
 
             var dc = db.GetNewDbContext();
             var api = dc.SqlitePlatform.SQLiteApi;
-            var row = db.ExecuteRAWDeferredQuery(dc, "select 2 as Two, 1 as One, null as Nothing, 0 as Zero, 'x' as BadGuid", (cols, stmt, c) => new
+            var row = db.ExecuteRAWDeferredQuery(dc, "select 2 as Two, 1 as One, null as NullValue, 0 as Zero, 'x' as BadGuid", (cols, stmt, c) => new
             {
                 Two = stmt.ReadBool(api, cols, "Two"),
                 One = stmt.ReadBool(api, cols, "One"),
-                Nothing = stmt.ReadInt(api, cols, "Nothing"),
+                NullValue = stmt.ReadInt(api, cols, "NullValue"),
                 Zero = stmt.ReadDateTime(c.Sql, api, cols, "Zero"),
                 BadGuid = stmt.ReadGuid(api, cols, "BadGuid"),
                 Absent = stmt.ReadString(api, cols, "Absent")
             }).Single();
             Assert.Equal((false, true), (row.Two, row.One));
-            Assert.Null(row.Nothing);
+            Assert.Null(row.NullValue);
             Assert.Null(row.Zero);
             Assert.Null(row.BadGuid);
             Assert.Null(row.Absent);

@@ -21,9 +21,18 @@ namespace Bratera.Foundations.DotNetExtensions
         /// The number of decimals of an amount in the given currency: two unless ISO 4217 says
         /// otherwise, and two for an unknown or missing code.
         /// </summary>
-        public static int GetCurrencyDigitsCount(string currency)
+        public static int GetCurrencyDigitsCount(this string currency)
         {
             return currency != null && DigitsOtherThanTwo.TryGetValue(currency.Trim(), out var digits) ? digits : 2;
+        }
+
+        /// <summary>
+        /// The number format of an amount in the currency, e.g. "0.00" for EUR, with at least minimumPrecision
+        /// decimals.
+        /// </summary>
+        public static string GetCurrencyFormatPattern(this string currency, int minimumPrecision = 0)
+        {
+            return "0." + new string('0', Math.Max(GetCurrencyDigitsCount(currency), minimumPrecision));
         }
     
         /// <summary>

@@ -232,11 +232,8 @@ namespace NoteDeFraisPortable.Model
         IKRate,
         [EnumMember]
         Mileage,
-        [EnumMember]
         Expense = Invoice,
-        [EnumMember]
         ExpenseReport = Mission,
-        [EnumMember]
         ProVehicle = Vehicle,
     }
 }

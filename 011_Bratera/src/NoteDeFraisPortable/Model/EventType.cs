@@ -953,65 +953,35 @@ namespace NoteDeFraisPortable.Model
 		AdvanceCancellation,
 		[EnumMember]
 		None = 0,
-		[EnumMember]
 		MissionCreated = CreateMission,
-		[EnumMember]
 		MissionValidated = ValidateMission,
-		[EnumMember]
 		MissionSubmitted = SubmitMission,
-		[EnumMember]
 		MissionClosed = CloseMission,
-		[EnumMember]
 		MissionOrderCreated = CreateMissionOrder,
-		[EnumMember]
 		MissionOrderValidated = ValidateMissionOrder,
-		[EnumMember]
 		MissionOrderSubmitted = SubmitMissionOrder,
-		[EnumMember]
 		MissionOrderClosed = CloseMissionOrder,
-		[EnumMember]
 		CardCreated = RequestVirtualCard,
-		[EnumMember]
 		CardDisabled = DisableVirtualCard,
-		[EnumMember]
 		AutoApproved = RequestVirtualCardAndAutoApproved,
-		[EnumMember]
 		Submit = RequestVirtualCard,
-		[EnumMember]
 		Validate = ValidateVirtualCard,
-		[EnumMember]
 		Reject = RejectVirtualCard,
-		[EnumMember]
 		Approve = ApproveVirtualCard,
-		[EnumMember]
 		Disable = DisableVirtualCard,
-		[EnumMember]
 		MissionStateChangedSubmitted = SubmitMission,
-		[EnumMember]
 		MissionStateChangedSubmittedWithReviewer = ReviewAndSubmitMission,
-		[EnumMember]
 		MissionStateChangedRejected = RejectMission,
-		[EnumMember]
 		MissionStateChangedValidated = ValidateMission,
-		[EnumMember]
 		MissionOrderStateChangedSubmitted = SubmitMissionOrder,
-		[EnumMember]
 		MissionOrderStateChangedSubmittedWithReviewer = ReviewAndSubmitMissionOrder,
-		[EnumMember]
 		MissionOrderStateChangedRejected = RejectMissionOrder,
-		[EnumMember]
 		MissionOrderStateChangedValidated = ValidateMissionOrder,
-		[EnumMember]
 		MissionOrderStateChangedCancelledByUser = CancelMissionOrder,
-		[EnumMember]
 		MissionStateChangedOnValidationOnHold = MissionStateChangedValidationOnHold,
-		[EnumMember]
 		Reimbursed = ReimburseMission,
-		[EnumMember]
 		Rejected = RejectMission,
-		[EnumMember]
 		CardValidated = ValidateVirtualCard,
-		[EnumMember]
 		CardRejected = RejectVirtualCard,
 	}
 }

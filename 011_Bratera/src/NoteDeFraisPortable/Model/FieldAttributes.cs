@@ -28,15 +28,10 @@ namespace NoteDeFraisPortable.Model
         ReadOnly,
         [EnumMember]
         Empty,
-        [EnumMember]
         HIDDEN = Hidden,
-        [EnumMember]
         hidden = Hidden,
-        [EnumMember]
         Hide = Hidden,
-        [EnumMember]
         VISIBLE = Optional,
-        [EnumMember]
         Enabled = Optional,
     }
 

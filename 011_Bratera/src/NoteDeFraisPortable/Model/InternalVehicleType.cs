@@ -29,13 +29,9 @@ namespace NoteDeFraisPortable.Model
         Workflow = 7,
         [EnumMember]
         All = 8,
-        [EnumMember]
         BIKE = Bike,
-        [EnumMember]
         Mine = Personal,
-        [EnumMember]
         Public = Professional,
-        [EnumMember]
         NotSet = None,
     }
 }

@@ -101,37 +101,21 @@ namespace NoteDeFraisPortable.Model
         MissionNotInValidationModifiable = 70,
         [EnumMember]
         MissionNotInValidationNotModifiable = 71,
-        [EnumMember]
         None = Active,
-        [EnumMember]
         Draft = Active,
-        [EnumMember]
         Open = Active,
-        [EnumMember]
         Refused = Rejected,
-        [EnumMember]
         Exported = ValidatedAndExported,
-        [EnumMember]
         EXPORTED = ValidatedAndExported,
-        [EnumMember]
         Refunded = Reimbursed,
-        [EnumMember]
         Submited = Submitted,
-        [EnumMember]
         Valided = Validated,
-        [EnumMember]
         VALIDATED = Validated,
-        [EnumMember]
         Validating = InValidation,
-        [EnumMember]
         UnderValidation = InValidation,
-        [EnumMember]
         WaitingValidation = InValidation,
-        [EnumMember]
         InReview = PreSubmitted,
-        [EnumMember]
         CancelledByUser = Canceled,
-        [EnumMember]
         Done = Closed,
     }
 

@@ -146,7 +146,6 @@ namespace NoteDeFraisPortable.Model
         [OpenApiIgnoreEnum]
         [OfferTier( OfferTier.Silver )]
         OrangeGoldFlexOffer = 22,
-        [EnumMember]
         Ixriren = IxrirenSilverDefault,
     }
 }

@@ -16,7 +16,6 @@ namespace NoteDeFraisPortable.Model
 
         [EnumMember]
         Administrator = 1 << 1,
-        [EnumMember]
         Admin = Administrator,
     }
 }

@@ -57,11 +57,8 @@ namespace NoteDeFraisPortable.Model
         CDN = 0x10, //no offer is declared with this source, only used for joining an existing company
         [EnumMember]
         Api = 0x11,
-        [EnumMember]
         ApiBratera = Api,
-        [EnumMember]
         WindowsPhone = WP,
-        [EnumMember]
         iOS = IPhone,
     }
 

@@ -29,37 +29,21 @@ namespace NoteDeFraisPortable.Model
         Delivered = 8,
         [EnumMember]
         ExportSucceeded = 9,
-        [EnumMember]
         Add = AddLocal,
-        [EnumMember]
         Create = AddLocal,
-        [EnumMember]
         New = AddLocal,
-        [EnumMember]
         ToBeAdded = AddLocal,
-        [EnumMember]
         InLocalOnly = AddLocal,
-        [EnumMember]
         NotSynchronized = AddLocal,
-        [EnumMember]
         Delete = DeleteLocal,
-        [EnumMember]
         Deleted = DeleteLocal,
-        [EnumMember]
         ToDelete = DeleteLocal,
-        [EnumMember]
         ToBeDeleted = DeleteLocal,
-        [EnumMember]
         Synchronized = Sync,
-        [EnumMember]
         IdenticalWithMobile = Sync,
-        [EnumMember]
         AllDone = Sync,
-        [EnumMember]
         ToSend = Modified,
-        [EnumMember]
         ToPublish = Modified,
-        [EnumMember]
         NotSynced = Modified,
     }
 }

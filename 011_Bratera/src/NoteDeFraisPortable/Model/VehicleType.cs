@@ -32,19 +32,12 @@ namespace NoteDeFraisPortable.Model
         MileageExpenses = 9,
         [EnumMember]
         None = 0,
-        [EnumMember]
         Motorcycle = Motocyle,
-        [EnumMember]
         Motorbike = Motocyle,
-        [EnumMember]
         MOTO_PERSO = Motocyle,
-        [EnumMember]
         CAR_PERSO = Car,
-        [EnumMember]
         Automobile = Car,
-        [EnumMember]
         Bike = Bicycle,
-        [EnumMember]
         ElectricCar = Electric,
     }
 }

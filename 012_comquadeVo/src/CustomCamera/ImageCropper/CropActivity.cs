@@ -19,7 +19,6 @@ using Android.Content;
 using com.quadeVo.Image;
 using Android.Graphics.Drawables;
 using Xamarin.Forms.Platform.Android.AppLinks;
-using Bratera.Posthog;
 using Bratera.Device;
 using XamlForms.Utils.Helpers;
 using Org.Tensorflow.Lite.Support.Image;
@@ -28,7 +27,6 @@ using Org.Tensorflow.Lite.Support.Label;
 using Org.Tensorflow.Lite.Support.Common;
 using Org.Tensorflow.Lite.Support.Image.Ops;
 using System.Diagnostics;
-using ObjectDetectionHelper;
 using Xamarin.TensorFlow.Lite;
 using System.IO.Compression;
 using static Android.Graphics.BitmapFactory;
@@ -568,7 +566,7 @@ namespace com.quadeVo.CustomCamera.ImageCropper
             Invoice newInvoice;
             if (Guid.Empty.Equals(currentMultiPageInvoiceId))
             {
-                GpsData gpsData = GetGpsDataFromLocation(Location);
+                GpsData gpsData = BaseActivity.GetGpsDataFromLocation(BaseActivity.Location);
                 newInvoice = ViewModel.Current.GetNewInvoice(Attendees: null, IgnoreMissionAttendeeSettings: false, Mission: mission, SaveEmpty: true);
                 newInvoice.PhotoSource = PhotoSource.Scan;
                 if (newInvoice != null)

@@ -13,7 +13,6 @@ using Acr.UserDialogs;
 using ThemableViews;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Helpers;
-using NoteDeFraisPortable.Constants;
 using Bratera.Service.Common;
 using com.quadeVo;
 using Android.Text;

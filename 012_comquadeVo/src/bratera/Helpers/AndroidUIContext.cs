@@ -7,10 +7,10 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using com.quadeVo;
-using com.quadeVo.droid.Fragment;
 using Bratera.Mobile;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
+using Bratera.Service.Common;
 
 namespace com.quadevo.bratera.Helpers
 {

@@ -10,6 +10,7 @@ using Android.Views.InputMethods;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
 using Android.Graphics.Drawables;
+using NoteDeFraisPortable.Model;
 
 [assembly: ExportRenderer(typeof(Picker), typeof(AutoCompletePickerRenderer))]
 namespace com.quadevo.bratera.MyRender

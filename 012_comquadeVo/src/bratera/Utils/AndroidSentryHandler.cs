@@ -49,12 +49,12 @@ namespace com.quadevo.bratera.Utils
             return new SentryHttpMessageHandler(handler);
         }
 
-        public ITransaction SentryStartTransaction(string name, string operation)
+        public ITransactionTracer SentryStartTransaction(string name, string operation)
         {
             return SentrySdk.StartTransaction(name, operation);
         }
 
-        public void SentryConfigureScoopedTransaction(ITransaction transaction)
+        public void SentryConfigureScoopedTransaction(ITransactionTracer transaction)
         {
             SentrySdk.ConfigureScope(scope =>
             {
@@ -62,7 +62,7 @@ namespace com.quadevo.bratera.Utils
             });
         }
 
-        public ISpan SentryStartSpan(ITransaction transaction, string operation, string description)
+        public ISpan SentryStartSpan(ITransactionTracer transaction, string operation, string description)
         {
             return transaction.StartChild(operation, description);
         }
@@ -70,7 +70,7 @@ namespace com.quadevo.bratera.Utils
         /// <summary>
         /// Null-safe and safe to call more than once; a finished transaction is left alone.
         /// </summary>
-        public void FinishTransaction(ITransaction transaction)
+        public void FinishTransaction(ITransactionTracer transaction)
         {
             if (transaction != null && !transaction.IsFinished)
             {

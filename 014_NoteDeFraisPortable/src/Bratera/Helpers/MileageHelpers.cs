@@ -66,7 +66,7 @@ namespace Bratera.Helpers
         /// </summary>
         /// <param name="mileageExpenses">Mileage Expenses.</param>
         /// <returns>true if mileage trip is different from mission order trip.</returns>
-        public static bool IsMileageTripDifferentFromMissionOrderTrip(MileageExpenses mileageExpenses, MileageMobileHelpers mileageMobileHelpers)
+        public static bool IsMileageTripDifferentFromMissionOrderTrip(this MileageExpenses mileageExpenses, MileageMobileHelpers mileageMobileHelpers = null)
         {
             if (mileageExpenses == null && mileageMobileHelpers == null)
             {
@@ -1120,7 +1120,7 @@ namespace Bratera.Helpers
             return mileageExpenses.MilesDistance ?? ConvertDistanceFromKmToMile(mileageExpenses.Distance);
         }
 
-        public static decimal GetDistanceFromMileageExpenses(MileageExpenses mileageExpenses, DistanceUnitEnum distanceUnit)
+        public static decimal GetDistanceFromMileageExpenses(this MileageExpenses mileageExpenses, DistanceUnitEnum distanceUnit)
         {
             return distanceUnit == DistanceUnitEnum.Mile ? GetMilesDistance(mileageExpenses) : mileageExpenses.Distance;
         }
@@ -1834,7 +1834,7 @@ namespace Bratera.Helpers
             equationBuilder.Append($"] * {increaseRatio}");
         }
         
-        public static string GetDistanceUnitString(DistanceUnitEnum distanceUnit)
+        public static string GetDistanceUnitString(this DistanceUnitEnum distanceUnit)
         {
             return distanceUnit == DistanceUnitEnum.Km ? NoteDeFraisPortable.Constants.KmDistanceUnitStr : NoteDeFraisPortable.Constants.MiDistanceUnitStr;
         }

@@ -557,7 +557,7 @@ namespace Bratera.Helpers
             }
         }
 
-        public static bool IsAnAmountRule(RuleUnitEnum? unit)
+        public static bool IsAnAmountRule(this RuleUnitEnum? unit)
         {
             return unit == null || unit.Equals(RuleUnitEnum.Amount);
         }

@@ -14,10 +14,33 @@ namespace NoteDeFraisPortable.Helpers
         public const string ParentExternalIdPrefix = "ParentExternalId-";
 
         /// <summary>
+        /// The ids of the categories a project allows, as text; empty when it allows them all.
+        /// </summary>
+        public static List<string> GetCategoriesIds(this Project project)
+        {
+            return GetCategoriesIds(project?.CategoriesIdsStr);
+        }
+
+        /// <summary>
+        /// The ids of the categories a custom field value allows, as text; empty when it allows them all.
+        /// </summary>
+        public static List<string> GetCategoriesIds(this CustomFieldValue customFieldValue)
+        {
+            return GetCategoriesIds(customFieldValue?.CategoriesIdsStr);
+        }
+
+        private static List<string> GetCategoriesIds(string categoriesIdsStr)
+        {
+            return string.IsNullOrEmpty(categoriesIdsStr)
+                ? new List<string>()
+                : categoriesIdsStr.FromSerializedString<List<Guid>>(SerializationType.Json)?.Select(id => id.ToString()).ToList() ?? new List<string>();
+        }
+
+        /// <summary>
         /// - This method is used to set the values of the drop down value selected while preserving its externalId
         /// - This method is used for different sync methods: LoadFromCache and SyncFromServer
         /// </summary>
-        public static void MergeDropDownValueWithUsersProjects<T>(T dropDownValue, Tuple<T,UserProjectInDb, UserAndLogin, UserAndLogin> dropDownValueWithDetails, bool mergeWithUserProjects) where T : ABindableWithSyncState, IDropDownValue, new()
+        public static void MergeDropDownValueWithUsersProjects<T>(this T dropDownValue, Tuple<T,UserProjectInDb, UserAndLogin, UserAndLogin> dropDownValueWithDetails, bool mergeWithUserProjects) where T : ABindableWithSyncState, IDropDownValue, new()
         {
             if (dropDownValue == null || dropDownValueWithDetails == null)
                 return;

@@ -20,6 +20,13 @@ namespace NoteDeFraisPortable.Helpers
 		/// <summary>
 		/// Value 3.
 		/// </summary>
-		NoDefaultValue
+		NoDefaultValue,
+		/// <summary>
+		/// Names the callers use: Up and Down for a new rate above or below the default one, Both
+		/// for no difference.
+		/// </summary>
+		Up = Higher,
+		Down = Lower,
+		Both = Same
 	}
 }

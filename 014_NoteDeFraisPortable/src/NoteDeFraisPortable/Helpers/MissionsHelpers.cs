@@ -38,7 +38,7 @@ namespace NoteDeFraisPortable.Helpers
         /// <summary>
         /// A mission counts as in validation only when it is Submitted and a validator is assigned.
         /// </summary>
-        public static bool IsInValidationState(MissionState state, Guid? currentValidatorId)
+        public static bool IsInValidationState(this MissionState state, Guid? currentValidatorId)
         {
            return currentValidatorId.HasValue && state is MissionState.Submitted;
         }

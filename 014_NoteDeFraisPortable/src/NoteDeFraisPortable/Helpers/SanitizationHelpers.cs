@@ -2,7 +2,7 @@ using System.Net;
 
 namespace NoteDeFraisPortable.Helpers
 {
-    public class SanitizationHelpers
+    public static class SanitizationHelpers
     {
         private const string PaddingString = " ";
 
@@ -21,7 +21,7 @@ namespace NoteDeFraisPortable.Helpers
         /// <summary>
         /// Html.Encode doesn't handle opening { which is problematic with WCF JSON deserialization.
         /// </summary>
-        public static string SanitizeHtmlInput(string str)
+        public static string SanitizeHtmlInput(this string str)
         {
             if (string.IsNullOrWhiteSpace(str))
                 return string.Empty;

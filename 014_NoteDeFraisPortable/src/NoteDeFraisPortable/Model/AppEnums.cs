@@ -63,11 +63,8 @@ namespace NoteDeFraisPortable.Model
         Absent = 10,
         [EnumMember]
         Reached = 11,
-        [EnumMember]
         PendingValidation = PendingApproval,
-        [EnumMember]
         Pending = PendingApproval,
-        [EnumMember]
         ReadyForUse = PreSubmitted,
     }
 
@@ -109,13 +106,9 @@ namespace NoteDeFraisPortable.Model
         Alvonor = 40,
         [EnumMember]
         Swan = 50,
-        [EnumMember]
         BudgetCard = Swan,
-        [EnumMember]
         budget = Swan,
-        [EnumMember]
         BudgetInsight = Swan,
-        [EnumMember]
         Virtual = Alvonor,
     }
 
@@ -329,23 +322,14 @@ namespace NoteDeFraisPortable.Model
         [OpenApiIgnoreEnum]
         [EnumMember]
         Perdiem = 0x80000,
-        [EnumMember]
         VehiclePersonal = PersonalVehicle,
-        [EnumMember]
         VehicleProfessional = ProfessionalVehicle,
-        [EnumMember]
         MobileContactEmployee = InternalContact,
-        [EnumMember]
         MobileContactExternal = ExternalContact,
-        [EnumMember]
         InvoiceItem = Invoice,
-        [EnumMember]
         CategoryToInvoice = Invoice,
-        [EnumMember]
         InvoiceForm = Invoice,
-        [EnumMember]
         InvoiceProjectCategory = Invoice,
-        [EnumMember]
         Mission_Order_Project = MissionOrder,
     }
 
@@ -458,7 +442,6 @@ namespace NoteDeFraisPortable.Model
         ExternalContact = 0x0800,
         [EnumMember]
         Perdiem = 0x1000,
-        [EnumMember]
         Mission_Order_Project = MissionOrder,
     }
 
@@ -738,15 +721,10 @@ namespace NoteDeFraisPortable.Model
         HighInvoice,
         [EnumMember]
         HighMileage,
-        [EnumMember]
         Invoice = MobileInvoice,
-        [EnumMember]
         NFPhoneFormAddInvoice = MobileInvoice,
-        [EnumMember]
         Nouveau = MobileInvoice,
-        [EnumMember]
         Mileage = MobileMileage,
-        [EnumMember]
         NouveauKM = MobileMileage,
     }
 
@@ -864,15 +842,10 @@ namespace NoteDeFraisPortable.Model
         MultiPageScan = 2,
         [EnumMember]
         Save = 3,
-        [EnumMember]
         Normal = SimpleScan,
-        [EnumMember]
         None = SimpleScan,
-        [EnumMember]
         MultiReceipt = MultipleScan,
-        [EnumMember]
         MultiPage = MultiPageScan,
-        [EnumMember]
         Multipage = MultiPageScan,
     }
 

@@ -16,7 +16,7 @@ namespace NoteDeFraisPortable.Model
     /// Value the displayed name.
     /// </summary>
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
-    public class CustomFieldValue : ABindableWithSyncState, IDropDownValue, IWithId, IPersistentObject, IWithCompanyId, IWithName
+    public partial class CustomFieldValue : ABindableWithSyncState, IDropDownValue, IWithId, IPersistentObject, IWithCompanyId, IWithName
     {
         [Column(nameof(Name))]
         [DataMember]

@@ -17,7 +17,7 @@ namespace NoteDeFraisPortable.Model
 {
 	[DebuggerDisplay("Name={Name}; State={StateStr}; Value={Value}{Currency} ~ {ValueInCurrency} ~ {ValueInLocalCurrency}")]
 	[DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
-	public class ExtendedInvoice : InvoiceWithCategory, IWithTags, IInvoicePublicAPI, IExportableElement
+	public partial class ExtendedInvoice : InvoiceWithCategory, IWithTags, IInvoicePublicAPI, IExportableElement
 	{
 		[DataMember(Name = "L")]
 		private LocContext locContext;

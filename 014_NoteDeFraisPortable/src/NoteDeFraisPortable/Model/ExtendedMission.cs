@@ -21,7 +21,7 @@ using System.Runtime.Serialization;
 namespace NoteDeFraisPortable.Model
 {
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
-    public class ExtendedMission : Mission, IMissionOrder, NoteDeFraisPortable.Model.DB.IMissionWithSumOfInvoicesTransactions, IWithTags
+    public partial class ExtendedMission : Mission, IMissionOrder, NoteDeFraisPortable.Model.DB.IMissionWithSumOfInvoicesTransactions, IWithTags
     {
         [DataMember, NotPersisted]
         public bool IsOwner { get; set; } = true;

@@ -21,7 +21,7 @@ namespace NoteDeFraisPortable.Model
     /// Parallèle aux classes VehicleAssignments et Vehicle.
     /// </summary>
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
-    public class ExtendedVehicle : Vehicle, IWithLastChangedBy, IWfElement<VehicleState>, IWithSyncState, IWithId, IPersistentObject, IReadOnly
+    public partial class ExtendedVehicle : Vehicle, IWithLastChangedBy, IWfElement<VehicleState>, IWithSyncState, IWithId, IPersistentObject, IReadOnly
     {
         #region Private fields
 

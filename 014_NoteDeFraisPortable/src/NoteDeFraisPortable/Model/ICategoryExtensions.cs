@@ -54,6 +54,14 @@ namespace NoteDeFraisPortable.Model
             return category.ContainsPrimitiveCategory("taxi");
         }
 
+        /// <summary>
+        /// The category is one expenses may use (its use types hold Invoices).
+        /// </summary>
+        public static bool IsInvoiceUseType(this Bratera.Service.Common.Category category)
+        {
+            return category != null && category.GetCategoryUseType().HasFlag(CategoryUseType.Invoices);
+        }
+
         public static bool IsMileage(this ICategory category)
         {
             return category.ContainsPrimitiveCategory("mileage");

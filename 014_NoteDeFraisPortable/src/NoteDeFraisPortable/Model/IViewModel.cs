@@ -171,7 +171,7 @@ namespace NoteDeFraisPortable.Model
         /// T must be a class with a parameterless constructor. objectIsNewItem marks objects that
         /// may not yet exist on the server, and defaults to false.
         /// </summary>
-        Task<AddAttachedFileResponse> AddAttachedFile<T>(Guid objectId, Stream attachedFile, string fileName, PhotoSource? attachedFileSource, bool isEncrypted, bool objectIsNewItem = false) where T : class, new();
+        Task<AddAttachedFileResponse> AddAttachedFile<T>(Guid objectId, Stream attachedFile, string fileName, PhotoSource? attachedFileSource, bool isEncrypted = false, bool objectIsNewItem = false) where T : class, new();
         void AddDBObject<T>(T obj, Action<Action> dispatch, object uiContext = null) where T : class;
         /// <summary>
         /// This overload works inside a caller-supplied ILocalDbContext. It appends (action,

@@ -19,7 +19,7 @@ using NoteDeFraisPortable.Archiving;
 namespace NoteDeFraisPortable.Model
 {
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
-    public class Invoice : ABindableWithSyncStateAndReadOnly, IWithCategoryId, IInvoiceBase, IWithIsPerdiem, IWithIsMileage, IWithAttachedFiles, IWithIsAdvance, IWithCustomFields
+    public partial class Invoice : ABindableWithSyncStateAndReadOnly, IWithCategoryId, IInvoiceBase, IWithIsPerdiem, IWithIsMileage, IWithAttachedFiles, IWithIsAdvance, IWithCustomFields
 	{
 		const double DefaultOffsetForOldInvoices = 2;
 

@@ -39,9 +39,7 @@ namespace NoteDeFraisPortable.Model
         Undefined = 107,
         [EnumMember]
         InProgress = 108,
-        [EnumMember]
         Active = Validated,
-        [EnumMember]
         Draft = Uploading,
     }
 
@@ -69,7 +67,6 @@ namespace NoteDeFraisPortable.Model
         Approved,
         [EnumMember]
         None,
-        [EnumMember]
         Unassigned = UnClassified,
     }
 }

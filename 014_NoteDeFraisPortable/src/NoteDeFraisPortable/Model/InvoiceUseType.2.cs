@@ -17,7 +17,6 @@ namespace NoteDeFraisPortable.Model
         Subscription = 1 << 3,
         [EnumMember]
         MissionOrder = 1 << 4,
-        [EnumMember]
         Professional = Invoice,
     }
 

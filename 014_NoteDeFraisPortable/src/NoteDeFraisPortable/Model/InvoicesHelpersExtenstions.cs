@@ -30,7 +30,7 @@ namespace NoteDeFraisPortable.Model
 		/// Returns the smallest currency step, not a count: 3 digits give 0.001, 2 give 0.01, and
 		/// 0, 1 or any other count give 0.
 		/// </summary>
-		public static decimal GetCurrencyDecimalPrecisionCount(string currency)
+		public static decimal GetCurrencyDecimalPrecisionCount(this string currency)
 		{
 			switch (ViewModel.GetCurrencyDigitsCount(currency))
 			{

@@ -42,11 +42,8 @@ namespace NoteDeFraisPortable.Model
         MissionOrder = 4,
         [EnumMember]
         Report = 5,
-        [EnumMember]
         Personal = Default,
-        [EnumMember]
         Travel = TravelAgencyImport,
-        [EnumMember]
         Trip = TravelAgencyImport,
     }
 
@@ -75,7 +72,6 @@ namespace NoteDeFraisPortable.Model
         ValidatedAndExported = 7,
         [EnumMember]
         Canceled = 8,
-        [EnumMember]
         none = None,
     }
 
@@ -317,9 +313,7 @@ namespace NoteDeFraisPortable.Model
         InvoiceSetting = 5,
         [EnumMember]
         ValueToReimburse = 6,
-        [EnumMember]
         Error = Mandatory,
-        [EnumMember]
         FlatRate = ReimbursableByFlatRate,
     }
 
@@ -352,7 +346,6 @@ namespace NoteDeFraisPortable.Model
         Invoices = 0,
         [EnumMember]
         VirtualCards = 1,
-        [EnumMember]
         Invoice = Invoices,
     }
 
@@ -507,9 +500,7 @@ namespace NoteDeFraisPortable.Model
         SyncPending,
         [EnumMember]
         Waiting,
-        [EnumMember]
         InProgress = ReceiptIsProcessing,
-        [EnumMember]
         Success = ReceiptDoneProcessing,
     }
 
@@ -613,13 +604,9 @@ namespace NoteDeFraisPortable.Model
         ResentToValidation,
         [EnumMember]
         BeingMaintaine,
-        [EnumMember]
         Denied = Rejected,
-        [EnumMember]
         Pending = Submitted,
-        [EnumMember]
         Requested = Submitted,
-        [EnumMember]
         Draft = Ready,
     }
 
@@ -772,7 +759,6 @@ namespace NoteDeFraisPortable.Model
         Manager,
         [EnumMember]
         Accountant,
-        [EnumMember]
         Validator = Manager,
     }
 

@@ -22,7 +22,7 @@ namespace NoteDeFraisPortable.Model
     /// fields share this one shape, keyed by InstrumentType.
     /// </summary>
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
-    public class PaymentInstrument : ABindableWithSyncState, IWithName, IPaymentInstrumentPublicAPI, IMobileListable, IWithPaymentConfigs
+    public partial class PaymentInstrument : ABindableWithSyncState, IWithName, IPaymentInstrumentPublicAPI, IMobileListable, IWithPaymentConfigs
     {
         public PaymentInstrument()
         {

@@ -20,7 +20,7 @@ namespace NoteDeFraisPortable.Model
             SyncState = (SyncState)(statement.ReadInt(api, columnDic, nameof(SyncState)) ?? (int)SyncState);
 
             Tags_Id = statement.ReadGuid(api, columnDic, nameof(Tags_Id)) ?? Tags_Id;
-            TrackedId = statement.ReadGuid(api, columnDic, nameof(TrackedId));
+            TrackedId = statement.ReadGuid(api, columnDic, "Element_Id");
             IsActive = statement.ReadBool(api, columnDic, nameof(IsActive)) ?? IsActive;
             IsExtraField = statement.ReadBool(api, columnDic, nameof(IsExtraField));
         }

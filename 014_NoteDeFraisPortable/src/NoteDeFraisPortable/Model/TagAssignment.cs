@@ -14,7 +14,7 @@ namespace NoteDeFraisPortable.Model
         [DataMember]
         public Guid Tags_Id { get; set; }
 
-        [Column(nameof(TrackedId))]
+        [Column("Element_Id")]
         [DataMember]
         public Guid? TrackedId { get; set; }
 

@@ -220,21 +220,21 @@ namespace NoteDeFraisPortable.Model
         public async Task<BaseResponse<CompanyThemeAndSsoSettings>> GetCompanySsoConfigAndApplyCompanyThemeIfExisting(string userMail,
             CancellationToken cancellationToken = default)
         {
-            BaseResponse<CompanyThemeAndSsoConfigAndTenantApplicationIds> companyThemeResponse =
-                await Service.GetCompanySSo(userMail, cancellationToken);
+            BaseResponse<CompanyThemeAndSsoSettings> companyThemeResponse =
+                await Service.GetCompanySsoSettingsAndCompanyTheme(userMail, GetLocContextToUse().UserLanguage, cancellationToken);
 
             // Cancellation is checked only after the call returns, so the network result is thrown
             // away and a NoContent response is returned instead.
             if (cancellationToken.IsCancellationRequested)
             {
-                return new BaseResponse<CompanyThemeAndSsoSettings>(HttpStatusCode.NoContent, "Canceled by user");
+                return new BaseResponse<CompanyThemeAndSsoSettings>(ResultCodeEnum.Canceled, "Canceled by user");
             }
 
-            CompanyThemeAndSsoSettings companyThemeAndSsoSettings = companyThemeResponse.Result?.CompanyThemeAndSsoSettings;
+            CompanyThemeAndSsoSettings companyThemeAndSsoSettings = companyThemeResponse.ResultItem;
 
             if (!companyThemeResponse.IsSuccess || companyThemeAndSsoSettings == null)
             {
-                return new BaseResponse<CompanyThemeAndSsoSettings>(companyThemeResponse.StatusCode, companyThemeResponse.FailureMessage);
+                return new BaseResponse<CompanyThemeAndSsoSettings>(companyThemeResponse.ResultCode, companyThemeResponse.UserMessage);
             }
 
             // Each SSO config is stamped with the tenant application id of the same Type, or
@@ -245,7 +245,7 @@ namespace NoteDeFraisPortable.Model
                 foreach (SsoSignOnConfig ssoSignOnConfig in companyThemeAndSsoSettings.SsoSignOnForwardingInformation.SsoSignOnConfigs)
                 {
                     Guid tenantApplicationId =
-                        companyThemeResponse.Result.TenantApplicationIds?.FirstOrDefault(a => a.Type == ssoSignOnConfig.Type)?.TenantApplicationId ?? Guid.Empty;
+                        companyThemeAndSsoSettings.TenantApplicationIds?.FirstOrDefault(a => a.Type == ssoSignOnConfig.Type)?.TenantApplicationId ?? Guid.Empty;
 
                     ssoSignOnConfig.TenantApplicationId = tenantApplicationId;
                     GlobalDevice.SetSetting(ssoSignOnConfig.Type.ToString(), ssoSignOnConfig.JsonSerializeOrDefault());
@@ -256,11 +256,11 @@ namespace NoteDeFraisPortable.Model
             // stored company theme before the same response is returned.
             if (!companyThemeAndSsoSettings.IsDefaultTheme)
             {
-                return new BaseResponse<CompanyThemeAndSsoSettings>(companyThemeResponse.StatusCode, companyThemeResponse.FailureMessage, companyThemeAndSsoSettings);
+                return new BaseResponse<CompanyThemeAndSsoSettings>(companyThemeResponse.ResultCode, companyThemeResponse.UserMessage, resultItem: companyThemeAndSsoSettings);
             }
 
             SetEmptyCompanyTheme();
-            return new BaseResponse<CompanyThemeAndSsoSettings>(companyThemeResponse.StatusCode, companyThemeResponse.FailureMessage, companyThemeAndSsoSettings);
+            return new BaseResponse<CompanyThemeAndSsoSettings>(companyThemeResponse.ResultCode, companyThemeResponse.UserMessage, resultItem: companyThemeAndSsoSettings);
         }
 
         public static Dictionary<string, string> GetDefaultCompanyConfig()

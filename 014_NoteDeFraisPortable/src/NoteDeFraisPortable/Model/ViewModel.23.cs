@@ -52,7 +52,7 @@ namespace NoteDeFraisPortable.Model
             // A title longer than 50 trimmed characters is rejected only when the title is
             // mandatory, and mileage titles may be longer. A blank title fails whenever the field
             // is mandatory.
-            if (IsFieldMandatory(nameof(Invoice.InvoiceTitle), hiddenFields, category, merchantCountry, updateOnOffline)
+            if (IsFieldMandatory(nameof(FieldsState.InvoiceTitle), hiddenFields, category, merchantCountry, updateOnOffline)
                     && (string.IsNullOrWhiteSpace(name) || (name.Trim().Length > 50 && !category.IsMileage())))
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.name", true, "choice.ok");
@@ -75,17 +75,17 @@ namespace NoteDeFraisPortable.Model
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.tips", true, "choice.ok");
             }
 
-            if (IsFieldMandatory(nameof(Invoice.InvoiceHasCoworkers), hiddenFields, category, merchantCountry, updateOnOffline) && contacts.IsNullOrEmpty())
+            if (IsFieldMandatory(nameof(FieldsState.InvoiceHasCoworkers), hiddenFields, category, merchantCountry, updateOnOffline) && contacts.IsNullOrEmpty())
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.coworker", true, "choice.ok");
             }
 
-            if (IsFieldMandatory(nameof(Invoice.AttachedFiles), hiddenFields, category, merchantCountry, updateOnOffline) && (attachedFilesCount == null || attachedFilesCount == 0))
+            if (IsFieldMandatory(nameof(FieldsState.AttachedFiles), hiddenFields, category, merchantCountry, updateOnOffline) && (attachedFilesCount == null || attachedFilesCount == 0))
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "list.attachedFile.empty", true, "choice.ok");
             }
 
-            if (IsFieldMandatory(nameof(Invoice.InvoiceHasTransactions), hiddenFields, category, merchantCountry, updateOnOffline) && transactionsToAssign.IsNullOrEmpty())
+            if (IsFieldMandatory("InvoiceHasTransactions", hiddenFields, category, merchantCountry, updateOnOffline) && transactionsToAssign.IsNullOrEmpty())
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.transaction", true, "choice.ok");
             }
@@ -93,19 +93,19 @@ namespace NoteDeFraisPortable.Model
             // Mileage is exempt. Otherwise a photo is required after the edit, so it fails if
             // there was no photo and none was added, or if the only photo was deleted and not
             // replaced.
-            if (!category.IsMileage() && IsFieldMandatory(nameof(Invoice.InvoiceImage), hiddenFields, category, merchantCountry, updateOnOffline) && ((invoice.HasPhoto && deletedPhoto && !addedNewPhoto) || (!invoice.HasPhoto && !addedNewPhoto)))
+            if (!category.IsMileage() && IsFieldMandatory(nameof(FieldsState.InvoiceImage), hiddenFields, category, merchantCountry, updateOnOffline) && ((invoice.HasPhoto && deletedPhoto && !addedNewPhoto) || (!invoice.HasPhoto && !addedNewPhoto)))
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.invoiceImage", true, "choice.ok");
             }
 
-            if (IsFieldMandatory(nameof(Invoice.InvoiceVAT), hiddenFields, category, merchantCountry, updateOnOffline) && vat == null)
+            if (IsFieldMandatory(nameof(FieldsState.InvoiceVAT), hiddenFields, category, merchantCountry, updateOnOffline) && vat == null)
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.tvaRequired", true, "choice.ok");
             }
 
             // Mileage and per diem entries never need a payment instrument, even when the field is
             // marked mandatory. An empty Guid counts as no selection.
-            if (IsFieldMandatory(nameof(Invoice.InvoicePaymentInstrument), hiddenFields, category, merchantCountry, updateOnOffline)
+            if (IsFieldMandatory(nameof(FieldsState.InvoicePaymentInstrument), hiddenFields, category, merchantCountry, updateOnOffline)
                     && (paymentInstrument == null || paymentInstrument.Id.Equals(Guid.Empty))
                     && !category.IsMileage()
                     && !category.IsPerDiem())
@@ -113,7 +113,7 @@ namespace NoteDeFraisPortable.Model
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.paymentIns", true, "choice.ok");
             }
 
-            if (IsFieldMandatory(nameof(Invoice.InvoiceTips), hiddenFields, category, merchantCountry, updateOnOffline) && vat?.Tips == null)
+            if (IsFieldMandatory(nameof(FieldsState.InvoiceTips), hiddenFields, category, merchantCountry, updateOnOffline) && vat?.Tips == null)
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.tips.mandatory", true, "choice.ok");
             }
@@ -164,13 +164,13 @@ namespace NoteDeFraisPortable.Model
 
             // The date checks run only when the date can be edited. A read-only date is taken as
             // it stands, even if it is null.
-            if (FieldState(category, merchantCountry, nameof(Invoice.InvoiceDate), hiddenFields) != FieldStateEnum.ReadOnly && IsSelectedDateNotEligible(project, dateInvoice))
+            if (FieldState(category, merchantCountry, nameof(FieldsState.InvoiceDate), hiddenFields) != FieldStateEnum.ReadOnly && IsSelectedDateNotEligible(project, dateInvoice))
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.projectDate", true, "choice.ok");
             }
 
             // Treats DateTime.MinValue as no date, along with null.
-            if (FieldState(category, merchantCountry, nameof(Invoice.InvoiceDate), hiddenFields) != FieldStateEnum.ReadOnly && (dateInvoice == null || dateInvoice.Value.Date == DateTime.MinValue.Date))
+            if (FieldState(category, merchantCountry, nameof(FieldsState.InvoiceDate), hiddenFields) != FieldStateEnum.ReadOnly && (dateInvoice == null || dateInvoice.Value.Date == DateTime.MinValue.Date))
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.date", true, "choice.ok");
             }
@@ -260,7 +260,7 @@ namespace NoteDeFraisPortable.Model
             // asked for and the amount to reimburse differs from the rule budget.
             if (ShouldCheckFieldForPerdiem(shouldUpdate, category) &&
                 string.IsNullOrWhiteSpace(description) &&
-                (IsFieldMandatory(nameof(Invoice.InvoiceDescription), hiddenFields, category, merchantCountry, updateOnOffline) ||
+                (IsFieldMandatory(nameof(FieldsState.InvoiceDescription), hiddenFields, category, merchantCountry, updateOnOffline) ||
                  (exceptionAsked && IsValueToReimburseDifferentFromRule(valueToReimburse, rulesResult.Budget))))
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.description", true, "choice.ok");
@@ -273,7 +273,7 @@ namespace NoteDeFraisPortable.Model
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.currency", true, "choice.ok");
             }
 
-            if (IsFieldMandatory(nameof(Invoice.InvoiceMerchantName), hiddenFields, category, merchantCountry, updateOnOffline) && string.IsNullOrWhiteSpace(merchantName))
+            if (IsFieldMandatory(nameof(FieldsState.InvoiceMerchantName), hiddenFields, category, merchantCountry, updateOnOffline) && string.IsNullOrWhiteSpace(merchantName))
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.merchantRequired", true, "choice.ok");
 
             // For CIF/NIF countries, a missing VAT number is reported only when the OCR merchant
@@ -284,10 +284,10 @@ namespace NoteDeFraisPortable.Model
                 if (ShouldCheckCIFNIF(merchantCountry))
                 {
                     if (!CustomFieldHelpers.IsOcrCfTextValueNull("MerchantInvoiceId", customFieldsValuesTosaveDic, GetSuitableCustomFields(category))
-                        && IsFieldMandatory(nameof(Invoice.InvoiceMerchantVatNumber), hiddenFields, category, merchantCountry, updateOnOffline))
+                        && IsFieldMandatory(nameof(FieldsState.InvoiceMerchantVatNumber), hiddenFields, category, merchantCountry, updateOnOffline))
                         return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.merchantVatNumberRequired", true, "choice.ok");
                 }
-                else if (IsFieldMandatory(nameof(Invoice.InvoiceMerchantVatNumber), hiddenFields, category, merchantCountry, updateOnOffline))
+                else if (IsFieldMandatory(nameof(FieldsState.InvoiceMerchantVatNumber), hiddenFields, category, merchantCountry, updateOnOffline))
                 {
                     return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.merchantVatNumberRequired", true, "choice.ok");
                 }
@@ -308,17 +308,17 @@ namespace NoteDeFraisPortable.Model
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.desc", true, "choice.ok");
             }
 
-            if (FieldState(category, merchantCountry, nameof(Invoice.InvoiceCountry), hiddenFields) == FieldStateEnum.Mandatory && merchantCountry == null)
+            if (FieldState(category, merchantCountry, nameof(FieldsState.InvoiceCountry), hiddenFields) == FieldStateEnum.Mandatory && merchantCountry == null)
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.country", true, "choice.ok");
             }
 
-            if (IsFieldMandatory(nameof(Invoice.InvoiceMerchantAddress), hiddenFields, category, merchantCountry, updateOnOffline) && string.IsNullOrEmpty(merchantZipCode))
+            if (IsFieldMandatory(nameof(FieldsState.InvoiceMerchantAddress), hiddenFields, category, merchantCountry, updateOnOffline) && string.IsNullOrEmpty(merchantZipCode))
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.zipRequired", true, "choice.ok");
             }
 
-            if (IsFieldMandatory(nameof(Invoice.InvoiceMerchantAddress), hiddenFields, category, merchantCountry, updateOnOffline) && string.IsNullOrEmpty(merchantCity))
+            if (IsFieldMandatory(nameof(FieldsState.InvoiceMerchantAddress), hiddenFields, category, merchantCountry, updateOnOffline) && string.IsNullOrEmpty(merchantCity))
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.cityRequired", true, "choice.ok");
             }
@@ -365,7 +365,7 @@ namespace NoteDeFraisPortable.Model
                 }
             }
 
-            if (!IsSelectedCategoryIsMileage(category) && !ignoreVATValidation && FieldState(category, merchantCountry, nameof(Invoice.InvoiceVAT), hiddenFields) != FieldStateEnum.ReadOnly && vat != null)
+            if (!IsSelectedCategoryIsMileage(category) && !ignoreVATValidation && FieldState(category, merchantCountry, nameof(FieldsState.InvoiceVAT), hiddenFields) != FieldStateEnum.ReadOnly && vat != null)
             {
                 // merchantCountry.Code is read without a null check. This step is reached only
                 // when VAT is present and the field is not read-only.

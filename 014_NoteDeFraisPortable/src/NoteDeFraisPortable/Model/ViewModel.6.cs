@@ -205,7 +205,7 @@ namespace NoteDeFraisPortable.Model
                     new Tuple<Action, object>(
                         () =>
                         {
-                            var mission = new ExtendedMission(missionToUpdate);
+                            var mission = ExtendMission(missionToUpdate);
                             SetExtendedMissionTags(mission);
                             UpdateItemInObservableCollection(ExtendedMissions, collectionCache, mission,
                                 (ExtendedMission sourceMission, ExtendedMission destinationMission) =>
@@ -332,11 +332,11 @@ namespace NoteDeFraisPortable.Model
                                     syncInvoice.PhotoVersion = invoiceToUpdate.PhotoVersion;
                                     syncInvoice.StartDate = oldInvoice.StartDate;
                                     syncInvoice.EndDate = oldInvoice.EndDate;
-                                    UpdateItemInObservableCollection(ExtendedInvoices, collectionCache, new ExtendedInvoice(syncInvoice, Localization));
+                                    UpdateItemInObservableCollection(ExtendedInvoices, collectionCache, ExtendInvoice(syncInvoice));
                                 }
                                 else
                                 {
-                                    UpdateItemInObservableCollection(ExtendedInvoices, collectionCache, new ExtendedInvoice(newInvoice, Localization));
+                                    UpdateItemInObservableCollection(ExtendedInvoices, collectionCache, ExtendInvoice(newInvoice));
                                 }
 
                                 if (Missions != null)
@@ -474,7 +474,7 @@ namespace NoteDeFraisPortable.Model
                             {
                                 if (ExtendedInvoices != null)
                                 {
-                                    DeleteInvoiceInViewModel(new ExtendedInvoice(invoiceToDelete, Localization));
+                                    DeleteInvoiceInViewModel(ExtendInvoice(invoiceToDelete));
                                 }
                                 if (Missions != null)
                                 {
@@ -847,7 +847,7 @@ namespace NoteDeFraisPortable.Model
             {
                 if (item is Vehicle)
                 {
-                    DisableVehicle(dispatch, item as Vehicle);
+                    DisableVehicle(dispatch, (object)item as Vehicle);
                 }
                 else
                 {

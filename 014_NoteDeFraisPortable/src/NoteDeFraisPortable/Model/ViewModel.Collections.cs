@@ -19,7 +19,29 @@ namespace NoteDeFraisPortable.Model
         public List<TagAssignment> AssignedTags => TagAssignments;
 
         public ExtendingList<Invoice, ExtendedInvoice> Invoices =>
-            new ExtendingList<Invoice, ExtendedInvoice>(ExtendedInvoices, invoice => new ExtendedInvoice(invoice, Localization));
+            new ExtendingList<Invoice, ExtendedInvoice>(ExtendedInvoices, ExtendInvoice);
+
+        /// <summary>
+        /// The expense as the lists show it: with its category, expense report, payment instrument and project
+        /// taken from the loaded collections.
+        /// </summary>
+        private ExtendedInvoice ExtendInvoice(Invoice invoice)
+        {
+            return ExtendedInvoice.GetExtendedInvoiceFromInvoice(invoice,
+                Categories.FirstOrDefault(c => c.Id == invoice.Category_Id),
+                ExtendedMissions.FirstOrDefault(m => m.Id == invoice.Mission_Id),
+                PaymentInstruments.FirstOrDefault(p => p.Id == invoice.PaymentInstrument_Id),
+                invoice.Project_Id.HasValue ? Projects.FirstOrDefault(p => p.Id == invoice.Project_Id.Value) : null,
+                perdiemHelpers.GetLastActivePerdiemConfig(GetPerDiemConfig()));
+        }
+
+        /// <summary>
+        /// The expense report as the lists show it, in the user's language and currency.
+        /// </summary>
+        private ExtendedMission ExtendMission(Mission mission)
+        {
+            return mission as ExtendedMission ?? new ExtendedMission(mission, GetLocContextToUse(), User?.Currency);
+        }
 
         /// <summary>
         /// After an invoice joins the list, the views bound to the invoices (and their "no invoice" state) are
@@ -40,7 +62,7 @@ namespace NoteDeFraisPortable.Model
         }
 
         public ExtendingList<Mission, ExtendedMission> Missions =>
-            new ExtendingList<Mission, ExtendedMission>(ExtendedMissions, mission => new ExtendedMission(mission));
+            new ExtendingList<Mission, ExtendedMission>(ExtendedMissions, ExtendMission);
 
         public ExtendingList<Vehicle, ExtendedVehicle> Vehicles =>
             new ExtendingList<Vehicle, ExtendedVehicle>(ExtendedVehicles, vehicle => new ExtendedVehicle(vehicle, null, null, HasWorkflowByVehicles()));

@@ -203,6 +203,16 @@ namespace NoteDeFraisPortable.Model
 
         public object GetPlatformSpecificStateColor(CompanyOnboardingVerificationStatus? state) => GetDeviceColor(StateStyle.GetStateColorForOldMobile(state));
 
+        /// <summary>
+        /// The booking state in the user's language.
+        /// </summary>
+        public static string GetBookingStateStr(BookingStateEnum state) => Current?.Localization?.GetLocalizedString($"booking.state.{state}") ?? state.ToString();
+
+        /// <summary>
+        /// The icon name of an expense type (the drawable names are the lower-case type names: flight, train, hotel ...).
+        /// </summary>
+        public static string GetExpenseTypeIconStr(ExpenseTypeEnum expenseType) => expenseType.ToString().ToLowerInvariant();
+
         #endregion
     }
 }

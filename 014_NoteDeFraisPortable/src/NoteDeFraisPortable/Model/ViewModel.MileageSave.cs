@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Bratera.Common.Taxes;
 using Bratera.Service.Common;
 using Bratera.Service.Common.Model;
 using Bratera.Service.Common.Model.Mileages;
@@ -36,6 +37,33 @@ namespace NoteDeFraisPortable.Model
                 computeMileageEquation, usedRates, sumValueAlreadyReimbursed, sumValueToReimburse, mileageConfigSource, startDate, sumDistanceTraveled, lastComputedDate,
                 ikRateAssignmentId, electricalCarIncrease, autoComputedDistance, mileageEquationDetails, rateType, missionOrderDetails, bikeMobilityValue,
                 bikeMobilityValueInCurrency, mileageTripSteps, activity, isMileageTripDifferentFromODMTrip);
+        }
+            /// <summary>
+        /// The form ViewModel.24.cs saves a mileage with (its own argument names): checked and saved by
+        /// CheckNewInvoice as every expense is. The delivery streets, location, sound, fuel, refund and duplicate
+        /// flags have no counterpart in the check and are not used.
+        /// </summary>
+        public Task<ValidationResult> TryAddOrUpdateInvoice(Action<Action> dispatch, Invoice invoice, string name, string valueBox,
+            PaymentInstrument selectedPaymentInstrument, ExtendedMission extendedMission, Category category, DateTime? dateFrom, Currency currency,
+            string fromDeliveryStreet, string toDeliveryStreet, string description, string merchantName, Country selectedCountry, string merchantCity,
+            string merchantZipCode, string merchantVatNumber, string merchantAddress, Project project, int? attachedFilesCount, decimal? valueToReimburseLocal,
+            bool toReimburse, bool? isBillable, bool isCreditInvoice, bool isRefunded, bool isDuplicata, bool shouldUpdate, Guid? locationId,
+            bool hasCustomFieldError, List<CustomFieldValue> selectedCustomFieldValues, bool willPlaySOUND, bool hasRuleBlockingError, VAT VAT,
+            MileageExpenses mileageExpenses, object fuelExpenses, Guid? vehicleId, List<Guest> guests, decimal? paymentInstrumentTotal, object activity,
+            Dictionary<Guid, string> customFieldValuesDicToSave, Tuple<bool?, Guid?> customFieldsProjectId, decimal? invoiceUnits,
+            InvoiceSource? invoiceSource, DateTime? documentDate)
+        {
+            return CheckNewInvoice(invoice, category, invoiceUnits, valueBox, currency, isCreditInvoice, isBillable, toReimburse, guests,
+                default(ObjectUseType), selectedCountry, selectedPaymentInstrument, VAT, null,
+                attachedFilesCount, project, false, false,
+                extendedMission, vehicleId, false, false, null, dateFrom,
+                merchantName, merchantVatNumber, name, description, merchantAddress, merchantZipCode, merchantCity,
+                null, valueToReimburseLocal, valueToReimburseLocal, null,
+                false, null, null,
+                shouldUpdate, mileageExpenses, null,
+                customFieldsProjectId, customFieldValuesDicToSave, selectedCustomFieldValues,
+                activity, false, null, false, null,
+                null, null, null, null, null, false, false, null, dispatch, null);
         }
     }
 }

@@ -35,7 +35,7 @@ namespace NoteDeFraisPortable.Model
         /// A file of an element not saved yet stays in memory until the element is saved; otherwise it is sent
         /// to the server.
         /// </summary>
-        public async Task<AddAttachedFileResponse> AddAttachedFile<T>(Guid objectId, Stream attachedFile, string fileName, PhotoSource? attachedFileSource, bool isEncrypted, bool objectIsNewItem = false) where T : class, new()
+        public async Task<AddAttachedFileResponse> AddAttachedFile<T>(Guid objectId, Stream attachedFile, string fileName, PhotoSource? attachedFileSource, bool isEncrypted = false, bool objectIsNewItem = false) where T : class, new()
         {
             if (objectIsNewItem)
             {

@@ -15,7 +15,7 @@ namespace NoteDeFraisPortable.Model
         /// <summary>
         /// The amount with the decimals of the currency, in the user's culture.
         /// </summary>
-        public static string TryProcessDecimalToString(this IViewModel model, decimal value, string currency)
+        public static string TryProcessDecimalToString(IViewModel model, decimal value, string currency)
         {
             return model.TryProcessDecimalToString(value, currency);
         }
@@ -38,6 +38,14 @@ namespace NoteDeFraisPortable.Model
         public static string ToLocalizedShortDateString(DateTime date, IFormatProvider provider, string format = null)
         {
             return date.ToLocalizedShortDateString(provider, format);
+        }
+
+        /// <summary>
+        /// Null for no date.
+        /// </summary>
+        public static string ToLocalizedShortDateString(DateTime? date, IFormatProvider provider)
+        {
+            return date.HasValue ? date.Value.ToLocalizedShortDateString(provider) : null;
         }
 
         public static string ToLocalizedShortDateString(DateTime date, string format)

@@ -401,7 +401,7 @@ namespace NoteDeFraisPortable.Model
             // Invoices awaiting deletion are left out of the vehicle's figures.
             var invoices = ExtendedInvoices.Where(i => i.Vehicle_Id == vehicleId && i.SyncState != SyncState.ToBeDeleted).ToArray();
 
-            return new ExtendedVehicle((Vehicle)ExtendedVehicles.FirstOrDefault(v => v.Id == vehicleId), invoices, hasWorkflowByVehicles: HasWorkflowByVehicles());
+            return new ExtendedVehicle((Vehicle)ExtendedVehicles.FirstOrDefault(v => v.Id == vehicleId), invoices, GetLocContextToUse(), HasWorkflowByVehicles());
         }
 
         public void DisableVehicle(Action<Action> dispatch, Vehicle vehicle, object activity = null)

@@ -203,6 +203,13 @@ namespace Android.Graphics
 
     public partial class Paint : Java.Lang.Object
     {
+        public Typeface Typeface { get; private set; }
+
+        public Typeface SetTypeface(Typeface typeface)
+        {
+            Typeface = typeface;
+            return typeface;
+        }
     }
 }
 
@@ -333,6 +340,10 @@ namespace Android.Graphics
     public partial class Matrix : Java.Lang.Object
     {
         public void SetRotate(float degrees, float px, float py)
+        {
+        }
+
+        public void SetScale(float sx, float sy, float px, float py)
         {
         }
 

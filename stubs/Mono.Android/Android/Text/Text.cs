@@ -116,6 +116,18 @@ namespace Android.Text
         InclusiveInclusive = 18,
     }
 
+    public partial class TextPaint : Android.Graphics.Paint
+    {
+    }
+
+    public partial class Layout : Java.Lang.Object
+    {
+        public int GetLineTop(int line)
+        {
+            return 0;
+        }
+    }
+
     public static partial class TextUtils
     {
         public static bool IsEmpty(string str)
@@ -148,7 +160,13 @@ namespace Android.Text.Style
     {
     }
 
-    public abstract partial class MetricAffectingSpan : Java.Lang.Object
+    public abstract partial class CharacterStyle : Java.Lang.Object
     {
+        public abstract void UpdateDrawState(Android.Text.TextPaint tp);
+    }
+
+    public abstract partial class MetricAffectingSpan : CharacterStyle
+    {
+        public abstract void UpdateMeasureState(Android.Text.TextPaint textPaint);
     }
 }

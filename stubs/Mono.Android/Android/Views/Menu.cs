@@ -13,6 +13,8 @@ namespace Android.Views
 
         IMenuItem Add(ICharSequence title);
 
+        IMenuItem Add(int groupId, int itemId, int order, string title);
+
         IMenuItem FindItem(int id);
 
         IMenuItem GetItem(int index);
@@ -37,6 +39,8 @@ namespace Android.Views
         IMenuItem SetIcon(Drawable icon);
 
         IMenuItem SetTitle(string title);
+
+        IMenuItem SetTitle(ICharSequence title);
 
         IMenuItem SetVisible(bool visible);
 
@@ -67,6 +71,11 @@ namespace Android.Views
         public IMenuItem Add(ICharSequence title)
         {
             return Add(0, title?.ToString());
+        }
+
+        public IMenuItem Add(int groupId, int itemId, int order, string title)
+        {
+            return Add(itemId, title);
         }
 
         internal IMenuItem Add(int id, string title)
@@ -137,6 +146,11 @@ namespace Android.Views
             return this;
         }
 
+        public IMenuItem SetTitle(ICharSequence title)
+        {
+            return SetTitle(title?.ToString());
+        }
+
         public IMenuItem SetVisible(bool visible)
         {
             IsVisible = visible;
@@ -193,8 +207,12 @@ namespace Android.Views
             return Inflate(resource, root, root != null);
         }
 
+        /// <summary>The views of the app's layout (see LayoutInflation); an empty frame for a layout the app does not carry.</summary>
         public View Inflate(int resource, ViewGroup root, bool attachToRoot)
         {
+            var inflated = LayoutInflation.Inflate(Context, resource, root, attachToRoot);
+            if (inflated != null)
+                return inflated;
             var view = new Android.Widget.FrameLayout(Context);
             if (root != null && attachToRoot)
             {

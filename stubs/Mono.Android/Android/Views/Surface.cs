@@ -62,8 +62,34 @@ namespace Android.Views
         }
     }
 
+    /// <summary>Reads the touches code hands it: a press is a down, a second press soon after is a double tap.</summary>
     public partial class GestureDetector : Java.Lang.Object
     {
+        const long DoubleTapTimeoutMs = 300;
+
+        readonly SimpleOnGestureListener listener;
+        System.DateTime lastDown = System.DateTime.MinValue;
+
+        public GestureDetector(Android.Content.Context context, SimpleOnGestureListener listener)
+        {
+            this.listener = listener;
+        }
+
+        public bool OnTouchEvent(MotionEvent e)
+        {
+            if (e.Action != MotionEventActions.Down)
+                return false;
+            var now = System.DateTime.UtcNow;
+            bool handled = listener.OnDown(e);
+            if ((now - lastDown).TotalMilliseconds <= DoubleTapTimeoutMs)
+            {
+                lastDown = System.DateTime.MinValue;
+                return listener.OnDoubleTap(e) || handled;
+            }
+            lastDown = now;
+            return handled;
+        }
+
         public partial class SimpleOnGestureListener : Java.Lang.Object
         {
             public virtual bool OnDown(MotionEvent e)

@@ -3,6 +3,10 @@ namespace Android.Webkit
 {
     public partial class WebViewClient : Java.Lang.Object
     {
+        public WebViewClient()
+        {
+        }
+
         public virtual void OnPageFinished(WebView view, string url)
         {
         }

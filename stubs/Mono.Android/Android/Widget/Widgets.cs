@@ -11,6 +11,12 @@ namespace Android.Widget
     {
         string text = "";
 
+        /// <summary>The text's layout; nothing is laid out on this host, so its lines have no height.</summary>
+        public new Android.Text.Layout Layout
+        {
+            get { return new Android.Text.Layout(); }
+        }
+
         public virtual string Text
         {
             get { return text; }
@@ -361,6 +367,8 @@ namespace Android.Widget
 
         public Android.Graphics.ColorFilter ColorFilter { get; private set; }
 
+        public Android.Graphics.Matrix ImageMatrix { get; set; } = new Android.Graphics.Matrix();
+
         public virtual void SetImageResource(int resId)
         {
             Drawable = resId == 0 ? null : Resources.GetDrawable(resId);
@@ -405,6 +413,11 @@ namespace Android.Widget
             : base(context, attrs, defStyleAttr, defStyleRes)
         {
         }
+
+        protected ImageView(System.IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer)
+            : base(javaReference, transfer)
+        {
+        }
     }
 
     public partial class ImageButton : ImageView
@@ -426,6 +439,11 @@ namespace Android.Widget
 
         public ImageButton(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes)
             : base(context, attrs, defStyleAttr, defStyleRes)
+        {
+        }
+
+        protected ImageButton(System.IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer)
+            : base(javaReference, transfer)
         {
         }
     }

@@ -75,11 +75,8 @@ namespace Bratera.Service.Common
         AbsencesManagement = 28,
         [EnumMember]
         AccountLookup = 29,
-        [EnumMember]
         UserList = Users,
-        [EnumMember]
         AdminTeam = Users,
-        [EnumMember]
         AccountantList = AccountLookup,
     }
 }

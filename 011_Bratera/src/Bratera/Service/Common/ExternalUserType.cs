@@ -28,13 +28,9 @@ namespace Bratera.Service.Common
         FromPartner = 2,
         [EnumMember]
         ExternalAdministrator = 3,
-        [EnumMember]
         Backend = FromBackend,
-        [EnumMember]
         Partner = FromPartner,
-        [EnumMember]
         ExternalAccountant = FromPartner,
-        [EnumMember]
         Finance = FromPartner,
     }
 }

@@ -17,7 +17,6 @@ namespace Bratera.Service.Common
         Sync,
         [EnumMember]
         ResellerDistributor,
-        [EnumMember]
         Account = Accountant,
     }
 }

@@ -87,7 +87,6 @@ namespace Bratera.Service.Common
         [OpenApiIgnoreEnum]
         [EnumMember]
         AbsencesManagement = 1073741824, // 2^30
-        [EnumMember]
         None = All,
     }
 
@@ -103,7 +102,6 @@ namespace Bratera.Service.Common
         Validated = 1 << 0,
         [EnumMember]
         Active = 1 << 1,
-        [EnumMember]
         Activated = Active,
     }
 
@@ -188,7 +186,6 @@ namespace Bratera.Service.Common
         Extra = 1 << 6,
         [EnumMember]
         All = Employee | Administrator | Accountant,
-        [EnumMember]
         Admin = Administrator,
     }
 }

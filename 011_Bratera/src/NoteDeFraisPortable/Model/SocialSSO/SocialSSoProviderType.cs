@@ -16,11 +16,8 @@ namespace NoteDeFraisPortable.Model.SocialSSO
 
         [EnumMember]
         LinkedIn = 2,
-        [EnumMember]
         APPLE = Apple,
-        [EnumMember]
         GOOGLE = Google,
-        [EnumMember]
         LINKEDIN = LinkedIn,
     }
 }

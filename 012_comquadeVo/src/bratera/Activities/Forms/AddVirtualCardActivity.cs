@@ -7,7 +7,6 @@ using com.quadevo.bratera.Activities.Forms.Payment;
 using NoteDeFraisPortable.Model;
 using Xamarin.Forms;
 using XamlForms;
-using XamlForms.Xaml;
 using NoteDeFraisPortable.WebContracts;
 
 namespace com.quadevo.bratera.Activities.Forms

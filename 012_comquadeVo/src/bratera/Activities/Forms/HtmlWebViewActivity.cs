@@ -9,12 +9,9 @@ using Bratera.Foundations.DotNetExtensions;
 using Bratera.Service.Common;
 using NoteDeFraisPortable.Model;
 using XamlForms;
-using XamlForms.Xaml;
-using NoteDeFraisPortable.Model.Api;
 using Android.Content;
 using Java.Lang;
 using Android.Runtime;
-using ThemableViews.Xamarin.Forms.Themes;
 
 namespace com.quadevo.bratera.Activities.Forms
 {

@@ -6,10 +6,8 @@ using Bratera.Foundations.DotNetExtensions;
 using Bratera.Service.Common;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.Api;
 using Xamarin.Forms;
 using XamlForms;
-using XamlForms.Xaml;
 
 
 namespace com.quadevo.bratera.Activities.Forms

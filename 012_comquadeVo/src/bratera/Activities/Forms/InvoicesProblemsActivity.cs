@@ -6,10 +6,8 @@ using com.quadevo.bratera.Activities.Forms.Payment;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Service.Common;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Model.Api;
 using Xamarin.Forms;
 using XamlForms;
-using XamlForms.Xaml;
 using NoteDeFraisPortable.Helpers;
 
 namespace com.quadevo.bratera.Activities.Forms

@@ -5,12 +5,10 @@ using Android.OS;
 using Android.Views;
 using com.quadevo.bratera.Activities.Forms.Payment;
 using Xamarin.Forms;
-using NoteDeFraisPortable.Model.Api;
 using Bratera.Foundations.DotNetExtensions;
 using NoteDeFraisPortable.Model;
 using Bratera.Service.Common;
 using XamlForms;
-using XamlForms.Xaml;
 
 namespace com.quadevo.bratera.Activities.Forms
 {

@@ -6,7 +6,6 @@ using com.quadevo.bratera.Activities.Forms.Payment;
 using NoteDeFraisPortable.Model;
 using Xamarin.Forms;
 using XamlForms;
-using XamlForms.Xaml;
 
 namespace com.quadevo.bratera.Activities.Forms
 {

@@ -6,8 +6,6 @@ using Microsoft.AppCenter.Crashes;
 using com.quadevo.bratera.Activities.Forms.Payment;
 using Xamarin.Forms;
 using XamlForms;
-using XamlForms.Xaml;
-using NoteDeFraisPortable.Model.Api;
 
 namespace com.quadevo.bratera.Activities.Forms
 {

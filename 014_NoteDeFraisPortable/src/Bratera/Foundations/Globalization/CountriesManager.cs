@@ -23,7 +23,7 @@ namespace Bratera.Foundations.Globalization
         /// <summary>
         /// Three-letter code to two-letter code of every known country.
         /// </summary>
-        public static IReadOnlyDictionary<string, string> CountryCodesMapping { get; private set; }
+        public static Dictionary<string, string> CountryCodesMapping { get; private set; }
 
         private CountriesManager(string language, List<CountryFromJson> countries)
         {

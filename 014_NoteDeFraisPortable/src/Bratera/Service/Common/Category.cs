@@ -13,7 +13,7 @@ namespace Bratera.Service.Common
     /// An expense category of the company: names, primitives, accounting settings and field states.
     /// </summary>
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
-    public class Category : ABindableWithSyncState, ICategory, ICategorySettings, IWithId, IPersistentObject, IWithName
+    public partial class Category : ABindableWithSyncState, ICategory, ICategorySettings, IWithId, IPersistentObject, IWithName
     {
         /// <summary>
         /// Name given to a category whose name was marked "_treated".

@@ -9,7 +9,7 @@ namespace Bratera.Service.Common
     /// contract.
     /// </summary>
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
-    public class CompanyThemeAndSsoSettings
+    public partial class CompanyThemeAndSsoSettings
     {
         public CompanyThemeAndSsoSettings() { }
 

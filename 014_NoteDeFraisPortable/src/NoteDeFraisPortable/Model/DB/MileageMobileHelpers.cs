@@ -1029,13 +1029,13 @@ namespace NoteDeFraisPortable.Model.DB
                             var computedMileage = await model.GetComputedCummulatedDistance(
                                 computeMileageCts.Token,
                                 vehicleId: currentCarVehicle.Id,
-                                distance: TotalDistance.Value,
+                                currentDistance: TotalDistance.Value,
                                 date: DateTo.GetValueOrDefault(),
-                                invoiceId: invoice?.Id,
+                                invoiceIdBeingEdited: invoice?.Id,
                                 toReimburse: ToReimBurseCheckBox.IsChecked(),
                                 projectId: selectedProject?.Id,
                                 customFieldValueId: customFieldValueId,
-                                occurences: numberOccurences);
+                                trips: numberOccurences);
 
                             // A failed response is only logged. It is still processed, so its
                             // values reach the form.
@@ -1470,7 +1470,7 @@ namespace NoteDeFraisPortable.Model.DB
         public Project InitiateMileageProject()
         {
             var selectedDates = new DateTime?[] { GetMileageStartDate(), DateTo };
-            var result = model.GetSelectedProject(ViewModel.SelectedProjectFromXamlForms, invoice.Project_Id, selectedProject, checkClosedProject: true, isLocked: false, isReadOnly: invoice.IsReadOnly, fieldType: null, selectedDates: selectedDates);
+            var result = model.GetSelectedProject(ViewModel.SelectedProjectFromXamlForms, invoice.Project_Id, selectedProject, isMileage: true, isPerdiem: false, isReadOnly: invoice.IsReadOnly, customFieldContext: null, selectedDates: selectedDates);
 
             return result;
         }

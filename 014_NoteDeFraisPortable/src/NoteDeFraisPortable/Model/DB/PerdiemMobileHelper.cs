@@ -376,7 +376,7 @@ namespace NoteDeFraisPortable.Model.DB
                                  /* merchantZipCode */ this.Invoice.MerchantZipCode,
                                  /* merchantVatNumber */ this.Invoice.MerchantVatNumber,
                                  /* merchantAddress */ this.Invoice.MerchantAddress,
-                                 /* project*/ this.model.GetDefaultProject(isNewItem: false, isNewMission: true, useType: null, customFieldContext: null,
+                                 /* project*/ this.model.GetDefaultProject(isMileage: false, isPerdiem: true, projectUseType: null, customFieldContext: null,
                                      /* we set the default project only for mission that are created now for the first time. If the project is set on a existing mission, we don't need to do this */
                                      DateTime.UtcNow),
                                  /* filesCount */ this.Invoice.AttachedFilesCount,

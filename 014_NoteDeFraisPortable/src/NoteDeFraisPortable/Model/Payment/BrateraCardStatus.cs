@@ -24,7 +24,6 @@ namespace NoteDeFraisPortable.Model.Payment
 		[EnumMember]
 		[OpenApiIgnoreEnum]
 		Restricted = 10,
-		[EnumMember]
 		Activated = Enabled,
 	}
 }

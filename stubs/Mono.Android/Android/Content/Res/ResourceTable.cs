@@ -113,6 +113,57 @@ namespace Android.Content.Res
             return element == null ? text : Resolve(element.Value);
         }
 
+        static readonly Dictionary<int, XElement> layouts = new Dictionary<int, XElement>();
+
+        // A layout's XML, from the embedded resource "Resources/layout/<name>.xml" of the app; null when
+        // the id names no layout the app carries.
+        internal static XElement GetLayout(int id)
+        {
+            Load();
+            if (!names.TryGetValue(id, out var name) || name.Key != "layout")
+                return null;
+            lock (sync)
+            {
+                if (layouts.TryGetValue(id, out var cached))
+                    return cached;
+                XElement layout = null;
+                var resourceName = "Resources/layout/" + name.Value + ".xml";
+                foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+                {
+                    var match = assembly.GetManifestResourceNames().FirstOrDefault(n => string.Equals(n, resourceName, StringComparison.OrdinalIgnoreCase));
+                    if (match == null)
+                        continue;
+                    using (var stream = assembly.GetManifestResourceStream(match))
+                        layout = XDocument.Load(stream).Root;
+                    break;
+                }
+                layouts[id] = layout;
+                return layout;
+            }
+        }
+
+        // The id of a resource reference such as "@+id/name", "@id/name", "@layout/name" or
+        // "@android:id/content"; 0 when none is known.
+        internal static int GetReference(string reference)
+        {
+            if (string.IsNullOrEmpty(reference) || !reference.StartsWith("@", StringComparison.Ordinal))
+                return 0;
+            var text = reference.TrimStart('@', '+');
+            var slash = text.IndexOf('/');
+            if (slash < 0)
+                return 0;
+            var type = text.Substring(0, slash);
+            var name = text.Substring(slash + 1);
+            if (type.StartsWith("android:", StringComparison.Ordinal))
+            {
+                var kind = typeof(Android.Resource).GetNestedTypes().FirstOrDefault(t => RType(t.Name) == type.Substring("android:".Length));
+                var field = kind?.GetFields(BindingFlags.Public | BindingFlags.Static)
+                    .FirstOrDefault(f => f.IsLiteral && string.Equals(f.Name, name.Replace("_", ""), StringComparison.OrdinalIgnoreCase));
+                return field == null ? 0 : (int)field.GetRawConstantValue();
+            }
+            return GetIdentifier(name, type, null);
+        }
+
         internal static string GetString(int id)
         {
             return Resolve(Value(id, "string").Value);

@@ -4,7 +4,6 @@ using Android.OS;
 using NoteDeFraisPortable.Model;
 using Xamarin.Forms;
 using XamlForms;
-using XamlForms.Xaml;
 
 namespace com.quadevo.bratera.Activities.Forms.Payment
 {

@@ -72,11 +72,8 @@ namespace Bratera.Service.Common.ModelExtensions
 		/// </summary>
 		[EnumMember]
 		VehicleAsManager = 512,
-		[EnumMember]
 		ManageMissions = Manager,
-		[EnumMember]
 		ManageVirtualCards = VirtualCardAsManager,
-		[EnumMember]
 		ValidateMissionOrder = MissionOrderAsManager,
 	}
 }

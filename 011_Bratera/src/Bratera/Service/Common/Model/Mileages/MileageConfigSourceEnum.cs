@@ -29,17 +29,11 @@ namespace Bratera.Service.Common.Model.Mileages
         GroupConfiguration,
         [EnumMember]
         FixedRate,
-        [EnumMember]
         NoConfigSource = None,
-        [EnumMember]
         CustomFieldMileageConfiguration = FromCustomField,
-        [EnumMember]
         ProjectConfiguration = FromProject,
-        [EnumMember]
         UserConfiguration = FromUser,
-        [EnumMember]
         UserAccount = FromUser,
-        [EnumMember]
         IKRates = FromIkRates,
     }
 }

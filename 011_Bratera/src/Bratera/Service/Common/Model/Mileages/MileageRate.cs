@@ -17,7 +17,7 @@ namespace Bratera.Service.Common.Model.Mileages
         /// <summary>
         /// The only constructor takes parameters.
         /// </summary>
-        public MileageRate(decimal rate, decimal constantValue)
+        public MileageRate(decimal rate, decimal constantValue = 0)
         {
             Rate = rate;
             ConstantValue = constantValue;

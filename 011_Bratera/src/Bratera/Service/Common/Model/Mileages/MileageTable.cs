@@ -42,7 +42,7 @@ namespace Bratera.Service.Common.Model.Mileages
             int[] listOfDistances,
             int[] listOfPowers,
             MileageRate[][] configuration,
-            bool doCompensateRateChanges,
+            bool doCompensateRateChanges = false,
             DateTime? mileageConfigurationLastChangeDate = null,
             bool? isByTrip = false,
             bool? isElectricCarIncreaseActivated = false)

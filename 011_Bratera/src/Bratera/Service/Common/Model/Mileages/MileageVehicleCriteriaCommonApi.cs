@@ -14,23 +14,14 @@ namespace Bratera.Service.Common.Model.Mileages
         Mile,
         [EnumMember]
         CompanyDefault,
-        [EnumMember]
         Kilometer = Kilometre,
-        [EnumMember]
         Kilometers = Kilometre,
-        [EnumMember]
         Kilometres = Kilometre,
-        [EnumMember]
         Km = Kilometre,
-        [EnumMember]
         km = Kilometre,
-        [EnumMember]
         Mi = Mile,
-        [EnumMember]
         Miles = Mile,
-        [EnumMember]
         mile = Mile,
-        [EnumMember]
         Default = CompanyDefault,
     }
     /// <summary>

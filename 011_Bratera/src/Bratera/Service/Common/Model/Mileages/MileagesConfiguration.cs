@@ -35,7 +35,7 @@ namespace Bratera.Service.Common.Model.Mileages
         public MileagesConfiguration(
             Dictionary<VehicleType, MileageTable> mileagesConfigurationDictionary,
             int year,
-            string mileageConfigurationCurrency,
+            string mileageConfigurationCurrency = null,
             DistanceUnitEnum? distanceUnit = null)
         {
             MileagesConfigurationDictionary = mileagesConfigurationDictionary;

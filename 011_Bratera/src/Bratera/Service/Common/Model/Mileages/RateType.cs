@@ -27,15 +27,10 @@ namespace Bratera.Service.Common.Model.Mileages
         PerDistance = 4,
         [EnumMember]
         PerTrip = 5,
-        [EnumMember]
         Fixed = FixedRate,
-        [EnumMember]
         Distance = State,
-        [EnumMember]
         RateBySegmentAndPower = State,
-        [EnumMember]
         TAX_TABLES = State,
-        [EnumMember]
         DISTANCE_TYPES = PerDistance,
     }
 }

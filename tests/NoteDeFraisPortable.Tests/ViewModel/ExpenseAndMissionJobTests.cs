@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Bratera.Service.Common;
+using NoteDeFraisPortable.Model;
+using Xunit;
+
+namespace NoteDeFraisPortable.Tests.ViewModelJobs
+{
+    /// <summary>
+    /// The expense and expense-report jobs through the real ViewModel: what the forms hand it, what it keeps
+    /// in the local database and in the lists the pages show, and what it refuses.
+    /// </summary>
+    [Collection(RunningViewModelCollection.Name)]
+    public class ExpenseAndMissionJobTests : IDisposable
+    {
+        private readonly ViewModelHost host = new ViewModelHost();
+        private readonly Mission defaultMission = new Mission { Name = "Default", MissionType = MissionType.Default };
+        private readonly Category taxi = new Category { Name = "Taxi", IsActive = true, CategoryUseType = CategoryUseType.Invoices };
+        private readonly PaymentInstrument card = new PaymentInstrument { Name = "Company card", Currency = "EUR" };
+        private readonly Currency euro = new Currency("Euro", "EUR");
+
+        public ExpenseAndMissionJobTests()
+        {
+            host.Db.AddMission(defaultMission, null);
+            host.Db.AddCategory(taxi, null);
+            host.Db.AddPaymentInstrument(card, null);
+        }
+
+        public void Dispose() => host.Dispose();
+
+        private NoteDeFraisPortable.Model.ViewModel Model => host.Model;
+
+        private string Localized(string key) => Model.Localization?.GetLocalizedString(key) ?? key;
+
+        private Task<ValidationResult> Save(Invoice invoice, string name, string value, Category category, Mission mission) =>
+            Model.TryAddOrUpdateInvoice(ViewModelHost.Dispatch, invoice, name, value, card, mission, category, new DateTime(2024, 3, 5),
+                euro, null, null, "Airport run", "Taxi Co", Model.Countries.FirstOrDefault(c => c.Code == "FR"), "Paris", "75001", null, null,
+                null, 0, true, false, false, false, false, false, null, false, new List<CustomFieldValue>(), units: 1m);
+
+        [Fact]
+        public async Task Job_NewExpenseFromGetNewInvoiceIsSavedAndListed()
+        {
+            await host.LogInAndLoad();
+            var invoice = Model.GetNewInvoice(isFromPdf: false, isMileage: false, fromPicture: false);
+
+            var result = await Save(invoice, "  Taxi to the airport ", "42.50", taxi, defaultMission);
+
+            Assert.True(result.IsSuccess, result.Message);
+            var stored = host.Db.GetInvoice(invoice.Id);
+            Assert.Equal("Taxi to the airport", stored.Name);
+            Assert.Equal(42.50m, stored.Value);
+            Assert.Equal((taxi.Id, defaultMission.Id, card.Id), (stored.Category_Id.Value, stored.Mission_Id, stored.PaymentInstrument_Id.Value));
+            Assert.Equal("EUR", stored.Currency);
+            Assert.Equal(SyncState.Add, stored.SyncState);
+            Assert.Contains(Model.ExtendedInvoices, listed => listed.Id == invoice.Id);
+        }
+
+        [Theory]
+        [InlineData("no category", "12", "exception.invoice.category")]
+        [InlineData("not a number", "twelve", "exception.invoice.value")]
+        [InlineData("too large", "100000000", "exception.invoice.value")]
+        [InlineData("zero without a flat-rate rule", "0", "exception.invoice.value")]
+        [InlineData("no expense report", "12", "exception.invoice.mission")]
+        public async Task ExpenseRules_RefuseWhatCannotBeSavedAndKeepNothing(string caseName, string value, string expectedKey)
+        {
+            await host.LogInAndLoad();
+            var invoice = Model.GetNewInvoice(isFromPdf: false, isMileage: false, fromPicture: false);
+
+            var result = await Save(invoice, "Taxi", value, caseName == "no category" ? null : taxi, caseName == "no expense report" ? null : defaultMission);
+
+            Assert.Equal(ValidationResultState.Failure, result.State);
+            Assert.Equal(Localized(expectedKey), result.Message);
+            Assert.Null(host.Db.GetInvoice(invoice.Id));
+        }
+
+        [Fact]
+        public async Task Job_NewExpenseReportIsSavedTrimmedWithItsBudget()
+        {
+            await host.LogInAndLoad();
+            var mission = new Mission { MissionType = MissionType.Default };
+
+            var result = await Model.TryAddOrUpdateMission(ViewModelHost.Dispatch, mission, "  Lyon trip ", "Client visit", "250.5", false);
+
+            Assert.True(result.IsSuccess, result.Message);
+            var stored = host.Db.GetMission(mission.Id);
+            Assert.Equal(("Lyon trip", "Client visit", 250.5m, SyncState.New), (stored.Name, stored.Description, stored.Budget.Value, stored.SyncState));
+            Assert.Contains(Model.ExtendedMissions, listed => listed.Id == mission.Id);
+        }
+
+        [Theory]
+        [InlineData(" ", "", "exception.mission.errorName")]
+        [InlineData("123456789012345678901234567890123456789012345678901", "", "exception.mission.errorName")]
+        [InlineData("Lyon trip", "-1", "exception.mission.errorBudget")]
+        [InlineData("Lyon trip", "lots", "exception.mission.errorBudget")]
+        public async Task ExpenseReportRules_RefuseABadNameOrBudget(string name, string budget, string expectedKey)
+        {
+            await host.LogInAndLoad();
+            var mission = new Mission();
+
+            var result = await Model.TryAddOrUpdateMission(ViewModelHost.Dispatch, mission, name, null, budget, false);
+
+            Assert.Equal(ValidationResultState.Failure, result.State);
+            Assert.Equal(Localized(expectedKey), result.Message);
+            Assert.Null(host.Db.GetMission(mission.Id));
+        }
+
+        [Fact]
+        public async Task ExpenseReport_AnEmptyBudgetIsKeptAsNoBudget()
+        {
+            await host.LogInAndLoad();
+            var mission = new Mission { Budget = 10m };
+
+            var result = await Model.TryAddOrUpdateMission(ViewModelHost.Dispatch, mission, "Lyon trip", null, "", false);
+
+            Assert.True(result.IsSuccess, result.Message);
+            Assert.Null(host.Db.GetMission(mission.Id).Budget);
+        }
+    }
+}

@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading.Tasks;
+using Bratera.Device;
+using Bratera.Service;
+using Bratera.Service.Client;
+using Bratera.Service.Common;
+using NoteDeFraisPortable.DB;
+using NoteDeFraisPortable.Helpers;
+using NoteDeFraisPortable.Mobile.Utils;
+using NoteDeFraisPortable.Mobile.ViewModels;
+using NoteDeFraisPortable.Model;
+using NoteDeFraisPortable.WebService;
+using SQLite.Net.Platform.XamarinAndroid;
+
+namespace NoteDeFraisPortable.Tests.ViewModelJobs
+{
+    /// <summary>
+    /// The real ViewModel built as the app builds it: new ViewModel(appContainer, client, localDb, device, webAuthenticator),
+    /// with the local database on a file and the client pointed at a listener on 127.0.0.1 (the code's own
+    /// "other server" path, BrateraClient.GetApiDefaultUrl(customServiceUrl)).
+    /// </summary>
+    /// <summary>
+    /// ViewModel.Current is static, so the runs that build a ViewModel run alone, not beside other tests.
+    /// </summary>
+    [Xunit.CollectionDefinition(Name, DisableParallelization = true)]
+    public class RunningViewModelCollection
+    {
+        public const string Name = "Running ViewModel";
+    }
+
+    internal sealed class ViewModelHost : IDisposable
+    {
+        public static readonly Guid CompanyId = Guid.Parse("5d6c3a1e-1f2b-4c9d-8e7f-0a1b2c3d4e5f");
+        public static readonly Guid UserId = Guid.Parse("7e2d4b6a-3c5e-4f70-9a1b-2c3d4e5f6a7b");
+
+        private readonly string path = Path.Combine(Path.GetTempPath(), "ndf-vm-" + Guid.NewGuid() + ".db3");
+        private readonly LocalServer server;
+        private readonly Container container = new Container();
+
+        public ViewModelHost()
+        {
+            server = new LocalServer(Answer);
+            Db = new FileDataBase(path);
+            Device = DeviceStandIn.Create();
+            var client = new BrateraClient(BrateraClient.GetApiDefaultUrl(server.BaseAddress), null,
+                BrateraClient.BuildUserAgent("Android", "1.0", "14", Guid.NewGuid()));
+            Model = new NoteDeFraisPortable.Model.ViewModel(container, client, Db, Device, null);
+        }
+
+        public CommonLocalDataBase Db { get; }
+
+        public IDevice Device { get; }
+
+        public NoteDeFraisPortable.Model.ViewModel Model { get; }
+
+        /// <summary>The paths the ViewModel asked the server for.</summary>
+        public IReadOnlyCollection<string> RequestedPaths => server.Paths;
+
+        /// <summary>The dispatcher the pages hand to the ViewModel: the UI action runs at once.</summary>
+        public static void Dispatch(Action action) => action();
+
+        /// <summary>
+        /// Logs in through the server, then loads what the local database holds, as the splash screen does. The
+        /// company settings are those a sync keeps on the phone: no project required unless the test says so.
+        /// </summary>
+        public async Task<TryLoginResult> LogInAndLoad(Dictionary<string, string> companySettings = null)
+        {
+            var settings = new Dictionary<string, string> { ["ProjectAlwaysMandatory"] = "False", ["ProjectOrDropdownAlwaysMandatory"] = "False" };
+            foreach (var setting in companySettings ?? new Dictionary<string, string>())
+                settings[setting.Key] = setting.Value;
+            Device.SetSetting("CompanySettings", settings.ToSerializedString(SerializationType.Json));
+            var result = await Model.TryLogin("ann@example.org", "Secret-2024");
+            await Model.InitViewModel(Dispatch);
+            return result;
+        }
+
+        /// <summary>
+        /// The phone's runtime knows the legacy code pages (StringExtensions.RemoveDiacritics asks for ISO-8859-8);
+        /// on .NET they come from the code-pages provider.
+        /// </summary>
+        [ModuleInitializer]
+        internal static void RegisterCodePages() => Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+
+        /// <summary>
+        /// ViewModel.Current is static: once the run ends, no ViewModel is current any more.
+        /// </summary>
+        public void Dispose()
+        {
+            container.Init(null);
+            server.Dispose();
+            (Db as IDisposable)?.Dispose();
+            File.Delete(path);
+        }
+
+        /// <summary>
+        /// The login answers an employee of a French company paying in euros; any other call a success.
+        /// </summary>
+        private static object Answer(string path)
+        {
+            if (path.Contains("/login/"))
+            {
+                return new LoginResult
+                {
+                    ResultCode = ResultCodeEnum.Success,
+                    UserToken = "session-1",
+                    Mail = "ann@example.org",
+                    Id = UserId,
+                    Company_Id = CompanyId,
+                    Currency = "EUR",
+                    LocalCurrency = "EUR",
+                    CountryCode = "FR",
+                    Language = "EN",
+                    Company = new CompanyResult { Id = CompanyId, Name = "Acme", Mail = "admin@acme.example", CountryCode = "FR", Currency = "EUR" },
+                    IsAllowedToUse = true,
+                    CompanyConfigurationSettings = new Dictionary<string, string>(),
+                    UserConfigurationSettings = new Dictionary<string, string>()
+                };
+            }
+            return new BaseResponse(ResultCodeEnum.Success);
+        }
+
+        private sealed class FileDbContext : AbstractDbContext
+        {
+            public FileDbContext(string path) : base(new SQLitePlatformAndroidN(), path, true) { }
+            public override bool DatabaseExists() => File.Exists(DataBasePath);
+            public override void CreateDataBase() { }
+            public override void DeleteDataBase() { Close(); File.Delete(DataBasePath); }
+        }
+
+        private sealed class FileDataBase : LocalDataBaseWithSingletonContext
+        {
+            public FileDataBase(string path) : base(null, () => new FileDbContext(path)) { }
+        }
+
+        /// <summary>
+        /// What the app's container does for the ViewModel: ViewModel.Current resolves the accessor it registers.
+        /// </summary>
+        private sealed class Container : IAppContainer, IViewModelAccessor
+        {
+            public IViewModel ViewModel { get; private set; }
+
+            public void Init(IViewModel viewModel) => ViewModel = viewModel;
+
+            public object Resolve(Type type) => type == typeof(IViewModelAccessor) ? this : null;
+
+            public T Resolve<T>() => Resolve(typeof(T)) is T instance ? instance : default;
+        }
+
+        /// <summary>
+        /// The phone: settings kept in memory, the network available, every other call answered with its
+        /// type's default (no UI in these runs).
+        /// </summary>
+        public class DeviceStandIn : DispatchProxy
+        {
+            private readonly ConcurrentDictionary<string, string> settings = new ConcurrentDictionary<string, string>();
+
+            public static IDevice Create() => Create<IDevice, DeviceStandIn>();
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args)
+            {
+                switch (targetMethod.Name)
+                {
+                    case nameof(IDevice.GetSetting):
+                        return settings.TryGetValue((string)args[0], out var value) ? value : null;
+                    case nameof(IDevice.SetSetting):
+                        if (args[1] == null) settings.TryRemove((string)args[0], out _);
+                        else settings[(string)args[0]] = (string)args[1];
+                        return null;
+                    case nameof(IDevice.GetIsNetworkConnectionAvailable):
+                        return true;
+                }
+
+                var type = targetMethod.ReturnType;
+                if (type == typeof(void)) return null;
+                if (type == typeof(Task)) return Task.CompletedTask;
+                if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Task<>))
+                {
+                    var result = type.GetGenericArguments()[0];
+                    return typeof(Task).GetMethod(nameof(Task.FromResult)).MakeGenericMethod(result)
+                        .Invoke(null, new[] { result.IsValueType ? Activator.CreateInstance(result) : null });
+                }
+                return type.IsValueType ? Activator.CreateInstance(type) : null;
+            }
+        }
+
+        /// <summary>
+        /// A listener on 127.0.0.1 answering each call with the MessagePack body the client reads.
+        /// </summary>
+        private sealed class LocalServer : IDisposable
+        {
+            private readonly HttpListener listener = new HttpListener();
+            private readonly Func<string, object> answer;
+
+            public LocalServer(Func<string, object> answer)
+            {
+                this.answer = answer;
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                BaseAddress = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+                probe.Stop();
+                listener.Prefixes.Add(BaseAddress);
+                listener.Start();
+                Task.Run(Serve);
+            }
+
+            public string BaseAddress { get; }
+
+            public ConcurrentQueue<string> Paths { get; } = new ConcurrentQueue<string>();
+
+            public void Dispose() => listener.Close();
+
+            private async Task Serve()
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext context;
+                    try
+                    {
+                        context = await listener.GetContextAsync();
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+                    Paths.Enqueue(context.Request.Url.AbsolutePath);
+                    var body = answer(context.Request.Url.AbsolutePath).ToBinary(SerializationType.MessagePack);
+                    context.Response.StatusCode = 200;
+                    await context.Response.OutputStream.WriteAsync(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            }
+        }
+    }
+}

@@ -60,7 +60,7 @@ namespace Bratera.Service.Client
 			NoteDeFraisPortable.WebContracts.Paging paging,
 			int totalResultsCount,
 			ILocalizer localizer = null,
-			ResultCodeEnum code = ResultCodeEnum.Success,
+			ResultCodeEnum code = ResultCodeEnum.Ok,
 			string userMessage = "generic.operation.success")
 		{
 			return new ListAndPagesCountResponse<T>()
@@ -94,7 +94,7 @@ namespace Bratera.Service.Client
 			NoteDeFraisPortable.WebContracts.Paging paging,
 			int totalResultsCount,
 			ILocalizer localizer = null,
-			ResultCodeEnum code = ResultCodeEnum.Success,
+			ResultCodeEnum code = ResultCodeEnum.Ok,
 			string userMessage = "generic.operation.success") => ListAndPagesCountResponse<T>.FromResults(resultItems, paging, totalResultsCount, localizer, code, userMessage);
 	}
 

@@ -192,7 +192,7 @@ namespace NoteDeFraisPortable.WebService.Api.Input
         public void SetCustomFieldsWithValuesStr(Dictionary<Guid, string> customFieldsWithValues)
         {
             // This replaces any previous value. Keys are the custom field identifiers.
-            CustomFieldsWithValuesStr = customFieldsWithValues.ToSerializedString(SerializationType.Json);
+            CustomFieldsWithValuesStr = customFieldsWithValues.ToSerializedString(SerializationType.JSON);
         }
 
         /// <summary>
@@ -204,7 +204,7 @@ namespace NoteDeFraisPortable.WebService.Api.Input
             try
             {
                 // Expects a JSON object whose keys are GUIDs and whose values are strings.
-                return CustomFieldsWithValuesStr.FromSerializedString<Dictionary<Guid, string>>(SerializationType.Json);
+                return CustomFieldsWithValuesStr.FromSerializedString<Dictionary<Guid, string>>(SerializationType.JSON);
             }
             catch (Exception)
             {

@@ -155,7 +155,7 @@ namespace com.quadeVo
 
 						await ProcessActivityResultWithImages((int)RequestCode.PickInvoicePhoto, Result.Ok, null, this, SetImage);
 
-						ViewModel.Current.QueueImageForUpload(invoice.Id, gpsData);
+						ViewModel.Current.QueueImageForUpload(invoice.Id, gpsData, true);
 
 						paymentOcrContext = true;
 

@@ -318,7 +318,7 @@ namespace com.quadeVo
                     // Dialog 0 is the date picker. An unreadable date falls back to the default
                     // date; the month is decreased by one because the Android picker counts months
                     // from zero.
-                    var date = pickDate.Text.TryFromLocalizedShortDateString() ?? MobileHelper.GetDefaultDate();
+                    var date = pickDate.Text.TryFromLocalizedShortDateString() ?? MobileHelper.GetDefaultDate(false);
                     context.SelectedDates = new DateTime?[] { date };
                     return ThemableViews.ThemeExtensions.CreateDatePickerDialog(this, (sender, e) => OnDateSet(sender, e), date.Year, date.Month - 1, date.Day);
                 default:

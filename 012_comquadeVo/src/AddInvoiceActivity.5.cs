@@ -81,7 +81,7 @@ namespace com.quadeVo
         {
             var newInvoice = ViewModel.Current.GetNewInvoice(false, false, mission);
             CustomFieldHelpers.SetBillableInvoice(
-                () => ViewModel.Current.IsBillableInvoice(newInvoice)
+                () => ViewModel.Current.IsBillableInvoice(newInvoice, true)
                 , context.UIContext.BillableCheckBox
             );
             FillingSpinner(newInvoice, true);
@@ -89,10 +89,10 @@ namespace com.quadeVo
             radioGroupToReimburse.Check(ViewModel.Current.DefaultIsToReimburse(GetSelectedPaymentInstrument(newInvoice))? toReimburseYes.Id:toReimburseNo.Id);
             context.CustomFieldsUseType = CustomFieldUseTypeEnum.InvoiceItem;
 
-            CustomFieldHelpers.SetCustomFields(newInvoice, context, action: (invoice, customFieldsValue, isCategoryChanged) =>
+            CustomFieldHelpers.SetCustomFields(newInvoice, context, null, (invoice, customFieldsValue, isCategoryChanged) =>
             {
                 ShowHideRuleNotification(newInvoice, context.SelectedSpinnerCustomFieldValuesDic, isCategoryChanged);
-            }, viewModel: ViewModel.Current);
+            }, ViewModel.Current);
 
             return Task.FromResult<ABindableWithSyncStateAndReadOnly>(newInvoice);
         }
@@ -203,7 +203,7 @@ namespace com.quadeVo
             var hiddenFields = GetHiddenFieldsForAllCatgoriesList();
             // The field state comes first from category, country and hidden-field rules, then is
             // adjusted by the OCR value.
-            var currentVatNumberFielsState = ViewModel.Current.FieldState(context.SelectedCategory, context.SelectedCountry, nameof(Invoice.InvoiceMerchantVatNumber), hiddenFields);
+            var currentVatNumberFielsState = ViewModel.Current.FieldState(context.SelectedCategory, context.SelectedCountry, nameof(FieldsState.InvoiceMerchantVatNumber), hiddenFields);
             var currentState = ViewModel.Current.GetVatNumberFieldStateBasedOnCIFNIF(currentVatNumberFielsState, context.SelectedCountry, ocrCustomFieldValue);
             ShowHideFields(currentState, viewMerchantVatNumber);
         }

@@ -21,6 +21,7 @@ using Bratera.Foundations.DotNetExtensions;
 using Java.IO;
 using Java.Interop;
 using Java.Util;
+using NoteDeFraisPortable;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.PerDiem;

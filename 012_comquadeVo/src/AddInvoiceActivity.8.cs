@@ -9,6 +9,7 @@ using Bratera.Device;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Foundations.Globalization;
 using Bratera.Helpers;
+using NoteDeFraisPortable;
 using NoteDeFraisPortable.Device;
 using NoteDeFraisPortable.Extensions;
 using NoteDeFraisPortable.Helpers;

@@ -296,7 +296,7 @@ namespace com.quadeVo
             // The model type name passed here tells the attached-files screen which kind of
             // element the files belong to.
             layoutAttachedFiles.Click += (a, b) => NavigateToAttachedFilesActivity("NoteDeFraisPortable.Model.Mission");
-            ShowHideFields(ViewModel.Current.GetAttachedFilesFieldStateByElementType(NDF.ElementType.mission), layoutAttachedFiles);
+            ShowHideFields(ViewModel.Current.GetAttachedFilesFieldStateByElementType(NDF.ElementType.Mission), layoutAttachedFiles);
         }
 
 		/// <summary>

@@ -51,7 +51,7 @@ namespace com.quadeVo
             {
                 // An unparsable or empty field falls back to the default date, so the dialog
                 // always has a starting day.
-                var selectedDate = editextForDatePicker.Text.TryFromLocalizedShortDateString() ?? MobileHelper.GetDefaultDate();
+                var selectedDate = editextForDatePicker.Text.TryFromLocalizedShortDateString() ?? MobileHelper.GetDefaultDate(false);
 
 
                 // The picker month is zero-based, so March (Month 3) is passed as 2.

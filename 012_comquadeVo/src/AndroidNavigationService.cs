@@ -768,15 +768,15 @@ namespace com.quadeVo
 				false,
 				null,
 				null,
-				isMultiSelect: true,
-				checkBoxOnLeft: true,
-				onSelect: (selectedAutoCompleteCompanies) =>
+				shouldReturnObject: true,
+				isRefreshable: true,
+				onItemsObjectSelectionDone: (selectedAutoCompleteCompanies) =>
 				{
 					// Only the first selected company is passed back, even though multi-select is
 					// enabled.
 					fillMerchantRelatedFieldsFunc((CompanyAutoCompleteBackwardsCompatible)selectedAutoCompleteCompanies.FirstOrDefault());
 				},
-				MerchantSearchFunction: GenericSelectorPage.LoadAutoCompleteCompanies
+				refreshItems: GenericSelectorPage.LoadAutoCompleteCompanies
 			);
 
 			// Null data makes the ProjectSelector case send an empty company autocomplete id.

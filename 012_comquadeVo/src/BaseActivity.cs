@@ -10,6 +10,7 @@ using com.quadeVo.CustomCamera.ImageCropper;
 using com.quadeVo.Image;
 using com.quadevo.bratera;
 using com.quadevo.bratera.PushNotifications;
+using NoteDeFraisPortable;
 using NoteDeFraisPortable.Mobile.Utils;
 using NoteDeFraisPortable.Model;
 using System;
@@ -355,7 +356,7 @@ namespace com.quadeVo
                     // fast-scan type the camera returned.
                     if(resultCode == Result.FirstUser)
                     {
-                        var invoice = Current.GetNewInvoice();
+                        var invoice = Current.GetNewInvoice(false, false);
                         activity.InvoiceToAttachPictureTo = invoice;
 
                         TakePicture(activity, true, missionId, fastScanType);

@@ -21,6 +21,7 @@ using Android.Text;
 using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
+using NoteDeFraisPortable;
 using NoteDeFraisPortable.Device;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
@@ -407,7 +408,7 @@ namespace com.quadeVo
 
         private void NavigateToVirtualCardPage()
         {
-            ViewModel.NavigationService.NavigateToBudget(createFrom: AddBudgetSourceEnum.ProfilEmptyState, mobileContext: Activity);
+            ViewModel.NavigationService.NavigateToBudget(addBudgetSource: AddBudgetSourceEnum.ProfilEmptyState, context: Activity);
         }
 
         void OnTextNoInvoiceClick(object sender, EventArgs e)

@@ -110,7 +110,7 @@ namespace com.quadeVo
             }
             else
             {
-                var defaultProject = ViewModel.Current.GetDefaultProject();
+                var defaultProject = ViewModel.Current.GetDefaultProject(null, null);
                 if (defaultProject != null)
                 {
                     txtDefaultProject.Text = defaultProject.Name;
@@ -217,7 +217,7 @@ namespace com.quadeVo
                 // Country is shown for reference only and cannot be edited here.
                 country.Enabled = false;
 
-                defaultToReimburseValue.Checked = ViewModel.Current.DefaultIsToReimburse();
+                defaultToReimburseValue.Checked = ViewModel.Current.DefaultIsToReimburse(null);
                 autoCropSetting.Checked = ViewModel.Current.AutoCropSavedUserSetting();
             }
 
@@ -250,7 +250,7 @@ namespace com.quadeVo
             // OnStart runs again when control comes back from ProjectSelectorActivity, so a
             // project picked there is read back here. The current selectedProject is passed along
             // as well.
-            selectedProject = ViewModel.Current.GetSelectedProject(ViewModel.SelectedProjectFromXamlForms, null, selectedProject);
+            selectedProject = ViewModel.Current.GetSelectedProject(ViewModel.SelectedProjectFromXamlForms, null, selectedProject, null, null, null);
             if (selectedProject != null)
             {
                 txtDefaultProject.Text = selectedProject.Name;

@@ -164,7 +164,7 @@ namespace com.quadeVo
 
                     // Automatic reconnection is turned off when the launch comes from a
                     // notification.
-                    TryLoginResult tryLoginResult = await ViewModel.Current.TryLogin(autoReconnect: !isFromNotification);
+                    TryLoginResult tryLoginResult = await ViewModel.Current.TryLogin(isFromSplash: !isFromNotification);
 
                     if (isFromNotification && tryLoginResult is object && !tryLoginResult.CanUseApp)
                     {
@@ -233,10 +233,10 @@ namespace com.quadeVo
             var context = com.quadevo.bratera.BrateraApplication.GetCurrentActivity();
 
             InvoiceToAttachPictureTo = ViewModel.Current.GetNewInvoice(
-                getExchangeRateFromPrevious: false,
-                setPreviousDateAndMissionOnNewExpense: false,
+                isFromPdf: false,
+                isMileage: false,
                 mission: null,
-                setPhotoSourceIdToNAImage: true);
+                fromPicture: true);
 
             InvoiceToAttachPictureTo.PhotoSource = PhotoSource.Application;
 

@@ -339,7 +339,7 @@ namespace com.quadeVo
                     Drawable drawable = (drawables[0])?.Mutate();
                     if (drawable != null)
                     {
-                        drawable.SetColorFilter(new PorterDuffColorFilter(vehicle.StateColor, PorterDuff.Mode.SrcIn));
+                        drawable.SetColorFilter(new PorterDuffColorFilter((Color)vehicle.StateColor, PorterDuff.Mode.SrcIn));
                         drawable.InvalidateSelf();
                     }
                 }

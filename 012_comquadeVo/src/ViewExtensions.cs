@@ -1149,7 +1149,7 @@ namespace com.quadeVo
 				recyclerView.NestedScrollingEnabled = state;
 		}
 
-		public static void SetMandatoryIndicatorIfNeeded(FieldStateEnum fieldState, View viewField)
+		public static void SetMandatoryIndicatorIfNeeded(this FieldStateEnum fieldState, View viewField)
 		{
 			// Only containers are searched for the label, by the labelFieldsTag string. A plain
 			// view, or a blank or missing label, leaves everything unchanged.
@@ -1200,7 +1200,7 @@ namespace com.quadeVo
 			return pendingIntentFlag;
 		}
 
-		public static void InserFieldAtPosition(IView fieldToInsert, int position, int defaulPosition, int defaultIndexPosition, NewItemContext<IView, IUIContext> context)
+		public static void InserFieldAtPosition(this IView fieldToInsert, int position, int defaulPosition, int defaultIndexPosition, NewItemContext<IView, IUIContext> context)
 		{
 			// A field that already has a parent is skipped, because adding a view that already has
 			// a parent to another layout is rejected.

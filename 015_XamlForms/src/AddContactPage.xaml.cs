@@ -173,7 +173,7 @@ namespace XamlForms
         {
             // Only the two single-type settings lock the switch; any other value leaves it as the
             // read-only logic set it.
-            var cityType = ViewModel.Current.CompanySettings.GetAllowedContactTypeToAddByEmployee();
+            var cityType = SettingsHelpers.GetAllowedContactTypeToAddByEmployee(ViewModel.Current.CompanySettings);
             switch (cityType)
             {
                 case AllowedContactTypeToAddByEmployee.OnlyInternal:

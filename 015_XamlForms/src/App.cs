@@ -6,6 +6,7 @@ using Bratera.Service.Common;
 using Bratera.Service.Common.Model.Mileages;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.Mileage;
+using NoteDeFraisPortable.WebContracts;
 using NoteDeFraisPortable.WebService;
 using Xamarin.Forms;
 using XamlForms.Models;
@@ -130,5 +131,15 @@ namespace XamlForms
         public static HtmlWebViewPage GetHtmlWebViewPage(string htmlSource, string pageTitle) => new HtmlWebViewPage(htmlSource, pageTitle);
 
         public static WebViewPage GetWebViewPage(string targetUrl, Action onSessionEnded, string pageTitle) => new WebViewPage(targetUrl, onSessionEnded, pageTitle);
+
+        public static RulesListPage GetRulesListPage() => new RulesListPage();
+
+        public static InvoicesProblemsPage GetInvoicesProblemsPage(ElementsMultiOperationsResult<ModifiedInvoice> modifiedInvoicesInformation) => new InvoicesProblemsPage(modifiedInvoicesInformation);
+
+        public static BookingsListPage GetBookingsListPage(Guid? missionOrderId) => new BookingsListPage(missionOrderId);
+
+        public static WelcomeCarouselPage GetWelcomeCarouselPage() => new WelcomeCarouselPage();
+
+        public static VirtualCardPage GetVirtualCardPage(Guid? virtualCardId, AddBudgetSourceEnum budgetSource) => new VirtualCardPage(virtualCardId, budgetSource);
     }
 }

@@ -11,6 +11,7 @@ using static NoteDeFraisPortable.Model.InvoicesHelpersExtenstions;
 using Bratera.Foundations.DotNetExtensions;
 using Bratera.Helpers;
 using Bratera.Service.Client;
+using Bratera.Service.Common;
 using System.Threading.Tasks;
 
 namespace XamlForms

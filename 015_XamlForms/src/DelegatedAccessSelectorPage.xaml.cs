@@ -115,7 +115,7 @@ namespace XamlForms
                             {
                                 await ViewModel.Current.SwitchUser(
                                     ViewModel.Current.User.Company_Id,
-                                    delegatedUserId: delegatedUserId,
+                                    delegatedId: delegatedUserId,
                                     delegationId: delegationId
                                 );
 

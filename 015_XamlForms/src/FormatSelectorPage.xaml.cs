@@ -104,7 +104,7 @@ namespace XamlForms
             {
                 var format = (ExportFormat)e.Item;
 
-                ExportMissionResponse response = await ViewModel.Current.ExportMission(missionId, format.Id, a => Device.BeginInvokeOnMainThread(a), switchState: switchState);
+                ExportMissionResponse response = await ViewModel.Current.ExportMission(missionId, format.Id, a => Device.BeginInvokeOnMainThread(a), includeReceipts: switchState);
 
                 // On failure the page stays open, so another format can be tapped.
                 if (!response.IsSuccess)

@@ -171,7 +171,7 @@ namespace XamlForms
 
 			using (loadingDialog = UserDialogs.Instance.Loading(ViewModel.Current.Localization.GetLocalizedString("global.progress.loading")))
             {
-                await Task.Run(() => fullListOfItems = ViewModel.Current.GetFilteredProjects(ViewModel.Current.GetCategory(categoryId), selectedCustomFieldValues, invoiceDate: invoiceDate).Cast<IWithId>().ToList());
+                await Task.Run(() => fullListOfItems = ViewModel.Current.GetFilteredProjects(ViewModel.Current.GetCategory(categoryId), selectedCustomFieldValues, invoiceDates: invoiceDate).Cast<IWithId>().ToList());
 
                 InitItemsList();
             }
@@ -193,7 +193,7 @@ namespace XamlForms
             {
                 using (UserDialogs.Instance.Loading(ViewModel.Current.Localization.GetLocalizedString("global.progress.loading")))
                 {
-                    await Task.Run(() => fullListOfItems = ViewModel.Current.GetFilteredProjects(invoiceDate: virtualCardExpirationDate).Cast<IWithId>().ToList());
+                    await Task.Run(() => fullListOfItems = ViewModel.Current.GetFilteredProjects(null, null, invoiceDates: virtualCardExpirationDate).Cast<IWithId>().ToList());
                 }
             }
             InitItemsList();
@@ -207,7 +207,7 @@ namespace XamlForms
             {
                 // The mileage range goes through invoiceDate as a two-element array: from first,
                 // then to.
-                await Task.Run(() => fullListOfItems = ViewModel.Current.GetFilteredProjects(ViewModel.Current.GetMileageCategory(null), selectedCustomFieldValues, invoiceDate: new DateTime?[] { mileageDateFrom, mileageDateTo }).Cast<IWithId>().ToList());
+                await Task.Run(() => fullListOfItems = ViewModel.Current.GetFilteredProjects(ViewModel.Current.GetMileageCategory(null), selectedCustomFieldValues, invoiceDates: new DateTime?[] { mileageDateFrom, mileageDateTo }).Cast<IWithId>().ToList());
                 InitItemsList();
             }
         }
@@ -258,7 +258,7 @@ namespace XamlForms
 					if (item as Project is var x && x is not null)
 					{
 						// Build the description when descriptions exist in the web service output.
-						if (!string.IsNullOrWhiteSpace(x?.DescriptionsStr))
+						if (!string.IsNullOrWhiteSpace(x?.DescriptionStr))
                         {
 							x?.SetDescription(ViewModel.Current.User.Language);                            
                         }

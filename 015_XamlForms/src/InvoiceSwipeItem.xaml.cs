@@ -146,7 +146,7 @@ namespace XamlForms
             // Togle attached file list
             var attachedFilesStackTapGestureRecognizer = new TapGestureRecognizer();
 
-            attachedFilesStackTapGestureRecognizer.Tapped += (s, e) => ViewModel.NavigationService.NavigateToAttachedFiles(this.SwipedInvoice);
+            attachedFilesStackTapGestureRecognizer.Tapped += (s, e) => ViewModel.NavigationService.NavigateToAttachedFiles(this.SwipedInvoice, false, typeof(Invoice).FullName);
 
             var attachedFilesStackLayout = SwipedInvoice.IsMileage ? this.mileageAttachedFilesStack : this.attachedFilesStack;
 

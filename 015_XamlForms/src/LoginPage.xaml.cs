@@ -264,7 +264,7 @@ namespace XamlForms
             }
             else
             {
-                Logger.Trace("Try to navigate to external login when already another external login is in progress.", source: nameof(TryTiggerExternalLogin));
+                Logger.Trace("Try to navigate to external login when already another external login is in progress.", memberName: nameof(TryTiggerExternalLogin));
             }
 
             return null;

@@ -269,7 +269,7 @@ namespace XamlForms
                 // An empty list clears every warning button, so warnings from the previous invoice
                 // never stay shown.
                 if (!buttons.IsNullOrEmpty())
-                    ViewModel.NavigationService.AddOrDeleteWarningButtonItems(buttons);
+                    ViewModel.NavigationService.AddOrDeleteWarningButtonItems(buttons, false);
                 else
                     ViewModel.NavigationService.AddOrDeleteWarningButtonItems(null, true);
             }

@@ -214,7 +214,7 @@ namespace XamlForms {
                 completeSignupRequest.BentoId = "EXP";
                 completeSignupRequest.Locale = ViewModel.Current.Localization.GetBrowserLanguage();
                 completeSignupRequest.GuestSoftwareId = ViewModel.Current.Device.GetUniqueId();
-                completeSignupRequest.Source = ViewModel.Current.Device.GetSignInSource();
+                completeSignupRequest.Source = ViewModel.Current.Device.GetSignupSource();
                 completeSignupRequest.Surname = this.lastName;
                 completeSignupRequest.GivenName = this.firstName;
                 // The device language is sent only on a first login; returning users send an empty

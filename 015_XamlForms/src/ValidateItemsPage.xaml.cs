@@ -37,7 +37,7 @@ namespace XamlForms
                 Children.Add(new VirtualCardsPage(false, cardType) { Title = ViewModel.Current.Localization.GetLocalizedString(title), IconImageSource = cardSource });
             }
 
-            if (ViewModel.Current.HasMissionOrder(forApprovers: true) && ViewModel.Current.CanAccessPage(UserRightsEnum.ValidateMissionOrder))
+            if (ViewModel.Current.HasMissionOrder(isManagerContext: true) && ViewModel.Current.CanAccessPage(UserRightsEnum.ValidateMissionOrder))
             {
                 var missionOrderSource = Device.RuntimePlatform == "iOS" ? new FileImageSource { File = "Pictures/ic_missionOrder.png" } : null;
                 Children.Add(new Pages.MissionsOrderListPage(false, null) { Title = ViewModel.Current.Localization.GetLocalizedString("main.menu.missionOrders"), IconImageSource = missionOrderSource });

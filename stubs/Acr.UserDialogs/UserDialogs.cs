@@ -3,7 +3,7 @@ namespace Acr.UserDialogs
 {
     public static class UserDialogs
     {
-        public static IUserDialogs Instance { get; } = new NoScreenUserDialogs();
+        public static IUserDialogs Instance { get; set; } = new NoScreenUserDialogs();
 
         /// <summary>
         /// Takes the Android activity as object, so this assembly needs no Android.

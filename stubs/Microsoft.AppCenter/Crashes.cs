@@ -31,7 +31,20 @@ namespace Microsoft.AppCenter.Crashes
         public string StackTrace { get; set; }
     }
 
+    /// <summary>
+    /// A file sent along with an error report; kept in memory only.
+    /// </summary>
     public class ErrorAttachmentLog
     {
+        public byte[] Data { get; private set; }
+
+        public string FileName { get; private set; }
+
+        public string ContentType { get; private set; }
+
+        public static ErrorAttachmentLog AttachmentWithBinary(byte[] data, string filename, string contentType)
+        {
+            return new ErrorAttachmentLog { Data = data, FileName = filename, ContentType = contentType };
+        }
     }
 }

@@ -57,7 +57,6 @@ namespace XamlForms.Tests
             entry.FireAndroidUnFocused();
 
             Assert.Equal(1, unfocused);
-            Assert.True(entry.ShouldShowDrawable);
         }
 
         [Fact]

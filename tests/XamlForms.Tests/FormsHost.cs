@@ -26,13 +26,11 @@ namespace XamlForms.Tests
 
     /// <summary>
     /// An implementation of an interface whose members do nothing and answer defaults (completed
-    /// tasks for async members), recording each call by member name.
+    /// tasks for async members), recording each call with its arguments.
     /// </summary>
     public class Recorder<T> : DispatchProxy where T : class
     {
-        public List<string> Calls { get; } = new List<string>();
-
-        public Func<MethodInfo, object[], object> Answer { get; set; }
+        private readonly List<(string Name, object[] Args)> calls = new List<(string Name, object[] Args)>();
 
         public static T Create(out Recorder<T> recorder)
         {
@@ -43,16 +41,26 @@ namespace XamlForms.Tests
 
         protected override object Invoke(MethodInfo targetMethod, object[] args)
         {
-            lock (Calls)
-                Calls.Add(targetMethod.Name);
-            var answer = Answer?.Invoke(targetMethod, args);
-            return answer ?? DefaultOf(targetMethod.ReturnType);
+            lock (calls)
+                calls.Add((targetMethod.Name, args));
+            return DefaultOf(targetMethod.ReturnType);
         }
 
-        public List<string> Snapshot()
+        public List<(string Name, object[] Args)> Snapshot()
         {
-            lock (Calls)
-                return Calls.ToList();
+            lock (calls)
+                return calls.ToList();
+        }
+
+        /// <summary>
+        /// Waits (at most ten seconds) for a call that matches.
+        /// </summary>
+        public async Task<bool> WaitFor(Func<(string Name, object[] Args), bool> match)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(10);
+            while (!Snapshot().Any(match) && DateTime.UtcNow < deadline)
+                await Task.Delay(50);
+            return Snapshot().Any(match);
         }
 
         private static object DefaultOf(Type type)

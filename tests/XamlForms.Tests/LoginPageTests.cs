@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
 using Bratera.Device;
 using Bratera.Service.Client;
 using NoteDeFraisPortable.Model;
@@ -12,12 +12,15 @@ namespace XamlForms.Tests
 {
     /// <summary>
     /// The login page built by App.GetLoginPage on a ViewModel made as the launcher makes it (an
-    /// AppContainer, a server client, a device), here with a recording client and device.
+    /// AppContainer, a server client, a device), here with a recording client, device and dialogs.
     /// </summary>
     [Collection("Forms")]
-    public class LoginPageTests
+    public class LoginPageTests : IDisposable
     {
         private readonly Recorder<IBrateraBaseClient> client;
+        private readonly Recorder<IUserDialogs> dialogs;
+        private readonly IUserDialogs screenlessDialogs = UserDialogs.Instance;
+        private readonly LoginPage page;
 
         public LoginPageTests()
         {
@@ -25,36 +28,42 @@ namespace XamlForms.Tests
             var service = Recorder<IBrateraBaseClient>.Create(out client);
             var device = Recorder<IDevice>.Create(out _);
             new ViewModel(new AppContainer(), service, null, device, null);
+            UserDialogs.Instance = Recorder<IUserDialogs>.Create(out dialogs);
+            page = App.GetLoginPage((mail, ssoSettings, serviceUrl) => Task.CompletedTask, null, false, null, null, false);
         }
 
-        [Fact]
-        public void An_empty_email_keeps_the_password_locked()
+        public void Dispose()
         {
-            Assert.NotNull(ViewModel.Current);
-            var page = App.GetLoginPage((mail, ssoSettings, serviceUrl) => Task.CompletedTask, null, false, null, null, false);
-            var userLogin = page.FindByName<LoginEntry>("UserLogin");
-            var userPassword = page.FindByName<PasswordEntry>("UserPassword");
+            UserDialogs.Instance = screenlessDialogs;
+        }
 
-            userLogin.Text = "jane.doe@company.example";
-            Assert.True(userPassword.IsEnabled);
+        private bool IsLoginRequest((string Name, object[] Args) call) => call.Args.FirstOrDefault() is string url && url.StartsWith("login/", StringComparison.Ordinal);
 
-            userLogin.Text = string.Empty;
-            Assert.False(userPassword.IsEnabled);
+        [Fact]
+        public async Task An_empty_email_is_refused_with_the_page_message()
+        {
+            page.FindByName<LoginEntry>("UserLogin").Text = string.Empty;
+            page.FindByName<PasswordEntry>("UserPassword").Text = "Secret1!";
+            Assert.False(page.FindByName<PasswordEntry>("UserPassword").IsEnabled);
+
+            page.FindByName<RoundedButton>("btnLogin").SendClicked();
+
+            Assert.True(await dialogs.WaitFor(call => call.Name == nameof(IUserDialogs.Alert) && call.Args[0] is AlertConfig));
+            var alert = (AlertConfig)dialogs.Snapshot().Last(call => call.Name == nameof(IUserDialogs.Alert)).Args[0];
+            Assert.Equal(ViewModel.Current.Localization.GetLocalizedString("exception.login.credentials"), alert.Message);
+            Assert.DoesNotContain(client.Snapshot(), IsLoginRequest);
         }
 
         [Fact]
         public async Task A_filled_form_logs_in_through_the_ViewModel()
         {
-            var page = App.GetLoginPage((mail, ssoSettings, serviceUrl) => Task.CompletedTask, null, false, null, null, false);
             page.FindByName<LoginEntry>("UserLogin").Text = "jane.doe@company.example";
             page.FindByName<PasswordEntry>("UserPassword").Text = "Secret1!";
+            Assert.True(page.FindByName<PasswordEntry>("UserPassword").IsEnabled);
 
             page.FindByName<RoundedButton>("btnLogin").SendClicked();
 
-            var deadline = DateTime.UtcNow.AddSeconds(10);
-            while (!client.Snapshot().Any(call => call.Contains("Login", StringComparison.OrdinalIgnoreCase)) && DateTime.UtcNow < deadline)
-                await Task.Delay(50);
-            Assert.Contains(client.Snapshot(), call => call.Contains("Login", StringComparison.OrdinalIgnoreCase));
+            Assert.True(await client.WaitFor(call => IsLoginRequest(call) && ((string)call.Args[0]).Contains("login=jane.doe%40company.example", StringComparison.Ordinal)));
         }
     }
 }

@@ -472,7 +472,7 @@ public abstract class NewItemApplicationPage : BaseActivity
                 if (item.IsReadOnly)
                 {
                     var invoiceToDelete = item as Invoice;
-                    if (invoiceToDelete != null && ViewModel.Current.GetInvoiceMenuType(invoiceToDelete) == 2)
+                    if (invoiceToDelete != null && ViewModel.Current.GetInvoiceMenuType(invoiceToDelete, null) == 2)
                     {
                         DeleteItem();
                     }

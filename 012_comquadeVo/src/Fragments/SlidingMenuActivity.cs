@@ -1332,7 +1332,7 @@ namespace com.quadeVo.Fragments
 
                 // The user is logged out of the app first, then out of Intercom, and then the
                 // login screen opens. The NewTask and ClearTask flags clear the old back stack.
-                await NoteDeFraisPortable.Model.ViewModel.Current.Logout(calledFromAuthenticationFailure: false, cleanup: false, callerActivity: this, calledFromLogoutMenu: false);
+                await NoteDeFraisPortable.Model.ViewModel.Current.Logout(false, context: this);
 
 
                 IntercomLogout();

@@ -198,7 +198,7 @@ namespace com.quadeVo.Image
         /// </summary>
         public static async Task MovePictureToFinalDestinationForSharedFiles(Java.IO.File invoicePicture, string invoiceName, Mission mission, Func<Invoice, Task> doAfterImageResize)
         {
-            var invoice = ViewModel.Current.GetNewInvoice(createExpensyTax: false, false, mission, true);
+            var invoice = ViewModel.Current.GetNewInvoice(false, false, mission, true);
             invoice.PhotoSource = PhotoSource.shared;
             if (!string.IsNullOrWhiteSpace(invoiceName))
             {
@@ -318,7 +318,7 @@ namespace com.quadeVo.Image
                                 CreateTempPdf(filePath, GetInvoicePdfPath(invoice.Id, activity), activity, invoice);
 
                                 //Queue the uploads
-                                ViewModel.Current.QueueImageForUpload(invoice.Id, gpsData);
+                                ViewModel.Current.QueueImageForUpload(invoice.Id, gpsData, true);
                             }
                             else
                             {

@@ -31,6 +31,7 @@ using RecyclerView = AndroidX.RecyclerView.Widget.RecyclerView;
 using Xamarin.Essentials;
 using ThemableViews;
 using Bratera.Service.Common;
+using Bratera.Foundations.DotNetExtensions;
 
 namespace com.quadevo.bratera
 {
@@ -186,7 +187,7 @@ namespace com.quadevo.bratera
                     // The address picked in MileageAutoCompleteActivity comes back through
                     // ViewModel.SelectedAddress, so it is applied to the remembered step and the
                     // route distance is requested again.
-                    this.tripStepHelper.TryUpdateStep(ViewModel.SelectedAddress, this.activeTripStepPosition);
+                    this.tripStepHelper.TryUpdateStep(ViewModel.SelectedAddress, this.activeTripStepPosition, true);
                     await this.mileage.GetDistanceFromGoogleMaps();
                 }
 
@@ -675,7 +676,7 @@ namespace com.quadevo.bratera
                 var vehicles = new List<ExtendedVehicle>();
 
                 this.mileage?.RefreshVehicleSpinner(this.RunOnUiThread, GetMileageDateAsDateTime(this.BtnMileageFrom.Text),
-                    GetMileageDateAsDateTime(this.BtnMileageTo.Text), ref vehicles);
+                    GetMileageDateAsDateTime(this.BtnMileageTo.Text), out vehicles);
             };
 
             Bratera.Helpers.CustomFieldHelpers.SetReadOnlyBillableCheckBox(context.SelectedProject, context.UIContext.BillableCheckBox);
@@ -835,7 +836,7 @@ namespace com.quadevo.bratera
             if (item is Invoice invoice)
             {
                 this.mileage.SelectedContacts = ViewModel.Current.GetSelectedCoworkers(ViewModel.SelectedCoworkersFromXamlForms,
-                invoice.GetGuests(newForm: true, ignoreDeleted: true), this.mileage.SelectedContacts);
+                invoice.GetGuests(), this.mileage.SelectedContacts);
             }
 
             this.txtCoworkersCount.Text = ViewModel.Current.CoworkersCountStr(this.mileage.SelectedContacts);
@@ -1005,7 +1006,7 @@ namespace com.quadevo.bratera
             await this.SetUpProjectAndRefreshCustomFieldsValues(this.mileage);
 
             this.mileage?.RefreshVehicleSpinner(this.RunOnUiThread, GetMileageDateAsDateTime(this.BtnMileageFrom.Text),
-                    GetMileageDateAsDateTime(this.BtnMileageTo.Text), ref vehicles);
+                    GetMileageDateAsDateTime(this.BtnMileageTo.Text), out vehicles);
         }
 
         private async void OnDateFromSet()
@@ -1038,55 +1039,55 @@ namespace com.quadevo.bratera
 
             var vehiclesAssignables = this.GetAssignablesVehicles(invoice?.Vehicle_Id, invoice?.IsReadOnly ?? false);
             this.mileage = new MileageMobileHelpers(
-                                       current: ViewModel.Current,
+                                       ViewModel.Current,
                                        invoice: invoice,
-                                       txtMileageName: new AndroidEditText(this.txtMileageName),
-                                       txtMileageOccurence: new AndroidEditText(this.txtMileageOccurence),
-                                       txtMileageParcourueOccurence: new AndroidEditText(this.txtMileageParcourueOccurence),
-                                       txtMileageHomeDistance: new AndroidEditText(this.txtMileageHomeDistance),
-                                       txtMileageTotalDistance: new AndroidEditText(this.txtMileageTotalDistance),
-                                       txtMileageValue: new AndroidEditText(this.txtMileageValue),
-                                       txtMileageValueToReimburse: new AndroidEditText(this.txtMileageValueToReimburse),
-                                       txtMileageValueInLocalCurrency: new AndroidEditText(this.txtMileageValueInLocalCurrency),
+                                       new AndroidEditText(this.txtMileageName),
+                                       new AndroidEditText(this.txtMileageOccurence),
+                                       new AndroidEditText(this.txtMileageParcourueOccurence),
+                                       new AndroidEditText(this.txtMileageHomeDistance),
+                                       new AndroidEditText(this.txtMileageTotalDistance),
+                                       new AndroidEditText(this.txtMileageValue),
+                                       new AndroidEditText(this.txtMileageValueToReimburse),
+                                       new AndroidEditText(this.txtMileageValueInLocalCurrency),
                                        cityFrom: this.cityFrom,
                                        cityTo: this.cityTo,
                                        mileageTripSteps: this.mileageTripSteps,
                                        tripStepsMobileHelper: this.tripStepHelper,
-                                       txtMileageDescrition: new AndroidEditText(this.txtMileageDescriprion),
+                                       new AndroidEditText(this.txtMileageDescriprion),
                                        countryFrom: this.countryFrom,
                                        countryTo: this.countryTo,
-                                       txtProject: this.context.UIContext.EditTextProject,
+                                       this.context.UIContext.EditTextProject,
                                        vehicleSp:
                        new AndroidSpinner<ExtendedVehicle>(vehiclesAssignables, this.spinnerlstMileageVehicule, invoice.IsReadOnly, this),
-                       lblDateMileageFrom: new AndroidTextView(this.lblDateMileageFrom),
-                       dateBtnMileageFrom: this.dateFromPicker,
-                       lblDateMileageTo: new AndroidTextView(this.lblDateMileageTo),
-                       dateBtnMileageTo: this.dateToPicker,
-                       lstMileageMissionSp: missionSepinner,
+                       new AndroidTextView(this.lblDateMileageFrom),
+                       this.dateFromPicker,
+                       new AndroidTextView(this.lblDateMileageTo),
+                       this.dateToPicker,
+                       missionSepinner,
                        unitDistanceLabel: new AndroidTextView(this.txtUniteDistanceParcour),
                        unitWorkHomeDistanceLabel: new AndroidTextView(this.txtUnitMileageWorkHomeDistance),
                        unitTotalDistanceLabel: new AndroidTextView(this.txtUniteDistanceTotale),
                        unitCurrencyLabel: new AndroidTextView(this.txtUniteCurrency),
                        unitCurrencyLabelToReimburse: new AndroidTextView(this.unitCurrencyLabelToReimburse),
-                       lblMileageInLocalCurrency: new AndroidTextView(this.txtLocalCurrency),
+                       new AndroidTextView(this.txtLocalCurrency),
                        billableCheckBox: this.context.UIContext.BillableCheckBox,
                        toReimBurseCheckBox: this.context.UIContext.ToReimBurseCheckBox,
-                       txtMileageCalculationDetails: new AndroidTextView(this.lblmileageCalculationDetails),
-                       missionFromIntent: this.missionFromIntent,
+                       new AndroidTextView(this.lblmileageCalculationDetails),
+                       this.missionFromIntent,
                        isNewItem,
-                       showInindicator: this.ShowHideRuleNotification,
+                       this.ShowHideRuleNotification,
                        checkFieldsState: this.CheckFieldsState,
-                       hideOrShowMileageValueExplanationMessage: this.HideOrShowMileageValueExplanationMessage,
+                       this.HideOrShowMileageValueExplanationMessage,
                        this.HideOrShowWorkHomeDistanceWarning,
-                       customFieldValues: this.context.SelectedSpinnerCustomFieldValuesDic,
-                       displaySepecialPositionIfNeeded: async (isVisible, shouldResetProject, mileage) =>
+                       this.context.SelectedSpinnerCustomFieldValuesDic,
+                       async (isVisible, shouldResetProject, mileage) =>
                        {
                            await Bratera.Helpers.CustomFieldHelpers.ShowOrHideProject(isVisible, this.context, invoice, shouldResetProject, mileage, (newInvoice, customFieldsValue, isCategoryChanged) =>
                            {
                                this.ShowHideRuleNotification(invoice, context.SelectedSpinnerCustomFieldValuesDic, isCategoryChanged);
                            }, this.RunOnUiThread, ViewModel.Current, null);
                        },
-                       displayElectricCarIncreaseAlertIfNeeded: (isVisible, mileageIncrease) =>
+                       (isVisible, mileageIncrease) =>
                        {
                            this.DisplayElectricCarIncreaseAlertIfNeeded(isVisible, mileageIncrease);
                        },
@@ -1120,7 +1121,7 @@ namespace com.quadevo.bratera
 
         protected async override Task<ABindableWithSyncStateAndReadOnly> GetNewItem()
         {
-            var invoice = ViewModel.Current.GetNewInvoice(addMileage: true);
+            var invoice = ViewModel.Current.GetNewInvoice(false, true);
             this.ShowOrHideBillableTriState();
             this.CreateMileageMobileHelper(invoice, true);
             this.context.SelectedDates = this.GetSelectedDateAsArray();

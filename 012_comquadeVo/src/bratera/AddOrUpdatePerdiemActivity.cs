@@ -249,7 +249,7 @@ namespace com.quadevo.bratera
             ViewModel.Current.Device.ShowChoiceMessage(ViewModel.Current.Localization.GetLocalizedString("perDiem.tripsteps.edit.alert.title"), ViewModel.Current.Localization.GetLocalizedString("perDiem.tripsteps.edit.alert.message"),
                     ViewModel.Current.Localization.GetLocalizedString("choice.yes"), ViewModel.Current.Localization.GetLocalizedString("choice.no"),
                     string.Empty, this,
-                    successCallback: () => { ShowOptionsDialog(); });
+                    positiveAction: () => { ShowOptionsDialog(); });
         }
 
         public void SetPage(int index)

@@ -345,7 +345,7 @@ namespace com.quadevo.bratera
                 }
                 else
                 {
-                    var date = MobileHelper.GetDefaultDate();
+                    var date = MobileHelper.GetDefaultDate(false);
                     this.datePicker = Activity.CreateDatePickerDialog(this, date.Year, date.Month - 1, date.Day);
 
                 }

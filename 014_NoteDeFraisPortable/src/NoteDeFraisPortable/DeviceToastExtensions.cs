@@ -1,3 +1,4 @@
+using System;
 using Bratera.Device;
 using NoteDeFraisPortable.Device;
 
@@ -11,7 +12,7 @@ namespace NoteDeFraisPortable
         /// <summary>
         /// showInPopup shows the message in a dialog instead of a toast.
         /// </summary>
-        public static void QueueToast(this IDevice device, string message, string title, ToastState state, object activity = null, bool showInPopup = false)
+        public static void QueueToast(this IDevice device, string message, string title, ToastState state = ToastState.Success, object activity = null, bool showInPopup = false)
         {
             if (showInPopup)
                 device.ShowMessage(title, message, activity);
@@ -30,6 +31,14 @@ namespace NoteDeFraisPortable
         public static void QueueToast(this IDevice device, string message, ToastState type = ToastState.Success, object context = null)
         {
             device.QueueToast(new ToastMessage(string.Empty, message, type), context);
+        }
+
+        /// <summary>
+        /// The toast with an action run when it is tapped, handed on as IDevice.QueueToast takes it.
+        /// </summary>
+        public static void QueueToast(this IDevice device, string message, string title, ToastState state, object activity, Action clickAction, bool shouldTranslateToast, bool onReadyStateToast)
+        {
+            device.QueueToast(new ToastMessage(title, message, state, clickAction), activity, shouldTranslateToast, onReadyStateToast);
         }
     }
 }

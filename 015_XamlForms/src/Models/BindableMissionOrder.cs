@@ -39,7 +39,7 @@ namespace XamlForms.Models
             // The default row wraps an empty mission so bindings on ExtendedMissionOrder.Mission
             // find an object rather than null.
             ExtendedMissionOrder = new ExtendedInvoice(
-                extendedMission: new ExtendedMission(new ExtendedMission()));
+                null, new ExtendedMission(new ExtendedMission()), null);
         }
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace XamlForms.Models
 
             // The mission is copied again into the invoice, so later edits to extendedMission do
             // not reach the row.
-            ExtendedMissionOrder = new ExtendedInvoice(extendedMission: new ExtendedMission(extendedMission));
+            ExtendedMissionOrder = new ExtendedInvoice(null, new ExtendedMission(extendedMission), null);
 
             ExtendedMissionOrder.Name = missionOrder.Name;
             ExtendedMissionOrder.SetOwnerFullName(missionOrder.UserFullName);

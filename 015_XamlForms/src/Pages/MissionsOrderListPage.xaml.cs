@@ -1,4 +1,5 @@
 using Acr.UserDialogs;
+using NoteDeFraisPortable;
 using NoteDeFraisPortable.Device;
 using NoteDeFraisPortable.Model;
 using System;

@@ -300,7 +300,7 @@ namespace XamlForms.ViewModels
         {
             // forceRefresh makes every reload fetch the card again, so state changes made by
             // suspend, resume or activate show up.
-            var cardServiceResult = await viewModel.GetBrateraCard(forceRefresh: true);
+            var cardServiceResult = await viewModel.GetBrateraCard(shouldRefreshCard: true);
             BrateraCard = cardServiceResult?.ResultItem;
 
             // A null card leaves all derived flags and labels at their previous values and tells

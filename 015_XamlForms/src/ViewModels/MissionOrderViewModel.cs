@@ -873,8 +873,8 @@ namespace XamlForms.ViewModels
                     ViewModel.SelectedProjectFromXamlForms = ViewModel.SelectedProjectFromXamlForms ?? Projects.FirstOrDefault(p => p.Id == MissionOrder?.ExtendedMissionOrder?.Project_Id);
 
                     if (ViewModel.SelectedProjectFromXamlForms == null && !MissionOrderId.HasValue)
-                        ViewModel.SelectedProjectFromXamlForms = viewModel.GetDefaultProject(useDefaultFilter: false, searchOnlyActiveProject: false, projectUseType: null, customFieldContext: CustomFieldContext.NewItem, startDate: StartDateEntry) 
-                                                                 ?? viewModel.GetDefaultProject(useDefaultFilter: false, searchOnlyActiveProject: false, projectUseType: DropDownUseType.Mission_Order_Project, customFieldContext: CustomFieldContext.NewItem, startDate: StartDateEntry);
+                        ViewModel.SelectedProjectFromXamlForms = viewModel.GetDefaultProject(isMileage: false, isPerdiem: false, projectUseType: null, customFieldContext: CustomFieldContext.NewItem, invoiceDates: StartDateEntry) 
+                                                                 ?? viewModel.GetDefaultProject(isMileage: false, isPerdiem: false, projectUseType: DropDownUseType.Mission_Order_Project, customFieldContext: CustomFieldContext.NewItem, invoiceDates: StartDateEntry);
                 }
                 else
                 {
@@ -994,7 +994,7 @@ namespace XamlForms.ViewModels
 
             if (customFieldsValuesTosaveDic != null)
             {
-                var customFieldValidationResult = ViewModel.Current.CustomFieldFieldValidation(dicCFValueIdToValue: customFieldsValuesTosaveDic);
+                var customFieldValidationResult = ViewModel.Current.CustomFieldFieldValidation(customFieldsValue: customFieldsValuesTosaveDic);
 
                 if (customFieldValidationResult != null)
                 {

@@ -320,7 +320,7 @@ namespace XamlForms.ViewModels
 
             if (missionorderState == MissionState.Validated)
             {
-                if (missionOrder?.Mission?.IsValidated(missionorderState) ?? false)
+                if (missionOrder?.Mission?.IsValidated() ?? false)
                     return missionOrder?.Mission?.IsVisibleInMissionList ?? false;
                 else
                     return false;

@@ -15,6 +15,16 @@ namespace Bratera.Foundations.DotNetExtensions
         }
 
         /// <summary>
+        /// The same elements in the same order (two null sequences are equal).
+        /// </summary>
+        public static bool IsEqualTo<T>(this IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+                return first == null && second == null;
+            return first.SequenceEqual(second);
+        }
+
+        /// <summary>
         /// The elements of the first sequence, then those of the second.
         /// </summary>
         public static IEnumerable<T> ConcatList<T>(this IEnumerable<T> first, IEnumerable<T> second)

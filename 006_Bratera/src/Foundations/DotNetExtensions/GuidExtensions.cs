@@ -11,5 +11,13 @@ namespace Bratera.Foundations.DotNetExtensions
         {
             return !value.HasValue || value.Value == Guid.Empty;
         }
+
+        /// <summary>
+        /// True for the empty Guid.
+        /// </summary>
+        public static bool IsNullOrEmpty(this Guid value)
+        {
+            return value == Guid.Empty;
+        }
     }
 }

@@ -567,7 +567,7 @@ namespace com.quadeVo.CustomCamera.ImageCropper
             if (Guid.Empty.Equals(currentMultiPageInvoiceId))
             {
                 GpsData gpsData = BaseActivity.GetGpsDataFromLocation(BaseActivity.Location);
-                newInvoice = ViewModel.Current.GetNewInvoice(Attendees: null, IgnoreMissionAttendeeSettings: false, Mission: mission, SaveEmpty: true);
+                newInvoice = ViewModel.Current.GetNewInvoice(false, false, mission);
                 newInvoice.PhotoSource = PhotoSource.Scan;
                 if (newInvoice != null)
                 {
@@ -580,7 +580,7 @@ namespace com.quadeVo.CustomCamera.ImageCropper
                         newInvoice.PhotoSource = PhotoSource.Import;
                     }
 
-                    ViewModel.Current.AddNewInvoiceFromPicture(newInvoice, gpsData, RunOnUiThread, newInvoice.PhotoSource, this, showAlertAfterException: true);
+                    ViewModel.Current.AddNewInvoiceFromPicture(newInvoice, gpsData, RunOnUiThread, newInvoice.PhotoSource, this);
                     // This assignment runs before the first await below, so SaveOutput already
                     // sees the new id when this async void call returns to it.
                     currentMultiPageInvoiceId = newInvoice.Id;

@@ -339,7 +339,7 @@ namespace Bratera.Helpers
             }
         }
 
-        public static List<IView> FindViewWithTagRecursively(IViewGroup root, string tag)
+        public static List<IView> FindViewWithTagRecursively(this IViewGroup root, string tag)
         {
             var views = new List<IView>();
 
@@ -366,7 +366,7 @@ namespace Bratera.Helpers
         /// A tag can be an Int or can be defined as 2 Int separated by ';', the choice below exists to support this variation
         /// Example Tag="[10;8]" or Tag="10"
         /// </summary>
-        public static List<int> GetAllTagsInView(IViewModel model, IViewGroup root, bool useDefaultPosition)
+        public static List<int> GetAllTagsInView(this IViewModel model, IViewGroup root, bool useDefaultPosition)
         {
             var allTags = new List<int>();
 
@@ -410,7 +410,7 @@ namespace Bratera.Helpers
         }
 
         // Get all the custom fields values from custom fields iOS/Android objects
-        public static Dictionary<Guid, string> GetValueFromJavaObject<T>(Dictionary<Guid, IView> javaObjectDic) where T : ABindableWithSyncState
+        public static Dictionary<Guid, string> GetValueFromJavaObject<T>(this Dictionary<Guid, IView> javaObjectDic) where T : ABindableWithSyncState
         {
             Dictionary<Guid, string> customFieldsDictionary = new Dictionary<Guid, string>();
             foreach (KeyValuePair<Guid, IView> javaObject in javaObjectDic)

@@ -288,7 +288,7 @@ namespace Bratera.Helpers
         /// </summary>
         /// <param name="context"></param>
         /// <returns></returns>
-        public static List<CustomField> GetVisibleCustomFields(NewItemContext<IView, IUIContext> context)
+        public static List<CustomField> GetVisibleCustomFields(this NewItemContext<IView, IUIContext> context)
         {
             // Returns null when there are no suitable custom fields, not an empty list.
             return context.SuitableCustomFields?.Where(c => !FindViewWithTagRecursively(context.UIContext.MainLayout, c.Id.ToString()).IsNullOrEmpty()).ToList();

@@ -222,7 +222,7 @@ namespace Bratera.Helpers
         /// Rebuilds every custom field view from scratch. Existing views are removed first, so
         /// calling this twice does not duplicate fields.
         /// </summary>
-        public static void SetCustomFields(IWithCustomFields elementWithCustomFields, NewItemContext<IView, IUIContext> context, MileageMobileHelpers mileage, Action<IWithCustomFields, Dictionary<Guid, CustomFieldValue>, bool> showOrHideRuleNotification, IViewModel model = null)
+        public static void SetCustomFields(this IWithCustomFields elementWithCustomFields, NewItemContext<IView, IUIContext> context, MileageMobileHelpers mileage, Action<IWithCustomFields, Dictionary<Guid, CustomFieldValue>, bool> showOrHideRuleNotification, IViewModel model = null)
         {
             ViewModel.Current?.Device?.AppCenterTrackEvent("SetCustomFields");
 
@@ -357,7 +357,7 @@ namespace Bratera.Helpers
         /// Does nothing when the element has no saved values. The category spinner is refreshed
         /// only after all fields are filled.
         /// </summary>
-        public static void FillCustomFields(IWithCustomFields elementWithCustomFields, NewItemContext<IView, IUIContext> context)
+        public static void FillCustomFields(this IWithCustomFields elementWithCustomFields, NewItemContext<IView, IUIContext> context)
         {
             var customFieldsdic = elementWithCustomFields.GetCustomFields();
             if (!customFieldsdic.IsNullOrEmpty())

@@ -423,7 +423,7 @@ namespace Bratera.Helpers
             }
         }
 
-        public static bool IsMaxSizeExceeded(ulong sizeInBytes, ulong maxSizeInKiloBytes)
+        public static bool IsMaxSizeExceeded(this ulong sizeInBytes, ulong maxSizeInKiloBytes)
         {
             // Integer division truncates, so 2047 bytes counts as 1 KB. A size only exceeds the
             // limit once it is a full kilobyte above it.

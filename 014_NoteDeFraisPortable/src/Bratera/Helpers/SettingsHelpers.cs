@@ -2285,7 +2285,7 @@ namespace Bratera.Helpers
             return HasSetting(companySettings, "HasInvoiceCheck", false);
         }
 
-        public static bool HasGuestsDetection(Dictionary<string, string> companySettings)
+        public static bool HasGuestsDetection(this Dictionary<string, string> companySettings)
         {
             return HasSetting(companySettings, "HasGuestsDetection", true);
         }
@@ -2665,7 +2665,7 @@ namespace Bratera.Helpers
         public static bool HasImportCardSettingActivated(Dictionary<string, string> settings)
             => HasSetting(settings, "HasImportCard", false);
 
-        public static bool HasSocialReason(Dictionary<string, string> settings)
+        public static bool HasSocialReason(this Dictionary<string, string> settings)
             => HasSetting(settings, "HasSocialReason", false);
 
         public static string GetCustomSsoUrl(Dictionary<string, string> settings)

@@ -112,6 +112,9 @@ namespace Bratera.Mobile
         /// </summary>
         Warning,
 
-        Error = 3
+        Error = 3,
+        Mandatory,
+        Editable,
+        NonEditable
     }
 }

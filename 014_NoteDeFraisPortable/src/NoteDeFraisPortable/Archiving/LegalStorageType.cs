@@ -16,6 +16,7 @@ namespace NoteDeFraisPortable.Archiving
         /// <summary>
         /// Value 2.
         /// </summary>
-        Default
+        Default,
+        None = Default
     }
 }

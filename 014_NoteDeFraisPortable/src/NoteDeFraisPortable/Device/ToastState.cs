@@ -22,6 +22,10 @@ namespace NoteDeFraisPortable.Device
         ErrorConnection,
         Failed,
         OK,
-        Warning
+        Warning,
+        ERROR = Error,
+        KO = Error,
+        Alert = Warning,
+        Information = Info
     }
 }

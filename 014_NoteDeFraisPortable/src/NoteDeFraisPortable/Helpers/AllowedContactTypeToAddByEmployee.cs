@@ -27,6 +27,8 @@ namespace NoteDeFraisPortable.Helpers
 		/// Value 3, no contact may be added.
 		/// </summary>
 		[EnumMember]
-		None
+		None,
+		OnlyInternal = Coworker,
+		OnlyExternal = External
 	}
 }

@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using SQLite.Net.Attributes;
 
 namespace NoteDeFraisPortable.Model
 {
@@ -10,5 +11,11 @@ namespace NoteDeFraisPortable.Model
     public abstract class ABindableWithSyncStateAndReadOnly : ABindableWithSyncState, IWithReadOnly
     {
         public abstract bool IsReadOnly { get; }
+
+        /// <summary>
+        /// Some of the element's attached files are still to be sent (set by the forms after a sync).
+        /// </summary>
+        [Ignore]
+        public bool AttachmentsNeedUploading { get; set; }
     }
 }

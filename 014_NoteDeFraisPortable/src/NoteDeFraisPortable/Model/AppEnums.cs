@@ -108,6 +108,7 @@ namespace NoteDeFraisPortable.Model
         Swan = 50,
         BudgetCard = Swan,
         budget = Swan,
+        Budget = Swan,
         BudgetInsight = Swan,
         Virtual = Alvonor,
     }
@@ -698,6 +699,9 @@ namespace NoteDeFraisPortable.Model
         MultiSelectionList = 7,
         [EnumMember]
         MissionOrder = 8,
+        Integer = NumericInput,
+        Monetary = MoneyInput,
+        Text = TextInput,
     }
 
     /// <summary>
@@ -842,7 +846,10 @@ namespace NoteDeFraisPortable.Model
         MultiPageScan = 2,
         [EnumMember]
         Save = 3,
+        [EnumMember]
+        FacturesProRec = 4,
         Normal = SimpleScan,
+        Default = SimpleScan,
         None = SimpleScan,
         MultiReceipt = MultipleScan,
         MultiPage = MultiPageScan,

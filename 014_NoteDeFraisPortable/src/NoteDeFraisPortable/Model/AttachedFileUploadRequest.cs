@@ -41,6 +41,14 @@ namespace NoteDeFraisPortable.Model
 		[DataMember(IsRequired = false)] public PhotoSource PhotoSource { get; set; }
 		[DataMember(IsRequired = false)] public string FileName { get; set; }
 		[DataMember(IsRequired = false)] public bool IsEncrypted { get; set; } = false;
+		/// <summary>
+		/// The element the file is attached to.
+		/// </summary>
+		public Guid ItemId => InvoiceId;
+		/// <summary>
+		/// Changed on the device and not sent yet.
+		/// </summary>
+		public bool WasModified => !IsImageUploadedSuccessfully;
 	}
 
 	[DataContract(Namespace = Constants.WebServiceNamespace)]

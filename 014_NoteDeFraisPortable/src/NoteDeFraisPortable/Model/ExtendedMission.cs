@@ -37,7 +37,7 @@ namespace NoteDeFraisPortable.Model
             IsAllowedToUse = true;
         }
 
-        internal ExtendedMission(ExtendedMission mission)
+        public ExtendedMission(ExtendedMission mission)
         {
             this.MemberwiseUpdateUsing(mission);
         }

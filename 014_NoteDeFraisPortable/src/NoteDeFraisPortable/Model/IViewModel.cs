@@ -55,6 +55,12 @@ namespace NoteDeFraisPortable.Model
         /// adds nothing.
         /// </summary>
         Dictionary<Guid, HashSet<AttachedFileUploadRequest>> AttachedFilesUploadQueue { get; set; }
+        /// <summary>
+        /// The attached files still waiting in the upload queue.
+        /// </summary>
+        IEnumerable<AttachedFileUploadRequest> Attachments { get; }
+        void SetCustomFieldContentAfterValueChanged(IWithCustomFields elementWithCustomFields, Dictionary<Guid, CustomFieldValue> customFieldValues, bool shouldSetValue);
+        void SetCustomFieldContentAfterProjectChanged(IWithCustomFields elementWithCustomFields, Dictionary<Guid, CustomFieldValue> customFieldValues, bool shouldSetValue);
         List<ExtendedVirtualCard> Budgets { get; }
         List<Category> Categories { get; }
         Guid? CompanyDefaultMileageConfigIkRatesId { get; }
@@ -1025,6 +1031,16 @@ namespace NoteDeFraisPortable.Model
             DateTime? fakeNowFromUT = null,
             bool exceptionAsked = false,
             bool paymentOcrContext = false);
+        Task<ValidationResult> TryAddOrUpdateInvoice(Action<Action> dispatch, object activityForToast, Invoice invoice, string value, string valueToReimburseStr,
+            string convertedValueStr, string invoiceValueInLocalCurrency, bool isValueToReimburseVisible, Category category, decimal? reimbursementRate,
+            Currency currency, Country merchantCountry, Mission mission, PaymentInstrument paymentInstrument, Project project, int? attachedFilesCount,
+            DateTime? dateInvoice, string name, string description, string merchantName, string merchantCity, string merchantZipCode,
+            string merchantVatNumber, string merchantAddress, string unitsStr, List<Guest> contacts, Dictionary<Guid, string> customFieldsValuesTosaveDic,
+            List<CustomFieldValue> selectedCustomFieldValues, Tuple<bool?, Guid?> customFieldValueProjectId, PhotoSource? photoSource,
+            PerDiemExpenses perDiemExpenses, List<Transaction> transactionsToAssign, bool toReimburse, bool isBillableChecked, bool? isBillableSelection,
+            bool isCredit, bool addedNewPhoto, bool deletedPhoto, string addedPhotoFileType, VAT vat, bool shouldUpdate, bool shouldCheckDuplicatedInvoices,
+            bool ignoreVATValidation, bool ignoreCIFNIFValidation, bool addInvoiceByOcr, bool exceptionAsked, bool valueToReimburseFieldEnabled,
+            RulesResult rulesResult, object autoFillMerchantFieldsBasedOnVat, bool paymentOcrContext);
         Task<ValidationResult> TryAddOrUpdateMission(Action<Action> dispatch, Mission mission, string name, string description, string budget, bool shouldUpdate, object activityForToast = null);
         /// <summary>
         /// Validation result and the out value are set together. invoiceConvertedValue is nullable,

@@ -112,6 +112,61 @@ namespace NoteDeFraisPortable.Model
         /// Highest value; new fields should take 45 onward so existing numbers do not move.
         /// </summary>
         [EnumMember]
-        SeeTranslationFormMobile = 44
+        SeeTranslationFormMobile = 44,
+        [EnumMember]
+        Photo = 45,
+        [EnumMember]
+        MerchantName = 46,
+        [EnumMember]
+        MerchantAddress = 47,
+        [EnumMember]
+        MerchantCity = 48,
+        [EnumMember]
+        MerchantZipCode = 49,
+        [EnumMember]
+        MerchantVatNumber = 50,
+        [EnumMember]
+        ValueToReimburse = 51,
+        [EnumMember]
+        ForInformationOnly = 52,
+        [EnumMember]
+        TaxRate = 53,
+        [EnumMember]
+        ConversionRate = 54,
+        [EnumMember]
+        ConvertedValue = 55,
+        [EnumMember]
+        AuxilliaryMileage = 56,
+        [EnumMember]
+        NbCoworkers = 57,
+        [EnumMember]
+        Coworker = 58,
+        [EnumMember]
+        Tags = 59,
+        [EnumMember]
+        AttachedFilesReferences = 60,
+        [EnumMember]
+        AttachedFiles = 61,
+        [EnumMember]
+        Occurence = 62,
+        [EnumMember]
+        DistancePerOccurence = 63,
+        PaymentInstrument = InvoicePaymentInstrument,
+        Category = InvoiceCategory,
+        Country = InvoiceMerchantCountry,
+        IsCredit = InvoiceCreditFormMobile,
+        Value = InvoiceValue,
+        Note = InvoiceDescription,
+        HasMileageHomeDistance = MileageWorkHomeDistanceFormMobile,
+        VehicleUsed = InvoiceVehicle,
+        Project = MileageProject,
+        Title = MileageTitle,
+        AssociatedMission = MileageMission,
+        Description = MileageDescription,
+        ElectricVehicle = IsElectricVehicle,
+        TraveledDistanceLastYear = DistanceTraveledLastYear,
+        TraveledDistanceCurrentYear = DistanceTraveled,
+        CarType = VehilceType,
+        VehicleName = VehicleTitle,
     }
 }

@@ -47,6 +47,8 @@ namespace NoteDeFraisPortable.Model
         FlutterIosApp = 21,
         [EnumMember]
         InvalidSource = 22,
+        [EnumMember]
+        SynchroFromAdvance = 23,
     }
 
     /// <summary>

@@ -96,7 +96,7 @@ namespace NoteDeFraisPortable.Model
 			return GetGuestsFromCoworkersList(orderByName, doUpdateNames, (coworkersStr).FromSerializedString<List<Guest>>());
         }
 
-		public static bool IsInvoiceInPaymentOcr(Guid invoiceId, out PaymentOcrReceiptState paymentOcrReceiptState)
+		public static bool IsInvoiceInPaymentOcr(this Guid invoiceId, out PaymentOcrReceiptState paymentOcrReceiptState)
 		{
 			return ViewModel.InvoicesInPaymentOcr.TryGetValue(invoiceId, out paymentOcrReceiptState);
 		}
@@ -142,7 +142,7 @@ namespace NoteDeFraisPortable.Model
 			return orderByName ? coworkers.OrderBy(c => c.FullName).ToList() : coworkers;
 		}
 
-		public static string GetContactFullName(Contact contact)
+		public static string GetContactFullName(this Contact contact)
 		{
 			if (contact != null)
 			{

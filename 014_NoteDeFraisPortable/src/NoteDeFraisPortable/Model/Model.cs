@@ -813,6 +813,7 @@ namespace NoteDeFraisPortable.Model
         AppRequired,
         CanNotUseAppBecauseThisUserPasswordIsExpiredShouldBeChanged = PasswordExpired,
         CanNotUseAppBecauseThisUserPasswordIsTemporaryShouldBeChanged = IsTemporaryLogin,
+        CanNotUseAppBecauseThisUserIsNotOnTrialPeriodAndTheLicencePricingIsStillPairingOrNotYetAvailableButCompanyOwnFeesStayValid = NotPaid,
     }
 
     public enum RulesResultState

@@ -171,7 +171,7 @@ namespace NoteDeFraisPortable.Model
 
         [Column(nameof(AllowExceptions))]
         [DataMember(IsRequired = false)]
-        public bool AllowExceptions { get; set; }
+        public bool? AllowExceptions { get; set; }
 
         [Column(nameof(Departure))]
         [DataMember(IsRequired = false, EmitDefaultValue = false)]

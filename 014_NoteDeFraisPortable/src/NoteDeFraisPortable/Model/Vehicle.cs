@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
 using Bratera.Helpers;
 using Bratera.Service.Common;
@@ -11,7 +12,7 @@ namespace NoteDeFraisPortable.Model
     /// A vehicle used for mileage expenses: its kind, fiscal power, distances driven and workflow state.
     /// </summary>
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
-    public class Vehicle : ABindableWithSyncState, IWithId, IPersistentObject, IWithCompanyId, IWithCustomFieldsBase, IWithName
+    public class Vehicle : ABindableWithSyncStateAndReadOnly, IWithId, IPersistentObject, IWithCompanyId, IWithCustomFields, IWithName
     {
         [Column(nameof(Company_Id))]
         [DataMember]
@@ -93,9 +94,30 @@ namespace NoteDeFraisPortable.Model
         [DataMember(IsRequired = false, EmitDefaultValue = false)]
         public string CustomFieldsStr { get; set; }
 
+        /// <summary>
+        /// A plain vehicle is editable; an ExtendedVehicle answers with its own IsReadOnly.
+        /// </summary>
         [Ignore]
-        [DataMember(IsRequired = false)]
-        public bool IsReadOnly { get; set; }
+        public override bool IsReadOnly => GetIsReadOnly();
+
+        protected virtual bool GetIsReadOnly() => false;
+
+        /// <summary>
+        /// A vehicle belongs to no project.
+        /// </summary>
+        public Guid? GetProjectId() => null;
+
+        /// <summary>
+        /// A lone choice is picked for the user, unless the vehicle can no longer be edited.
+        /// </summary>
+        public bool CanAutoSetPickerValue(bool isNewItem, IEnumerable<IWithId> items)
+        {
+            return (isNewItem || !IsReadOnly) && items != null && items.Count() == 1;
+        }
+
+        public DateTime? GetStartDate() => DateCreation;
+
+        public DateTime? GetEndDate() => null;
 
         public bool IsProfessionalVehicle() => InternalVehicleType == InternalVehicleType.Professional;
 

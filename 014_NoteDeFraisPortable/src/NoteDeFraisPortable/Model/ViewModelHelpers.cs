@@ -10,7 +10,7 @@ namespace NoteDeFraisPortable.Model
     /// <summary>
     /// Helpers the screens and the ViewModel share to show and read the ViewModel's values.
     /// </summary>
-    public static class ViewModelHelpers
+    public static partial class ViewModelHelpers
     {
         /// <summary>
         /// The amount with the decimals of the currency, in the user's culture.
@@ -56,7 +56,7 @@ namespace NoteDeFraisPortable.Model
         /// <summary>
         /// The date written in the user's culture, or null when the text is no date.
         /// </summary>
-        public static DateTime? TryFromLocalizedShortDateString(string value)
+        public static DateTime? TryFromLocalizedShortDateString(this string value)
         {
             return value.TryFromLocalizedShortDateString(ViewModel.Current?.User?.GetCulture());
         }
@@ -72,7 +72,7 @@ namespace NoteDeFraisPortable.Model
         /// <summary>
         /// A mission submitted and waiting for its current validator.
         /// </summary>
-        public static bool IsInValidation(ExtendedMission mission)
+        public static bool IsInValidation(this ExtendedMission mission)
         {
             return mission != null && MissionsHelpers.IsInValidationState(mission.State, mission.CurrentValidator_Id);
         }

@@ -18,6 +18,12 @@ namespace NoteDeFraisPortable.Mobile.Utils
         [System.Runtime.Serialization.EnumMember]
         InternalContactForm = 5,
         [System.Runtime.Serialization.EnumMember]
-        ExternalContactForm = 6
+        ExternalContactForm = 6,
+        [System.Runtime.Serialization.EnumMember]
+        MileageExpense = 7,
+        Standard = 0,
+        NewItem = 8,
+        EmployeeContact = InternalContactForm,
+        CompanyContact = ExternalContactForm
     }
 }

@@ -1,5 +1,8 @@
 using System;
 using System.Threading.Tasks;
+using Bratera.Service.Client;
+using Bratera.Service.Common;
+using Microsoft.IdentityModel.Clients.ActiveDirectory;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
 
@@ -46,6 +49,25 @@ namespace NoteDeFraisPortable.Mobile.ViewModels
             {
                 model.Device?.AppCenterReportException(ex);
             }
+        }
+
+        /// <summary>
+        /// Logs in with the token of a directory sign-in (null when there was none): the mail sent is the signed-in
+        /// account's for Areas clients, whose sign-in isn't bound to the login mail, else the login mail. A login the
+        /// app can use opens the main screen; the server's answer is returned for the login page to show a failure.
+        /// </summary>
+        public async Task<LoginResult> TryProcessAuthResult(AuthenticationResult authResult, bool isAreasClient, string loginMail)
+        {
+            if (authResult == null)
+                return null;
+
+            var mail = isAreasClient ? authResult.UserInfo?.DisplayableId ?? loginMail : loginMail;
+            var loginResult = await model.Service.LoginWithAADJwtToken(new JwtLoginRequest(authResult.AccessToken, mail));
+            var tryLoginResult = await model.ProcessLoginResult(loginResult);
+            if (tryLoginResult.CanUseApp)
+                ViewModel.NavigationService?.NavigateTo(ScreenId.Main);
+
+            return loginResult;
         }
     }
 }

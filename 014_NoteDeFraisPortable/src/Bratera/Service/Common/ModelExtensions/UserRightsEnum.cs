@@ -72,8 +72,13 @@ namespace Bratera.Service.Common.ModelExtensions
 		/// </summary>
 		[EnumMember]
 		VehicleAsManager = 512,
+		[EnumMember]
+		Invoice = 1024,
+		[EnumMember]
+		Mission = 2048,
 		ManageMissions = Manager,
 		ManageVirtualCards = VirtualCardAsManager,
 		ValidateMissionOrder = MissionOrderAsManager,
+		UserRightVirtualCard = VirtualCardAsManager,
 	}
 }

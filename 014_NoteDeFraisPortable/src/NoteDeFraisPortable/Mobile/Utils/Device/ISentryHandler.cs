@@ -13,7 +13,9 @@ namespace NoteDeFraisPortable.Mobile.Utils.Device
         /// Default uses the built-in toast style; Custom uses a styled one.
         /// </summary>
         Default,
-        Custom
+        Custom,
+        Regular = Custom,
+        Error = Custom
     }
 
     /// <summary>

@@ -330,7 +330,9 @@ namespace com.quadeVo
             InitAppCenter(device);
             ViewModel.VersionName = ApplicationContext.PackageManager.GetPackageInfo(ApplicationContext.PackageName, 0).VersionName;
 
-            var brateraClient = BrateraClient.GetWithDefaultUrl($"Android-App-Mobile/{ViewModel.VersionName} (Android; {Android.OS.Build.VERSION.Release})");
+            // A company environment of its own, kept in the device's settings, gives the service address.
+            var customEnvironment = NoteDeFraisPortable.Helpers.SerializationHelpers.FromSerializedString<Bratera.Service.Common.Model.Environment.CompanyOrPartnerEnvironment>(device.GetSetting(XamlForms.ApplicationSettings.CustomEnvironmentSettings));
+            var brateraClient = new BrateraClient(BrateraClient.GetApiDefaultUrl(customEnvironment?.ServiceBaseUrl), null, $"Android-App-Mobile/{ViewModel.VersionName} (Android; {Android.OS.Build.VERSION.Release})");
             device.ApplicationContext = this.ApplicationContext;
             var storage = new NoteDeFraisPortable.Storage.PCLStorage();
             var localDataBase = new LocalDataBase(storage);

@@ -57,6 +57,8 @@ namespace Android.App
         /// <summary>Makes the application of the given type, as Android does at process start, and calls its OnCreate.</summary>
         public static Application CreateApplication(Type applicationType)
         {
+            // The device's runtime has the legacy code pages (ISO-8859-x ...) built in; .NET has them as a provider.
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             var application = (Application)New(applicationType);
             Application = application;
             Application.Context = application;

@@ -21,8 +21,6 @@ namespace AndroidX.RecyclerView.Widget
         {
         }
 
-        readonly System.Collections.Generic.List<IOnChildAttachStateChangeListener> childAttachListeners = new System.Collections.Generic.List<IOnChildAttachStateChangeListener>();
-        Adapter adapter;
         LayoutManager layoutManager;
         readonly ItemAnimator itemAnimator = new SimpleItemAnimator();
 
@@ -32,12 +30,6 @@ namespace AndroidX.RecyclerView.Widget
 
         public void SetAdapter(Adapter adapter)
         {
-            this.adapter = adapter;
-        }
-
-        public Adapter GetAdapter()
-        {
-            return adapter;
         }
 
         public void SetLayoutManager(LayoutManager layout)
@@ -57,7 +49,6 @@ namespace AndroidX.RecyclerView.Widget
 
         public void AddOnChildAttachStateChangeListener(IOnChildAttachStateChangeListener listener)
         {
-            childAttachListeners.Add(listener);
         }
 
         public abstract partial class Adapter : Java.Lang.Object
@@ -69,10 +60,6 @@ namespace AndroidX.RecyclerView.Widget
             public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
 
             public void NotifyDataSetChanged()
-            {
-            }
-
-            public void NotifyItemChanged(int position)
             {
             }
         }
@@ -89,10 +76,7 @@ namespace AndroidX.RecyclerView.Widget
         {
             protected ViewHolder(View itemView)
             {
-                ItemView = itemView;
             }
-
-            public View ItemView { get; private set; }
         }
 
         public abstract partial class LayoutManager : Java.Lang.Object

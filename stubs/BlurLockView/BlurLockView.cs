@@ -8,9 +8,6 @@ namespace Com.Nightonke.Blurlockview
 {
     public partial class BlurLockView : FrameLayout
     {
-        string correctPassword = "";
-        int passwordLength = 4;
-        IOnPasswordInputListener passwordInputListener;
         IOnLeftButtonClickListener leftButtonClickListener;
 
         public BlurLockView(Context context)
@@ -38,11 +35,8 @@ namespace Com.Nightonke.Blurlockview
 
         public int IncorrectInputTimes { get; set; }
 
-        public string Title { get; private set; }
-
         public void SetTitle(string title)
         {
-            Title = title;
         }
 
         public void SetType(Password type, bool showAnimation)
@@ -51,12 +45,10 @@ namespace Com.Nightonke.Blurlockview
 
         public void SetCorrectPassword(string correctPassword)
         {
-            this.correctPassword = correctPassword ?? "";
         }
 
         public void SetPasswordLength(int passwordLength)
         {
-            this.passwordLength = passwordLength;
         }
 
         public void SetLeftButton(string text)
@@ -76,7 +68,6 @@ namespace Com.Nightonke.Blurlockview
 
         public void SetOnPasswordInputListener(IOnPasswordInputListener listener)
         {
-            passwordInputListener = listener;
         }
 
         public partial interface IOnPasswordInputListener

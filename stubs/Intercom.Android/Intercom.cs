@@ -1,6 +1,6 @@
 // Stand-in for the app's C# binding of the Intercom Android SDK (not served off an Android SDK): the
 // messenger client, user registration and push client the app calls. This host reaches no Intercom:
-// the client keeps who is registered, and no push is Intercom's.
+// registering a user does nothing, and no push is Intercom's.
 using System.Collections.Generic;
 
 namespace Binding.Intercom.Android
@@ -19,16 +19,12 @@ namespace Binding.Intercom.Android
             return client;
         }
 
-        public Identity.Registration RegisteredUser { get; private set; }
-
         public void RegisterIdentifiedUser(Identity.Registration registration)
         {
-            RegisteredUser = registration;
         }
 
         public void Logout()
         {
-            RegisteredUser = null;
         }
 
         public void DisplayMessenger()

@@ -1,4 +1,4 @@
-// Stand-in for Plugin.Clipboard (not served here): no system clipboard, so the text is kept in memory.
+// Stand-in for Plugin.Clipboard (not served here): no system clipboard, so the text goes nowhere.
 namespace Plugin.Clipboard
 {
     public interface IClipboard
@@ -8,15 +8,12 @@ namespace Plugin.Clipboard
 
     public static class CrossClipboard
     {
-        public static IClipboard Current { get; } = new InMemoryClipboard();
+        public static IClipboard Current { get; } = new NoClipboard();
 
-        private sealed class InMemoryClipboard : IClipboard
+        private sealed class NoClipboard : IClipboard
         {
-            private string text;
-
             public void SetText(string text)
             {
-                this.text = text;
             }
         }
     }

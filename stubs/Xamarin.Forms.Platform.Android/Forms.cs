@@ -129,11 +129,7 @@ namespace Xamarin.Forms.Platform.Android
 
         public string GetMD5Hash(string input)
         {
-            var bytes = MD5.HashData(Encoding.UTF8.GetBytes(input));
-            var hash = new StringBuilder(bytes.Length * 2);
-            foreach (var b in bytes)
-                hash.Append(b.ToString("x2"));
-            return hash.ToString();
+            return Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(input)));
         }
 
         // The sizes Xamarin.Forms gives on Android, in scaled pixels.

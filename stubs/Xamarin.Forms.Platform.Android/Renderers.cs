@@ -55,21 +55,11 @@ namespace Xamarin.Forms.Platform.Android
         {
         }
 
-        public TElement Element { get; private set; }
+        /// <summary>Null: no Forms page is rendered on this host, so no renderer is given an element.</summary>
+        public TElement Element { get; }
 
         /// <summary>Whether the renderer makes the renderers of the element's children; nothing does here.</summary>
         protected bool AutoPackage { get; set; } = true;
-
-        public void SetElement(TElement element)
-        {
-            var oldElement = Element;
-            if (oldElement != null)
-                oldElement.PropertyChanged -= OnElementPropertyChanged;
-            Element = element;
-            if (element != null)
-                element.PropertyChanged += OnElementPropertyChanged;
-            OnElementChanged(new ElementChangedEventArgs<TElement>(oldElement, element));
-        }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e)
         {

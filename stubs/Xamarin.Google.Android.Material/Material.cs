@@ -112,11 +112,9 @@ namespace Google.Android.Material.BottomSheet
 
 namespace Google.Android.Material.Navigation
 {
-    /// <summary>The drawer's menu (from the app's menu resource when the host has it) and header views.</summary>
+    /// <summary>The drawer's menu, empty as no menu resource is inflated on this host, and no header view.</summary>
     public partial class NavigationView : FrameLayout
     {
-        readonly List<View> headerViews = new List<View>();
-
         public IMenu Menu { get; } = new MenuStandIn();
 
         public ColorStateList ItemIconTintList { get; set; }
@@ -125,7 +123,7 @@ namespace Google.Android.Material.Navigation
 
         public View GetHeaderView(int index)
         {
-            return index >= 0 && index < headerViews.Count ? headerViews[index] : null;
+            return null;
         }
 
         public partial class NavigationItemSelectedEventArgs : EventArgs

@@ -14,8 +14,6 @@ namespace Android.App
     {
         Window window;
         ActionBar actionBar;
-        Result resultCode = Result.Canceled;
-        Intent resultData;
 
         public Activity()
         {
@@ -122,15 +120,9 @@ namespace Android.App
             OnActivityResult(requestCode, result, data);
         }
 
-        internal Result ResultCode
-        {
-            get { return resultCode; }
-        }
+        internal Result ResultCode { get; private set; } = Result.Canceled;
 
-        internal Intent ResultData
-        {
-            get { return resultData; }
-        }
+        internal Intent ResultData { get; private set; }
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
@@ -260,13 +252,13 @@ namespace Android.App
 
         public void SetResult(Result resultCode)
         {
-            this.resultCode = resultCode;
+            ResultCode = resultCode;
         }
 
         public void SetResult(Result resultCode, Intent data)
         {
-            this.resultCode = resultCode;
-            resultData = data;
+            ResultCode = resultCode;
+            ResultData = data;
         }
 
         public virtual void Finish()
@@ -281,19 +273,9 @@ namespace Android.App
         {
         }
 
-        public virtual void FinishAffinity()
-        {
-            Finish();
-        }
-
         public void RequestPermissions(string[] permissions, int requestCode)
         {
             ActivityHost.RequestPermissions(this, permissions, requestCode);
-        }
-
-        public bool ShouldShowRequestPermissionRationale(string permission)
-        {
-            return false;
         }
 
         internal void DeliverPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)

@@ -2,8 +2,8 @@
 // a running app. It makes the application named in the manifest and calls its OnCreate, starts a
 // screen for an intent and drives its lifecycle (OnCreate -> OnStart -> OnResume), records every
 // StartActivity so a driver can follow it to the next screen, finishes screens (OnPause -> OnStop ->
-// OnDestroy, then the caller's OnActivityResult), answers permission requests (granted unless told
-// otherwise), hands out the system services, and delivers broadcasts to registered receivers.
+// OnDestroy, then the caller's OnActivityResult), answers permission requests (granted), hands out
+// the system services, and delivers broadcasts to registered receivers.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,7 +22,6 @@ namespace Android.App
         static readonly List<Activity> activities = new List<Activity>();
         static readonly Queue<StartRequest> started = new Queue<StartRequest>();
         static readonly List<KeyValuePair<BroadcastReceiver, IntentFilter>> receivers = new List<KeyValuePair<BroadcastReceiver, IntentFilter>>();
-        static readonly HashSet<string> deniedPermissions = new HashSet<string>();
         static readonly Dictionary<string, object> services = new Dictionary<string, object>();
 
         sealed class StartRequest
@@ -159,16 +158,9 @@ namespace Android.App
                 activity.Caller.PerformActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
         }
 
-        /// <summary>Permissions the next requests are refused; all others are granted.</summary>
-        public static ICollection<string> DeniedPermissions
-        {
-            get { return deniedPermissions; }
-        }
-
         internal static Permission CheckPermission(string permission)
         {
-            lock (sync)
-                return deniedPermissions.Contains(permission) ? Permission.Denied : Permission.Granted;
+            return Permission.Granted;
         }
 
         internal static void RequestPermissions(Activity activity, string[] permissions, int requestCode)

@@ -36,8 +36,6 @@ namespace Android.App
         public Android.Content.PM.LaunchMode LaunchMode { get; set; }
 
         public Android.Content.PM.ConfigChanges ConfigurationChanges { get; set; }
-
-        public Android.Views.SoftInput WindowSoftInputMode { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -145,11 +143,10 @@ namespace Android.App
 
 namespace Android.App
 {
-    /// <summary>Keeps the notifications the app posts and its channels; nothing is shown on this host.</summary>
+    /// <summary>Keeps the app's notification channels; nothing is shown on this host.</summary>
     public partial class NotificationManager : Java.Lang.Object
     {
         readonly Dictionary<string, NotificationChannel> channels = new Dictionary<string, NotificationChannel>();
-        readonly Dictionary<int, Notification> posted = new Dictionary<int, Notification>();
 
         public IList<NotificationChannel> NotificationChannels
         {
@@ -169,14 +166,10 @@ namespace Android.App
 
         public void Notify(int id, Notification notification)
         {
-            lock (posted)
-                posted[id] = notification;
         }
 
         public void Cancel(int id)
         {
-            lock (posted)
-                posted.Remove(id);
         }
     }
 
@@ -227,43 +220,29 @@ namespace Android.App
     {
         public NotificationFlags Flags { get; set; }
 
-        public string Title { get; private set; }
-
-        public string Text { get; private set; }
-
-        public PendingIntent ContentIntent { get; private set; }
-
-        public IList<Action> Actions { get; } = new List<Action>();
-
         public partial class Builder : Java.Lang.Object
         {
-            readonly Notification notification = new Notification();
-
             public Builder(Android.Content.Context context)
             {
             }
 
             public Builder SetContentTitle(string title)
             {
-                notification.Title = title;
                 return this;
             }
 
             public Builder SetContentText(string text)
             {
-                notification.Text = text;
                 return this;
             }
 
             public Builder SetContentIntent(PendingIntent intent)
             {
-                notification.ContentIntent = intent;
                 return this;
             }
 
             public Builder AddAction(Action action)
             {
-                notification.Actions.Add(action);
                 return this;
             }
 
@@ -289,7 +268,7 @@ namespace Android.App
 
             public Notification Build()
             {
-                return notification;
+                return new Notification();
             }
         }
 
@@ -297,13 +276,7 @@ namespace Android.App
         {
             public Action(int icon, string title, PendingIntent intent)
             {
-                Title = title;
-                Intent = intent;
             }
-
-            public string Title { get; private set; }
-
-            public PendingIntent Intent { get; private set; }
         }
 
         public partial class BigTextStyle : Java.Lang.Object
@@ -315,36 +288,21 @@ namespace Android.App
         }
     }
 
-    /// <summary>An intent kept for later: sending it starts the activity or broadcasts it, as the system would.</summary>
+    /// <summary>An intent kept for the system to send later; nothing sends it on this host.</summary>
     public partial class PendingIntent : Java.Lang.Object
     {
-        readonly Android.Content.Context context;
-        readonly Android.Content.Intent intent;
-        readonly bool broadcast;
-
-        PendingIntent(Android.Content.Context context, Android.Content.Intent intent, bool broadcast)
+        PendingIntent()
         {
-            this.context = context;
-            this.intent = intent;
-            this.broadcast = broadcast;
         }
 
         public static PendingIntent GetActivity(Android.Content.Context context, int requestCode, Android.Content.Intent intent, PendingIntentFlags flags)
         {
-            return new PendingIntent(context, intent, false);
+            return new PendingIntent();
         }
 
         public static PendingIntent GetBroadcast(Android.Content.Context context, int requestCode, Android.Content.Intent intent, PendingIntentFlags flags)
         {
-            return new PendingIntent(context, intent, true);
-        }
-
-        public void Send()
-        {
-            if (broadcast)
-                context.SendBroadcast(intent);
-            else
-                context.StartActivity(intent);
+            return new PendingIntent();
         }
     }
 

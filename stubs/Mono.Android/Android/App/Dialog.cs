@@ -1,8 +1,7 @@
 // Stand-in for Mono.Android (not on this host): Android.App dialogs. Nothing is drawn: a dialog
-// keeps its content and buttons, Show/Dismiss only change whether it counts as showing, and a
-// button fires only when code clicks it.
+// keeps its content, Show/Dismiss only change whether it counts as showing, and no button is ever
+// clicked.
 using System;
-using System.Collections.Generic;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
@@ -33,10 +32,6 @@ namespace Android.App
         }
 
         public event EventHandler DismissEvent;
-
-        public event EventHandler CancelEvent;
-
-        public event EventHandler ShowEvent;
 
         public virtual void SetContentView(int layoutResID)
         {
@@ -88,7 +83,6 @@ namespace Android.App
         public virtual void Show()
         {
             IsShowing = true;
-            ShowEvent?.Invoke(this, EventArgs.Empty);
         }
 
         public virtual void Hide()
@@ -106,15 +100,12 @@ namespace Android.App
 
         public virtual void Cancel()
         {
-            CancelEvent?.Invoke(this, EventArgs.Empty);
             Dismiss();
         }
     }
 
     public partial class AlertDialog : Dialog
     {
-        readonly Dictionary<DialogButtonType, KeyValuePair<string, EventHandler<DialogClickEventArgs>>> buttons = new Dictionary<DialogButtonType, KeyValuePair<string, EventHandler<DialogClickEventArgs>>>();
-
         protected AlertDialog(Context context)
             : base(context)
         {
@@ -132,64 +123,34 @@ namespace Android.App
             Message = message;
         }
 
-        public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler)
-        {
-            buttons[(DialogButtonType)whichButton] = new KeyValuePair<string, EventHandler<DialogClickEventArgs>>(text, handler);
-        }
-
         public void SetButton(string text, EventHandler<DialogClickEventArgs> handler)
         {
-            SetButton((int)DialogButtonType.Positive, text, handler);
         }
 
         public void SetButton2(string text, EventHandler<DialogClickEventArgs> handler)
         {
-            SetButton((int)DialogButtonType.Negative, text, handler);
-        }
-
-        public Button GetButton(int whichButton)
-        {
-            if (!buttons.TryGetValue((DialogButtonType)whichButton, out var button))
-                return null;
-            var view = new Button(Context);
-            view.Click += (sender, e) =>
-            {
-                button.Value?.Invoke(this, new DialogClickEventArgs(whichButton));
-                Dismiss();
-            };
-            return view;
         }
 
         public partial class Builder : Java.Lang.Object
         {
-            readonly Context context;
-            readonly int themeResId;
-            string title;
             string message;
             View view;
-            bool cancelable = true;
             IDialogInterfaceOnDismissListener dismissListener;
-            readonly List<KeyValuePair<DialogButtonType, KeyValuePair<string, EventHandler<DialogClickEventArgs>>>> buttons = new List<KeyValuePair<DialogButtonType, KeyValuePair<string, EventHandler<DialogClickEventArgs>>>>();
 
             public Builder(Context context)
             {
-                this.context = context;
+                Context = context;
             }
 
             public Builder(Context context, int themeResId)
+                : this(context)
             {
-                this.context = context;
-                this.themeResId = themeResId;
             }
 
-            public Context Context
-            {
-                get { return context; }
-            }
+            public Context Context { get; }
 
             public Builder SetTitle(string title)
             {
-                this.title = title;
                 return this;
             }
 
@@ -213,43 +174,32 @@ namespace Android.App
 
             public Builder SetCancelable(bool cancelable)
             {
-                this.cancelable = cancelable;
-                return this;
-            }
-
-            Builder Button(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                buttons.Add(new KeyValuePair<DialogButtonType, KeyValuePair<string, EventHandler<DialogClickEventArgs>>>(which, new KeyValuePair<string, EventHandler<DialogClickEventArgs>>(text, handler)));
                 return this;
             }
 
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
-                return Button(DialogButtonType.Positive, text, handler);
+                return this;
             }
 
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
-                return Button(DialogButtonType.Negative, text, handler);
+                return this;
             }
 
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
-                return Button(DialogButtonType.Neutral, text, handler);
+                return this;
             }
 
             public AlertDialog Create()
             {
-                var dialog = new AlertDialog(context, themeResId);
-                dialog.SetTitle(title);
+                var dialog = new AlertDialog(Context);
                 dialog.SetMessage(message);
-                dialog.SetCancelable(cancelable);
                 if (dismissListener != null)
                     dialog.SetOnDismissListener(dismissListener);
                 if (view != null)
                     dialog.SetContentView(view);
-                foreach (var button in buttons)
-                    dialog.SetButton((int)button.Key, button.Value.Key, button.Value.Value);
                 return dialog;
             }
 
@@ -275,20 +225,18 @@ namespace Android.App
         }
     }
 
+    /// <summary>Shows the date given; no date is ever picked on this host.</summary>
     public partial class DatePickerDialog : AlertDialog
     {
-        readonly EventHandler<DateSetEventArgs> callBack;
-
         public DatePickerDialog(Context context, EventHandler<DateSetEventArgs> callBack, int year, int monthOfYear, int dayOfMonth)
             : base(context)
         {
-            this.callBack = callBack;
             DatePicker = new DatePicker(context);
             DatePicker.UpdateDate(year, monthOfYear, dayOfMonth);
         }
 
         public DatePickerDialog(Context context, IOnDateSetListener listener, int year, int monthOfYear, int dayOfMonth)
-            : this(context, (sender, e) => listener?.OnDateSet(e.View, e.Year, e.MonthOfYear, e.DayOfMonth), year, monthOfYear, dayOfMonth)
+            : this(context, (EventHandler<DateSetEventArgs>)null, year, monthOfYear, dayOfMonth)
         {
         }
 
@@ -361,18 +309,6 @@ namespace Android.Content
     public partial interface IDialogInterfaceOnDismissListener
     {
         void OnDismiss(IDialogInterface dialog);
-    }
-
-    public partial interface IDialogInterfaceOnClickListener
-    {
-        void OnClick(IDialogInterface dialog, int which);
-    }
-
-    public enum DialogButtonType
-    {
-        Negative = -2,
-        Neutral = -3,
-        Positive = -1,
     }
 
     public partial class DialogClickEventArgs : EventArgs

@@ -18,7 +18,6 @@ namespace Android.Content
         public const string NotificationService = "notification";
         public const string StorageService = "storage";
         public const string VibratorService = "vibrator";
-        public const string WindowService = "window";
 
         protected Context()
         {
@@ -106,11 +105,6 @@ namespace Android.Content
             Android.App.ActivityHost.Start(intent, null, -1);
         }
 
-        public virtual ComponentName StartService(Intent service)
-        {
-            return null;
-        }
-
         public virtual void SendBroadcast(Intent intent)
         {
             Android.App.ActivityHost.Broadcast(this, intent);
@@ -150,11 +144,6 @@ namespace Android.Content
         }
 
         public Context BaseContext { get; private set; }
-
-        protected virtual void AttachBaseContext(Context @base)
-        {
-            BaseContext = @base;
-        }
     }
 
     public enum FileCreationMode
@@ -164,11 +153,8 @@ namespace Android.Content
 
     public partial class ComponentName : Java.Lang.Object
     {
-        internal ComponentName(Type type)
+        internal ComponentName()
         {
-            ClassName = type.FullName;
         }
-
-        public string ClassName { get; private set; }
     }
 }

@@ -16,7 +16,6 @@ namespace Android.Content
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
-        public const string CategoryOpenable = "android.intent.category.OPENABLE";
         public const string ExtraStream = "android.intent.extra.STREAM";
         public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
@@ -91,7 +90,7 @@ namespace Android.Content
         /// <summary>The activity that would handle the intent: its own component, when it names one.</summary>
         public ComponentName ResolveActivity(Android.Content.PM.PackageManager pm)
         {
-            return Component == null ? null : new ComponentName(Component);
+            return Component == null ? null : new ComponentName();
         }
 
         public Intent SetAction(string action)

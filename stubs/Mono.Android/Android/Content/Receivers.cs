@@ -8,10 +8,6 @@ namespace Android.Content
     public abstract partial class BroadcastReceiver : Java.Lang.Object
     {
         public abstract void OnReceive(Context context, Intent intent);
-
-        public void AbortBroadcast()
-        {
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -221,8 +221,6 @@ namespace Android.Graphics.Drawables
 
         public virtual int Alpha { get; set; } = 255;
 
-        public ColorFilter ColorFilter { get; private set; }
-
         public virtual void SetAlpha(int alpha)
         {
             Alpha = alpha;
@@ -230,12 +228,10 @@ namespace Android.Graphics.Drawables
 
         public void SetColorFilter(ColorFilter colorFilter)
         {
-            ColorFilter = colorFilter;
         }
 
         public void ClearColorFilter()
         {
-            ColorFilter = null;
         }
 
         /// <summary>Nothing is drawn here, so a new state changes nothing.</summary>
@@ -261,21 +257,13 @@ namespace Android.Graphics.Drawables
 
         public virtual ConstantState GetConstantState()
         {
-            return new ConstantState(this);
+            return new ConstantState();
         }
 
         public partial class ConstantState : Java.Lang.Object
         {
-            readonly Drawable drawable;
-
-            internal ConstantState(Drawable drawable)
+            internal ConstantState()
             {
-                this.drawable = drawable;
-            }
-
-            public Drawable NewDrawable()
-            {
-                return drawable;
             }
         }
 
@@ -373,24 +361,17 @@ namespace Android.Graphics.Drawables
 {
     public partial class GradientDrawable : Drawable
     {
-        int[] colors;
-
         public Android.Content.Res.ColorStateList Color { get; private set; }
 
+        /// <summary>Null: no gradient colours are ever set on this host.</summary>
         public int[] GetColors()
         {
-            return colors;
+            return null;
         }
 
         public void SetColor(int argb)
         {
             Color = Android.Content.Res.ColorStateList.ValueOf(new Graphics.Color(argb));
-            colors = null;
-        }
-
-        public void SetColors(int[] colors)
-        {
-            this.colors = colors;
         }
 
         public void SetStroke(int width, Graphics.Color color)
@@ -472,8 +453,7 @@ namespace Android.Graphics.Drawables
     {
         public partial class DrawableContainerState : Drawable.ConstantState
         {
-            internal DrawableContainerState(DrawableContainer container)
-                : base(container)
+            internal DrawableContainerState()
             {
             }
 
@@ -488,7 +468,7 @@ namespace Android.Graphics.Drawables
     {
         public override ConstantState GetConstantState()
         {
-            return new DrawableContainerState(this);
+            return new DrawableContainerState();
         }
     }
 

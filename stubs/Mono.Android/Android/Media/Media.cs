@@ -1,15 +1,11 @@
-// Stand-in for Mono.Android (not on this host): Android.Media's EXIF reader and writer; the tags the
-// app sets are kept with the object, the image file is left as it is.
-using System.Collections.Generic;
-
+// Stand-in for Mono.Android (not on this host): Android.Media's EXIF reader and writer; the image file
+// is left as it is.
 namespace Android.Media
 {
     public partial class ExifInterface : Java.Lang.Object
     {
         public const string TagMake = "Make";
         public const string TagDatetime = "DateTime";
-
-        readonly Dictionary<string, string> attributes = new Dictionary<string, string>();
 
         public ExifInterface(string filename)
         {
@@ -19,7 +15,6 @@ namespace Android.Media
 
         public void SetAttribute(string tag, string value)
         {
-            attributes[tag] = value;
         }
 
         public void SaveAttributes()

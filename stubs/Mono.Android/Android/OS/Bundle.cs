@@ -85,11 +85,6 @@ namespace Android.OS
             Put(key, value);
         }
 
-        public void PutBoolean(string key, bool value)
-        {
-            Put(key, value);
-        }
-
         public void PutInt(string key, int value)
         {
             Put(key, value);

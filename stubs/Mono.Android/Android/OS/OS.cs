@@ -21,11 +21,6 @@ namespace Android.OS
 
     public static partial class Build
     {
-        public static string Manufacturer
-        {
-            get { return "unknown"; }
-        }
-
         public static string Model
         {
             get { return "stand-in"; }

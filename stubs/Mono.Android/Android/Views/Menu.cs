@@ -1,5 +1,6 @@
 // Stand-in for Mono.Android (not on this host): Android.Views' menus and inflaters: a menu keeps its
-// items in a list; an inflated menu or layout is read from the app's resources when the host has them.
+// items in a list; an inflated layout is read from the app's resources when the host has them, a menu
+// resource inflates to nothing.
 using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics.Drawables;
@@ -124,10 +125,6 @@ namespace Android.Views
 
         public View ActionView { get; private set; }
 
-        public bool IsEnabled { get; private set; } = true;
-
-        public bool IsChecked { get; private set; }
-
         public IMenuItem SetIcon(int iconRes)
         {
             Icon = iconRes == 0 ? null : new ColorDrawable();
@@ -159,13 +156,11 @@ namespace Android.Views
 
         public IMenuItem SetEnabled(bool enabled)
         {
-            IsEnabled = enabled;
             return this;
         }
 
         public IMenuItem SetChecked(bool @checked)
         {
-            IsChecked = @checked;
             return this;
         }
 
@@ -176,11 +171,8 @@ namespace Android.Views
 
     public partial class MenuInflater : Java.Lang.Object
     {
-        readonly Context context;
-
         public MenuInflater(Context context)
         {
-            this.context = context;
         }
 
         public void Inflate(int menuRes, IMenu menu)
@@ -318,12 +310,5 @@ namespace Android.Views
             endAction = null;
             action?.Run();
         }
-    }
-
-    public enum SoftInput
-    {
-        StateHidden = 2,
-        AdjustResize = 16,
-        AdjustPan = 32,
     }
 }

@@ -27,7 +27,7 @@ namespace Android.Views
         void SurfaceDestroyed(ISurfaceHolder holder);
     }
 
-    /// <summary>No surface is made on this host: the holder keeps its callbacks and never calls them.</summary>
+    /// <summary>No surface is made on this host: the holder never calls its callbacks.</summary>
     public partial class SurfaceView : View
     {
         readonly SurfaceHolder holder = new SurfaceHolder();
@@ -39,11 +39,8 @@ namespace Android.Views
 
         sealed class SurfaceHolder : Java.Lang.Object, ISurfaceHolder
         {
-            readonly System.Collections.Generic.List<ISurfaceHolderCallback> callbacks = new System.Collections.Generic.List<ISurfaceHolderCallback>();
-
             public void AddCallback(ISurfaceHolderCallback callback)
             {
-                callbacks.Add(callback);
             }
 
             public void SetType(SurfaceType type)

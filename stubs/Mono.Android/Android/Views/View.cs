@@ -1,5 +1,6 @@
 // Stand-in for Mono.Android (not on this host): Android.Views.View, a plain in-memory view: it keeps
-// its id, tag, visibility, size, listeners and children; nothing is measured or drawn.
+// its id, tag, visibility, click listener and children; nothing is laid out (its size stays 0),
+// measured or drawn.
 using System;
 using Android.Content;
 using Android.Graphics;
@@ -14,9 +15,6 @@ namespace Android.Views
         public const int NoId = -1;
 
         IOnClickListener clickListener;
-        IOnLongClickListener longClickListener;
-        IOnTouchListener touchListener;
-        IOnDragListener dragListener;
 
         public View(Context context)
         {
@@ -76,8 +74,6 @@ namespace Android.Views
 
         public virtual float TranslationY { get; set; }
 
-        public virtual float ScaleX { get; set; } = 1f;
-
         public virtual float ScaleY { get; set; } = 1f;
 
         public virtual float Elevation { get; set; }
@@ -110,23 +106,18 @@ namespace Android.Views
 
         public virtual int ScrollY { get; set; }
 
-        public int Width { get; private set; }
+        public int Width { get; }
 
-        public int Height { get; private set; }
-
-        public int MeasuredWidth
-        {
-            get { return Width; }
-        }
+        public int Height { get; }
 
         public int MeasuredHeight
         {
             get { return Height; }
         }
 
-        public int Left { get; private set; }
+        public int Left { get; }
 
-        public int Top { get; private set; }
+        public int Top { get; }
 
         public int PaddingLeft { get; private set; }
 
@@ -164,8 +155,6 @@ namespace Android.Views
 
         public virtual bool HorizontalScrollBarEnabled { get; set; } = true;
 
-        public virtual bool VerticalScrollBarEnabled { get; set; } = true;
-
         public IViewParent Parent { get; internal set; }
 
         public View RootView
@@ -184,11 +173,6 @@ namespace Android.Views
             get { return null; }
         }
 
-        public Android.OS.IBinder ApplicationWindowToken
-        {
-            get { return null; }
-        }
-
         public Android.Content.Res.Resources Resources
         {
             get { return Context?.Resources ?? Android.Content.Res.Resources.System; }
@@ -196,15 +180,9 @@ namespace Android.Views
 
         public event EventHandler Click;
 
-        public event EventHandler<LongClickEventArgs> LongClick;
-
         public event EventHandler<TouchEventArgs> Touch;
 
         public event EventHandler<FocusChangeEventArgs> FocusChange;
-
-        public event EventHandler<DragEventArgs> Drag;
-
-        public event EventHandler<LayoutChangeEventArgs> LayoutChange;
 
         public event EventHandler<ViewDetachedFromWindowEventArgs> ViewDetachedFromWindow;
 
@@ -217,17 +195,14 @@ namespace Android.Views
 
         public void SetOnLongClickListener(IOnLongClickListener l)
         {
-            longClickListener = l;
         }
 
         public void SetOnTouchListener(IOnTouchListener l)
         {
-            touchListener = l;
         }
 
         public void SetOnDragListener(IOnDragListener l)
         {
-            dragListener = l;
         }
 
         public virtual bool PerformClick()
@@ -239,41 +214,9 @@ namespace Android.Views
             return clickListener != null || Click != null;
         }
 
-        public virtual bool PerformLongClick()
-        {
-            if (longClickListener != null)
-                return longClickListener.OnLongClick(this);
-            var args = new LongClickEventArgs(true);
-            LongClick?.Invoke(this, args);
-            return LongClick != null && args.Handled;
-        }
-
-        public virtual bool DispatchTouchEvent(MotionEvent e)
-        {
-            if (touchListener != null && touchListener.OnTouch(this, e))
-                return true;
-            if (Touch != null)
-            {
-                var args = new TouchEventArgs(true, e);
-                Touch(this, args);
-                if (args.Handled)
-                    return true;
-            }
-            return OnTouchEvent(e);
-        }
-
         public virtual bool OnTouchEvent(MotionEvent e)
         {
             return false;
-        }
-
-        public bool DispatchDragEvent(DragEvent e)
-        {
-            if (dragListener != null)
-                return dragListener.OnDrag(this, e);
-            var args = new DragEventArgs(true, e);
-            Drag?.Invoke(this, args);
-            return Drag != null && args.Handled;
         }
 
         public virtual bool RequestFocus()
@@ -351,37 +294,7 @@ namespace Android.Views
             PaddingBottom = bottom;
         }
 
-        public virtual void SetMinimumHeight(int minHeight)
-        {
-        }
-
-        public virtual void SetMinimumWidth(int minWidth)
-        {
-        }
-
-        /// <summary>Gives the view a size, as a layout pass would; OnSizeChanged and LayoutChange follow.</summary>
-        public void Layout(int l, int t, int r, int b)
-        {
-            int oldWidth = Width, oldHeight = Height, oldLeft = Left, oldTop = Top;
-            Left = l;
-            Top = t;
-            Width = r - l;
-            Height = b - t;
-            if (oldWidth != Width || oldHeight != Height)
-                OnSizeChanged(Width, Height, oldWidth, oldHeight);
-            LayoutChange?.Invoke(this, new LayoutChangeEventArgs(l, t, r, b, oldLeft, oldTop, oldLeft + oldWidth, oldTop + oldHeight));
-        }
-
-        public void Measure(int widthMeasureSpec, int heightMeasureSpec)
-        {
-            OnMeasure(widthMeasureSpec, heightMeasureSpec);
-        }
-
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
-        {
-        }
-
-        protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
         {
         }
 
@@ -428,11 +341,6 @@ namespace Android.Views
             return false;
         }
 
-        public virtual bool CanScrollVertically(int direction)
-        {
-            return false;
-        }
-
         public virtual void ScrollTo(int x, int y)
         {
             ScrollX = x;
@@ -448,12 +356,6 @@ namespace Android.Views
         public bool Post(Java.Lang.IRunnable action)
         {
             action.Run();
-            return true;
-        }
-
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            System.Threading.Tasks.Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(t => action());
             return true;
         }
 
@@ -477,12 +379,6 @@ namespace Android.Views
             outLocation[1] = Top;
         }
 
-        public bool GetGlobalVisibleRect(Rect r)
-        {
-            r.Set(Left, Top, Left + Width, Top + Height);
-            return Visibility == ViewStates.Visible;
-        }
-
         public partial interface IOnClickListener
         {
             void OnClick(View v);
@@ -501,16 +397,6 @@ namespace Android.Views
         public partial interface IOnDragListener
         {
             bool OnDrag(View v, DragEvent e);
-        }
-
-        public partial class LongClickEventArgs : EventArgs
-        {
-            public LongClickEventArgs(bool handled)
-            {
-                Handled = handled;
-            }
-
-            public bool Handled { get; set; }
         }
 
         public partial class TouchEventArgs : EventArgs
@@ -539,19 +425,6 @@ namespace Android.Views
             public bool HasFocus { get; private set; }
         }
 
-        public partial class DragEventArgs : EventArgs
-        {
-            public DragEventArgs(bool handled, DragEvent e)
-            {
-                Handled = handled;
-                Event = e;
-            }
-
-            public bool Handled { get; set; }
-
-            public DragEvent Event { get; private set; }
-        }
-
         public partial class ViewDetachedFromWindowEventArgs : EventArgs
         {
             public ViewDetachedFromWindowEventArgs(View detachedView)
@@ -561,68 +434,12 @@ namespace Android.Views
 
             public View DetachedView { get; private set; }
         }
-
-        public partial class LayoutChangeEventArgs : EventArgs
-        {
-            public LayoutChangeEventArgs(int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom)
-            {
-                Left = left;
-                Top = top;
-                Right = right;
-                Bottom = bottom;
-                OldLeft = oldLeft;
-                OldTop = oldTop;
-                OldRight = oldRight;
-                OldBottom = oldBottom;
-            }
-
-            public int Left { get; private set; }
-
-            public int Top { get; private set; }
-
-            public int Right { get; private set; }
-
-            public int Bottom { get; private set; }
-
-            public int OldLeft { get; private set; }
-
-            public int OldTop { get; private set; }
-
-            public int OldRight { get; private set; }
-
-            public int OldBottom { get; private set; }
-        }
-
-        public static partial class MeasureSpec
-        {
-            public static int GetSize(int measureSpec)
-            {
-                return measureSpec & 0x3fffffff;
-            }
-
-            public static MeasureSpecMode GetMode(int measureSpec)
-            {
-                return (MeasureSpecMode)(measureSpec & unchecked((int)0xc0000000));
-            }
-
-            public static int MakeMeasureSpec(int size, MeasureSpecMode mode)
-            {
-                return (size & 0x3fffffff) | (int)mode;
-            }
-        }
     }
 
     /// <summary>No layout pass runs on this host, so GlobalLayout is never raised.</summary>
     public sealed partial class ViewTreeObserver : Java.Lang.Object
     {
         public event EventHandler GlobalLayout;
-    }
-
-    public enum MeasureSpecMode
-    {
-        Unspecified = 0,
-        Exactly = 0x40000000,
-        AtMost = unchecked((int)0x80000000),
     }
 
     public enum TextAlignment

@@ -86,11 +86,6 @@ namespace Android.Views
                 view.Parent = null;
         }
 
-        public virtual void RemoveViewAt(int index)
-        {
-            RemoveView(GetChildAt(index));
-        }
-
         public virtual void RemoveViewInLayout(View view)
         {
             RemoveView(view);
@@ -127,7 +122,6 @@ namespace Android.Views
         {
             public const int MatchParent = -1;
             public const int WrapContent = -2;
-            public const int FillParent = -1;
 
             public LayoutParams(int width, int height)
             {

@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android (not on this host): Android.Views.Window, a screen's or dialog's window:
-// a decor frame (id android.R.id.content) holding the content view, plus its flags and attributes.
+// a decor frame (id android.R.id.content) holding the content view, plus its attributes.
 using System;
 using Android.Content;
 using Android.Widget;
@@ -25,8 +25,6 @@ namespace Android.Views
 
         public WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
 
-        public WindowManagerFlags Flags { get; private set; }
-
         public View CurrentFocus
         {
             get { return null; }
@@ -46,12 +44,6 @@ namespace Android.Views
 
         public void AddFlags(WindowManagerFlags flags)
         {
-            Flags |= flags;
-        }
-
-        public void ClearFlags(WindowManagerFlags flags)
-        {
-            Flags &= ~flags;
         }
 
         public bool RequestFeature(WindowFeatures featureId)
@@ -160,10 +152,6 @@ namespace Android.Views
 
         protected ContextThemeWrapper(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer)
             : base(javaReference, transfer)
-        {
-        }
-
-        public virtual void SetTheme(int resid)
         {
         }
     }

@@ -7,6 +7,11 @@ namespace Android.Webkit
         {
         }
 
+        protected WebViewClient(System.IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer)
+            : base(javaReference, transfer)
+        {
+        }
+
         public virtual void OnPageFinished(WebView view, string url)
         {
         }

@@ -6,8 +6,6 @@ namespace Android.Webkit
 {
     public partial class WebView : Android.Widget.AbsoluteLayout
     {
-        WebViewClient client;
-
         public WebView(Context context)
             : base(context)
         {
@@ -24,7 +22,6 @@ namespace Android.Webkit
 
         public void SetWebViewClient(WebViewClient client)
         {
-            this.client = client;
         }
 
         public void Destroy()

@@ -1,6 +1,6 @@
 // Stand-in for Mono.Android (not on this host): Android.Widget's adapter views (lists, spinners) and
-// adapters. An adapter view keeps its adapter and selection; selecting or clicking an item from code
-// raises the same events the device would.
+// adapters. An adapter view keeps its adapter and selection; selecting an item from code raises the
+// same events the device would.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -73,11 +73,8 @@ namespace Android.Widget
             return true;
         }
 
-        public event EventHandler DataSetChanged;
-
         public virtual void NotifyDataSetChanged()
         {
-            DataSetChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 
@@ -157,20 +154,9 @@ namespace Android.Widget
         {
         }
 
-        IOnItemClickListener itemClickListener;
-        IOnItemSelectedListener itemSelectedListener;
+        public IOnItemClickListener OnItemClickListener { get; set; }
 
-        public IOnItemClickListener OnItemClickListener
-        {
-            get { return itemClickListener; }
-            set { itemClickListener = value; }
-        }
-
-        public IOnItemSelectedListener OnItemSelectedListener
-        {
-            get { return itemSelectedListener; }
-            set { itemSelectedListener = value; }
-        }
+        public IOnItemSelectedListener OnItemSelectedListener { get; set; }
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
 
@@ -202,20 +188,12 @@ namespace Android.Widget
             SelectedItemPosition = position;
             if (position < 0)
             {
-                itemSelectedListener?.OnNothingSelected(this);
+                OnItemSelectedListener?.OnNothingSelected(this);
                 NothingSelected?.Invoke(this, new NothingSelectedEventArgs(this));
                 return;
             }
-            itemSelectedListener?.OnItemSelected(this, null, position, position);
+            OnItemSelectedListener?.OnItemSelected(this, null, position, position);
             ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
-        }
-
-        /// <summary>Clicks an item as a person's tap would.</summary>
-        public virtual bool PerformItemClick(View view, int position, long id)
-        {
-            itemClickListener?.OnItemClick(this, view, position, id);
-            ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));
-            return itemClickListener != null || ItemClick != null;
         }
 
         public int PointToPosition(int x, int y)
@@ -372,13 +350,6 @@ namespace Android.Widget
             return checkedItems.Get(position, false);
         }
 
-        public override bool PerformItemClick(View view, int position, long id)
-        {
-            if (ChoiceMode == ChoiceMode.Multiple)
-                SetItemChecked(position, !IsItemChecked(position));
-            return base.PerformItemClick(view, position, id);
-        }
-
         public partial class RecyclerEventArgs : EventArgs
         {
             public RecyclerEventArgs(View view)
@@ -392,8 +363,6 @@ namespace Android.Widget
 
     public partial class ListView : AbsListView
     {
-        IListAdapter adapter;
-
         public ListView(Context context)
             : base(context)
         {
@@ -414,11 +383,7 @@ namespace Android.Widget
         {
         }
 
-        public override IListAdapter Adapter
-        {
-            get { return adapter; }
-            set { adapter = value; }
-        }
+        public override IListAdapter Adapter { get; set; }
 
         readonly System.Collections.Generic.List<View> headerViews = new System.Collections.Generic.List<View>();
 
@@ -439,14 +404,12 @@ namespace Android.Widget
 
         public void DeferNotifyDataSetChanged()
         {
-            (adapter as BaseAdapter)?.NotifyDataSetChanged();
+            (Adapter as BaseAdapter)?.NotifyDataSetChanged();
         }
     }
 
     public abstract partial class AbsSpinner : AdapterView<ISpinnerAdapter>
     {
-        ISpinnerAdapter adapter;
-
         protected AbsSpinner(Context context)
             : base(context)
         {
@@ -457,16 +420,7 @@ namespace Android.Widget
         {
         }
 
-        protected AbsSpinner(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
-        {
-        }
-
-        public override ISpinnerAdapter Adapter
-        {
-            get { return adapter; }
-            set { adapter = value; }
-        }
+        public override ISpinnerAdapter Adapter { get; set; }
     }
 
     public partial class Spinner : AbsSpinner
@@ -488,11 +442,6 @@ namespace Android.Widget
 
         public Spinner(Context context, IAttributeSet attrs)
             : base(context, attrs)
-        {
-        }
-
-        public Spinner(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
         {
         }
     }

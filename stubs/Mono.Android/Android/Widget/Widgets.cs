@@ -12,7 +12,7 @@ namespace Android.Widget
         string text = "";
 
         /// <summary>The text's layout; nothing is laid out on this host, so its lines have no height.</summary>
-        public new Android.Text.Layout Layout
+        public Android.Text.Layout Layout
         {
             get { return new Android.Text.Layout(); }
         }
@@ -194,11 +194,6 @@ namespace Android.Widget
             : base(context, attrs)
         {
         }
-
-        public TextView(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
-        {
-        }
     }
 
     public partial class EditText : TextView
@@ -216,11 +211,6 @@ namespace Android.Widget
 
         public EditText(Context context, IAttributeSet attrs)
             : base(context, attrs)
-        {
-        }
-
-        public EditText(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
         {
         }
     }
@@ -242,11 +232,6 @@ namespace Android.Widget
             : base(context, attrs)
         {
         }
-
-        public AutoCompleteTextView(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
-        {
-        }
     }
 
     public partial class Button : TextView
@@ -258,11 +243,6 @@ namespace Android.Widget
 
         public Button(Context context, IAttributeSet attrs)
             : base(context, attrs)
-        {
-        }
-
-        public Button(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
         {
         }
     }
@@ -318,11 +298,6 @@ namespace Android.Widget
             : base(context, attrs)
         {
         }
-
-        public CompoundButton(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
-        {
-        }
     }
 
     public partial class CheckBox : CompoundButton
@@ -334,11 +309,6 @@ namespace Android.Widget
 
         public CheckBox(Context context, IAttributeSet attrs)
             : base(context, attrs)
-        {
-        }
-
-        public CheckBox(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
         {
         }
     }
@@ -354,18 +324,11 @@ namespace Android.Widget
             : base(context, attrs)
         {
         }
-
-        public RadioButton(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
-        {
-        }
     }
 
     public partial class ImageView : View
     {
         public virtual Android.Graphics.Drawables.Drawable Drawable { get; private set; }
-
-        public Android.Graphics.ColorFilter ColorFilter { get; private set; }
 
         public Android.Graphics.Matrix ImageMatrix { get; set; } = new Android.Graphics.Matrix();
 
@@ -386,12 +349,10 @@ namespace Android.Widget
 
         public void SetColorFilter(Android.Graphics.ColorFilter cf)
         {
-            ColorFilter = cf;
         }
 
         public void ClearColorFilter()
         {
-            ColorFilter = null;
         }
 
         public ImageView(Context context)
@@ -461,11 +422,6 @@ namespace Android.Widget
             : base(context, attrs)
         {
         }
-
-        public ProgressBar(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
-        {
-        }
     }
 
     public partial class FrameLayout : ViewGroup
@@ -477,11 +433,6 @@ namespace Android.Widget
 
         public FrameLayout(Context context, IAttributeSet attrs)
             : base(context, attrs)
-        {
-        }
-
-        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
         {
         }
     }
@@ -527,11 +478,6 @@ namespace Android.Widget
             : base(context, attrs)
         {
         }
-
-        public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
-        {
-        }
     }
 
     public partial class TableLayout : LinearLayout
@@ -545,11 +491,6 @@ namespace Android.Widget
             : base(context, attrs)
         {
         }
-
-        public TableLayout(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
-        {
-        }
     }
 
     public partial class TableRow : LinearLayout
@@ -561,11 +502,6 @@ namespace Android.Widget
 
         public TableRow(Context context, IAttributeSet attrs)
             : base(context, attrs)
-        {
-        }
-
-        public TableRow(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
         {
         }
     }
@@ -603,11 +539,6 @@ namespace Android.Widget
             : base(context, attrs)
         {
         }
-
-        public RadioGroup(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
-        {
-        }
     }
 
     public partial class AbsoluteLayout : ViewGroup
@@ -639,11 +570,6 @@ namespace Android.Widget
             : base(context, attrs)
         {
         }
-
-        public HorizontalScrollView(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
-        {
-        }
     }
 
     public partial class ScrollView : FrameLayout
@@ -655,11 +581,6 @@ namespace Android.Widget
 
         public ScrollView(Context context, IAttributeSet attrs)
             : base(context, attrs)
-        {
-        }
-
-        public ScrollView(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
         {
         }
     }
@@ -696,11 +617,6 @@ namespace Android.Widget
             : base(context, attrs)
         {
         }
-
-        public DatePicker(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
-        {
-        }
     }
 
     public partial class TimePicker : FrameLayout
@@ -712,11 +628,6 @@ namespace Android.Widget
 
         public TimePicker(Context context, IAttributeSet attrs)
             : base(context, attrs)
-        {
-        }
-
-        public TimePicker(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
         {
         }
     }

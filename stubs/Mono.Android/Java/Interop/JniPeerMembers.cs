@@ -15,7 +15,7 @@ namespace Java.Interop {
 			JniPeerType = new JniType (jniPeerTypeName);
 			InstanceMethods = new JniInstanceMethods (this);
 			StaticMethods = new JniStaticMethods (this);
-			InstanceFields = new JniInstanceFields (this);
+			InstanceFields = new JniInstanceFields ();
 			StaticFields = new JniStaticFields (this);
 		}
 
@@ -140,11 +140,8 @@ namespace Java.Interop {
 
 	public sealed partial class JniInstanceFields {
 
-		readonly JniPeerMembers members;
-
-		internal JniInstanceFields (JniPeerMembers members)
+		internal JniInstanceFields ()
 		{
-			this.members = members;
 		}
 
 		public JniObjectReference GetObjectValue (string encodedMember, IJavaObject self)

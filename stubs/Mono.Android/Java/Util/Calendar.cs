@@ -5,11 +5,8 @@ namespace Java.Util
     {
         Calendar(TimeZone zone)
         {
-            Zone = zone;
             Time = System.TimeZoneInfo.ConvertTime(System.DateTimeOffset.UtcNow, zone.Info);
         }
-
-        internal TimeZone Zone { get; private set; }
 
         internal System.DateTimeOffset Time { get; set; }
 

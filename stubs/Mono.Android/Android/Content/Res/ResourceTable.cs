@@ -26,7 +26,7 @@ namespace Android.Content.Res
                     return;
                 names = new Dictionary<int, KeyValuePair<string, string>>();
                 ids = new Dictionary<string, int>();
-                values = new Dictionary<string, XElement>();
+                values = new Dictionary<string, XElement>(StringComparer.OrdinalIgnoreCase);
                 foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
                 {
                     foreach (var resourceName in assembly.GetManifestResourceNames().Where(n => n.StartsWith("Resources/values/", StringComparison.Ordinal)))
@@ -92,11 +92,7 @@ namespace Android.Content.Res
         static XElement Value(int id, string type)
         {
             Load();
-            if (!names.TryGetValue(id, out var name) || name.Key != type)
-                throw new Resources.NotFoundException("Resource ID #0x" + id.ToString("x"));
-            var key = type + "/" + name.Value;
-            var element = values.FirstOrDefault(v => string.Equals(v.Key, key, StringComparison.OrdinalIgnoreCase)).Value;
-            if (element == null)
+            if (!names.TryGetValue(id, out var name) || name.Key != type || !values.TryGetValue(type + "/" + name.Value, out var element))
                 throw new Resources.NotFoundException("Resource ID #0x" + id.ToString("x"));
             return element;
         }
@@ -109,8 +105,7 @@ namespace Android.Content.Res
                 return text;
             var slash = text.IndexOf('/');
             var type = text.Substring(1, slash - 1);
-            var element = values.FirstOrDefault(v => string.Equals(v.Key, type + "/" + text.Substring(slash + 1), StringComparison.OrdinalIgnoreCase)).Value;
-            return element == null ? text : Resolve(element.Value);
+            return values.TryGetValue(type + "/" + text.Substring(slash + 1), out var element) ? Resolve(element.Value) : text;
         }
 
         static readonly Dictionary<int, XElement> layouts = new Dictionary<int, XElement>();

@@ -1,19 +1,12 @@
 // Stand-in for Mono.Android (not on this host): Android.Views.Animations. Nothing moves on screen: an
-// animation started on a view runs to its end at once (start, the final frame, end).
+// animation started on a view runs to its final frame at once.
 namespace Android.Views.Animations
 {
     public abstract partial class Animation : Java.Lang.Object
     {
-        IAnimationListener listener;
-
         public long Duration { get; set; }
 
         public bool FillAfter { get; set; }
-
-        public void SetAnimationListener(IAnimationListener listener)
-        {
-            this.listener = listener;
-        }
 
         public virtual void Initialize(int width, int height, int parentWidth, int parentHeight)
         {
@@ -32,9 +25,7 @@ namespace Android.Views.Animations
         {
             var parent = view.Parent as View;
             Initialize(view.Width, view.Height, parent?.Width ?? 0, parent?.Height ?? 0);
-            listener?.OnAnimationStart(this);
             ApplyTransformation(1f, new Transformation());
-            listener?.OnAnimationEnd(this);
         }
 
         public partial interface IAnimationListener
@@ -49,11 +40,8 @@ namespace Android.Views.Animations
 
     public partial class AlphaAnimation : Animation
     {
-        readonly float toAlpha;
-
         public AlphaAnimation(float fromAlpha, float toAlpha)
         {
-            this.toAlpha = toAlpha;
         }
     }
 

@@ -16,7 +16,7 @@ namespace Bratera.Foundations.DotNetExtensions
 
         public static string ToLocalizedShortDateString(this DateTime date, string format)
         {
-            return date.ToString(format ?? "d", CultureInfo.CurrentCulture);
+            return date.ToLocalizedShortDateString(null, format);
         }
 
         /// <summary>

@@ -33,48 +33,12 @@ namespace Bratera.Foundations.DotNetExtensions
         }
     
         /// <summary>
-        /// Runs the action on each element, in order.
-        /// </summary>
-        public static void ForEach<T>(this IEnumerable<T> enumerable, Action<T> action)
-        {
-            foreach (var item in enumerable)
-            {
-                action(item);
-            }
-        }
-
-        /// <summary>
         /// True when every element of the other sequence is in this one (always for an empty other).
         /// </summary>
         public static bool ContainsAllItemsOf<T>(this IEnumerable<T> enumerable, IEnumerable<T> other)
         {
             var items = new HashSet<T>(enumerable);
             return other.All(items.Contains);
-        }
-
-        /// <summary>
-        /// Replaces the first element equal to the item by it, or adds the item when none is equal.
-        /// </summary>
-        public static void AddOrReplace<T>(this List<T> list, T item)
-        {
-            var index = list.IndexOf(item);
-            if (index >= 0)
-                list[index] = item;
-            else
-                list.Add(item);
-        }
-
-        /// <summary>
-        /// Copies every entry of the other dictionary into this one; its values win over existing ones.
-        /// </summary>
-        public static void Merge<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, IDictionary<TKey, TValue> other)
-        {
-            if (other == null)
-                return;
-            foreach (var pair in other)
-            {
-                dictionary[pair.Key] = pair.Value;
-            }
         }
 
         /// <summary>

@@ -27,8 +27,6 @@ namespace NoteDeFraisPortable.Model
         SentLocalChanges = 7,
         [EnumMember]
         Delivered = 8,
-        [EnumMember]
-        ExportSucceeded = 9,
         Add = AddLocal,
         Create = AddLocal,
         New = AddLocal,

@@ -314,7 +314,7 @@ namespace Bratera.Helpers
             }
         }
 
-        public static async Task<byte[]> GetFileAsync(string url)
+        public static async Task<byte[]> GetFileAsync(this string url)
         {
             var client = new HttpClient();
 #pragma warning disable S2234

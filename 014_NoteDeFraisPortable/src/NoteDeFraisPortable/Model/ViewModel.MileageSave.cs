@@ -39,8 +39,8 @@ namespace NoteDeFraisPortable.Model
                 bikeMobilityValueInCurrency, mileageTripSteps, activity, isMileageTripDifferentFromODMTrip);
         }
             /// <summary>
-        /// The form ViewModel.24.cs saves a mileage with (its own argument names): checked and saved by
-        /// CheckNewInvoice as every expense is. The delivery streets, location, sound, fuel, refund and duplicate
+        /// The form ViewModel.24.cs saves a mileage with (its own argument names): saved by the
+        /// main form (ViewModel.Invoices.cs). The delivery streets, location, sound, fuel, refund and duplicate
         /// flags have no counterpart in the check and are not used.
         /// </summary>
         public Task<ValidationResult> TryAddOrUpdateInvoice(Action<Action> dispatch, Invoice invoice, string name, string valueBox,
@@ -53,17 +53,12 @@ namespace NoteDeFraisPortable.Model
             Dictionary<Guid, string> customFieldValuesDicToSave, Tuple<bool?, Guid?> customFieldsProjectId, decimal? invoiceUnits,
             InvoiceSource? invoiceSource, DateTime? documentDate)
         {
-            return CheckNewInvoice(invoice, category, invoiceUnits, valueBox, currency, isCreditInvoice, isBillable, toReimburse, guests,
-                default(ObjectUseType), selectedCountry, selectedPaymentInstrument, VAT, null,
-                attachedFilesCount, project, false, false,
-                extendedMission, vehicleId, false, false, null, dateFrom,
-                merchantName, merchantVatNumber, name, description, merchantAddress, merchantZipCode, merchantCity,
-                null, valueToReimburseLocal, valueToReimburseLocal, null,
-                false, null, null,
-                shouldUpdate, mileageExpenses, null,
-                customFieldsProjectId, customFieldValuesDicToSave, selectedCustomFieldValues,
-                activity, false, null, false, null,
-                null, null, null, null, null, false, false, null, dispatch, null);
+            return TryAddOrUpdateInvoice(dispatch, invoice, name, valueBox, selectedPaymentInstrument, extendedMission, category, dateFrom, currency, null,
+                null, description, merchantName, selectedCountry, merchantCity, merchantZipCode, merchantVatNumber, merchantAddress,
+                project, attachedFilesCount, toReimburse, isBillable, isCreditInvoice, false, false, shouldUpdate,
+                null, false, selectedCustomFieldValues, vat: VAT, mileageExpenses: mileageExpenses, vehicle_id: vehicleId, contacts: guests,
+                customFieldsValuesTosaveDic: customFieldValuesDicToSave, customFieldValueProjectId: customFieldsProjectId,
+                valueToReimburse: valueToReimburseLocal, computedValueToReimburse: valueToReimburseLocal, activityForToast: activity, units: invoiceUnits);
         }
     }
 }

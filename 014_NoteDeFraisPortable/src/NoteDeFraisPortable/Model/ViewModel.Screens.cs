@@ -83,8 +83,8 @@ namespace NoteDeFraisPortable.Model
         }
 
         /// <summary>
-        /// The form the Android receipt form saves with (its own argument order): checked and saved by
-        /// CheckNewInvoice as every expense is. The amount to reimburse counts only when its field is shown;
+        /// The form the Android receipt form saves with (its own argument order): saved by the
+        /// main form (ViewModel.Invoices.cs). The amount to reimburse counts only when its field is shown;
         /// the OCR, field-state, rules and auto-fill arguments have no counterpart in the check and are not used.
         /// </summary>
         public Task<ValidationResult> TryAddOrUpdateInvoice(Action<Action> dispatch, object activityForToast, Invoice invoice, string value, string valueToReimburseStr,
@@ -105,17 +105,13 @@ namespace NoteDeFraisPortable.Model
             if (!string.IsNullOrWhiteSpace(unitsStr) && TryParseDecimal(unitsStr, out var parsedUnits))
                 units = parsedUnits;
 
-            return CheckNewInvoice(invoice, category, units, value, currency, isCredit, isBillableSelection ?? isBillableChecked, toReimburse, contacts,
-                default(ObjectUseType), merchantCountry, paymentInstrument, vat, transactionsToAssign,
-                attachedFilesCount, project, ignoreCIFNIFValidation, ignoreVATValidation,
-                mission, null, addedNewPhoto, deletedPhoto, invoiceValueInLocalCurrency, dateInvoice,
-                merchantName, merchantVatNumber, name, description, merchantAddress, merchantZipCode, merchantCity,
-                reimbursementRate, valueToReimburse, null, convertedValueStr,
-                shouldCheckDuplicatedInvoices, null, null,
-                shouldUpdate, null, perDiemExpenses,
-                customFieldValueProjectId, customFieldsValuesTosaveDic, selectedCustomFieldValues,
-                activityForToast, false, photoSource, exceptionAsked, null,
-                null, null, null, null, addedPhotoFileType, paymentOcrContext, false, null, dispatch, null);
+            return TryAddOrUpdateInvoice(dispatch, invoice, name, value, paymentInstrument, mission, category, dateInvoice, currency, convertedValueStr,
+                invoiceValueInLocalCurrency, description, merchantName, merchantCountry, merchantCity, merchantZipCode, merchantVatNumber, merchantAddress,
+                project, attachedFilesCount, toReimburse, isBillableSelection ?? isBillableChecked, isCredit, addedNewPhoto, deletedPhoto, shouldUpdate,
+                addedPhotoFileType, shouldCheckDuplicatedInvoices, selectedCustomFieldValues, ignoreVATValidation, ignoreCIFNIFValidation, vat,
+                perDiemExpenses: perDiemExpenses, contacts: contacts, transactionsToAssign: transactionsToAssign, customFieldsValuesTosaveDic: customFieldsValuesTosaveDic,
+                customFieldValueProjectId: customFieldValueProjectId, valueToReimburse: valueToReimburse, reimbursementRate: reimbursementRate,
+                activityForToast: activityForToast, units: units, photoSource: photoSource, exceptionAsked: exceptionAsked, paymentOcrContext: paymentOcrContext);
         }
 
         public void SetCustomFieldContentAfterProjectChanged(IWithCustomFields elementWithCustomFields, Dictionary<Guid, CustomFieldValue> customFieldValues, bool shouldSetValue)

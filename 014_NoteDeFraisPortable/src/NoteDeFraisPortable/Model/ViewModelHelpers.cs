@@ -31,8 +31,7 @@ namespace NoteDeFraisPortable.Model
         public static string TryProcessDecimalToString(decimal value, string currency, string language, CultureInfo culture, int minimumPrecision)
         {
             var rounded = value.GetRoundedValueFromCurrency(currency, minimumPrecision);
-            var digits = Math.Max(CurrencyHelpers.GetCurrencyDigitsCount(currency), minimumPrecision);
-            return rounded.ToString(ViewModel.GetFormatPattern(digits), culture ?? BaseLocalizedCulture(language));
+            return rounded.ToString(ViewModel.GetCurrencyFormatPattern(currency, minimumPrecision), culture ?? BaseLocalizedCulture(language));
         }
 
         public static string ToLocalizedShortDateString(DateTime date, IFormatProvider provider, string format = null)

@@ -23,6 +23,17 @@ namespace Bratera.Foundations.DotNetExtensions
         }
 
         /// <summary>
+        /// Copies every entry of the other dictionary into this one; its values win over existing ones.
+        /// </summary>
+        public static void Merge<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, IDictionary<TKey, TValue> other)
+        {
+            if (other == null)
+                return;
+            foreach (var pair in other)
+                dictionary[pair.Key] = pair.Value;
+        }
+
+        /// <summary>
         /// The value of the key, or the default value when the dictionary is null or lacks the key.
         /// </summary>
         public static TValue GetValueByKey<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)

@@ -7,6 +7,14 @@ namespace Bratera.Foundations.DotNetExtensions
     public static class StreamExtensions
     {
         /// <summary>
+        /// True for a missing stream or one without content.
+        /// </summary>
+        public static bool IsNullOrEmpty(this Stream stream)
+        {
+            return stream == null || stream.Length == 0;
+        }
+
+        /// <summary>
         /// A multipart form holding each form field as a text part and the stream as a file part
         /// named "file" with the given file name.
         /// </summary>

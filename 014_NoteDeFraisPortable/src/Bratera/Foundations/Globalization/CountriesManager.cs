@@ -9,9 +9,9 @@ using Newtonsoft.Json;
 namespace Bratera.Foundations.Globalization
 {
     /// <summary>
-    /// The countries known to the app, one manager per accepted language, and the currency of each country.
-    /// Countries come from the embedded ISO 3166 list (names in English, the only names shipped); a
-    /// country's currency is the one .NET's region data gives for it.
+    /// The countries known to the app, by accepted language, and the currency of each country. Countries
+    /// come from the embedded ISO 3166 list (names in English, the only names shipped, so every language
+    /// gets the same manager); a country's currency is the one .NET's region data gives for it.
     /// </summary>
     public class CountriesManager
     {
@@ -25,14 +25,11 @@ namespace Bratera.Foundations.Globalization
         /// </summary>
         public static Dictionary<string, string> CountryCodesMapping { get; private set; }
 
-        private CountriesManager(string language, List<CountryFromJson> countries)
+        private CountriesManager(List<CountryFromJson> countries)
         {
-            Language = language;
             AllCountries = countries;
             AllCountriesAsDic = countries.ToDictionary(country => country.Code, country => country.Name);
         }
-
-        public string Language { get; }
 
         public IReadOnlyList<CountryFromJson> AllCountries { get; }
 
@@ -58,7 +55,8 @@ namespace Bratera.Foundations.Globalization
                 CountryCodesMapping = countriesAndCodes.ToDictionary(c => c.ThreeCharCountryCode.ToUpperInvariant(), c => c.TwoCharCountryCode.ToUpperInvariant());
 
                 var countries = countriesAndCodes.Select(c => new CountryFromJson { Code = c.TwoCharCountryCode.ToUpperInvariant(), Name = c.CountryName }).ToList();
-                Current = BaseLocalizedResourceManager.AcceptedLanguages.ToDictionary(language => language, language => new CountriesManager(language, countries), StringComparer.OrdinalIgnoreCase);
+                var manager = new CountriesManager(countries);
+                Current = BaseLocalizedResourceManager.AcceptedLanguages.ToDictionary(language => language, language => manager, StringComparer.OrdinalIgnoreCase);
 
                 currencies = countriesAndCodes
                     .Select(c => new { Country = c, Region = GetRegion(c.TwoCharCountryCode) })

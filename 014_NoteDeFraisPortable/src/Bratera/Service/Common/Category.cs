@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
-using Newtonsoft.Json.Linq;
-using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Model;
 using SQLite.Net.Attributes;
 
@@ -172,27 +170,15 @@ namespace Bratera.Service.Common
 
         public CategoryExtraData GetExtraData()
         {
-            return string.IsNullOrWhiteSpace(ExtraData) ? null : ExtraData.FromSerializedString<CategoryExtraData>(SerializationType.Json);
+            return CategoriesHelper.GetExtraData(ExtraData);
         }
 
         /// <summary>
-        /// The value stored under this key in the extra data, as text; null when absent or unreadable.
+        /// The value stored under this key in the extra data (key case ignored); empty when absent or unreadable.
         /// </summary>
         public string GetExtraDataByKey(string key)
         {
-            if (string.IsNullOrWhiteSpace(ExtraData) || key == null)
-                return null;
-            try
-            {
-                var token = JObject.Parse(ExtraData)[key];
-                if (token == null || token.Type == JTokenType.Null)
-                    return null;
-                return token is JValue value ? Convert.ToString(value.Value, System.Globalization.CultureInfo.InvariantCulture) : token.ToString(Newtonsoft.Json.Formatting.None);
-            }
-            catch (Newtonsoft.Json.JsonException)
-            {
-                return null;
-            }
+            return CategoriesHelper.GetCategoryExtraDataByKey(key, ExtraData);
         }
 
         public decimal GetFullUnits(decimal? invoiceUnits, int guestsCount)

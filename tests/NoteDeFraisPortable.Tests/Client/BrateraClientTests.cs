@@ -151,7 +151,7 @@ namespace NoteDeFraisPortable.Tests.Client
             Assert.Single(server.Requests);
         }
 
-        private sealed class Reply
+        internal sealed class Reply
         {
             public Reply(int status, byte[] body)
             {
@@ -167,7 +167,7 @@ namespace NoteDeFraisPortable.Tests.Client
             public static Reply Of(object answer, int status = 200) => new Reply(status, answer.ToBinary(SerializationType.MessagePack));
         }
 
-        private sealed class Received
+        internal sealed class Received
         {
             public string Method;
             public string Url;
@@ -178,7 +178,7 @@ namespace NoteDeFraisPortable.Tests.Client
         /// <summary>
         /// A small HTTP listener on 127.0.0.1 that records each request and answers with the given reply.
         /// </summary>
-        private sealed class LocalServer : IDisposable
+        internal sealed class LocalServer : IDisposable
         {
             private readonly HttpListener listener = new HttpListener();
             private readonly Func<Received, Reply> answer;

@@ -22,18 +22,17 @@ namespace NoteDeFraisPortable.Tests.Model
 
         // German table: nothing under 8 hours, 14 from 8 hours, 28 for a full day; meals are
         // deducted as a percentage (breakfast 20, lunch 40, dinner 40), lodging is 20.
-        private static Tables GermanTables() => new Tables
+        internal static Dictionary<string, List<PerDiemTable>> GermanTable() => new Dictionary<string, List<PerDiemTable>>
         {
-            PerDiemConfigurationDictionary = new Dictionary<string, List<PerDiemTable>>
+            ["DE"] = new List<PerDiemTable>
             {
-                ["DE"] = new List<PerDiemTable>
-                {
-                    new PerDiemTable(new ExtendedLocation("DE", null, null, true),
-                        Enumerable.Range(0, 26).Select(hours => hours < 8 ? 0m : hours < 24 ? 14m : 28m).ToArray(),
-                        20m, ReductionType.Percentage, 20m, 40m, 40m, 0m, "EUR")
-                }
+                new PerDiemTable(new ExtendedLocation("DE", null, null, true),
+                    Enumerable.Range(0, 26).Select(hours => hours < 8 ? 0m : hours < 24 ? 14m : 28m).ToArray(),
+                    20m, ReductionType.Percentage, 20m, 40m, 40m, 0m, "EUR")
             }
         };
+
+        private static Tables GermanTables() => new Tables { PerDiemConfigurationDictionary = GermanTable() };
 
         private static PerDiemResult GermanDay(int dayHours, bool isFirstDay, bool isMultipleDaysTrip, TimeSpan totalTripDuration, DeductedItems deductedItems)
         {

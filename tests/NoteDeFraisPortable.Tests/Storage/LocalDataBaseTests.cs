@@ -24,7 +24,7 @@ namespace NoteDeFraisPortable.Tests.Storage
             public override void DeleteDataBase() { Close(); File.Delete(DataBasePath); }
         }
 
-        private sealed class FileDataBase : LocalDataBaseWithSingletonContext
+        internal sealed class FileDataBase : LocalDataBaseWithSingletonContext
         {
             public FileDataBase(string path) : base(null, () => new FileDbContext(path)) { }
         }

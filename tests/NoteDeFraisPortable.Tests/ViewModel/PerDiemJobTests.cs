@@ -7,6 +7,7 @@ using Bratera.Helpers;
 using Bratera.Service.Common;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.PerDiem;
+using NoteDeFraisPortable.Tests.Model;
 using Xunit;
 
 namespace NoteDeFraisPortable.Tests.ViewModelJobs
@@ -21,17 +22,9 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
         private static readonly DateTime Departure = new DateTime(2024, 1, 10, 8, 0, 0);
         private static readonly DateTime Return = new DateTime(2024, 1, 11, 18, 0, 0);
 
-        // German time-based table: nothing under 8 hours, 14 from 8 hours, 28 for a full day.
+        // German time-based table (PerdiemStrategiesTests): nothing under 8 hours, 14 from 8 hours, 28 for a full day.
         private static IPerdiemConfiguration GermanConfiguration(bool isActive = true) =>
-            new PerDiemConfiguration(new Dictionary<string, List<PerDiemTable>>
-            {
-                ["DE"] = new List<PerDiemTable>
-                {
-                    new PerDiemTable(new ExtendedLocation("DE", null, null, true),
-                        Enumerable.Range(0, 26).Select(hours => hours < 8 ? 0m : hours < 24 ? 14m : 28m).ToArray(),
-                        20m, ReductionType.Percentage, 20m, 40m, 40m, 0m, "EUR")
-                }
-            }, 2024, "EUR", isActive, "DE", PerdiemCalculationPeriodType.CalendarDay);
+            new PerDiemConfiguration(PerdiemStrategiesTests.GermanTable(), 2024, "EUR", isActive, "DE", PerdiemCalculationPeriodType.CalendarDay);
 
         private static TripStep Step(DateTime at, string city, string country) =>
             new TripStep { TripDateTime = at, GoogleMapsData = new GoogleMapsData { Address = city, City = city, CountryCode = country } };

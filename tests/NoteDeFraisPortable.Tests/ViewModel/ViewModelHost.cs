@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -13,21 +11,16 @@ using Bratera.Device;
 using Bratera.Service;
 using Bratera.Service.Client;
 using Bratera.Service.Common;
-using NoteDeFraisPortable.DB;
 using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Mobile.Utils;
 using NoteDeFraisPortable.Mobile.ViewModels;
 using NoteDeFraisPortable.Model;
+using NoteDeFraisPortable.Tests.Client;
+using NoteDeFraisPortable.Tests.Storage;
 using NoteDeFraisPortable.WebService;
-using SQLite.Net.Platform.XamarinAndroid;
 
 namespace NoteDeFraisPortable.Tests.ViewModelJobs
 {
-    /// <summary>
-    /// The real ViewModel built as the app builds it: new ViewModel(appContainer, client, localDb, device, webAuthenticator),
-    /// with the local database on a file and the client pointed at a listener on 127.0.0.1 (the code's own
-    /// "other server" path, BrateraClient.GetApiDefaultUrl(customServiceUrl)).
-    /// </summary>
     /// <summary>
     /// ViewModel.Current is static, so the runs that build a ViewModel run alone, not beside other tests.
     /// </summary>
@@ -37,19 +30,24 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
         public const string Name = "Running ViewModel";
     }
 
+    /// <summary>
+    /// The real ViewModel built as the app builds it: new ViewModel(appContainer, client, localDb, device, webAuthenticator),
+    /// with the local database on a file and the client pointed at a listener on 127.0.0.1 (the code's own
+    /// "other server" path, BrateraClient.GetApiDefaultUrl(customServiceUrl)).
+    /// </summary>
     internal sealed class ViewModelHost : IDisposable
     {
         public static readonly Guid CompanyId = Guid.Parse("5d6c3a1e-1f2b-4c9d-8e7f-0a1b2c3d4e5f");
         public static readonly Guid UserId = Guid.Parse("7e2d4b6a-3c5e-4f70-9a1b-2c3d4e5f6a7b");
 
         private readonly string path = Path.Combine(Path.GetTempPath(), "ndf-vm-" + Guid.NewGuid() + ".db3");
-        private readonly LocalServer server;
+        private readonly BrateraClientTests.LocalServer server;
         private readonly Container container = new Container();
 
         public ViewModelHost()
         {
-            server = new LocalServer(Answer);
-            Db = new FileDataBase(path);
+            server = new BrateraClientTests.LocalServer(request => BrateraClientTests.Reply.Of(Answer(request.Url)));
+            Db = new LocalDataBaseTests.FileDataBase(path);
             Device = DeviceStandIn.Create();
             var client = new BrateraClient(BrateraClient.GetApiDefaultUrl(server.BaseAddress), null,
                 BrateraClient.BuildUserAgent("Android", "1.0", "14", Guid.NewGuid()));
@@ -61,9 +59,6 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
         public IDevice Device { get; }
 
         public NoteDeFraisPortable.Model.ViewModel Model { get; }
-
-        /// <summary>The paths the ViewModel asked the server for.</summary>
-        public IReadOnlyCollection<string> RequestedPaths => server.Paths;
 
         /// <summary>The dispatcher the pages hand to the ViewModel: the UI action runs at once.</summary>
         public static void Dispatch(Action action) => action();
@@ -128,19 +123,6 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
             return new BaseResponse(ResultCodeEnum.Success);
         }
 
-        private sealed class FileDbContext : AbstractDbContext
-        {
-            public FileDbContext(string path) : base(new SQLitePlatformAndroidN(), path, true) { }
-            public override bool DatabaseExists() => File.Exists(DataBasePath);
-            public override void CreateDataBase() { }
-            public override void DeleteDataBase() { Close(); File.Delete(DataBasePath); }
-        }
-
-        private sealed class FileDataBase : LocalDataBaseWithSingletonContext
-        {
-            public FileDataBase(string path) : base(null, () => new FileDbContext(path)) { }
-        }
-
         /// <summary>
         /// What the app's container does for the ViewModel: ViewModel.Current resolves the accessor it registers.
         /// </summary>
@@ -189,54 +171,6 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
                         .Invoke(null, new[] { result.IsValueType ? Activator.CreateInstance(result) : null });
                 }
                 return type.IsValueType ? Activator.CreateInstance(type) : null;
-            }
-        }
-
-        /// <summary>
-        /// A listener on 127.0.0.1 answering each call with the MessagePack body the client reads.
-        /// </summary>
-        private sealed class LocalServer : IDisposable
-        {
-            private readonly HttpListener listener = new HttpListener();
-            private readonly Func<string, object> answer;
-
-            public LocalServer(Func<string, object> answer)
-            {
-                this.answer = answer;
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                BaseAddress = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-                probe.Stop();
-                listener.Prefixes.Add(BaseAddress);
-                listener.Start();
-                Task.Run(Serve);
-            }
-
-            public string BaseAddress { get; }
-
-            public ConcurrentQueue<string> Paths { get; } = new ConcurrentQueue<string>();
-
-            public void Dispose() => listener.Close();
-
-            private async Task Serve()
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try
-                    {
-                        context = await listener.GetContextAsync();
-                    }
-                    catch (Exception)
-                    {
-                        return;
-                    }
-                    Paths.Enqueue(context.Request.Url.AbsolutePath);
-                    var body = answer(context.Request.Url.AbsolutePath).ToBinary(SerializationType.MessagePack);
-                    context.Response.StatusCode = 200;
-                    await context.Response.OutputStream.WriteAsync(body, 0, body.Length);
-                    context.Response.Close();
-                }
             }
         }
     }

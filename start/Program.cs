@@ -1,11 +1,11 @@
 // Starts the app as Android would, on the stand-in host: makes the application the manifest names and
 // calls its OnCreate, starts the launcher activity with a MAIN/LAUNCHER intent, drives each activity's
 // lifecycle and follows every StartActivity to the next screen, printing each screen the app reaches,
-// until the app waits for input. Usage: Start [data directory] (default: a folder under the temp folder).
+// until the app waits for input. Usage: Start [data directory] [server directory] (defaults: folders under the
+// temp folder).
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Xml.Linq;
@@ -26,12 +26,12 @@ static class Program
         Directory.CreateDirectory(Path.Combine(dataDirectory, "Documents"));
         ActivityHost.DataDirectory = dataDirectory;
 
-        // The server: a local listener in place of the product's, which no run calls.
-        var server = new HttpListener();
-        var serverUrl = $"http://127.0.0.1:{FreePort()}/";
-        server.Prefixes.Add(serverUrl);
-        server.Start();
-        ThreadPool.QueueUserWorkItem(_ => AnswerNotFound(server));
+        // The server: the stand-in of the back-end server (stubs/BrateraServer) on 127.0.0.1, in place of the
+        // product's, which no run calls. It keeps its state in the server directory, so a later start finds
+        // the accounts and items an earlier one made.
+        var serverDirectory = Path.GetFullPath(args.Length > 1 ? args[1] : Path.Combine(Path.GetTempPath(), "notedefrais-server"));
+        var server = new BrateraServer.Server(serverDirectory, 0, Console.Out).Start();
+        var serverUrl = server.BaseAddress;
 
         var manifest = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml"));
         var application = manifest.Root.Element("application");
@@ -57,7 +57,7 @@ static class Program
             screens++;
         }
         Console.WriteLine($"waiting for input on {ActivityHost.Current?.GetType().FullName ?? "no screen"}");
-        server.Stop();
+        server.Dispose();
         return screens > 0 ? 0 : 1;
     }
 
@@ -74,29 +74,5 @@ static class Program
     {
         return assembly.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.Name == javaName
             || (t.Namespace?.ToLowerInvariant() + "." + t.Name) == javaName);
-    }
-
-    static int FreePort()
-    {
-        var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
-    }
-
-    static void AnswerNotFound(HttpListener server)
-    {
-        while (server.IsListening)
-        {
-            try
-            {
-                var context = server.GetContext();
-                Console.WriteLine($"server: {context.Request.HttpMethod} {context.Request.Url.PathAndQuery}");
-                context.Response.StatusCode = 404;
-                context.Response.Close();
-            }
-            catch (HttpListenerException) { return; }
-        }
     }
 }

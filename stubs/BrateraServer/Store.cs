@@ -1,0 +1,134 @@
+// Stand-in for the product's back-end server: what it holds. One plain state file (state.json) in the server's
+// state directory, begun from the data file that ships beside the code (data.json: one company, its
+// configuration, an employee and a manager), and the files the app uploads under files/.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace BrateraServer
+{
+    public sealed class Company
+    {
+        public Guid Id;
+        public string Name;
+        public string Mail;
+        public string CountryCode;
+        public string Currency;
+        /// <summary>Company settings as the app reads them (CompanyConfigurationSettings).</summary>
+        public Dictionary<string, string> Settings = new Dictionary<string, string>();
+    }
+
+    public sealed class Account
+    {
+        public Guid Id;
+        public Guid CompanyId;
+        public string Mail;
+        public string Password;
+        public string FirstName;
+        public string LastName;
+        public string Language = "EN";
+        public bool IsManager;
+        /// <summary>Set by a forgotten-password request: login with it answers that the password must be changed.</summary>
+        public string TemporaryPassword;
+        /// <summary>User settings as the app reads them (UserConfigurationSettings).</summary>
+        public Dictionary<string, string> Settings = new Dictionary<string, string>();
+    }
+
+    /// <summary>
+    /// One thing the server keeps by id: an expense, a report, a vehicle, a contact, a category ... of a company
+    /// (and of a user, where it is one user's), as the app sent it or as the data file gives it, with the store
+    /// version at which it last changed (a sync answers what changed since the version it was given).
+    /// </summary>
+    public sealed class Item
+    {
+        public string Kind;
+        public string Id;
+        public Guid CompanyId;
+        public Guid? UserId;
+        public long Version;
+        public bool Deleted;
+        public JToken Data;
+
+        public T As<T>() => Data.ToObject<T>(JsonSerializer.Create(Store.JsonSettings));
+    }
+
+    public sealed class Store
+    {
+        internal static readonly JsonSerializerSettings JsonSettings = new JsonSerializerSettings
+        {
+            NullValueHandling = NullValueHandling.Ignore,
+            Formatting = Formatting.Indented
+        };
+
+        private string directory;
+
+        public List<Company> Companies = new List<Company>();
+        public List<Account> Accounts = new List<Account>();
+        /// <summary>Live session tokens -> account id.</summary>
+        public Dictionary<string, Guid> Sessions = new Dictionary<string, Guid>();
+        public List<Item> Items = new List<Item>();
+        /// <summary>The version of the last change; each change takes the next one.</summary>
+        public long Version;
+
+        public static Store Open(string stateDirectory, string dataFile)
+        {
+            Directory.CreateDirectory(Path.Combine(stateDirectory, "files"));
+            var state = Path.Combine(stateDirectory, "state.json");
+            var store = JsonConvert.DeserializeObject<Store>(File.ReadAllText(File.Exists(state) ? state : dataFile), JsonSettings);
+            store.directory = stateDirectory;
+            return store;
+        }
+
+        public void Save() => File.WriteAllText(Path.Combine(directory, "state.json"), JsonConvert.SerializeObject(this, JsonSettings));
+
+        public Company Company(Guid id) => Companies.FirstOrDefault(c => c.Id == id);
+
+        public Account AccountByMail(string mail) => Accounts.FirstOrDefault(a => string.Equals(a.Mail, mail?.Trim(), StringComparison.OrdinalIgnoreCase));
+
+        public Account AccountOfSession(string token) =>
+            token != null && Sessions.TryGetValue(token, out var id) ? Accounts.FirstOrDefault(a => a.Id == id) : null;
+
+        public string NewSession(Account account)
+        {
+            var token = Guid.NewGuid().ToString("N");
+            Sessions[token] = account.Id;
+            return token;
+        }
+
+        /// <summary>Keeps (or replaces) the item of that kind and id, at the next version.</summary>
+        public Item Put(string kind, string id, Guid companyId, Guid? userId, object data, bool deleted = false)
+        {
+            var item = Find(kind, id);
+            if (item == null)
+                Items.Add(item = new Item { Kind = kind, Id = id });
+            item.CompanyId = companyId;
+            item.UserId = userId;
+            item.Deleted = deleted;
+            item.Data = data == null ? item.Data : JToken.FromObject(data, JsonSerializer.Create(JsonSettings));
+            item.Version = ++Version;
+            return item;
+        }
+
+        public Item Find(string kind, string id) =>
+            Items.FirstOrDefault(i => i.Kind == kind && string.Equals(i.Id, id, StringComparison.OrdinalIgnoreCase));
+
+        /// <summary>The live items of that kind a user of the company sees: the company's own and the user's.</summary>
+        public IEnumerable<Item> Of(string kind, Account account) =>
+            Items.Where(i => i.Kind == kind && !i.Deleted && i.CompanyId == account.CompanyId && (i.UserId == null || i.UserId == account.Id));
+
+        /// <summary>Those items, deleted ones too, changed after the version given.</summary>
+        public IEnumerable<Item> ChangedSince(string kind, Account account, long since) =>
+            Items.Where(i => i.Kind == kind && i.Version > since && i.CompanyId == account.CompanyId && (i.UserId == null || i.UserId == account.Id));
+
+        public void SaveFile(string id, byte[] content) => File.WriteAllBytes(FilePath(id), content);
+
+        public byte[] ReadFile(string id) => File.Exists(FilePath(id)) ? File.ReadAllBytes(FilePath(id)) : null;
+
+        public void DeleteFile(string id) => File.Delete(FilePath(id));
+
+        private string FilePath(string id) => Path.Combine(directory, "files", string.Concat(id.Split(Path.GetInvalidFileNameChars())));
+    }
+}

@@ -1,12 +1,12 @@
-// Stand-in for Acr.UserDialogs (not served here): the entry point, with no screen behind it.
+// Stand-in for Acr.UserDialogs (not served here): the entry point, the dialogs on the host's screen.
 namespace Acr.UserDialogs
 {
     public static class UserDialogs
     {
-        public static IUserDialogs Instance { get; set; } = new NoScreenUserDialogs();
+        public static IUserDialogs Instance { get; set; } = new HostScreenUserDialogs();
 
         /// <summary>
-        /// Takes the Android activity as object, so this assembly needs no Android.
+        /// Takes the Android activity as object, as the callers pass it.
         /// </summary>
         public static void Init(object activity)
         {

@@ -1,5 +1,6 @@
-// Stand-in for AndHUD (not served off an Android SDK): a progress overlay; nothing is shown on this
-// host.
+// Stand-in for AndHUD (not served off an Android SDK): a progress overlay; Show raises it on the host's
+// screen (Android.App.HostScreen) as loading, with its status text.
+using Android.App;
 using Android.Content;
 
 namespace AndroidHUD
@@ -8,6 +9,7 @@ namespace AndroidHUD
     {
         public void Show(Context context, string status = null, int progress = -1, MaskType maskType = MaskType.Black)
         {
+            HostScreen.Show(new HostScreen.Shown("loading", null, status, null));
         }
 
         public void Dismiss()

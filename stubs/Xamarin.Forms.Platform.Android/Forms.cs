@@ -52,6 +52,7 @@ namespace Xamarin.Forms
                 DependencyService.Register<ISystemResourcesProvider, Platform.Android.ResourcesProvider>();
                 DependencyService.Register<IDeserializer, Platform.Android.Deserializer>();
                 Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
+                Platform.Android.PageAlerts.Subscribe();
                 IsInitialized = true;
             }
         }

@@ -143,7 +143,7 @@ namespace Android.App
 
 namespace Android.App
 {
-    /// <summary>Keeps the app's notification channels; nothing is shown on this host.</summary>
+    /// <summary>Keeps the app's notification channels; Notify raises the notification on the host's screen.</summary>
     public partial class NotificationManager : Java.Lang.Object
     {
         readonly Dictionary<string, NotificationChannel> channels = new Dictionary<string, NotificationChannel>();
@@ -166,6 +166,7 @@ namespace Android.App
 
         public void Notify(int id, Notification notification)
         {
+            HostScreen.Show(new HostScreen.Shown("notification", notification.Title, notification.Text, notification.Actions));
         }
 
         public void Cancel(int id)
@@ -220,19 +221,29 @@ namespace Android.App
     {
         public NotificationFlags Flags { get; set; }
 
+        internal string Title { get; private set; }
+
+        internal string Text { get; private set; }
+
+        internal List<string> Actions { get; } = new List<string>();
+
         public partial class Builder : Java.Lang.Object
         {
+            readonly Notification notification = new Notification();
+
             public Builder(Android.Content.Context context)
             {
             }
 
             public Builder SetContentTitle(string title)
             {
+                notification.Title = title;
                 return this;
             }
 
             public Builder SetContentText(string text)
             {
+                notification.Text = text;
                 return this;
             }
 
@@ -243,6 +254,7 @@ namespace Android.App
 
             public Builder AddAction(Action action)
             {
+                notification.Actions.Add(action.Title);
                 return this;
             }
 
@@ -268,7 +280,7 @@ namespace Android.App
 
             public Notification Build()
             {
-                return new Notification();
+                return notification;
             }
         }
 
@@ -276,7 +288,10 @@ namespace Android.App
         {
             public Action(int icon, string title, PendingIntent intent)
             {
+                Title = title;
             }
+
+            internal string Title { get; private set; }
         }
 
         public partial class BigTextStyle : Java.Lang.Object

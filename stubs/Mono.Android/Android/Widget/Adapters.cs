@@ -459,7 +459,7 @@ namespace Android.Widget
         Multiple = 2,
     }
 
-    /// <summary>A short message; nothing is shown on this host.</summary>
+    /// <summary>A short message: Show raises it on the host's screen (its text, or its view's texts).</summary>
     public partial class Toast : Java.Lang.Object
     {
         public Toast(Context context)
@@ -483,6 +483,8 @@ namespace Android.Widget
 
         public virtual void Show()
         {
+            var texts = Text != null ? new List<string> { Text } : Android.App.HostScreen.TextsOf(View);
+            Android.App.HostScreen.Show(new Android.App.HostScreen.Shown("toast", null, string.Join(" | ", texts), null));
         }
 
         public virtual void Cancel()

@@ -19,6 +19,14 @@ namespace BrateraServer
         public string Currency;
         /// <summary>Company settings as the app reads them (CompanyConfigurationSettings).</summary>
         public Dictionary<string, string> Settings = new Dictionary<string, string>();
+
+        // sync: the company's configuration each sync answers (Settings above is its CompanyConfigStr, theme included).
+        /// <summary>Mileage scales as the app reads SyncResult.MileageConfigStr: a list of MileagesConfiguration.</summary>
+        public JToken MileageConfig;
+        /// <summary>Per diem tables as the app reads SyncResult.PerDiemConfigStr: a list of PerDiemConfiguration.</summary>
+        public JToken PerDiemConfig;
+        /// <summary>Exchange rates (currencies/): what one unit of each currency is worth in the company's currency.</summary>
+        public Dictionary<string, decimal> CurrencyRates;
     }
 
     public sealed class Account

@@ -19,6 +19,17 @@ namespace BrateraServer
         public string Currency;
         /// <summary>Company settings as the app reads them (CompanyConfigurationSettings).</summary>
         public Dictionary<string, string> Settings = new Dictionary<string, string>();
+
+        // Accounts (Accounts.cs): what sign-up and its company step give a company.
+        public DateTime CreationDate;
+        public string Address;
+        public int? CompanySize;
+        public string CompanyIndustry;
+        /// <summary>
+        /// A company that starts with another's configuration (its settings and its company-wide items): a
+        /// signed-up company, or one the data file gives without its own. Taken on its first login, then cleared.
+        /// </summary>
+        public Guid? ConfigurationFrom;
     }
 
     public sealed class Account
@@ -35,6 +46,26 @@ namespace BrateraServer
         public string TemporaryPassword;
         /// <summary>User settings as the app reads them (UserConfigurationSettings).</summary>
         public Dictionary<string, string> Settings = new Dictionary<string, string>();
+
+        // Accounts (Accounts.cs): the user's data in LoginResult, the password reset, delegated sessions.
+        // A login (a mail) in two companies is one account in each, with the same mail and password.
+        public bool IsAdmin;
+        public bool IsTOSSigned = true;
+        public DateTime CreationDate;
+        public string Address;
+        public string City;
+        public string ZipCode;
+        public string PhoneNumber;
+        public string FaxNumber;
+        public string MailAlias;
+        public string JobTitle;
+        public string LocalCurrency;
+        public bool UseGps;
+        /// <summary>Given by a login with the temporary password: the reset call must bring it back before it expires.</summary>
+        public string ResetCode;
+        public DateTime? ResetCodeExpiration;
+        /// <summary>Sessions of this account opened by a delegate (switchUser): token -> the delegation's id.</summary>
+        public Dictionary<string, Guid> DelegateSessions = new Dictionary<string, Guid>();
     }
 
     /// <summary>

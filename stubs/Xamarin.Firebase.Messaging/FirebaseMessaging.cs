@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Firebase.Messaging (not served off an Android SDK): Firebase Cloud Messaging.
-// This host reaches no Firebase: there is no push token and no message ever arrives.
+// This host reaches no Firebase: the device token is made up on the first start of a data directory
+// and kept there (FirebaseMessagingHost), and a message arrives only when a driver delivers one.
 using System.Collections.Generic;
 
 namespace Firebase.Messaging
@@ -13,9 +14,10 @@ namespace Firebase.Messaging
             get { return instance; }
         }
 
+        /// <summary>The device's registration token, as Firebase answers it once it has one.</summary>
         public Android.Gms.Tasks.Task GetToken()
         {
-            return Android.Gms.Tasks.Task.FromResult(null);
+            return Android.Gms.Tasks.Task.FromResult(new Java.Lang.String(FirebaseMessagingHost.Token()));
         }
     }
 

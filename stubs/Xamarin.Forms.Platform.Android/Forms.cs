@@ -4,9 +4,16 @@
 // calls run at once on the caller's thread, timers on System.Threading.Timer, named font sizes,
 // MD5 hashes, "Android" as the platform), the device info of the host's display, the system
 // resources provider Application asks for, and the app's exported renderers and effects.
+// FormsApplicationActivity shows the application's main page as the Android platform does: a page
+// appears (OnAppearing) once the activity's window is on screen or, when it already is, as soon as
+// it is shown, and disappears when another takes its place or the activity is destroyed; modal pages
+// push and pop on the platform, a NavigationPage pushes and pops on its own stack, and a page's
+// PushAsync without a NavigationPage throws, as on Android.
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -60,15 +67,29 @@ namespace Xamarin.Forms
 
 namespace Xamarin.Forms.Platform.Android
 {
-    /// <summary>An activity that shows a Forms application: LoadApplication makes it the current one and passes the activity's lifecycle on to it.</summary>
+    /// <summary>An activity that shows a Forms application: LoadApplication makes it the current one, shows its main page and passes the activity's lifecycle on to it.</summary>
     public partial class FormsApplicationActivity : Activity
     {
         Xamarin.Forms.Application application;
+        readonly PagePlatform platform = new PagePlatform();
 
         protected void LoadApplication(Xamarin.Forms.Application application)
         {
-            this.application = application ?? throw new ArgumentNullException(nameof(application));
+            if (application == null)
+                throw new ArgumentNullException(nameof(application));
+            if (this.application != null)
+                this.application.PropertyChanged -= OnApplicationPropertyChanged;
+            this.application = application;
             Xamarin.Forms.Application.SetCurrentApplication(application);
+            application.PropertyChanged += OnApplicationPropertyChanged;
+            platform.SetPage(application.MainPage);
+            application.NavigationProxy.Inner = platform;
+        }
+
+        void OnApplicationPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "MainPage")
+                platform.SetPage(application.MainPage);
         }
 
         protected override void OnStart()
@@ -87,6 +108,189 @@ namespace Xamarin.Forms.Platform.Android
         {
             application?.SendSleep();
             base.OnPause();
+        }
+
+        public override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            platform.Attach();
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            platform.Detach();
+        }
+    }
+
+    // The platform's part in showing pages: the main page and the modal pages over it, each appearing
+    // and disappearing as the Android platform's renderers make them.
+    sealed class PagePlatform : INavigation
+    {
+        readonly List<Page> modals = new List<Page>();
+        Page root;
+        bool attached;
+
+        Page Top
+        {
+            get { return modals.Count > 0 ? modals[modals.Count - 1] : root; }
+        }
+
+        public IReadOnlyList<Page> ModalStack
+        {
+            get { return modals.ToList(); }
+        }
+
+        public IReadOnlyList<Page> NavigationStack
+        {
+            get { return new List<Page>(); }
+        }
+
+        // A new main page: the pages shown before disappear and the modal stack starts again.
+        internal void SetPage(Page page)
+        {
+            Clear();
+            root = page;
+            Watch(page);
+            if (attached)
+                page?.SendAppearing();
+        }
+
+        // The activity's window is on screen.
+        internal void Attach()
+        {
+            attached = true;
+            Top?.SendAppearing();
+        }
+
+        // The activity is destroyed with its pages.
+        internal void Detach()
+        {
+            attached = false;
+            Clear();
+            root = null;
+        }
+
+        void Clear()
+        {
+            foreach (var page in modals.AsEnumerable().Reverse().Append(root).Where(p => p != null))
+            {
+                page.SendDisappearing();
+                Unwatch(page);
+            }
+            modals.Clear();
+        }
+
+        public Task PushModalAsync(Page modal)
+        {
+            return PushModalAsync(modal, true);
+        }
+
+        public Task PushModalAsync(Page modal, bool animated)
+        {
+            Top?.SendDisappearing();
+            modals.Add(modal);
+            Watch(modal);
+            modal.SendAppearing();
+            return Task.CompletedTask;
+        }
+
+        public Task<Page> PopModalAsync()
+        {
+            return PopModalAsync(true);
+        }
+
+        public Task<Page> PopModalAsync(bool animated)
+        {
+            if (modals.Count == 0)
+                throw new InvalidOperationException("PopModal must not be called if no modals are on the stack.");
+            var modal = modals[modals.Count - 1];
+            modals.RemoveAt(modals.Count - 1);
+            modal.SendDisappearing();
+            Unwatch(modal);
+            Top?.SendAppearing();
+            return Task.FromResult(modal);
+        }
+
+        public Task PushAsync(Page page)
+        {
+            return PushAsync(page, true);
+        }
+
+        public Task PushAsync(Page page, bool animated)
+        {
+            throw new InvalidOperationException("PushAsync is not supported globally on Android, please use a NavigationPage.");
+        }
+
+        public Task<Page> PopAsync()
+        {
+            return PopAsync(true);
+        }
+
+        public Task<Page> PopAsync(bool animated)
+        {
+            throw new InvalidOperationException("PopAsync is not supported globally on Android, please use a NavigationPage.");
+        }
+
+        public Task PopToRootAsync()
+        {
+            return PopToRootAsync(true);
+        }
+
+        public Task PopToRootAsync(bool animated)
+        {
+            throw new InvalidOperationException("PopToRootAsync is not supported globally on Android, please use a NavigationPage.");
+        }
+
+        public void InsertPageBefore(Page page, Page before)
+        {
+            throw new InvalidOperationException("InsertPageBefore is not supported globally on Android, please use a NavigationPage.");
+        }
+
+        public void RemovePage(Page page)
+        {
+            throw new InvalidOperationException("RemovePage is not supported globally on Android, please use a NavigationPage.");
+        }
+
+        // A NavigationPage shown here pushes and pops on its own stack; the page that leaves its top
+        // disappears and the one that comes appears.
+        void Watch(Page page)
+        {
+            if (page is NavigationPage navigationPage)
+            {
+                navigationPage.Pushed += OnPushed;
+                navigationPage.Popped += OnPopped;
+                navigationPage.PoppedToRoot += OnPopped;
+            }
+        }
+
+        void Unwatch(Page page)
+        {
+            if (page is NavigationPage navigationPage)
+            {
+                navigationPage.Pushed -= OnPushed;
+                navigationPage.Popped -= OnPopped;
+                navigationPage.PoppedToRoot -= OnPopped;
+            }
+        }
+
+        void OnPushed(object sender, NavigationEventArgs e)
+        {
+            if (!attached || sender != Top)
+                return;
+            var stack = ((NavigationPage)sender).Navigation.NavigationStack;
+            if (stack.Count > 1)
+                stack[stack.Count - 2].SendDisappearing();
+            e.Page.SendAppearing();
+        }
+
+        void OnPopped(object sender, NavigationEventArgs e)
+        {
+            if (!attached || sender != Top)
+                return;
+            var popped = e is PoppedToRootEventArgs toRoot ? toRoot.PoppedPages.LastOrDefault() : e.Page;
+            popped?.SendDisappearing();
+            ((NavigationPage)sender).CurrentPage?.SendAppearing();
         }
     }
 

@@ -70,11 +70,16 @@ namespace Android.App
 
         public virtual string Title { get; set; }
 
-        public bool IsFinishing { get; private set; }
+        public bool IsFinishing { get; internal set; }
 
         public bool IsDestroyed { get; private set; }
 
         internal bool IsResumed { get; private set; }
+
+        internal bool IsStarted { get; private set; }
+
+        // The window is on screen from the first resume until the screen is destroyed.
+        bool windowAttached;
 
         internal Activity Caller { get; set; }
 
@@ -86,9 +91,21 @@ namespace Android.App
             OnCreate(savedInstanceState);
         }
 
+        internal void PerformRestart()
+        {
+            OnRestart();
+        }
+
         internal void PerformStart()
         {
+            IsStarted = true;
             OnStart();
+        }
+
+        internal void PerformNewIntent(Intent intent)
+        {
+            Intent = intent;
+            OnNewIntent(intent);
         }
 
         internal void PerformResume()
@@ -96,6 +113,11 @@ namespace Android.App
             OnResume();
             OnPostResume();
             IsResumed = true;
+            if (!windowAttached)
+            {
+                windowAttached = true;
+                OnAttachedToWindow();
+            }
         }
 
         internal void PerformPause()
@@ -106,6 +128,7 @@ namespace Android.App
 
         internal void PerformStop()
         {
+            IsStarted = false;
             OnStop();
         }
 
@@ -113,6 +136,11 @@ namespace Android.App
         {
             IsDestroyed = true;
             OnDestroy();
+            if (windowAttached)
+            {
+                windowAttached = false;
+                OnDetachedFromWindow();
+            }
         }
 
         internal void PerformActivityResult(int requestCode, Result result, Intent data)
@@ -129,9 +157,17 @@ namespace Android.App
             Application?.Dispatch(c => c.OnActivityCreated(this, savedInstanceState));
         }
 
+        protected virtual void OnRestart()
+        {
+        }
+
         protected virtual void OnStart()
         {
             Application?.Dispatch(c => c.OnActivityStarted(this));
+        }
+
+        protected virtual void OnNewIntent(Intent intent)
+        {
         }
 
         protected virtual void OnResume()
@@ -172,6 +208,16 @@ namespace Android.App
         }
 
         public virtual void OnWindowFocusChanged(bool hasFocus)
+        {
+        }
+
+        /// <summary>The screen's window has been put on the display (after its first resume).</summary>
+        public virtual void OnAttachedToWindow()
+        {
+        }
+
+        /// <summary>The screen's window has been taken off the display (after its destruction).</summary>
+        public virtual void OnDetachedFromWindow()
         {
         }
 

@@ -1,9 +1,13 @@
 // Stand-in for the Android system's side of an app (not on this host): what Android itself does for
-// a running app. It makes the application named in the manifest and calls its OnCreate, starts a
-// screen for an intent and drives its lifecycle (OnCreate -> OnStart -> OnResume), records every
-// StartActivity so a driver can follow it to the next screen, finishes screens (OnPause -> OnStop ->
-// OnDestroy, then the caller's OnActivityResult), answers permission requests (granted), hands out
-// the system services, and delivers broadcasts to registered receivers.
+// a running app. It makes the application named in the manifest, starts the content providers of the
+// app and its libraries, and calls the application's OnCreate; starts a screen for an intent and
+// drives its lifecycle (OnCreate -> OnStart -> OnResume), keeping one back stack as a task does: the
+// intent's NewTask|ClearTask, ClearTop, SingleTop and ReorderToFront flags and the screen's launch
+// mode (singleTop, singleTask, singleInstance) are honoured; records every StartActivity so a driver
+// can follow it to the next screen; finishes screens (OnPause -> OnStop -> OnDestroy), bringing the
+// one below back (OnRestart -> OnStart -> OnActivityResult -> OnResume) unless a started screen is
+// about to cover it; answers permission requests (granted), hands out the system services, and
+// delivers broadcasts to registered receivers.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +27,10 @@ namespace Android.App
         static readonly Queue<StartRequest> started = new Queue<StartRequest>();
         static readonly List<KeyValuePair<BroadcastReceiver, IntentFilter>> receivers = new List<KeyValuePair<BroadcastReceiver, IntentFilter>>();
         static readonly Dictionary<string, object> services = new Dictionary<string, object>();
+        // Screens finished while a started screen was waiting to be followed: Android stops and
+        // destroys them once that screen is in front.
+        static readonly List<Activity> finishing = new List<Activity>();
+        static int lifecycleSteps;
 
         sealed class StartRequest
         {
@@ -61,8 +69,29 @@ namespace Android.App
             var application = (Application)New(applicationType);
             Application = application;
             Application.Context = application;
+            StartProviders(applicationType.Assembly);
             application.OnCreate();
             return application;
+        }
+
+        // Android starts the content providers of the merged manifest (the app's and those its
+        // libraries bring) before the application's OnCreate; here they are the [ContentProvider]
+        // classes of the app's assembly and of the assemblies it references that build on this one.
+        static void StartProviders(Assembly appAssembly)
+        {
+            var thisAssembly = typeof(ActivityHost).Assembly.GetName().Name;
+            var assemblies = new List<Assembly> { appAssembly };
+            foreach (var name in appAssembly.GetReferencedAssemblies())
+            {
+                var assembly = Assembly.Load(name);
+                if (assembly.GetReferencedAssemblies().Any(r => r.Name == thisAssembly))
+                    assemblies.Add(assembly);
+            }
+            foreach (var type in assemblies.SelectMany(a => a.GetTypes()))
+            {
+                if (!type.IsAbstract && typeof(ContentProvider).IsAssignableFrom(type) && type.GetCustomAttribute<ContentProviderAttribute>() != null)
+                    ((ContentProvider)New(type)).OnCreate();
+            }
         }
 
         /// <summary>The intent the launcher sends to open the app's main screen.</summary>
@@ -106,30 +135,109 @@ namespace Android.App
 
         static Activity Launch(Intent intent, Activity caller, int requestCode)
         {
-            if (intent.Component == null || !typeof(Activity).IsAssignableFrom(intent.Component))
+            var type = intent.Component;
+            if (type == null || !typeof(Activity).IsAssignableFrom(type))
                 throw new ActivityNotFoundException("No activity found to handle " + intent.Action);
 
-            var previous = Current;
-            previous?.PerformPause();
-
-            var activity = (Activity)New(intent.Component);
-            activity.Intent = intent;
-            activity.Caller = caller;
-            activity.RequestCode = requestCode;
-            lock (sync)
-                activities.Add(activity);
-
-            activity.PerformCreate(null);
-            if (!activity.IsFinishing)
+            System.Threading.Interlocked.Increment(ref lifecycleSteps);
+            try
             {
-                activity.PerformStart();
-                if (!activity.IsFinishing)
-                    activity.PerformResume();
-            }
+                var flags = intent.Flags;
+                var launchMode = type.GetCustomAttribute<ActivityAttribute>()?.LaunchMode ?? LaunchMode.Multiple;
+                Activity previous, reused = null;
+                var cleared = new List<Activity>();
+                lock (sync)
+                {
+                    previous = activities.LastOrDefault();
+                    var existing = activities.LastOrDefault(a => a.GetType() == type);
+                    if (flags.HasFlag(ActivityFlags.NewTask) && flags.HasFlag(ActivityFlags.ClearTask))
+                    {
+                        // The task is emptied; the new screen is its root.
+                        cleared.AddRange(activities);
+                    }
+                    else if (existing != null && (flags.HasFlag(ActivityFlags.ClearTop) || launchMode == LaunchMode.SingleTask))
+                    {
+                        // The screens above the existing one are finished; a standard screen is itself
+                        // finished and made again, any other gets the intent.
+                        cleared.AddRange(activities.Skip(activities.IndexOf(existing) + 1));
+                        if (launchMode == LaunchMode.Multiple && !flags.HasFlag(ActivityFlags.SingleTop))
+                            cleared.Add(existing);
+                        else
+                            reused = existing;
+                    }
+                    else if (existing != null && (flags.HasFlag(ActivityFlags.ReorderToFront) || launchMode == LaunchMode.SingleInstance))
+                    {
+                        reused = existing;
+                        activities.Remove(existing);
+                        activities.Add(existing);
+                    }
+                    else if (existing != null && existing == previous && (flags.HasFlag(ActivityFlags.SingleTop) || launchMode != LaunchMode.Multiple))
+                    {
+                        reused = existing;
+                    }
 
-            if (previous != null && !previous.IsFinishing)
-                previous.PerformStop();
-            return activity;
+                    cleared.Reverse();
+                    foreach (var screen in cleared)
+                    {
+                        activities.Remove(screen);
+                        screen.IsFinishing = true;
+                    }
+                }
+
+                if (previous != null && previous.IsResumed)
+                    previous.PerformPause();
+
+                Activity activity;
+                if (reused != null)
+                {
+                    activity = reused;
+                    if (!activity.IsStarted)
+                    {
+                        activity.PerformRestart();
+                        activity.PerformStart();
+                    }
+                    activity.PerformNewIntent(intent);
+                    if (!activity.IsResumed)
+                        activity.PerformResume();
+                }
+                else
+                {
+                    activity = (Activity)New(type);
+                    activity.Intent = intent;
+                    activity.Caller = caller;
+                    activity.RequestCode = requestCode;
+                    lock (sync)
+                        activities.Add(activity);
+
+                    activity.PerformCreate(null);
+                    if (!activity.IsFinishing)
+                    {
+                        activity.PerformStart();
+                        if (!activity.IsFinishing)
+                            activity.PerformResume();
+                    }
+                }
+
+                // The screen that was in front is stopped once the new one covers it, and the
+                // finished ones go.
+                if (previous != null && previous != activity && !previous.IsFinishing && !previous.IsResumed && previous.IsStarted)
+                    previous.PerformStop();
+                foreach (var screen in cleared)
+                    Destroy(screen);
+                Activity[] finished;
+                lock (sync)
+                {
+                    finished = finishing.ToArray();
+                    finishing.Clear();
+                }
+                foreach (var screen in finished)
+                    Destroy(screen);
+                return activity;
+            }
+            finally
+            {
+                EndLifecycleStep();
+            }
         }
 
         internal static void Start(Intent intent, Activity caller, int requestCode)
@@ -143,19 +251,84 @@ namespace Android.App
 
         internal static void Finish(Activity activity)
         {
-            lock (sync)
+            System.Threading.Interlocked.Increment(ref lifecycleSteps);
+            try
             {
-                if (!activities.Remove(activity))
-                    return;
-            }
+                Activity below = null;
+                lock (sync)
+                {
+                    var front = activities.LastOrDefault() == activity;
+                    if (!activities.Remove(activity))
+                        return;
+                    if (front)
+                    {
+                        // A screen started and not yet followed comes in front instead of the one below.
+                        if (started.Any(r => r.Intent.Component != null && typeof(Activity).IsAssignableFrom(r.Intent.Component)))
+                            finishing.Add(activity);
+                        else
+                            below = activities.LastOrDefault();
+                    }
+                }
 
+                if (activity.IsResumed)
+                    activity.PerformPause();
+                lock (sync)
+                {
+                    if (finishing.Contains(activity))
+                        return;
+                }
+
+                if (below != null)
+                {
+                    if (!below.IsStarted)
+                    {
+                        below.PerformRestart();
+                        below.PerformStart();
+                    }
+                    if (activity.Caller == below)
+                        DeliverResult(activity);
+                    if (!below.IsResumed)
+                        below.PerformResume();
+                }
+                Destroy(activity);
+            }
+            finally
+            {
+                EndLifecycleStep();
+            }
+        }
+
+        static void Destroy(Activity activity)
+        {
             if (activity.IsResumed)
                 activity.PerformPause();
-            activity.PerformStop();
+            if (activity.IsStarted)
+                activity.PerformStop();
             activity.PerformDestroy();
+            DeliverResult(activity);
+        }
 
-            if (activity.Caller != null && activity.RequestCode >= 0)
-                activity.Caller.PerformActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
+        // The caller gets the result of a screen it started for one, unless it is gone too.
+        static void DeliverResult(Activity activity)
+        {
+            var caller = activity.Caller;
+            activity.Caller = null;
+            if (caller != null && activity.RequestCode >= 0 && !caller.IsFinishing && !caller.IsDestroyed)
+                caller.PerformActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
+        }
+
+        /// <summary>True while the host is starting, bringing back or finishing a screen.</summary>
+        internal static bool InLifecycleStep
+        {
+            get { return System.Threading.Volatile.Read(ref lifecycleSteps) > 0; }
+        }
+
+        // Once the screens have settled, the views waiting for a layout get it, as after a device's
+        // next frame.
+        static void EndLifecycleStep()
+        {
+            if (System.Threading.Interlocked.Decrement(ref lifecycleSteps) == 0)
+                Android.Widget.AdapterView.LayoutPending();
         }
 
         internal static Permission CheckPermission(string permission)

@@ -1,7 +1,12 @@
 // Stand-in for Mono.Android (not on this host): broadcast receivers, intent filters and shared
-// preferences (kept in memory for the process).
+// preferences, kept as Android keeps them in the app's data: one XML file a name,
+// shared_prefs/<name>.xml under the host's data directory, read when first asked for and written
+// on Commit.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 
 namespace Android.Content
 {
@@ -63,13 +68,24 @@ namespace Android.Content
     {
         static readonly Dictionary<string, SharedPreferences> all = new Dictionary<string, SharedPreferences>();
         readonly Dictionary<string, string> values = new Dictionary<string, string>();
+        readonly string path;
+
+        SharedPreferences(string path)
+        {
+            this.path = path;
+            if (!File.Exists(path))
+                return;
+            foreach (var entry in XDocument.Load(path).Root.Elements("string"))
+                values[(string)entry.Attribute("name")] = entry.Value;
+        }
 
         internal static SharedPreferences Get(string name)
         {
+            var path = Path.Combine(Android.App.ActivityHost.DataDirectory, "shared_prefs", name + ".xml");
             lock (all)
             {
-                if (!all.TryGetValue(name, out var preferences))
-                    all[name] = preferences = new SharedPreferences();
+                if (!all.TryGetValue(path, out var preferences))
+                    all[path] = preferences = new SharedPreferences(path);
                 return preferences;
             }
         }
@@ -87,13 +103,31 @@ namespace Android.Content
 
         public bool Commit()
         {
+            XDocument document;
+            lock (values)
+                document = new XDocument(new XDeclaration("1.0", "utf-8", "yes"),
+                    new XElement("map", values.Select(v => new XElement("string", new XAttribute("name", v.Key), v.Value))));
+            lock (this)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                var written = path + ".new";
+                using (var writer = System.Xml.XmlWriter.Create(written, new System.Xml.XmlWriterSettings { Encoding = new System.Text.UTF8Encoding(false), Indent = true }))
+                    document.Save(writer);
+                File.Move(written, path, true);
+            }
             return true;
         }
 
+        /// <summary>A null value removes the key, as on Android.</summary>
         public ISharedPreferencesEditor PutString(string key, string value)
         {
             lock (values)
-                values[key] = value;
+            {
+                if (value == null)
+                    values.Remove(key);
+                else
+                    values[key] = value;
+            }
             return this;
         }
 

@@ -1,6 +1,8 @@
 // Stand-in for Mono.Android (not on this host): Android.Widget's adapter views (lists, spinners) and
 // adapters. An adapter view keeps its adapter and selection; selecting an item from code raises the
-// same events the device would.
+// same events the device would. A spinner given an adapter selects its first item, and its listeners
+// hear of it at the next layout, as on a device: once the host has settled the screens (after a
+// screen is started or finished), or shortly after when the adapter came outside such a step.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -120,6 +122,12 @@ namespace Android.Widget
             return position;
         }
 
+        public override Java.Lang.Object GetItem(int position)
+        {
+            var item = objects[position];
+            return item as Java.Lang.Object ?? (item is string text ? new Java.Lang.String(text) : null);
+        }
+
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
             var view = convertView as TextView ?? new TextView(Context);
@@ -134,6 +142,11 @@ namespace Android.Widget
 
     public abstract partial class AdapterView : ViewGroup
     {
+        static readonly List<AdapterView> waitingForLayout = new List<AdapterView>();
+        static readonly System.Threading.Timer layoutTimer = new System.Threading.Timer(_ => LayoutWhenSettled());
+        // The selection the listeners last heard of.
+        int notifiedPosition = -1;
+
         protected AdapterView(Context context)
             : base(context)
         {
@@ -186,6 +199,15 @@ namespace Android.Widget
             if (SelectedItemPosition == position)
                 return;
             SelectedItemPosition = position;
+            NotifySelection();
+        }
+
+        void NotifySelection()
+        {
+            var position = SelectedItemPosition;
+            if (position == notifiedPosition)
+                return;
+            notifiedPosition = position;
             if (position < 0)
             {
                 OnItemSelectedListener?.OnNothingSelected(this);
@@ -194,6 +216,41 @@ namespace Android.Widget
             }
             OnItemSelectedListener?.OnItemSelected(this, null, position, position);
             ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
+        }
+
+        // A new adapter: the selection starts again at the given position, and the listeners hear of
+        // it at the next layout.
+        internal void SelectAtNextLayout(int position)
+        {
+            SelectedItemPosition = position;
+            notifiedPosition = -1;
+            lock (waitingForLayout)
+            {
+                if (!waitingForLayout.Contains(this))
+                    waitingForLayout.Add(this);
+            }
+            layoutTimer.Change(100, System.Threading.Timeout.Infinite);
+        }
+
+        /// <summary>Lays out the views waiting for it: their listeners hear of a selection that changed.</summary>
+        internal static void LayoutPending()
+        {
+            AdapterView[] views;
+            lock (waitingForLayout)
+            {
+                views = waitingForLayout.ToArray();
+                waitingForLayout.Clear();
+            }
+            foreach (var view in views)
+                view.NotifySelection();
+        }
+
+        static void LayoutWhenSettled()
+        {
+            if (Android.App.ActivityHost.InLifecycleStep)
+                layoutTimer.Change(100, System.Threading.Timeout.Infinite);
+            else
+                LayoutPending();
         }
 
         public int PointToPosition(int x, int y)
@@ -420,7 +477,18 @@ namespace Android.Widget
         {
         }
 
-        public override ISpinnerAdapter Adapter { get; set; }
+        ISpinnerAdapter adapter;
+
+        /// <summary>The spinner's items; a new adapter selects its first item (none when it is empty).</summary>
+        public override ISpinnerAdapter Adapter
+        {
+            get { return adapter; }
+            set
+            {
+                adapter = value;
+                SelectAtNextLayout(value != null && value.Count > 0 ? 0 : -1);
+            }
+        }
     }
 
     public partial class Spinner : AbsSpinner

@@ -103,11 +103,13 @@ namespace Xamarin.Forms.Platform.Android
         {
             base.OnResume();
             application?.SendResume();
+            platform.Resume();
         }
 
         protected override void OnPause()
         {
             application?.SendSleep();
+            platform.Pause();
             base.OnPause();
         }
 
@@ -162,6 +164,19 @@ namespace Xamarin.Forms.Platform.Android
         {
             attached = true;
             Top?.SendAppearing();
+        }
+
+        // The activity comes back to the front, or leaves it: the page on top appears again, or disappears.
+        internal void Resume()
+        {
+            if (attached)
+                Top?.SendAppearing();
+        }
+
+        internal void Pause()
+        {
+            if (attached)
+                Top?.SendDisappearing();
         }
 
         // The activity is destroyed with its pages.
@@ -257,12 +272,20 @@ namespace Xamarin.Forms.Platform.Android
         // disappears and the one that comes appears.
         void Watch(Page page)
         {
+            Enable(page);
             if (page is NavigationPage navigationPage)
             {
                 navigationPage.Pushed += OnPushed;
                 navigationPage.Popped += OnPopped;
                 navigationPage.PoppedToRoot += OnPopped;
             }
+        }
+
+        // A page that has its renderer is enabled on the platform: it sends its alerts instead of keeping them.
+        static void Enable(Page page)
+        {
+            if (page != null)
+                typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, true);
         }
 
         void Unwatch(Page page)
@@ -282,6 +305,7 @@ namespace Xamarin.Forms.Platform.Android
             var stack = ((NavigationPage)sender).Navigation.NavigationStack;
             if (stack.Count > 1)
                 stack[stack.Count - 2].SendDisappearing();
+            Enable(e.Page);
             e.Page.SendAppearing();
         }
 

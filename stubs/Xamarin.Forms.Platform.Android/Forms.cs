@@ -285,7 +285,7 @@ namespace Xamarin.Forms.Platform.Android
         static void Enable(Page page)
         {
             if (page != null)
-                typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, true);
+                typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(page, true);
         }
 
         void Unwatch(Page page)

@@ -134,6 +134,8 @@ namespace Android.App
 
         internal static void Start(Intent intent, Activity caller, int requestCode)
         {
+            if (intent.Component == null && StartOutside(intent, caller, requestCode))
+                return;
             lock (sync)
             {
                 started.Enqueue(new StartRequest { Intent = intent, Caller = caller, RequestCode = requestCode });

@@ -52,6 +52,7 @@ sealed class ScreenReader
     readonly Dictionary<Forms.Element, string> formsNames = new Dictionary<Forms.Element, string>(ReferenceEqualityComparer.Instance);
     readonly ConditionalWeakTable<object, Dictionary<int, View>> rowViews = new ConditionalWeakTable<object, Dictionary<int, View>>();
     readonly ConditionalWeakTable<Forms.ItemsView, Dictionary<object, Forms.View>> itemViews = new ConditionalWeakTable<Forms.ItemsView, Dictionary<object, Forms.View>>();
+    readonly ConditionalWeakTable<AndroidX.RecyclerView.Widget.RecyclerView.Adapter, Dictionary<int, AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder>> recyclerHolders = new ConditionalWeakTable<AndroidX.RecyclerView.Widget.RecyclerView.Adapter, Dictionary<int, AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder>>();
     readonly ConditionalWeakTable<Activity, Tuple<string, IMenu>> optionsMenus = new ConditionalWeakTable<Activity, Tuple<string, IMenu>>();
     static readonly Dictionary<Type, FieldInfo[]> generatedFields = new Dictionary<Type, FieldInfo[]>();
 
@@ -208,6 +209,9 @@ sealed class ScreenReader
             case AdapterView list:
                 ReadAdapterRows(list, items);
                 return;
+            case AndroidX.RecyclerView.Widget.RecyclerView recycler:
+                ReadRecyclerRows(recycler, items);
+                return;
             case Google.Android.Material.Tabs.TabLayout tabs:
                 for (int i = 0; tabs.GetTabAt(i) != null; i++)
                     items.Add(new ScreenItem { Kind = "tab", Text = tabs.GetTabAt(i).Text, Target = tabs.GetTabAt(i) });
@@ -282,6 +286,45 @@ sealed class ScreenReader
                 parts.Add(new ScreenItem { Kind = "label", Text = $"(GetView threw {e.GetType().Name}: {e.Message})" });
             }
             items.Add(new ScreenItem { Kind = "row", Text = string.Join(" ", parts.Where(p => !string.IsNullOrEmpty(p.Text)).Select(p => p.Text)), Target = row, Owner = list, Index = i, Parts = parts });
+        }
+    }
+
+    // A recycler view's rows: a view holder made and bound once for each position, and again for all when
+    // the number of items changes.
+    void ReadRecyclerRows(AndroidX.RecyclerView.Widget.RecyclerView recycler, List<ScreenItem> items)
+    {
+        var adapter = recycler.GetAdapter();
+        if (adapter == null)
+            return;
+        var holders = recyclerHolders.GetOrCreateValue(adapter);
+        var count = adapter.ItemCount;
+        if (holders.Count != count)
+            holders.Clear();
+        for (int i = 0; i < count; i++)
+        {
+            if (i == MostRows)
+            {
+                items.Add(new ScreenItem { Kind = "row", Text = $"... {count - i} more" });
+                break;
+            }
+            var row = new RowOf { List = recycler, Index = i };
+            var parts = new List<ScreenItem>();
+            try
+            {
+                if (!holders.TryGetValue(i, out var holder))
+                {
+                    holder = adapter.OnCreateViewHolder(recycler, 0);
+                    adapter.OnBindViewHolder(holder, i);
+                    holders[i] = holder;
+                }
+                row.Content = holder.ItemView;
+                ReadView(holder.ItemView, parts, row);
+            }
+            catch (Exception e)
+            {
+                parts.Add(new ScreenItem { Kind = "label", Text = $"(binding threw {e.GetType().Name}: {e.Message})" });
+            }
+            items.Add(new ScreenItem { Kind = "row", Text = string.Join(" ", parts.Where(p => !string.IsNullOrEmpty(p.Text)).Select(p => p.Text)), Target = row, Owner = recycler, Index = i, Parts = parts });
         }
     }
 

@@ -183,6 +183,15 @@ public sealed partial class UserSession
                         return null;
                 }
                 return $"nothing happens: the list of {hit.Name} selects nothing";
+            case AndroidX.RecyclerView.Widget.RecyclerView _:
+                // A recycler view has no item click of its own: the touch goes to the row's view.
+                var rowView = row.Content as View;
+                if (rowView != null && rowView.HasOnClickListeners())
+                {
+                    rowView.PerformClick();
+                    return null;
+                }
+                return $"nothing happens: {hit.Name} takes no touch";
             case AdapterView adapterView:
                 var adapter = ScreenReader.AdapterOf(adapterView);
                 return adapterView.PerformItemClick(row.Content as View, row.Index, adapter?.GetItemId(row.Index) ?? row.Index) ? null : $"nothing happens: the list of {hit.Name} takes no item click";

@@ -26,6 +26,7 @@ public sealed partial class UserSession : IDisposable
     Activity launchedHere;
     object focused;
     string focusedOn;
+    bool inputEnded;
 
     /// <summary>How long the screen must stay unchanged for the app to count as settled.</summary>
     public static TimeSpan QuietTime { get; set; } = TimeSpan.FromSeconds(1.5);
@@ -74,6 +75,7 @@ public sealed partial class UserSession : IDisposable
         var application = manifest.Root.Element("application");
         var session = new UserSession(output, typeof(com.quadeVo.SplashActivity).Assembly, application);
         session.Begin();
+        HostScreen.InputEnded = false;
 
         var app = ActivityHost.CreateApplication(session.FindType((string)application.Attribute(AndroidNs + "name")));
         session.Print($"application: {app.GetType().FullName}");
@@ -131,8 +133,9 @@ public sealed partial class UserSession : IDisposable
     /// <summary>Input has ended: what waits for an answer gets its default one, and so does what comes later.</summary>
     public void EndInput()
     {
-        if (HostScreen.InputEnded)
+        if (inputEnded)
             return;
+        inputEnded = true;
         HostScreen.InputEnded = true;
         Begin();
         Print($"end of input on {ActivityHost.Current?.GetType().FullName ?? "no screen"}");

@@ -1,5 +1,5 @@
 // Stand-in for AndroidX RecyclerView (Xamarin.AndroidX.RecyclerView, not served off an Android SDK):
-// the list view, its adapter, view holder and layout manager.
+// the list view (it keeps its adapter), its adapter, view holder (it keeps its item view) and layout manager.
 using Android.Content;
 using Android.Util;
 using Android.Views;
@@ -22,6 +22,7 @@ namespace AndroidX.RecyclerView.Widget
         }
 
         LayoutManager layoutManager;
+        Adapter adapter;
         readonly ItemAnimator itemAnimator = new SimpleItemAnimator();
 
         public bool HasFixedSize { get; set; }
@@ -30,6 +31,12 @@ namespace AndroidX.RecyclerView.Widget
 
         public void SetAdapter(Adapter adapter)
         {
+            this.adapter = adapter;
+        }
+
+        public Adapter GetAdapter()
+        {
+            return adapter;
         }
 
         public void SetLayoutManager(LayoutManager layout)
@@ -76,7 +83,10 @@ namespace AndroidX.RecyclerView.Widget
         {
             protected ViewHolder(View itemView)
             {
+                ItemView = itemView;
             }
+
+            public View ItemView { get; }
         }
 
         public abstract partial class LayoutManager : Java.Lang.Object

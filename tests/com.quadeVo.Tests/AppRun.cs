@@ -1,0 +1,71 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace com.quadeVo.Tests
+{
+    /// <summary>
+    /// One run of the start (dotnet Start.dll DATA SERVER) in a process of its own: the app launched from its
+    /// manifest, the given actions typed on its input one a line, and what it printed. A run's data directory is
+    /// the phone's; its server directory is the server stand-in's state, which a later run may share.
+    /// </summary>
+    internal sealed class AppRun
+    {
+        private static readonly string StartDll = Path.Combine(AppContext.BaseDirectory, "..", "..", "Start", "debug", "Start.dll");
+
+        public AppRun(string dataDirectory = null, string serverDirectory = null)
+        {
+            DataDirectory = dataDirectory ?? NewDirectory();
+            ServerDirectory = serverDirectory ?? NewDirectory();
+        }
+
+        public string DataDirectory { get; }
+
+        public string ServerDirectory { get; }
+
+        public int ExitCode { get; private set; }
+
+        public string Output { get; private set; }
+
+        public static string NewDirectory()
+        {
+            var directory = Path.Combine(Path.GetTempPath(), "ndf-app-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(directory);
+            return directory;
+        }
+
+        /// <summary>Runs the start with these actions on its input and returns what it printed.</summary>
+        public string Run(params string[] actions)
+        {
+            var start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false
+            };
+            start.ArgumentList.Add(Path.GetFullPath(StartDll));
+            start.ArgumentList.Add(DataDirectory);
+            start.ArgumentList.Add(ServerDirectory);
+            using (var process = Process.Start(start))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                var errors = process.StandardError.ReadToEndAsync();
+                foreach (var action in actions)
+                    process.StandardInput.WriteLine(action);
+                process.StandardInput.Close();
+                if (!process.WaitForExit(300000))
+                    process.Kill(true);
+                process.WaitForExit();
+                ExitCode = process.ExitCode;
+                Output = output.Result + errors.Result;
+            }
+            return Output;
+        }
+
+        /// <summary>The screen lines ("screen: ...") the run printed, in order.</summary>
+        public string[] Screens => Output.Split('\n').Where(l => l.StartsWith("screen: ")).Select(l => l.Trim()).ToArray();
+    }
+}

@@ -15,7 +15,6 @@ using NoteDeFraisPortable.Helpers;
 using NoteDeFraisPortable.Mobile.Utils;
 using NoteDeFraisPortable.Mobile.ViewModels;
 using NoteDeFraisPortable.Model;
-using NoteDeFraisPortable.Tests.Client;
 using NoteDeFraisPortable.Tests.Storage;
 using NoteDeFraisPortable.WebService;
 
@@ -32,21 +31,20 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
 
     /// <summary>
     /// The real ViewModel built as the app builds it: new ViewModel(appContainer, client, localDb, device, webAuthenticator),
-    /// with the local database on a file and the client pointed at a listener on 127.0.0.1 (the code's own
+    /// with the local database on a file and the client pointed at the server stand-in on 127.0.0.1 (the code's own
     /// "other server" path, BrateraClient.GetApiDefaultUrl(customServiceUrl)).
     /// </summary>
     internal sealed class ViewModelHost : IDisposable
     {
-        public static readonly Guid CompanyId = Guid.Parse("5d6c3a1e-1f2b-4c9d-8e7f-0a1b2c3d4e5f");
-        public static readonly Guid UserId = Guid.Parse("7e2d4b6a-3c5e-4f70-9a1b-2c3d4e5f6a7b");
 
         private readonly string path = Path.Combine(Path.GetTempPath(), "ndf-vm-" + Guid.NewGuid() + ".db3");
-        private readonly BrateraClientTests.LocalServer server;
+        private readonly string serverDirectory = Path.Combine(Path.GetTempPath(), "ndf-server-" + Guid.NewGuid());
+        private readonly BrateraServer.Server server;
         private readonly Container container = new Container();
 
         public ViewModelHost()
         {
-            server = new BrateraClientTests.LocalServer(request => BrateraClientTests.Reply.Of(Answer(request.Url)));
+            server = new BrateraServer.Server(serverDirectory).Start();
             Db = new LocalDataBaseTests.FileDataBase(path);
             Device = DeviceStandIn.Create();
             var client = new BrateraClient(BrateraClient.GetApiDefaultUrl(server.BaseAddress), null,
@@ -73,7 +71,7 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
             foreach (var setting in companySettings ?? new Dictionary<string, string>())
                 settings[setting.Key] = setting.Value;
             Device.SetSetting("CompanySettings", settings.ToSerializedString(SerializationType.Json));
-            var result = await Model.TryLogin("ann@example.org", "Secret-2024");
+            var result = await Model.TryLogin("ann@acme.example", "Secret-2024");
             await Model.InitViewModel(Dispatch);
             return result;
         }
@@ -94,33 +92,7 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
             server.Dispose();
             (Db as IDisposable)?.Dispose();
             File.Delete(path);
-        }
-
-        /// <summary>
-        /// The login answers an employee of a French company paying in euros; any other call a success.
-        /// </summary>
-        private static object Answer(string path)
-        {
-            if (path.Contains("/login/"))
-            {
-                return new LoginResult
-                {
-                    ResultCode = ResultCodeEnum.Success,
-                    UserToken = "session-1",
-                    Mail = "ann@example.org",
-                    Id = UserId,
-                    Company_Id = CompanyId,
-                    Currency = "EUR",
-                    LocalCurrency = "EUR",
-                    CountryCode = "FR",
-                    Language = "EN",
-                    Company = new CompanyResult { Id = CompanyId, Name = "Acme", Mail = "admin@acme.example", CountryCode = "FR", Currency = "EUR" },
-                    IsAllowedToUse = true,
-                    CompanyConfigurationSettings = new Dictionary<string, string>(),
-                    UserConfigurationSettings = new Dictionary<string, string>()
-                };
-            }
-            return new BaseResponse(ResultCodeEnum.Success);
+            Directory.Delete(serverDirectory, true);
         }
 
         /// <summary>

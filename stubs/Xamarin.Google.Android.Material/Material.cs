@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Google.Android.Material (not served off an Android SDK): the Material views
-// the app uses, as plain views keeping what the app sets; a tab selected from code raises TabSelected.
+// the app uses, as plain views keeping what the app sets; a tab selected from code raises TabSelected;
+// a navigation view inflates the header and menu its layout names.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -112,9 +113,13 @@ namespace Google.Android.Material.BottomSheet
 
 namespace Google.Android.Material.Navigation
 {
-    /// <summary>The drawer's menu, empty as no menu resource is inflated on this host, and no header view.</summary>
+    /// <summary>The drawer: the menu of its app:menu and the header view of its app:headerLayout, in front of its children.</summary>
     public partial class NavigationView : FrameLayout
     {
+        const string AppNamespace = "http://schemas.android.com/apk/res-auto";
+
+        readonly List<View> headers = new List<View>();
+
         public IMenu Menu { get; } = new MenuStandIn();
 
         public ColorStateList ItemIconTintList { get; set; }
@@ -123,7 +128,7 @@ namespace Google.Android.Material.Navigation
 
         public View GetHeaderView(int index)
         {
-            return null;
+            return index >= 0 && index < headers.Count ? headers[index] : null;
         }
 
         public partial class NavigationItemSelectedEventArgs : EventArgs
@@ -147,6 +152,16 @@ namespace Google.Android.Material.Navigation
         public NavigationView(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
+            var headerLayout = attrs?.GetAttributeResourceValue(AppNamespace, "headerLayout", 0) ?? 0;
+            if (headerLayout != 0)
+            {
+                var header = LayoutInflater.From(context).Inflate(headerLayout, this, false);
+                headers.Add(header);
+                AddView(header);
+            }
+            var menu = attrs?.GetAttributeResourceValue(AppNamespace, "menu", 0) ?? 0;
+            if (menu != 0)
+                new MenuInflater(context).Inflate(menu, Menu);
         }
     }
 }

@@ -34,9 +34,12 @@ namespace NoteDeFraisPortable.Model
         [DataMember]
         public DateTime DateCreation { get; set; }
 
+        /// <summary>
+        /// A new vehicle is a car, the first of the types offered (0 is no type).
+        /// </summary>
         [Column(nameof(VehicleType))]
         [DataMember]
-        public VehicleType VehicleType { get; set; }
+        public VehicleType VehicleType { get; set; } = VehicleType.Car;
 
         [Column(nameof(InternalVehicleType))]
         [DataMember]

@@ -80,8 +80,9 @@ namespace NoteDeFraisPortable.Model
         }
 
         /// <summary>
-        /// A successful login becomes the current user, is kept for offline use and sets the language. Unpaid
-        /// subscriptions, expired or temporary passwords and users not allowed to use the app cannot use it.
+        /// A successful login becomes the current user, is kept for offline use, sets the language and registers the
+        /// device for the user's notifications. Unpaid subscriptions, expired or temporary passwords and users not
+        /// allowed to use the app cannot use it.
         /// </summary>
         public Task<TryLoginResult> ProcessLoginResult(LoginResult loginResult)
         {
@@ -111,13 +112,15 @@ namespace NoteDeFraisPortable.Model
             SetLoginResultForOfflineMode(loginResult.ToSerializedString(SerializationType.Json));
             Device.SetSetting(UserNameSettingKey, loginResult.Mail);
             InitLocalization();
+            Device.RegisterForNotifications();
 
             return Task.FromResult(TryLoginResult.Success());
         }
 
         /// <summary>
         /// Ends the session: the server is told, the user's data leaves memory and, unless another user of the
-        /// same device takes over (forUserSwitch), the kept login and the local database are cleared.
+        /// same device takes over (forUserSwitch), the device stops receiving the user's notifications and the kept
+        /// login and the local database are cleared.
         /// </summary>
         public async Task Logout(bool navigateToLoginPage, bool forUserSwitch = false, object context = null, bool cannotUseApp = false)
         {
@@ -138,6 +141,7 @@ namespace NoteDeFraisPortable.Model
 
             if (!forUserSwitch)
             {
+                Device?.UnRegisterForNotifications();
                 User = null;
                 Device?.SetSetting(LoginResultSettingKey, null);
                 Device?.SetSetting(SyncDateSettingKey, null);

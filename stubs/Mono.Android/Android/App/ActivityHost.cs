@@ -21,7 +21,7 @@ namespace Android.App
         static readonly object sync = new object();
         static readonly List<Activity> activities = new List<Activity>();
         static readonly Queue<StartRequest> started = new Queue<StartRequest>();
-        static readonly List<KeyValuePair<BroadcastReceiver, IntentFilter>> receivers = new List<KeyValuePair<BroadcastReceiver, IntentFilter>>();
+        static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter, Context Context)> receivers = new List<(BroadcastReceiver, IntentFilter, Context)>();
         static readonly Dictionary<string, object> services = new Dictionary<string, object>();
 
         sealed class StartRequest
@@ -202,25 +202,26 @@ namespace Android.App
             }
         }
 
-        internal static void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        internal static void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter, Context context)
         {
             lock (sync)
-                receivers.Add(new KeyValuePair<BroadcastReceiver, IntentFilter>(receiver, filter));
+                receivers.Add((receiver, filter, context));
         }
 
         internal static void UnregisterReceiver(BroadcastReceiver receiver)
         {
             lock (sync)
-                receivers.RemoveAll(r => r.Key == receiver);
+                receivers.RemoveAll(r => r.Receiver == receiver);
         }
 
+        // A registered receiver gets the context it was registered with, as on Android.
         internal static void Broadcast(Context context, Intent intent)
         {
-            KeyValuePair<BroadcastReceiver, IntentFilter>[] targets;
+            (BroadcastReceiver Receiver, IntentFilter Filter, Context Context)[] targets;
             lock (sync)
-                targets = receivers.Where(r => r.Value == null || r.Value.HasAction(intent.Action)).ToArray();
+                targets = receivers.Where(r => r.Filter == null || r.Filter.HasAction(intent.Action)).ToArray();
             foreach (var target in targets)
-                target.Key.OnReceive(context, intent);
+                target.Receiver.OnReceive(target.Context, intent);
             if (intent.Component != null && typeof(BroadcastReceiver).IsAssignableFrom(intent.Component))
                 ((BroadcastReceiver)New(intent.Component)).OnReceive(context, intent);
         }

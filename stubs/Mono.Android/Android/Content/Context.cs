@@ -112,7 +112,7 @@ namespace Android.Content
 
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
         {
-            Android.App.ActivityHost.RegisterReceiver(receiver, filter);
+            Android.App.ActivityHost.RegisterReceiver(receiver, filter, this);
             return null;
         }
 

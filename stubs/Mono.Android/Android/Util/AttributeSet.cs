@@ -4,5 +4,6 @@ namespace Android.Util
 {
     public partial interface IAttributeSet
     {
+        int GetAttributeResourceValue(string namespaceURI, string attribute, int defaultValue);
     }
 }

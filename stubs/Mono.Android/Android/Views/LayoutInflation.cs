@@ -1,7 +1,8 @@
 // Stand-in for Mono.Android (not on this host): the layout inflater's work. A layout of the app
 // (res/layout/<name>.xml, carried by the app as an embedded resource) becomes a tree of views of the
 // types its elements name, each with its id and, where given, its text, hint and visibility. Nothing
-// is measured or drawn.
+// is measured or drawn. A menu of the app (res/menu/<name>.xml) becomes menu items with their ids and
+// action views.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -17,12 +18,26 @@ namespace Android.Views
     static class LayoutInflation
     {
         static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
+        static readonly XNamespace AppNs = "http://schemas.android.com/apk/res-auto";
         static readonly object sync = new object();
         static Dictionary<string, Type> viewTypes;
         static readonly HashSet<string> unknownTags = new HashSet<string>();
 
+        // The attributes of the view's element: a reference one ("@layout/x") gives its id.
         sealed class LayoutAttributeSet : Java.Lang.Object, Android.Util.IAttributeSet
         {
+            readonly XElement element;
+
+            internal LayoutAttributeSet(XElement element)
+            {
+                this.element = element;
+            }
+
+            public int GetAttributeResourceValue(string namespaceURI, string attribute, int defaultValue)
+            {
+                var id = ResourceTable.GetReference((string)element.Attribute(XName.Get(attribute, namespaceURI ?? "")));
+                return id == 0 ? defaultValue : id;
+            }
         }
 
         // The views of the layout, under root when attachToRoot; null when the app has no such layout.
@@ -45,6 +60,21 @@ namespace Android.Views
             return view;
         }
 
+        // The menu's items, each with its id and the view of its app:actionLayout.
+        internal static void InflateMenu(Context context, int resource, MenuStandIn menu)
+        {
+            var xml = ResourceTable.GetMenu(resource);
+            if (xml == null)
+                return;
+            foreach (var element in xml.Descendants("item"))
+            {
+                var item = (MenuItemStandIn)menu.Add(ResourceTable.GetReference((string)element.Attribute(AndroidNs + "id")), null);
+                var actionLayout = ResourceTable.GetReference((string)element.Attribute(AppNs + "actionLayout"));
+                if (actionLayout != 0)
+                    item.ActionView = Inflate(context, actionLayout, null, false);
+            }
+        }
+
         static View Create(Context context, XElement element, ViewGroup parent)
         {
             if (element.Name.LocalName == "include")
@@ -59,7 +89,7 @@ namespace Android.Views
                 return includedView;
             }
             var tag = element.Name.LocalName == "view" ? (string)element.Attribute("class") : element.Name.LocalName;
-            var view = New(ResolveType(tag) ?? (element.HasElements ? typeof(FrameLayout) : typeof(View)), context);
+            var view = New(ResolveType(tag) ?? (element.HasElements ? typeof(FrameLayout) : typeof(View)), context, element);
             Apply(view, element, parent);
             if (view is ViewGroup group)
                 AddChildren(context, element, group);
@@ -84,11 +114,11 @@ namespace Android.Views
             }
         }
 
-        static View New(Type type, Context context)
+        static View New(Type type, Context context, XElement element)
         {
             var withAttributes = type.GetConstructor(new[] { typeof(Context), typeof(Android.Util.IAttributeSet) });
             if (withAttributes != null)
-                return (View)withAttributes.Invoke(new object[] { context, new LayoutAttributeSet() });
+                return (View)withAttributes.Invoke(new object[] { context, new LayoutAttributeSet(element) });
             return (View)Activator.CreateInstance(type, context);
         }
 

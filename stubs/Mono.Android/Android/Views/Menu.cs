@@ -1,6 +1,5 @@
 // Stand-in for Mono.Android (not on this host): Android.Views' menus and inflaters: a menu keeps its
-// items in a list; an inflated layout is read from the app's resources when the host has them, a menu
-// resource inflates to nothing.
+// items in a list; an inflated layout or menu is read from the app's resources when the host has them.
 using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics.Drawables;
@@ -123,7 +122,7 @@ namespace Android.Views
 
         public bool IsVisible { get; private set; } = true;
 
-        public View ActionView { get; private set; }
+        public View ActionView { get; internal set; }
 
         public IMenuItem SetIcon(int iconRes)
         {
@@ -171,12 +170,18 @@ namespace Android.Views
 
     public partial class MenuInflater : Java.Lang.Object
     {
+        readonly Context context;
+
         public MenuInflater(Context context)
         {
+            this.context = context;
         }
 
+        /// <summary>The items of the app's menu resource (see LayoutInflation) added to the menu.</summary>
         public void Inflate(int menuRes, IMenu menu)
         {
+            if (menu is MenuStandIn standIn)
+                LayoutInflation.InflateMenu(context, menuRes, standIn);
         }
     }
 

@@ -545,10 +545,10 @@ namespace NoteDeFraisPortable.Model.DB
         /// </summary>
         public bool ShouldShowMileageCalculationDetails()
         {
-            if (model.TryParseDecimal(ValueBox.Text, out var mileageTotalAmount))
+            if (model.TryParseDecimal(ValueBox.Text, out var mileageTotalAmount) && mileageTotalAmount > 0)
             {
-                // SelectedItem is dereferenced here, so a vehicle must be selected before this is
-                // called.
+                // Only a positive amount reads the vehicle: without a selected vehicle
+                // ComputeMileage resets the amount to zero.
                 var isNotVatCanBeApplied = VehicleSp.SelectedItem.IsProfessionalVehicle() && !SettingsHelpers.HasReimburseMileagesWithProVehicles(model.CompanySettings);
                 return mileageTotalAmount > 0 && !isNotVatCanBeApplied;
             }

@@ -114,15 +114,26 @@ namespace Android.Content.Res
         // the id names no layout the app carries.
         internal static XElement GetLayout(int id)
         {
+            return GetXml(id, "layout");
+        }
+
+        // A menu's XML, from the embedded resource "Resources/menu/<name>.xml" of the app.
+        internal static XElement GetMenu(int id)
+        {
+            return GetXml(id, "menu");
+        }
+
+        static XElement GetXml(int id, string type)
+        {
             Load();
-            if (!names.TryGetValue(id, out var name) || name.Key != "layout")
+            if (!names.TryGetValue(id, out var name) || name.Key != type)
                 return null;
             lock (sync)
             {
                 if (layouts.TryGetValue(id, out var cached))
                     return cached;
                 XElement layout = null;
-                var resourceName = "Resources/layout/" + name.Value + ".xml";
+                var resourceName = "Resources/" + type + "/" + name.Value + ".xml";
                 foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
                 {
                     var match = assembly.GetManifestResourceNames().FirstOrDefault(n => string.Equals(n, resourceName, StringComparison.OrdinalIgnoreCase));

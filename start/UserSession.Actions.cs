@@ -222,9 +222,36 @@ public sealed partial class UserSession
                 Focus(edit);
                 edit.Text = text;
                 return null;
+            case Forms.VisualElement element when RenderedControl(activity, element) is EditText field:
+                // An element the app's own renderer shows as a text field (an auto-complete picker): typing goes there.
+                if (!element.IsEnabled)
+                    return $"{hit.Name} is disabled";
+                Focus(field);
+                field.Text = text;
+                return null;
             default:
                 return $"{hit.Name} is not a field to type in";
         }
+    }
+
+    static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Forms.VisualElement, View> renderedControls = new();
+
+    /// <summary>
+    /// The native control of the renderer the app exports for this element, made and given the element the first
+    /// time, as Android's platform does when it shows the element; null when the app exports none for it.
+    /// </summary>
+    static View RenderedControl(Activity activity, Forms.VisualElement element)
+    {
+        if (renderedControls.TryGetValue(element, out var control))
+            return control;
+        var rendererType = Forms.Internals.Registrar.Registered.GetHandlerType(element.GetType());
+        if (rendererType == null || rendererType.Assembly != activity.GetType().Assembly)
+            return null;
+        var renderer = Activator.CreateInstance(rendererType, (Context)activity);
+        rendererType.GetMethod("SetElement").Invoke(renderer, new object[] { element });
+        control = rendererType.GetProperty("Control").GetValue(renderer) as View;
+        renderedControls.Add(element, control);
+        return control;
     }
 
     string Pick(string name, string choice)

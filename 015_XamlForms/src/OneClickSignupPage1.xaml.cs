@@ -249,7 +249,7 @@ namespace XamlForms {
             // On failure the page stays put; any error display is left to SendConfirmationEmail.
             if (result)
             {
-                NavigateToNextStep();
+                await OnContinueSignupClicked();
             }
         }
 

@@ -71,6 +71,7 @@ namespace BrateraServer
                 var temporary = LoginResult.GetLoginResult(ResultCodeEnum.IsTemporaryLogin, "You signed in with a temporary password: choose your own password.");
                 temporary.Id = account.Id;
                 temporary.Company_Id = account.CompanyId;
+                temporary.Company = BuildLogin(account, null).Company;
                 temporary.Mail = account.Mail;
                 temporary.FirstName = account.FirstName;
                 temporary.LastName = account.LastName;

@@ -55,8 +55,16 @@ namespace Xamarin.Forms.Platform.Android
         {
         }
 
-        /// <summary>Null: no Forms page is rendered on this host, so no renderer is given an element.</summary>
-        public TElement Element { get; }
+        /// <summary>The element SetElement gave; null until then (the host makes a renderer only where a user types in one).</summary>
+        public TElement Element { get; private set; }
+
+        /// <summary>Gives the renderer its element, as the platform does when it shows one: OnElementChanged hears of it.</summary>
+        public void SetElement(TElement element)
+        {
+            var oldElement = Element;
+            Element = element;
+            OnElementChanged(new ElementChangedEventArgs<TElement>(oldElement, element));
+        }
 
         /// <summary>Whether the renderer makes the renderers of the element's children; nothing does here.</summary>
         protected bool AutoPackage { get; set; } = true;

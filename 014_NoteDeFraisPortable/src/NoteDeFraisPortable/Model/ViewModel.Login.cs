@@ -82,7 +82,8 @@ namespace NoteDeFraisPortable.Model
         /// <summary>
         /// A successful login becomes the current user, is kept for offline use, sets the language and registers the
         /// device for the user's notifications. Unpaid subscriptions, expired or temporary passwords and users not
-        /// allowed to use the app cannot use it.
+        /// allowed to use the app cannot use it; an expired or temporary password's login is still the current user
+        /// (not kept), whose mail and reset code the reset page takes.
         /// </summary>
         public Task<TryLoginResult> ProcessLoginResult(LoginResult loginResult)
         {
@@ -94,8 +95,10 @@ namespace NoteDeFraisPortable.Model
                 case ResultCodeEnum.NotPaid:
                     return Task.FromResult(new TryLoginResult(TryLoginResultState.NotPaid, "exception.login.errorTitle", loginResult.UserMessage, false));
                 case ResultCodeEnum.IsTemporaryLogin:
+                    User = loginResult;
                     return Task.FromResult(new TryLoginResult(TryLoginResultState.IsTemporaryLogin, "exception.login.errorTitle", loginResult.UserMessage, false));
                 case ResultCodeEnum.PasswordExpired:
+                    User = loginResult;
                     return Task.FromResult(new TryLoginResult(TryLoginResultState.PasswordExpired, "exception.login.errorTitle", loginResult.UserMessage, false));
                 case ResultCodeEnum.NotAllowedToUseApp:
                     return Task.FromResult(new TryLoginResult(TryLoginResultState.NotAllowedToUseApp, "exception.login.errorTitle", loginResult.UserMessage, false));

@@ -818,17 +818,16 @@ namespace com.quadeVo.Fragments
             drawerLayout.CloseDrawers();
         }
 
+        private void OnNavigationViewItemSelected(object sender, global::Google.Android.Material.Navigation.NavigationView.NavigationItemSelectedEventArgs e) => OnNavigationItemSelected(e.MenuItem);
+
         private void InitializeNavigationView()
         {
             if (navigationView != null)
             {
                 navigationView.BringToFront();
-                // The handler is added each time the view model asks for a refresh, and earlier
-                // handlers are never removed, so one tap can fire several times.
-                navigationView.NavigationItemSelected += (sender, e) =>
-                {
-                    OnNavigationItemSelected(e.MenuItem);
-                };
+                // Each refresh runs this again, so the handler is removed before it is added: one tap fires once.
+                navigationView.NavigationItemSelected -= OnNavigationViewItemSelected;
+                navigationView.NavigationItemSelected += OnNavigationViewItemSelected;
 
                 IMenu menu = navigationView.Menu;
 

@@ -31,6 +31,9 @@ namespace Android.App
         // destroys them once that screen is in front.
         static readonly List<Activity> finishing = new List<Activity>();
         static int lifecycleSteps;
+        // The thread starting a followed screen: a screen finished on another thread meanwhile goes once
+        // that screen is up, as Android stops the one it covers only then.
+        static System.Threading.Thread launchingThread;
 
         sealed class StartRequest
         {
@@ -123,8 +126,20 @@ namespace Android.App
                 if (started.Count == 0)
                     return null;
                 request = started.Dequeue();
+                launchingThread = System.Threading.Thread.CurrentThread;
             }
-            return Launch(request.Intent, request.Caller, request.RequestCode);
+            try
+            {
+                return Launch(request.Intent, request.Caller, request.RequestCode);
+            }
+            finally
+            {
+                lock (sync)
+                {
+                    launchingThread = null;
+                    System.Threading.Monitor.PulseAll(sync);
+                }
+            }
         }
 
         /// <summary>Makes the screen the intent names and runs OnCreate, OnStart and OnResume; the screen in front before is paused and stopped.</summary>
@@ -259,6 +274,8 @@ namespace Android.App
                 Activity below = null;
                 lock (sync)
                 {
+                    while (launchingThread != null && launchingThread != System.Threading.Thread.CurrentThread)
+                        System.Threading.Monitor.Wait(sync);
                     var front = activities.LastOrDefault() == activity;
                     if (!activities.Remove(activity))
                         return;

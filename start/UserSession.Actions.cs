@@ -194,7 +194,9 @@ public sealed partial class UserSession
                 return $"nothing happens: {hit.Name} takes no touch";
             case AdapterView adapterView:
                 var adapter = ScreenReader.AdapterOf(adapterView);
-                return adapterView.PerformItemClick(row.Content as View, row.Index, adapter?.GetItemId(row.Index) ?? row.Index) ? null : $"nothing happens: the list of {hit.Name} takes no item click";
+                // A list's item click counts its header views in the position, as Android's does.
+                var position = row.Index + ((adapterView as ListView)?.HeaderViewsCount ?? 0);
+                return adapterView.PerformItemClick(row.Content as View, position, adapter?.GetItemId(row.Index) ?? row.Index) ? null : $"nothing happens: the list of {hit.Name} takes no item click";
             default:
                 return $"nothing happens: {hit.Name} takes no touch";
         }

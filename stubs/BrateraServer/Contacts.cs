@@ -1,6 +1,7 @@
 // Stand-in for the product's back-end server: contacts (guests and co-workers). A contact the app adds or changes
 // online is kept as the sync keeps contacts (kind "Contact", Data = SyncContact; its company, when external, kind
-// "ContactCompany"), the user's own or, when shared, the company's, and listed from what the server holds.
+// "ContactCompany"), the user's own or, when shared, the company's, and listed from what the server holds (the contacts,
+// with the company's other users as co-workers, and the contact companies the contact form offers).
 using System;
 using System.Linq;
 using Bratera.Service;
@@ -56,8 +57,12 @@ namespace BrateraServer
                 return new Answer { Status = 401 };
             var filters = call.Json<ContactAndCompanyContactFilters>();
             var search = filters?.NameStrOrMail?.Trim();
+            // The company's other users are its co-workers: contacts of their own id, with a login.
+            var coworkers = Store.Accounts.Where(a => a.CompanyId == user.CompanyId && a.Id != user.Id)
+                .Select(a => new ContactWithContactCompany { Id = a.Id, FirstName = a.FirstName, LastName = a.LastName, Mail = a.Mail, IsCoworker = true, IsShared = true, IsActive = true, IsBrateraUser = true });
             var contacts = Store.Of("Contact", user).Where(i => i.Inner() != null)
                 .Select(i => i.Inner().As<ContactWithContactCompany>())
+                .Concat(coworkers)
                 .Where(c => c.IsActive != false)
                 .Where(c => string.IsNullOrEmpty(search)
                             || $"{c.FirstName} {c.LastName}".IndexOf(search, StringComparison.OrdinalIgnoreCase) >= 0
@@ -72,6 +77,19 @@ namespace BrateraServer
             var list = pageSize == null ? contacts : contacts.Skip((page - 1) * pageSize.Value).Take(pageSize.Value).ToList();
             return new ListAndPagesCountResponse<ContactWithContactCompany>(ResultCodeEnum.Success, null, list,
                 pageSize == null ? 1 : (contacts.Count + pageSize.Value - 1) / pageSize.Value, contacts.Count);
+        }
+
+        [Endpoint("contactCompanies")]
+        private object GetContactCompaniesWithPaging(Call call)
+        {
+            var user = call.User;
+            if (user == null)
+                return Fail<ListAndPagesCountResponse<ContactCompany>>(ResultCodeEnum.InvalidToken, "Session expired");
+            var companies = Store.Of("ContactCompany", user).Where(i => i.Inner() != null)
+                .Select(i => i.Inner<ContactCompany>())
+                .OrderBy(c => c.Name)
+                .ToList();
+            return new ListAndPagesCountResponse<ContactCompany>(ResultCodeEnum.Success, null, companies, 1, companies.Count);
         }
     }
 }

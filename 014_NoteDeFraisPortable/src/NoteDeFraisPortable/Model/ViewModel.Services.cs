@@ -237,7 +237,7 @@ namespace NoteDeFraisPortable.Model
                 return;
             }
 
-            await Logout(false, true);
+            await Logout(false);
             await ProcessLoginResult(loginResult);
             NavigationService?.NavigateTo(ScreenId.Main);
         }

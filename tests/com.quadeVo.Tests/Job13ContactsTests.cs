@@ -1,0 +1,58 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Xunit;
+
+namespace com.quadeVo.Tests
+{
+    public class Job13ContactsTests
+    {
+        [Fact]
+        public void Job13_ADelegationIsSwitchedToThereCoWorkersAreListedAndANewContactIsAGuestOfAnExpense()
+        {
+            var run = new AppRun();
+
+            run.Run(
+                "tap lblSigninAction",
+                "type UserLogin ann@acme.example",
+                "type UserPassword Secret-2024",
+                "tap btnLogin",
+                "tap ux_understood_button",
+                "tap main.menu.swapAccount",
+                "tap list.user.delegatedAccess",
+                "tap \"Max Durand\"",
+                "answer Ok",
+                "tap \"Rail Co\"",
+                "tap ux_understood_button",
+                "tap viewCoworkers",
+                "tap btnAddCoworker",
+                "type entryFirstName Lea",
+                "type entryLastName Petit",
+                "type entryEmail lea@acme.example",
+                "tap btnAdd",
+                "answer Ok",
+                "tap btnSaveCoworker",
+                "tap accessibility.invoice.save.button");
+
+            Assert.Equal(0, run.ExitCode);
+            string After(string action) => run.Output.Substring(run.Output.IndexOf("> " + action));
+            // Max's delegation to Ann is listed; switched to it, Ann works in Max's name on his expenses.
+            Assert.Contains("row: Max Durand max@acme.example", After("tap list.user.delegatedAccess"));
+            Assert.Contains("label: Max Durand", After("answer Ok"));
+            // The guests page lists the co-workers; the contact added there becomes a guest of the expense.
+            Assert.Contains("row: Ann Martin ann@acme.example", After("tap viewCoworkers"));
+            Assert.Contains("tab (shown): tab.added (1)", After("tap btnAdd"));
+            Assert.Contains("row: Lea Petit", After("tap btnAdd"));
+            Assert.Equal("screen: com.quadeVo.Fragments.SlidingMenuActivity", run.Screens[^1]);
+            using (var state = JsonDocument.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json"))))
+            {
+                var items = state.RootElement.GetProperty("Items").EnumerateArray().ToList();
+                var contact = items.Single(i => i.GetProperty("Kind").GetString() == "Contact").GetProperty("Data").GetProperty("Item");
+                Assert.Equal("Petit", contact.GetProperty("LastName").GetString());
+                var expense = items.Single(i => i.GetProperty("Kind").GetString() == "Invoice").GetProperty("Data").GetProperty("Item");
+                Assert.Contains("Lea Petit", expense.GetProperty("CoworkersStr").GetString());
+                Assert.Contains(contact.GetProperty("Id").GetString(), expense.GetProperty("CoworkersStr").GetString());
+            }
+        }
+    }
+}

@@ -142,6 +142,10 @@ public sealed partial class UserSession
                 return null;
             case Spinner _:
                 return $"{hit.Name} opens a list: pick {hit.Name} ITEM";
+            case AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout pull:
+                // A pull to refresh.
+                pull.PerformPull();
+                return null;
         }
         // The touch goes to the nearest view, itself or around it, that takes clicks, up to its list row.
         for (var v = view; v != null; v = v.Parent as View)
@@ -194,7 +198,9 @@ public sealed partial class UserSession
                 return $"nothing happens: {hit.Name} takes no touch";
             case AdapterView adapterView:
                 var adapter = ScreenReader.AdapterOf(adapterView);
-                return adapterView.PerformItemClick(row.Content as View, row.Index, adapter?.GetItemId(row.Index) ?? row.Index) ? null : $"nothing happens: the list of {hit.Name} takes no item click";
+                // A list's item click counts its header views before its rows, as Android does.
+                var position = row.Index + ((adapterView as ListView)?.HeaderViewsCount ?? 0);
+                return adapterView.PerformItemClick(row.Content as View, position, adapter?.GetItemId(row.Index) ?? row.Index) ? null : $"nothing happens: the list of {hit.Name} takes no item click";
             default:
                 return $"nothing happens: {hit.Name} takes no touch";
         }
@@ -303,6 +309,10 @@ public sealed partial class UserSession
                     var index = IndexOf(rows, choice);
                     if (index < 0)
                         return $"no item \"{choice}\" in {hit.Name}: {Some(rows)}";
+                    // A spinner is touched (down, up) to open its list before the item is chosen.
+                    if (list is Spinner)
+                        foreach (var action in new[] { MotionEventActions.Down, MotionEventActions.Up })
+                            list.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 0, 0, 0));
                     list.SetSelection(index);
                     return null;
                 }
@@ -516,7 +526,7 @@ public sealed partial class UserSession
             if (Forms.Internals.NameScope.GetNameScope(page) != null)
                 byName = Forms.NameScopeExtensions.FindByName<Forms.Element>(page, name);
         if (byName == null && reader.IdOf(name) is int id)
-            byName = activity.FindViewById(id);
+            byName = activity.FindViewById(id) ?? HostScreen.OpenDialogs.Select(d => d.FindViewById(id)).LastOrDefault(v => v != null);
         if (byName != null)
         {
             if (!Shown(byName))

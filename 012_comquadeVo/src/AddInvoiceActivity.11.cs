@@ -52,6 +52,7 @@ namespace com.quadeVo
 			}
 			else watchingModel = false;
 
+			await DisplayForm(invoice);
 			await DoOnStart(invoice);
 		}
 

@@ -200,7 +200,7 @@ namespace com.quadeVo
 
                         // This runs after the file has been stored, and it uses the same GPS data
                         // that was captured once above.
-                        Current.QueueImageForUpload(existingInvoice.Id, gpsData, true);
+                        Current.QueueImageForUpload(existingInvoice.Id, gpsData, false);
                     }
                 }
             }

@@ -22,6 +22,13 @@ namespace AndroidX.SwipeRefreshLayout.Widget
             : base(context, attrs)
         {
         }
+
+        /// <summary>A user's pull on the layout (not in AndroidX's API): it shows the spinner and tells the refresh listeners.</summary>
+        public void PerformPull()
+        {
+            Refreshing = true;
+            Refresh?.Invoke(this, System.EventArgs.Empty);
+        }
     }
 }
 

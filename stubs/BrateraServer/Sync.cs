@@ -3,7 +3,7 @@
 // instruments, contacts, contact companies, transactions) as Items of the shared kinds, and answers a SyncResult: the
 // company's configuration (settings with the theme, mileage scale, per diem tables) and every item of the company and
 // of the user changed since the version the device was given last time (lastSyncDate; empty means all), the items it
-// has just sent included, marked synchronised.
+// has just sent included, marked synchronised (but for an expense whose picture the server does not hold yet).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -89,6 +89,7 @@ namespace BrateraServer
         {
             long.TryParse(lastSyncDate, out var since);
             var errors = new List<OperationResult>();
+            var sentInvoices = new HashSet<Guid>(input?.Invoices?.Where(i => i?.Item != null).Select(i => i.Item.Id) ?? Enumerable.Empty<Guid>());
             if (input != null)
             {
                 Keep<SyncInvoice, Invoice>("Invoice", ElementType.Invoice, input.Invoices, user, errors);
@@ -104,7 +105,7 @@ namespace BrateraServer
             EnsureDefaultMission(user);
 
             var company = Store.Company(user.CompanyId);
-            return new SyncResult
+            var result = new SyncResult
             {
                 // Partial: the device applies the items one by one and keeps what it has not sent yet.
                 SyncType = SyncType.Partial,
@@ -130,6 +131,12 @@ namespace BrateraServer
                 MileageConfigStr = company?.MileageConfig?.ToString(Newtonsoft.Json.Formatting.None),
                 PerDiemConfigStr = company?.PerDiemConfig?.ToString(Newtonsoft.Json.Formatting.None)
             };
+            // An expense just sent with a picture the server does not hold yet comes back not synchronised (NotSynced),
+            // so that the device uploads its picture; once the picture is held it comes back synchronised.
+            foreach (var echoed in result.Invoices.Where(i => i.Item.HasPhoto && sentInvoices.Contains(i.Item.Id)))
+                if (Store.Find("Image", echoed.Item.Id.ToString()) is not { Deleted: false })
+                    echoed.Item.SyncState = SyncState.NotSynced;
+            return result;
         }
 
         /// <summary>

@@ -33,12 +33,12 @@ namespace Bratera.Foundations.DotNetExtensions
         }
     
         /// <summary>
-        /// True when every element of the other sequence is in this one (always for an empty other).
+        /// True when every element of the other sequence is in this one (always for an empty or null other).
         /// </summary>
         public static bool ContainsAllItemsOf<T>(this IEnumerable<T> enumerable, IEnumerable<T> other)
         {
             var items = new HashSet<T>(enumerable);
-            return other.All(items.Contains);
+            return other == null || other.All(items.Contains);
         }
 
         /// <summary>

@@ -30,8 +30,6 @@ namespace NoteDeFraisPortable.Model
         [EnumMember]
         InConfiguration = 103,
         [EnumMember]
-        Empty = 104,
-        [EnumMember]
         Picture = 105,
         [EnumMember]
         Pending = 106,
@@ -41,6 +39,8 @@ namespace NoteDeFraisPortable.Model
         InProgress = 108,
         Active = Validated,
         Draft = Uploading,
+        // A new expense made from a picture: its picture is still to be uploaded.
+        Empty = Uploading,
     }
 
     /// <summary>

@@ -426,14 +426,13 @@ namespace NoteDeFraisPortable.Model
             if (categoryFieldIsHidden)
                 return FieldStateEnum.Hidden;
 
-            // With no category, only InvoiceTitle gets a defined state. Any other key reaches the
-            // call below with a null category.
+            // With no category, InvoiceTitle is optional; any other key gets the default states.
             if (selectedCategory == null && "InvoiceTitle".Equals(fieldKey, StringComparison.OrdinalIgnoreCase))
                 return FieldStateEnum.Optional;
 
             // The accounting country is resolved from the user's company configuration, using the
             // local country and the company country code as inputs.
-            return selectedCategory.GetCategoryFieldState(CompanySettings, fieldKey, selectedCountry?.Code
+            return SettingsHelpers.GetCategoryFieldState(selectedCategory, CompanySettings, fieldKey, selectedCountry?.Code
                 , this.User.CompanyConfigurationSettings.GetAccountingCountryCode(this.User.GetLocalCountry(), this.User.Company.CountryCode)
             );
         }

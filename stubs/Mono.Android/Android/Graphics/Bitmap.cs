@@ -9,7 +9,7 @@ namespace Android.Graphics
 {
     public sealed partial class Bitmap : Java.Lang.Object
     {
-        readonly byte[] encoded;
+        byte[] encoded;
 
         Bitmap(int width, int height, byte[] encoded)
         {
@@ -36,6 +36,13 @@ namespace Android.Graphics
 
         public void EraseColor(int color)
         {
+        }
+
+        /// <summary>A canvas on this bitmap drew source on it: a blank bitmap takes the source's encoded bytes.</summary>
+        internal void DrawnFrom(Bitmap source)
+        {
+            if (encoded == null && source != null)
+                encoded = source.encoded;
         }
 
         public bool Compress(CompressFormat format, int quality, Stream stream)

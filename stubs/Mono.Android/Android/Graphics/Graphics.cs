@@ -177,23 +177,32 @@ namespace Android.Graphics
         }
     }
 
-    /// <summary>Draws nothing on this host: a canvas only keeps the bitmap it was made on.</summary>
+    /// <summary>
+    /// Draws no pixels on this host: a canvas keeps the bitmap it was made on, and a bitmap drawn on a blank
+    /// one hands it its encoded bytes (so a crop drawn into a new bitmap is written out as the picture it came from).
+    /// </summary>
     public partial class Canvas : Java.Lang.Object
     {
+        readonly Bitmap target;
+
         public Canvas(Bitmap bitmap)
         {
+            target = bitmap;
         }
 
         public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint)
         {
+            target?.DrawnFrom(bitmap);
         }
 
         public void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint)
         {
+            target?.DrawnFrom(bitmap);
         }
 
         public void DrawBitmap(Bitmap bitmap, Rect src, RectF dst, Paint paint)
         {
+            target?.DrawnFrom(bitmap);
         }
 
         public void DrawColor(Color color)

@@ -1,6 +1,6 @@
 // Stand-in for Mono.Android (not on this host): Android.Views.View, a plain in-memory view: it keeps
-// its id, tag, visibility, click listener and children; nothing is laid out (its size stays 0),
-// measured or drawn.
+// its id, tag, visibility, click and touch listeners and children; nothing is laid out (its size stays
+// 0), measured or drawn.
 using System;
 using Android.Content;
 using Android.Graphics;
@@ -15,6 +15,7 @@ namespace Android.Views
         public const int NoId = -1;
 
         IOnClickListener clickListener;
+        IOnTouchListener touchListener;
 
         public View(Context context)
         {
@@ -199,6 +200,7 @@ namespace Android.Views
 
         public void SetOnTouchListener(IOnTouchListener l)
         {
+            touchListener = l;
         }
 
         public void SetOnDragListener(IOnDragListener l)
@@ -217,6 +219,21 @@ namespace Android.Views
         public virtual bool OnTouchEvent(MotionEvent e)
         {
             return false;
+        }
+
+        /// <summary>A touch on the view: its touch listener, then its Touch handlers, then OnTouchEvent, as Android passes it.</summary>
+        public virtual bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (Enabled && touchListener != null && touchListener.OnTouch(this, e))
+                return true;
+            if (Enabled && Touch != null)
+            {
+                var args = new TouchEventArgs(true, e);
+                Touch(this, args);
+                if (args.Handled)
+                    return true;
+            }
+            return OnTouchEvent(e);
         }
 
         public virtual bool RequestFocus()

@@ -214,8 +214,15 @@ namespace Android.Widget
                 NothingSelected?.Invoke(this, new NothingSelectedEventArgs(this));
                 return;
             }
-            OnItemSelectedListener?.OnItemSelected(this, null, position, position);
-            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
+            var view = SelectedView;
+            OnItemSelectedListener?.OnItemSelected(this, view, position, position);
+            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, position));
+        }
+
+        /// <summary>The view showing the selected item: none for a list here; a spinner shows it.</summary>
+        public virtual View SelectedView
+        {
+            get { return null; }
         }
 
         // A new adapter: the selection starts again at the given position, and the listeners hear of
@@ -488,6 +495,12 @@ namespace Android.Widget
                 adapter = value;
                 SelectAtNextLayout(value != null && value.Count > 0 ? 0 : -1);
             }
+        }
+
+        /// <summary>The view the adapter makes for the selected item, as the spinner shows it.</summary>
+        public override View SelectedView
+        {
+            get { return adapter != null && SelectedItemPosition >= 0 && SelectedItemPosition < adapter.Count ? adapter.GetView(SelectedItemPosition, null, this) : null; }
         }
     }
 

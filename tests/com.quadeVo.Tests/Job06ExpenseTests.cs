@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Xunit;
+
+namespace com.quadeVo.Tests
+{
+    /// <summary>Job 6, add / edit an expense: the expense form with a receipt picture, and a receipt shared to the app.</summary>
+    public class Job06ExpenseTests
+    {
+        // A 40 x 60 PNG: the receipt picture the user picks (the host keeps a bitmap's bytes as they are).
+        private static readonly byte[] Receipt = Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAACgAAAA8CAIAAACb22+3AAAAU0lEQVR4nO3SQQ0AMAyAwCqZf5edDBIKBu7DPKgJ9sMLFXwAxq4O9sPY1cF+GLs62A9jVwf7YezqYD+MXR3sh7Grg/0wdnWwH8auDvbD2NXBevgDAlWosryZSZQAAAAASUVORK5CYII=");
+
+        private static readonly string[] LogIn =
+        {
+            "tap lblSigninAction", "type UserLogin ann@acme.example", "type UserPassword Secret-2024", "tap btnLogin",
+            "tap ux_understood_button"
+        };
+
+        [Fact]
+        public void Job6_AnExpenseWithItsReceiptIsSavedListedEditedAndSyncedWithItsPicture()
+        {
+            var run = new AppRun();
+            var picture = ReceiptFile(run);
+
+            run.Run(LogIn.Concat(new[]
+            {
+                "tap fabMenu", "tap layBottomOptionAddInvoice", "answer alerteSeen.cancel", "tap ux_understood_button",
+                // The receipt from a file, through the camera screen and the crop.
+                "tap layoutPhoto", "tap album", "file " + picture, "tap ux_understood_button", "tap save",
+                "tap currencyLabel", "tap \"GBP British Pound\"",
+                "pick spinnerCategory Transport",
+                // Saved with no amount: the form's own check refuses it.
+                "tap appBar.list.add", "answer choice.ok",
+                "type editTextInvoiceValue 12.50",
+                "tap pickDate", "answer 2025-06-30",
+                "tap appBar.list.add",
+                // Edited from the list: its amount.
+                "tap 6/30/2025", "type editTextInvoiceValue 20.00", "tap accessibility.invoice.save.button",
+                "tap 6/30/2025"
+            }).ToArray());
+
+            Assert.Equal(0, run.ExitCode);
+            Assert.Contains("alert: exception.invoice.value [choice.ok]", run.Output);
+            Assert.Contains("toast: invoice.create.notification", run.Output);
+            Assert.Contains("toast: invoice.edit.notification", run.Output);
+            Assert.Matches(@"row: .*6/30/2025 .*invoice\.State\.Validated", run.Output);
+            // Opened again from the list, the expense shows its new amount.
+            var reopened = run.Output.Substring(run.Output.LastIndexOf("> tap 6/30/2025", StringComparison.Ordinal));
+            Assert.Contains("edit editTextInvoiceValue: 20.00", reopened);
+            Assert.Contains("label currencyLabel: GBP", reopened);
+
+            // The server holds the expense, edited, with its picture.
+            var invoice = HeldItems(run, "Invoice").Single();
+            var item = invoice.GetProperty("Data").GetProperty("Item");
+            Assert.Equal(20.0m, item.GetProperty("Value").GetDecimal());
+            Assert.Equal("GBP", item.GetProperty("Currency").GetString());
+            Assert.True(item.GetProperty("HasPhoto").GetBoolean());
+            var id = invoice.GetProperty("Id").GetString();
+            Assert.Contains(HeldItems(run, "Image"), image => image.GetProperty("Id").GetString() == id && !image.GetProperty("Deleted").GetBoolean());
+            Assert.Equal(Receipt, File.ReadAllBytes(Path.Combine(run.ServerDirectory, "files", "image-" + id)));
+        }
+
+        [Fact]
+        public void Job6_AReceiptSharedToTheAppBecomesAnExpenseWhosePictureTheServerHolds()
+        {
+            var run = new AppRun();
+            var picture = ReceiptFile(run);
+
+            run.Run(LogIn.Concat(new[] { "share " + picture, "tap ux_understood_button", "tap save", "tap ux_understood_button" }).ToArray());
+
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal("screen: com.quadeVo.Fragments.SlidingMenuActivity", run.Screens.Last());
+            Assert.Matches(@"row: .*invoice\.default\.name .*invoice\.State\.Uploaded", run.Output);
+            var id = HeldItems(run, "Invoice").Single().GetProperty("Id").GetString();
+            Assert.Equal(Receipt, File.ReadAllBytes(Path.Combine(run.ServerDirectory, "files", "image-" + id)));
+        }
+
+        private static string ReceiptFile(AppRun run)
+        {
+            var file = Path.Combine(AppRun.NewDirectory(), "receipt.png");
+            File.WriteAllBytes(file, Receipt);
+            return file;
+        }
+
+        private static JsonElement[] HeldItems(AppRun run, string kind)
+        {
+            using var state = JsonDocument.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json")));
+            return state.RootElement.GetProperty("Items").EnumerateArray()
+                .Where(item => item.GetProperty("Kind").GetString() == kind).Select(item => item.Clone()).ToArray();
+        }
+    }
+}

@@ -478,6 +478,10 @@ public sealed partial class UserSession
         }
         if (data.Count == 0)
             return "push what? (push KEY=VALUE ...)";
+        // The server pushes through the notification hub, which reaches only the devices registered there.
+        var token = Firebase.Messaging.FirebaseMessaging.Instance.GetToken().Result?.ToString();
+        if (token == null || !WindowsAzure.Messaging.NotificationHub.Registrations.ContainsKey(token))
+            return "the push does not reach the device: the notification hub holds no registration of its token";
         Firebase.Messaging.FirebaseMessagingHost.Deliver(data);
         return null;
     }
@@ -516,7 +520,8 @@ public sealed partial class UserSession
             if (Forms.Internals.NameScope.GetNameScope(page) != null)
                 byName = Forms.NameScopeExtensions.FindByName<Forms.Element>(page, name);
         if (byName == null && reader.IdOf(name) is int id)
-            byName = activity.FindViewById(id);
+            // A dialog's view (a bottom sheet's option) before the activity's own.
+            byName = HostScreen.OpenDialogs.Reverse().Select(d => d.ContentView?.FindViewById(id)).FirstOrDefault(v => v != null) ?? activity.FindViewById(id);
         if (byName != null)
         {
             if (!Shown(byName))

@@ -2,13 +2,16 @@
 // provider, the device token and the delivery of messages. At process start (before the application's
 // OnCreate) Firebase gets the device its token; a new one (the first start of a data directory: it is
 // kept in the app's shared preferences, so it stays the same on a return) is handed, on a background
-// thread, to OnNewToken of the app's service that the manifest registers for
-// com.google.firebase.MESSAGING_EVENT, as Firebase does. A driver delivers a push through Deliver.
+// thread once the app shows its first screen (Firebase gets it from its servers meanwhile), to OnNewToken
+// of the app's service that the manifest registers for com.google.firebase.INSTANCE_ID_EVENT (else the
+// MESSAGING_EVENT one), as Firebase does. A driver delivers a push through Deliver, to the MESSAGING_EVENT
+// service.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -18,6 +21,7 @@ namespace Firebase.Messaging
     public static partial class FirebaseMessagingHost
     {
         const string MessagingEvent = "com.google.firebase.MESSAGING_EVENT";
+        const string InstanceIdEvent = "com.google.firebase.INSTANCE_ID_EVENT";
         static readonly object sync = new object();
 
         /// <summary>Hands a pushed message carrying these data to OnMessageReceived of the app's messaging service.</summary>
@@ -54,17 +58,45 @@ namespace Firebase.Messaging
         {
             var token = Token(out var made);
             if (made)
-                Task.Run(() => NewService().OnNewToken(token));
+                ((Application)Application.Context).RegisterActivityLifecycleCallbacks(new FirstScreen(() =>
+                    Task.Run(() => (NewService(InstanceIdEvent) ?? NewService()).OnNewToken(token))));
         }
 
-        // The service Android resolves the MESSAGING_EVENT intent to: the app's [Service] with that
-        // intent filter.
-        static FirebaseMessagingService NewService()
+        // The service Android resolves the intent to: the app's [Service] with that intent filter.
+        static FirebaseMessagingService NewService(string action = MessagingEvent)
         {
-            var type = Application.Context.GetType().Assembly.GetTypes().First(t => typeof(FirebaseMessagingService).IsAssignableFrom(t)
+            var type = Application.Context.GetType().Assembly.GetTypes().FirstOrDefault(t => typeof(FirebaseMessagingService).IsAssignableFrom(t)
                 && t.GetCustomAttribute<ServiceAttribute>() != null
-                && t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(MessagingEvent)));
-            return (FirebaseMessagingService)Activator.CreateInstance(type, true);
+                && t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(action)));
+            return type == null ? null : (FirebaseMessagingService)Activator.CreateInstance(type, true);
+        }
+
+        // Runs its action once, when the app's first screen is resumed.
+        sealed class FirstScreen : Java.Lang.Object, Application.IActivityLifecycleCallbacks
+        {
+            Action action;
+
+            public FirstScreen(Action action)
+            {
+                this.action = action;
+            }
+
+            public void OnActivityResumed(Activity activity)
+            {
+                Interlocked.Exchange(ref action, null)?.Invoke();
+            }
+
+            public void OnActivityCreated(Activity activity, Android.OS.Bundle savedInstanceState) { }
+
+            public void OnActivityDestroyed(Activity activity) { }
+
+            public void OnActivityPaused(Activity activity) { }
+
+            public void OnActivitySaveInstanceState(Activity activity, Android.OS.Bundle outState) { }
+
+            public void OnActivityStarted(Activity activity) { }
+
+            public void OnActivityStopped(Activity activity) { }
         }
 
         static string RandomChars(int count)

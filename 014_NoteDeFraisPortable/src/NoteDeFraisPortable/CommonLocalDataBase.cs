@@ -2227,7 +2227,7 @@ namespace NoteDeFraisPortable
             // on different invoices do not collide.
             string folderName = Path.Combine("Attached Files", invoiceId.ToString());
 
-            using (Stream st = await fileManager.CreateFileAndGetStreamAsync(folderName, fileName, FileAccess.ReadWrite, CollisionOptions.OverwriteFile, CollisionOptions.FailIfExists))
+            using (Stream st = await fileManager.CreateFileAndGetStreamAsync(folderName, fileName, FileAccess.ReadWrite, CollisionOptions.OpenOrCreate, CollisionOptions.OverwriteFile))
             {
                 await imageStream.CopyToAsync(st);
             }

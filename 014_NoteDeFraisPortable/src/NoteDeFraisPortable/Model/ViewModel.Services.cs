@@ -32,11 +32,23 @@ namespace NoteDeFraisPortable.Model
         }
 
         /// <summary>
-        /// A file of an element not saved yet stays in memory until the element is saved; otherwise it is sent
-        /// to the server.
+        /// A file of an element not saved yet waits on the device, in the element's folder and the upload queue that
+        /// the sync empties once the element is saved (a vehicle's stays in memory, sent when the vehicle is saved);
+        /// otherwise it is sent to the server.
         /// </summary>
         public async Task<AddAttachedFileResponse> AddAttachedFile<T>(Guid objectId, Stream attachedFile, string fileName, PhotoSource? attachedFileSource, bool isEncrypted = false, bool objectIsNewItem = false) where T : class, new()
         {
+            if (objectIsNewItem && typeof(T) != typeof(Vehicle))
+            {
+                using (var memory = new MemoryStream())
+                {
+                    await attachedFile.CopyToAsync(memory);
+                    await localDb.AddInvoiceAttachedFile(objectId, fileName, memory);
+                }
+                QueueAttachedFileForUpload(objectId, fileName, attachedFileSource ?? PhotoSource.None, isEncrypted);
+                var queued = GetAttachedFilesUploadQueue()[objectId].First(r => r.FileName == fileName);
+                return new AddAttachedFileResponse(ResultCodeEnum.OK, string.Empty, queued.LocalFileId);
+            }
             if (objectIsNewItem)
             {
                 using (var memory = new MemoryStream())
@@ -59,13 +71,18 @@ namespace NoteDeFraisPortable.Model
         }
 
         /// <summary>
-        /// Puts the file in the downloads folder, from memory for an element not saved yet, otherwise from the
+        /// Puts the file in the downloads folder, from the device for an element not saved yet, otherwise from the
         /// server.
         /// </summary>
         public async Task<BaseResponse> GetAttachedFile<T>(Guid objectId, Guid fileId, string fileNameWithExtension, bool objectIsNewItem = false) where T : class, new()
         {
             Stream content;
-            if (objectIsNewItem)
+            if (objectIsNewItem && typeof(T) != typeof(Vehicle))
+            {
+                var queued = GetAttachedFilesUploadQueue().GetValueByKey(objectId)?.FirstOrDefault(r => r.LocalFileId == fileId);
+                content = queued == null ? null : await localDb.GetInvoiceAttachedFile(objectId, queued.FileName);
+            }
+            else if (objectIsNewItem)
             {
                 var file = NewElementAttachedFilesInMemory.GetValueByKey(typeof(T))?.FirstOrDefault(f => f.Item4 == fileId);
                 content = file == null ? null : new MemoryStream(file.Item1);
@@ -88,6 +105,11 @@ namespace NoteDeFraisPortable.Model
 
         public async Task<DeleteAttachedFileResponse> DeleteAttachedFile<T>(Guid objectId, Guid fileId, bool objectIsNewItem) where T : class, new()
         {
+            if (objectIsNewItem && typeof(T) != typeof(Vehicle))
+            {
+                await DeleteLocalAttachedFiles(objectId, fileId);
+                return new DeleteAttachedFileResponse(ResultCodeEnum.OK, Localization.GetLocalizedString("toast.attachedFile.delete"));
+            }
             if (objectIsNewItem)
             {
                 NewElementAttachedFilesInMemory.GetValueByKey(typeof(T))?.RemoveAll(f => f.Item4 == fileId);

@@ -551,7 +551,12 @@ sealed class ScreenReader
         if (source.Count == 0)
         {
             if (itemsView.EmptyView is Forms.View emptyView)
+            {
+                // The list's renderer makes its empty view a logical child of the list, bound as the list is.
+                if (emptyView.Parent == null)
+                    itemsView.AddLogicalChild(emptyView);
                 ReadElement(emptyView, items, null);
+            }
             else if (itemsView.EmptyView != null)
                 items.Add(new ScreenItem { Kind = "label", Text = itemsView.EmptyView.ToString() });
             return;

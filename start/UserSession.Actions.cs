@@ -194,7 +194,9 @@ public sealed partial class UserSession
                 return $"nothing happens: {hit.Name} takes no touch";
             case AdapterView adapterView:
                 var adapter = ScreenReader.AdapterOf(adapterView);
-                return adapterView.PerformItemClick(row.Content as View, row.Index, adapter?.GetItemId(row.Index) ?? row.Index) ? null : $"nothing happens: the list of {hit.Name} takes no item click";
+                // A list's item click counts its header views in the position, as Android's does.
+                var position = row.Index + ((adapterView as ListView)?.HeaderViewsCount ?? 0);
+                return adapterView.PerformItemClick(row.Content as View, position, adapter?.GetItemId(row.Index) ?? row.Index) ? null : $"nothing happens: the list of {hit.Name} takes no item click";
             default:
                 return $"nothing happens: {hit.Name} takes no touch";
         }
@@ -205,7 +207,7 @@ public sealed partial class UserSession
         var activity = ActivityHost.Current;
         if (activity == null)
             return "no screen";
-        var hit = Find(activity, name, out var refusal);
+        var hit = Find(activity, name, out var refusal, field: true);
         if (hit == null)
             return refusal;
         switch (hit.Target)
@@ -232,7 +234,7 @@ public sealed partial class UserSession
         var activity = ActivityHost.Current;
         if (activity == null)
             return "no screen";
-        var hit = Find(activity, name, out var refusal);
+        var hit = Find(activity, name, out var refusal, field: true);
         if (hit == null)
             return refusal;
         if ((hit.Target is Forms.VisualElement visual && !visual.IsEnabled) || (hit.Target is View view && !view.Enabled))
@@ -486,7 +488,8 @@ public sealed partial class UserSession
 
     // By name (an item's x:Name or view id name, then the page's name scope or the activity's views by id),
     // else by the text it shows (a list row, or a text in one).
-    Hit Find(Activity activity, string name, out string refusal)
+    /// <summary>With field, a label's text names the field that follows it (an unnamed field under its label).</summary>
+    Hit Find(Activity activity, string name, out string refusal, bool field = false)
     {
         refusal = null;
         var items = reader.Read(activity, withMenu: true);
@@ -516,7 +519,8 @@ public sealed partial class UserSession
             if (Forms.Internals.NameScope.GetNameScope(page) != null)
                 byName = Forms.NameScopeExtensions.FindByName<Forms.Element>(page, name);
         if (byName == null && reader.IdOf(name) is int id)
-            byName = activity.FindViewById(id);
+            // A dialog's view (a bottom sheet's option) before the activity's own.
+            byName = HostScreen.OpenDialogs.Reverse().Select(d => d.ContentView?.FindViewById(id)).FirstOrDefault(v => v != null) ?? activity.FindViewById(id);
         if (byName != null)
         {
             if (!Shown(byName))
@@ -534,7 +538,15 @@ public sealed partial class UserSession
             if (f.Item.Target == null)
                 continue;
             if (string.Equals(f.Item.Text?.Trim(), wanted, StringComparison.OrdinalIgnoreCase))
+            {
+                if (field && f.Item.Kind == "label" && !(f.Item.Target is View))
+                {
+                    var next = flat.Skip(flat.IndexOf(f) + 1).FirstOrDefault(n => n.Item.Kind != "label");
+                    if (next.Item?.Target is Forms.InputView || next.Item?.Target is Forms.Picker || next.Item?.Target is Forms.DatePicker || next.Item?.Target is Forms.TimePicker)
+                        return HitOf(next);
+                }
                 return HitOf(f);
+            }
             // An empty field shows its placeholder.
             if (string.IsNullOrEmpty(f.Item.Text) && string.Equals(f.Item.Hint?.Trim(), wanted, StringComparison.OrdinalIgnoreCase))
                 return HitOf(f);

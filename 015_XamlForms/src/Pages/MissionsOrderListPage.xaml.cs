@@ -26,6 +26,7 @@ namespace XamlForms.Pages
             IsEmployeeContext = isEmployeeContext;
             MissionsOrderListViewModel = new MissionsOrderListViewModel(IsEmployeeContext, activity);
             InitializeComponent();
+            MissionOrdersCollectionView.ItemTemplate = CreateMissionOrderItemTemplate();
 
             if (Device.RuntimePlatform == Device.Android)
             {

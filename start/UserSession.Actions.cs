@@ -72,6 +72,24 @@ public sealed partial class UserSession
         }
     }
 
+    /// <summary>A long press on a list's row.</summary>
+    string Hold(string name)
+    {
+        var activity = ActivityHost.Current;
+        if (activity == null)
+            return "no screen";
+        var hit = Find(activity, name, out var refusal);
+        if (hit == null)
+            return refusal;
+        var row = hit.Target as RowOf ?? hit.Row;
+        if (row?.List is AdapterView list)
+        {
+            var position = row.Index + ((list as ListView)?.HeaderViewsCount ?? 0);
+            return list.PerformItemLongClick(row.Content as View, position, ScreenReader.AdapterOf(list)?.GetItemId(row.Index) ?? row.Index) ? null : $"nothing happens: the list of {name} takes no long press";
+        }
+        return $"nothing happens: {name} takes no long press";
+    }
+
     string TapForms(Forms.Element element, Hit hit)
     {
         if (element is Forms.VisualElement visual && !visual.IsEnabled)

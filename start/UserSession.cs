@@ -151,12 +151,14 @@ public sealed partial class UserSession : IDisposable
     {
         // A dialog waiting for an answer is modal: the screen under it takes no touch.
         var waiting = HostScreen.Pending;
-        if (waiting != null && (verb == "tap" || verb == "type" || verb == "pick" || verb == "back"))
+        if (waiting != null && (verb == "tap" || verb == "hold" || verb == "type" || verb == "pick" || verb == "back"))
             return $"{waiting} waits for an answer first (answer TEXT)";
         switch (verb)
         {
             case "tap":
                 return rest.Length == 0 ? "tap what? (tap NAME)" : Tap(Unquote(rest));
+            case "hold":
+                return rest.Length == 0 ? "hold what? (hold NAME)" : Hold(Unquote(rest));
             case "type":
                 {
                     var (name, text) = SplitFirst(rest);
@@ -178,7 +180,7 @@ public sealed partial class UserSession : IDisposable
             case "push":
                 return Push(rest);
             default:
-                return $"unknown action \"{verb}\" (tap, type, pick, back, answer, file, share, push)";
+                return $"unknown action \"{verb}\" (tap, hold, type, pick, back, answer, file, share, push)";
         }
     }
 

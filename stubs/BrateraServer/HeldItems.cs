@@ -32,6 +32,9 @@ namespace BrateraServer
 
         public static decimal DecimalOf(this JObject value, string name) => value?[name]?.Type is JTokenType.Integer or JTokenType.Float ? value[name].Value<decimal>() : 0m;
 
+        /// <summary>What an expense reimburses: the amount set, else the one the app computed.</summary>
+        public static decimal ToReimburse(this JObject invoice) => invoice?["ValueToReimburse"]?.Type is JTokenType.Integer or JTokenType.Float ? invoice.DecimalOf("ValueToReimburse") : invoice.DecimalOf("ValueToReimburseComputed");
+
         /// <summary>Keeps the app's object as a Sync* object of that kind ({ ChangeType: Add, Item }), at the next version.</summary>
         public static Item PutSync(this Store store, string kind, Guid id, Guid companyId, Guid? userId, JObject inner) =>
             store.Put(kind, id.ToString(), companyId, userId, new JObject { ["ChangeType"] = (int)ChangeType.Add, ["Item"] = inner });
@@ -71,8 +74,8 @@ namespace BrateraServer
             json["InvoicesCount"] = invoices.Count;
             json["Value"] = invoices.Sum(i => i.DecimalOf("Value"));
             json["ValueInLocalCurrency"] = invoices.Sum(i => i.DecimalOf("ValueInLocalCurrency"));
-            json["ValueToReimburse"] = invoices.Sum(i => i.DecimalOf("ValueToReimburse"));
-            json["ValueToReimburseInLocalCurrency"] = invoices.Sum(i => i.DecimalOf("ValueToReimburse"));
+            json["ValueToReimburse"] = invoices.Sum(i => i.ToReimburse());
+            json["ValueToReimburseInLocalCurrency"] = invoices.Sum(i => i.ToReimburse());
             if (dates.Count > 0)
             {
                 json["StartDate"] = dates.Min();

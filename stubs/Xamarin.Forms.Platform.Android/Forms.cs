@@ -338,7 +338,7 @@ namespace Xamarin.Forms.Platform.Android
 
         public void BeginInvokeOnMainThread(Action action)
         {
-            action();
+            global::Android.App.ActivityHost.PostToMainThread(action);
         }
 
         public Ticker CreateTicker()

@@ -31,6 +31,9 @@ namespace Android.App
         // destroys them once that screen is in front.
         static readonly List<Activity> finishing = new List<Activity>();
         static int lifecycleSteps;
+        // The thread starting or finishing screens (the main thread) and what other threads posted to it meanwhile.
+        static int lifecycleThread;
+        static readonly List<Action> postedDuringStep = new List<Action>();
 
         sealed class StartRequest
         {
@@ -139,7 +142,7 @@ namespace Android.App
             if (type == null || !typeof(Activity).IsAssignableFrom(type))
                 throw new ActivityNotFoundException("No activity found to handle " + intent.Action);
 
-            System.Threading.Interlocked.Increment(ref lifecycleSteps);
+            BeginLifecycleStep();
             try
             {
                 var flags = intent.Flags;
@@ -253,7 +256,7 @@ namespace Android.App
 
         internal static void Finish(Activity activity)
         {
-            System.Threading.Interlocked.Increment(ref lifecycleSteps);
+            BeginLifecycleStep();
             try
             {
                 Activity below = null;
@@ -325,12 +328,45 @@ namespace Android.App
             get { return System.Threading.Volatile.Read(ref lifecycleSteps) > 0; }
         }
 
+        static void BeginLifecycleStep()
+        {
+            if (System.Threading.Interlocked.Increment(ref lifecycleSteps) == 1)
+                lifecycleThread = System.Environment.CurrentManagedThreadId;
+        }
+
         // Once the screens have settled, the views waiting for a layout get it, as after a device's
-        // next frame.
+        // next frame, and what other threads posted to the main thread meanwhile runs.
         static void EndLifecycleStep()
         {
             if (System.Threading.Interlocked.Decrement(ref lifecycleSteps) == 0)
+            {
                 Android.Widget.AdapterView.LayoutPending();
+                Action[] posted;
+                lock (sync)
+                {
+                    posted = postedDuringStep.ToArray();
+                    postedDuringStep.Clear();
+                }
+                foreach (var action in posted)
+                    action();
+            }
+        }
+
+        /// <summary>
+        /// An action posted to the main thread: it runs at once, unless another thread is starting or finishing
+        /// a screen, as the main thread does then: it runs once that step is done.
+        /// </summary>
+        public static void PostToMainThread(Action action)
+        {
+            lock (sync)
+            {
+                if (InLifecycleStep && lifecycleThread != System.Environment.CurrentManagedThreadId)
+                {
+                    postedDuringStep.Add(action);
+                    return;
+                }
+            }
+            action();
         }
 
         internal static Permission CheckPermission(string permission)

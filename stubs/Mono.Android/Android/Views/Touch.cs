@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android (not on this host): what a touch does to a view, for a driver acting as the
-// user: whether a view takes clicks, and a click on an item of a list.
+// user: whether a view takes clicks, and a click or a long press on an item of a list.
 using Android.Views;
 
 namespace Android.Views
@@ -24,6 +24,13 @@ namespace Android.Widget
             OnItemClickListener?.OnItemClick(this, view, position, id);
             ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));
             return OnItemClickListener != null || ItemClick != null;
+        }
+
+        /// <summary>A long press on the item at position: ItemLongClick; false when none is set.</summary>
+        public virtual bool PerformItemLongClick(View view, int position, long id)
+        {
+            ItemLongClick?.Invoke(this, new ItemLongClickEventArgs(true, this, view, position, id));
+            return ItemLongClick != null;
         }
     }
 }

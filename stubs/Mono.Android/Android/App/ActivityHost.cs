@@ -34,6 +34,9 @@ namespace Android.App
         // The thread starting or finishing screens (the main thread) and what other threads posted to it meanwhile.
         static int lifecycleThread;
         static readonly List<Action> postedDuringStep = new List<Action>();
+        // The thread starting a followed screen: a screen finished on another thread meanwhile goes once
+        // that screen is up, as Android stops the one it covers only then.
+        static System.Threading.Thread launchingThread;
 
         sealed class StartRequest
         {
@@ -126,8 +129,20 @@ namespace Android.App
                 if (started.Count == 0)
                     return null;
                 request = started.Dequeue();
+                launchingThread = System.Threading.Thread.CurrentThread;
             }
-            return Launch(request.Intent, request.Caller, request.RequestCode);
+            try
+            {
+                return Launch(request.Intent, request.Caller, request.RequestCode);
+            }
+            finally
+            {
+                lock (sync)
+                {
+                    launchingThread = null;
+                    System.Threading.Monitor.PulseAll(sync);
+                }
+            }
         }
 
         /// <summary>Makes the screen the intent names and runs OnCreate, OnStart and OnResume; the screen in front before is paused and stopped.</summary>
@@ -262,6 +277,8 @@ namespace Android.App
                 Activity below = null;
                 lock (sync)
                 {
+                    while (launchingThread != null && launchingThread != System.Threading.Thread.CurrentThread)
+                        System.Threading.Monitor.Wait(sync);
                     var front = activities.LastOrDefault() == activity;
                     if (!activities.Remove(activity))
                         return;

@@ -1,0 +1,102 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Xunit;
+
+namespace com.quadeVo.Tests
+{
+    public class Job08ValidationTests
+    {
+        private const string Max = "3b9f1c2d-5e6a-4b7c-8d9e-0f1a2b3c4d5e";
+
+        [Fact]
+        public void Job08_AnExpenseOverTheMealRuleIsDuplicatedSentForValidationAndTheManagerValidatesIt()
+        {
+            var run = new AppRun();
+            run.Run(
+                "tap lblSigninAction",
+                "type UserLogin ann@acme.example",
+                "type UserPassword Secret-2024",
+                "tap btnLogin",
+                "tap ux_understood_button",
+                "tap main.menu.missions",
+                "tap appBar.list.add",
+                "tap ux_understood_button",
+                "type novo_tarefa_nomeTextView Trip to Lyon",
+                "tap appBar.list.add",
+                "tap \"Trip to Lyon\"",
+                "tap addInvoiceToMission",
+                "tap addNewInvoiceToMission",
+                "answer alerteSeen.cancel",
+                "tap ux_understood_button",
+                "pick spinnerCategory Meals",
+                "type editTextInvoiceValue 40",
+                "tap appBar.list.add",
+                "back",
+                "tap main.menu.invoice",
+                "tap ux_understood_button",
+                "hold invoice.State.Validated",
+                "tap appBar.list.duplicate.multipleDuplication",
+                "tap btnDuplicate",
+                "tap invoice.State.Validated",
+                "tap accessibility.invoice.save.button",
+                "answer choice.cancel",
+                "back",
+                "hold invoice.State.Validated",
+                "tap appBar.list.sendToValidation",
+                "tap sendBtn");
+
+            Assert.Equal(0, run.ExitCode);
+            // The company's meal rule shows on the expense over it.
+            Assert.Contains("label: Meal ceiling", Between(run.Output, "> type editTextInvoiceValue 40", "> tap appBar.list.add"));
+            // The expense duplicated is listed beside it, and saving the copy offers it as a duplicate.
+            Assert.Equal(2, Between(run.Output, "> tap btnDuplicate", "> tap invoice.State.Validated").Split('\n').Count(l => l.StartsWith("  row: ") && l.EndsWith("invoice.State.Validated")));
+            Assert.Contains("confirm: invoice.duplicated.message", run.Output);
+            Assert.Equal("screen: com.quadeVo.Fragments.SlidingMenuActivity", run.Screens[^1]);
+            // Sent: the server holds the report in validation, with Max as its validator.
+            var report = AnnsReport(run.ServerDirectory);
+            Assert.Equal(2, report.State);
+            Assert.Equal(Max, report.Validator);
+
+            var manager = new AppRun(serverDirectory: run.ServerDirectory);
+            manager.Run(
+                "tap lblSigninAction",
+                "type UserLogin max@acme.example",
+                "type UserPassword Manager-2024",
+                "tap btnLogin",
+                "tap ux_understood_button",
+                "tap main.menu.manager",
+                $"tap \"{report.Name}\"",
+                "tap footer",
+                "tap btnValidate");
+
+            Assert.Equal(0, manager.ExitCode);
+            Assert.Contains("row: " + report.Name, Between(manager.Output, "> tap main.menu.manager", "> tap \""));
+            Assert.Contains("button btnValidate: company.mission.validate", Between(manager.Output, "> tap footer", "> tap btnValidate"));
+            Assert.Equal("screen: com.quadevo.bratera.CompanyMissionsActivity showing XamlForms.CompanyMissionsPage", manager.Screens[^1]);
+            // Validated on the server.
+            Assert.Equal(4, AnnsReport(run.ServerDirectory).State);
+        }
+
+        private static string Between(string output, string from, string to)
+        {
+            var start = output.IndexOf(from);
+            var end = output.IndexOf(to, start + from.Length);
+            return output.Substring(start, (end < 0 ? output.Length : end) - start);
+        }
+
+        /// <summary>The report sending made for Ann's expense: its name, state and validator as the server holds them.</summary>
+        private static (string Name, int State, string Validator) AnnsReport(string serverDirectory)
+        {
+            using (var state = JsonDocument.Parse(File.ReadAllText(Path.Combine(serverDirectory, "state.json"))))
+            {
+                var report = state.RootElement.GetProperty("Items").EnumerateArray()
+                    .Where(i => i.GetProperty("Kind").GetString() == "Mission")
+                    .Select(i => i.GetProperty("Data").GetProperty("Item"))
+                    .Single(m => m.GetProperty("Name").GetString().StartsWith("Ann Martin - "));
+                return (report.GetProperty("Name").GetString(), report.GetProperty("State").GetInt32(),
+                    report.TryGetProperty("CurrentValidator_Id", out var validator) ? validator.GetString() : null);
+            }
+        }
+    }
+}

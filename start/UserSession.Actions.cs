@@ -72,6 +72,24 @@ public sealed partial class UserSession
         }
     }
 
+    /// <summary>A long press on a list's row.</summary>
+    string Hold(string name)
+    {
+        var activity = ActivityHost.Current;
+        if (activity == null)
+            return "no screen";
+        var hit = Find(activity, name, out var refusal);
+        if (hit == null)
+            return refusal;
+        var row = hit.Target as RowOf ?? hit.Row;
+        if (row?.List is AdapterView list)
+        {
+            var position = row.Index + ((list as ListView)?.HeaderViewsCount ?? 0);
+            return list.PerformItemLongClick(row.Content as View, position, ScreenReader.AdapterOf(list)?.GetItemId(row.Index) ?? row.Index) ? null : $"nothing happens: the list of {name} takes no long press";
+        }
+        return $"nothing happens: {name} takes no long press";
+    }
+
     string TapForms(Forms.Element element, Hit hit)
     {
         if (element is Forms.VisualElement visual && !visual.IsEnabled)
@@ -211,7 +229,7 @@ public sealed partial class UserSession
         var activity = ActivityHost.Current;
         if (activity == null)
             return "no screen";
-        var hit = Find(activity, name, out var refusal);
+        var hit = Find(activity, name, out var refusal, field: true);
         if (hit == null)
             return refusal;
         switch (hit.Target)
@@ -265,7 +283,7 @@ public sealed partial class UserSession
         var activity = ActivityHost.Current;
         if (activity == null)
             return "no screen";
-        var hit = Find(activity, name, out var refusal);
+        var hit = Find(activity, name, out var refusal, field: true);
         if (hit == null)
             return refusal;
         if ((hit.Target is Forms.VisualElement visual && !visual.IsEnabled) || (hit.Target is View view && !view.Enabled))
@@ -527,7 +545,8 @@ public sealed partial class UserSession
 
     // By name (an item's x:Name or view id name, then the page's name scope or the activity's views by id),
     // else by the text it shows (a list row, or a text in one).
-    Hit Find(Activity activity, string name, out string refusal)
+    /// <summary>With field, a label's text names the field that follows it (an unnamed field under its label).</summary>
+    Hit Find(Activity activity, string name, out string refusal, bool field = false)
     {
         refusal = null;
         var items = reader.Read(activity, withMenu: true);
@@ -576,7 +595,15 @@ public sealed partial class UserSession
             if (f.Item.Target == null)
                 continue;
             if (string.Equals(f.Item.Text?.Trim(), wanted, StringComparison.OrdinalIgnoreCase))
+            {
+                if (field && f.Item.Kind == "label" && !(f.Item.Target is View))
+                {
+                    var next = flat.Skip(flat.IndexOf(f) + 1).FirstOrDefault(n => n.Item.Kind != "label");
+                    if (next.Item?.Target is Forms.InputView || next.Item?.Target is Forms.Picker || next.Item?.Target is Forms.DatePicker || next.Item?.Target is Forms.TimePicker)
+                        return HitOf(next);
+                }
                 return HitOf(f);
+            }
             // An empty field shows its placeholder.
             if (string.IsNullOrEmpty(f.Item.Text) && string.Equals(f.Item.Hint?.Trim(), wanted, StringComparison.OrdinalIgnoreCase))
                 return HitOf(f);

@@ -53,6 +53,7 @@ sealed class ScreenReader
     readonly ConditionalWeakTable<object, Dictionary<int, View>> rowViews = new ConditionalWeakTable<object, Dictionary<int, View>>();
     readonly ConditionalWeakTable<Forms.ItemsView, Dictionary<object, Forms.View>> itemViews = new ConditionalWeakTable<Forms.ItemsView, Dictionary<object, Forms.View>>();
     readonly ConditionalWeakTable<AndroidX.RecyclerView.Widget.RecyclerView.Adapter, Dictionary<int, AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder>> recyclerHolders = new ConditionalWeakTable<AndroidX.RecyclerView.Widget.RecyclerView.Adapter, Dictionary<int, AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder>>();
+    readonly ConditionalWeakTable<AndroidX.RecyclerView.Widget.RecyclerView.Adapter, object> recyclerBoundAt = new ConditionalWeakTable<AndroidX.RecyclerView.Widget.RecyclerView.Adapter, object>();
     readonly ConditionalWeakTable<Activity, Tuple<string, IMenu>> optionsMenus = new ConditionalWeakTable<Activity, Tuple<string, IMenu>>();
     static readonly Dictionary<Type, FieldInfo[]> generatedFields = new Dictionary<Type, FieldInfo[]>();
 
@@ -198,6 +199,9 @@ sealed class ScreenReader
             case TextView text:
                 if (!string.IsNullOrEmpty(text.Text))
                     items.Add(new ScreenItem { Kind = "label", Name = text.HasOnClickListeners() ? name : null, Text = text.Text, Target = text, Owner = row });
+                // An empty text that takes a touch shows its hint, as a field does.
+                else if (!string.IsNullOrEmpty(text.Hint) && text.HasOnClickListeners())
+                    items.Add(new ScreenItem { Kind = "label", Name = name, Hint = text.Hint, Target = text, Owner = row });
                 return;
             case ImageView image:
                 if (image.HasOnClickListeners() && name != null)
@@ -298,8 +302,10 @@ sealed class ScreenReader
             return;
         var holders = recyclerHolders.GetOrCreateValue(adapter);
         var count = adapter.ItemCount;
-        if (holders.Count != count)
+        // Bound again when the number of items or the data set changed.
+        if (holders.Count != count || !recyclerBoundAt.TryGetValue(adapter, out var boundAt) || (int)boundAt != adapter.DataSetChanges)
             holders.Clear();
+        recyclerBoundAt.AddOrUpdate(adapter, adapter.DataSetChanges);
         for (int i = 0; i < count; i++)
         {
             if (i == MostRows)

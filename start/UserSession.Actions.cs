@@ -516,7 +516,8 @@ public sealed partial class UserSession
             if (Forms.Internals.NameScope.GetNameScope(page) != null)
                 byName = Forms.NameScopeExtensions.FindByName<Forms.Element>(page, name);
         if (byName == null && reader.IdOf(name) is int id)
-            byName = activity.FindViewById(id);
+            // A dialog's view (a bottom sheet's option) before the activity's own.
+            byName = HostScreen.OpenDialogs.Reverse().Select(d => d.ContentView?.FindViewById(id)).FirstOrDefault(v => v != null) ?? activity.FindViewById(id);
         if (byName != null)
         {
             if (!Shown(byName))

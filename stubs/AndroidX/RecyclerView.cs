@@ -66,8 +66,12 @@ namespace AndroidX.RecyclerView.Widget
 
             public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
 
+            /// <summary>How often the data set was told changed (not in Android's API: the host's screen binds its rows again).</summary>
+            public int DataSetChanges { get; private set; }
+
             public void NotifyDataSetChanged()
             {
+                DataSetChanges++;
             }
         }
 

@@ -1,13 +1,15 @@
 // Stand-in for the product's back-end server: vehicles and the mileage amount. A vehicle the app creates and
 // submits is kept (with the user's assignment to it) and handed to a manager of the company; its state changes
 // as asked. The amount of a trip comes from the company's mileage scale for the vehicle's type and power and the
-// distance the vehicle has already done that year with the server's expenses. Route distances are not computed.
+// distance the vehicle has already done that year with the server's expenses. Route distances are not computed (no map
+// service: the user types the distance).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Bratera.Helpers;
 using Bratera.Service;
+using Bratera.Service.Common;
 using Bratera.Service.Common.Model.Mileages;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -36,6 +38,12 @@ namespace BrateraServer
                 return Fail<UpdateVehicleStateResponse>(ResultCodeEnum.NotManager, "This vehicle is another user's");
             vehicle.Company_Id = user.CompanyId;
             vehicle.IsActive = true;
+            vehicle.SyncState = SyncState.Synchronized;
+            // A vehicle a user adds is a personal one; a new one is created now.
+            if (vehicle.InternalVehicleType == InternalVehicleType.None)
+                vehicle.InternalVehicleType = InternalVehicleType.Personal;
+            if (vehicle.DateCreation == default)
+                vehicle.DateCreation = DateTime.UtcNow;
             var item = Store.PutSync("Vehicle", vehicle.Id, user.CompanyId, user.Id, HeldItems.ToJson(vehicle));
             AssignVehicle(item, user);
             SubmitVehicle(item, user);
@@ -122,6 +130,15 @@ namespace BrateraServer
                 usedRates: new List<decimal> { rate.Rate }, distance: input.Kilometers, isByTrip: table.IsByTrip, mileageEquationDetails: details, rateType: table.RateType);
         }
 
+        /// <summary>The route between trip steps: the server is linked to no map service, so it answers that the service is off (the user types the distance).</summary>
+        [Endpoint("googleMapsRouteData")]
+        private object GoogleMapsRouteData(Call call)
+        {
+            return call.User == null
+                ? Fail<TraceRouteDataResponse>(ResultCodeEnum.InvalidToken, "Session expired")
+                : Fail<TraceRouteDataResponse>(ResultCodeEnum.GoogleMapNotActivated, "No map service");
+        }
+
         /// <summary>
         /// The company's mileage scales as the server keeps them for the sync (an item of kind "MileageConfig" whose Data
         /// is the list of MileagesConfiguration, or one of them); none: the country's state scale.
@@ -175,7 +192,9 @@ namespace BrateraServer
             var vehicleId = Guid.Parse(vehicle.Id);
             if (Store.OfCompany("VehicleAssignment", user.CompanyId).Any(a => a.Inner().GuidOf("Vehicle_Id") == vehicleId && a.Inner().GuidOf("User_Id") == user.Id))
                 return;
-            var assignment = new VehicleAssignment { Id = Guid.NewGuid(), Vehicle_Id = vehicleId, User_Id = user.Id, IsActive = true };
+            // From the day the vehicle was created, open-ended.
+            var from = (vehicle.Inner()["DateCreation"]?.ToObject<DateTime?>() ?? DateTime.UtcNow).Date;
+            var assignment = new VehicleAssignment { Id = Guid.NewGuid(), Vehicle_Id = vehicleId, User_Id = user.Id, IsActive = true, StartDate = from, EndDate = from.AddYears(100) };
             Store.PutSync("VehicleAssignment", assignment.Id, user.CompanyId, user.Id, HeldItems.ToJson(assignment));
         }
 

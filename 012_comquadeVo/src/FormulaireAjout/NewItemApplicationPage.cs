@@ -695,7 +695,7 @@ public abstract class NewItemApplicationPage : BaseActivity
         }
         else if (item is Vehicle && ViewModel.Current.HasWorkflowByVehicles())
         {
-            await ViewModel.Current.SubmitVehicle(item as Vehicle, RunOnUiThread, (this as AddVehicleActivity).AddVehicleHelper, context.IsNewItem, this, RefreshPage, context.IsNewItem);
+            await ViewModel.Current.SubmitVehicleAndAttachedFilesInMemory(item as Vehicle, RunOnUiThread, (this as AddVehicleActivity).AddVehicleHelper, context.IsNewItem, this, RefreshPage, context.IsNewItem);
         }
     }
 
@@ -878,7 +878,7 @@ public abstract class NewItemApplicationPage : BaseActivity
         {
             if (item is Vehicle && saveAndSubmitVehicule)
             {
-                await ViewModel.Current.SubmitVehicle(item as Vehicle, RunOnUiThread, (this as AddVehicleActivity).AddVehicleHelper, context.IsNewItem, this, () => NavigateBackFromVehicle(), saveAndSubmitVehicule, enableOrDisableMenuItem);
+                await ViewModel.Current.SubmitVehicleAndAttachedFilesInMemory(item as Vehicle, RunOnUiThread, (this as AddVehicleActivity).AddVehicleHelper, context.IsNewItem, this, () => NavigateBackFromVehicle(), saveAndSubmitVehicule, enableOrDisableMenuItem);
             }
             else
             {

@@ -32,6 +32,6 @@ namespace NoteDeFraisPortable.Model
         BIKE = Bike,
         Mine = Personal,
         Public = Professional,
-        NotSet = None,
+        NotSet = All,
     }
 }

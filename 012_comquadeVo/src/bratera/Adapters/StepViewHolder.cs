@@ -39,19 +39,16 @@ namespace com.quadevo.bratera.Adapters
             PlaceView = itemView.FindViewById<View>(Resource.Id.step_place);
             StepLineView = itemView.FindViewById<View>(Resource.Id.step_line);
             IndicatorView = itemView.FindViewById<View>(Resource.Id.indicator);
-            DatetimeView = itemView.FindViewById<View>(Resource.Id.datetimelayout);
+            DatetimeView = itemView.FindViewById<View>(Resource.Id.DatetimeView);
             StepTitleLabel = itemView.FindViewById<TextView>(Resource.Id.step_title_label);
-            TxtPlaceView = itemView.FindViewById<TextView>(Resource.Id.step_place_text);
-            TxtdatetimeView = itemView.FindViewById<EditText>(Resource.Id.datetimeview);
-            // DeleteImageView and DeleteButton are both looked up from the delete_button id, so
-            // they refer to the same view.
-            DeleteImageView = itemView.FindViewById<ImageView>(Resource.Id.delete_button);
+            TxtPlaceView = itemView.FindViewById<TextView>(Resource.Id.txtPlaceView);
+            TxtdatetimeView = itemView.FindViewById<EditText>(Resource.Id.txtdatetimeView);
+            DeleteImageView = itemView.FindViewById<ImageView>(Resource.Id.delete_button_id);
             PlaceViewImage = itemView.FindViewById<ImageView>(Resource.Id.step_place_img);
             DatetimeImageView = itemView.FindViewById<ImageView>(Resource.Id.datetimeimg);
-            BottomImageView = itemView.FindViewById<ImageView>(Resource.Id.bottomimg);
+            BottomImageView = itemView.FindViewById<ImageView>(Resource.Id.bottomImageView);
             FavoriteAdressImageView = itemView.FindViewById<ImageView>(Resource.Id.img_favorite);
-            // Same view id as DeleteImageView, looked up here as a Button.
-            DeleteButton = itemView.FindViewById<Button>(Resource.Id.delete_button);
+            DeleteButton = itemView.FindViewById<Button>(Resource.Id.delete_txt_view_id);
             PlaceViewLayout = itemView.FindViewById<LinearLayout>(Resource.Id.step_place_layout);
             ContraintSteps = itemView.FindViewById<ConstraintLayout>(Resource.Id.constraintsteps);
         }

@@ -936,6 +936,7 @@ namespace NoteDeFraisPortable.Model
         /// disable a menu item while submission runs.
         /// </summary>
         Task SubmitVehicle(Vehicle vehicle, Action<Action> dispatch, AddVehicleMobileHelpers helper, bool isNewItem, object activity = null, Action actionAfterSubmit = null, bool saveAndSubmit = false, Action<bool> enableOrDisableMenuItem = null);
+        Task SubmitVehicleAndAttachedFilesInMemory(Vehicle vehicle, Action<Action> dispatch, AddVehicleMobileHelpers helper, bool isNewItem, object activity, Action actionAfterSubmit, bool saveAndSubmit = false, Action<bool> enableOrDisableMenuItem = null);
         Task<BaseResponse<string>> SuspendPhysicalCard(Guid brateraCardId);
         Task<Bratera.Service.Common.LoginResult> SwapCompany(Guid companyId);
         /// <summary>

@@ -26,9 +26,12 @@ namespace NoteDeFraisPortable.Model
         [DataMember(IsRequired = false, EmitDefaultValue = false)]
         public string ExternalId { get; set; }
 
+        /// <summary>
+        /// A new vehicle is active: the user creates it to use it.
+        /// </summary>
         [Column(nameof(IsActive))]
         [DataMember]
-        public bool IsActive { get; set; }
+        public bool IsActive { get; set; } = true;
 
         [Column(nameof(DateCreation))]
         [DataMember]

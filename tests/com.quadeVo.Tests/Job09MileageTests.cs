@@ -1,0 +1,58 @@
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace com.quadeVo.Tests
+{
+    public class Job09MileageTests
+    {
+        [Fact]
+        public void Job9_AVehicleAddedIsListedAndATripWithItIsPricedFromTheScaleSavedAndListed()
+        {
+            var run = new AppRun();
+
+            run.Run(
+                "tap lblSigninAction", "type UserLogin ann@acme.example", "type UserPassword Secret-2024", "tap btnLogin", "tap ux_understood_button",
+                // A vehicle, saved and sent for validation (the company has a workflow by vehicles).
+                "tap appBar.list.vehicleList", "tap appBar.list.add", "tap ux_understood_button",
+                "type editTextLibelleVehicle Clio", "type editTextPower 5", "tap appBar.list.sendToValidation", "answer choice.ok",
+                "back",
+                // A trip Paris - Lyon with it: the places from the company's, the distance typed.
+                "tap fabMenu", "tap layBottomOptionAddFraisKilometriques",
+                "tap mileage.tripsteps.departure.place.placeholder", "type mileage.form.search Paris", "tap \"Acme Paris : 1 rue de Rivoli, 75001, Paris\"",
+                "tap mileage.tripsteps.step.place.placeholder", "type mileage.form.search Lyon", "tap \"Acme Lyon : 10 place Bellecour, 69002, Lyon\"",
+                "type txtMileageParcourueOccurence 105",
+                "tap mileage.calculation.details", "back",
+                "tap appBar.list.add");
+
+            Assert.Equal(0, run.ExitCode);
+            var vehicleList = Between(run.Output, "> answer choice.ok", "> back");
+            Assert.Contains("screen: com.quadevo.bratera.VehicleListActivity", vehicleList);
+            Assert.Contains("row: Clio vehicle.type.car 5 ", vehicleList);
+            // The amount from the company's scale for a 5 CV car (0.636 a km), and its equation in the details.
+            Assert.Contains("edit txtMileageValue (disabled): 66.78", Between(run.Output, "> type txtMileageParcourueOccurence 105", "> tap mileage.calculation.details"));
+            var details = Between(run.Output, "> tap mileage.calculation.details", "> back");
+            Assert.Contains("screen: com.quadevo.bratera.MileageCalculationDetailsActivity", details);
+            Assert.Contains("label: (105km * 0.636) = 66.78 EUR", details);
+            var end = run.Output.Substring(run.Output.LastIndexOf("> tap appBar.list.add"));
+            Assert.Equal("screen: com.quadeVo.Fragments.SlidingMenuActivity", run.Screens.Last());
+            Assert.Contains("Paris-Lyon", end.Split('\n').Single(l => l.TrimStart().StartsWith("row:")));
+
+            var items = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json")))["Items"];
+            JToken Held(string kind) => items.Single(i => (string)i["Kind"] == kind)["Data"];
+            var vehicle = Held("Vehicle")["Item"];
+            var trip = Held("Invoice")["Item"];
+            Assert.Equal(("Clio", (string)vehicle["Id"]), ((string)vehicle["Name"], (string)Held("VehicleAssignment")["Item"]["Vehicle_Id"]));
+            Assert.Equal((66.78m, (string)vehicle["Id"]), ((decimal)trip["Value"], (string)trip["Vehicle_Id"]));
+        }
+
+        private static string Between(string output, string from, string to)
+        {
+            var start = output.IndexOf(from);
+            Assert.True(start >= 0, $"no \"{from}\" in the output");
+            var end = output.IndexOf(to, start + from.Length);
+            return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
+        }
+    }
+}

@@ -132,7 +132,8 @@ public sealed partial class UserSession
             return $"{hit.Name} is disabled";
         switch (view)
         {
-            case EditText edit:
+            // As Android's: the first touch on a field gives it the focus; a touch on the field that has it clicks it.
+            case EditText edit when !ReferenceEquals(focused, edit) || !edit.HasOnClickListeners():
                 Focus(edit);
                 return null;
             case CompoundButton check:
@@ -490,6 +491,12 @@ public sealed partial class UserSession
     {
         refusal = null;
         var items = reader.Read(activity, withMenu: true);
+        // NAME#N: the Nth thing of that name (list rows repeat their parts' names), else the first.
+        var hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out var nth) && nth > 0)
+            name = name.Substring(0, hash);
+        else
+            nth = 1;
         var flat = new List<(ScreenItem Item, ScreenItem Row)>();
         foreach (var item in items)
         {
@@ -505,9 +512,9 @@ public sealed partial class UserSession
             Name = name,
         };
 
-        var named = flat.FirstOrDefault(f => f.Item.Name == name && f.Item.Target != null);
+        var named = flat.Where(f => f.Item.Name == name && f.Item.Target != null).Skip(nth - 1).FirstOrDefault();
         if (named.Item == null)
-            named = flat.FirstOrDefault(f => string.Equals(f.Item.Name, name, StringComparison.OrdinalIgnoreCase) && f.Item.Target != null);
+            named = flat.Where(f => string.Equals(f.Item.Name, name, StringComparison.OrdinalIgnoreCase) && f.Item.Target != null).Skip(nth - 1).FirstOrDefault();
         if (named.Item != null)
             return HitOf(named);
 

@@ -1,6 +1,7 @@
 // Stand-in for AndroidX Fragment (Xamarin.AndroidX.Fragment, not served off an Android SDK): fragments
 // and their manager. Committing a transaction shows the fragment at once: OnCreate, OnCreateView
-// (its view goes into the container view), OnViewCreated, then OnStart and OnResume.
+// (its view goes into the container view), OnViewCreated, then OnStart and OnResume; after that it
+// stops, starts and resumes with its activity.
 using System.Collections.Generic;
 using Android.Content;
 using Android.OS;
@@ -15,6 +16,43 @@ namespace AndroidX.Fragment.App
         public virtual FragmentManager SupportFragmentManager
         {
             get { return supportFragmentManager ?? (supportFragmentManager = new FragmentManager(this)); }
+        }
+
+        readonly List<AndroidX.ViewPager.Widget.ViewPager> pagersToPopulate = new List<AndroidX.ViewPager.Widget.ViewPager>();
+        bool hasStarted;
+
+        internal void PopulateWhenStarted(AndroidX.ViewPager.Widget.ViewPager pager)
+        {
+            if (hasStarted)
+                pager.Populate();
+            else if (!pagersToPopulate.Contains(pager))
+                pagersToPopulate.Add(pager);
+        }
+
+        // As Android's: the fragments shown stop with their activity, start again with it and resume after it.
+        protected override void OnStart()
+        {
+            base.OnStart();
+            hasStarted = true;
+            foreach (var pager in pagersToPopulate.ToArray())
+                pager.Populate();
+            pagersToPopulate.Clear();
+            foreach (var fragment in SupportFragmentManager.Fragments)
+                fragment.ActivityStarted();
+        }
+
+        protected override void OnPostResume()
+        {
+            base.OnPostResume();
+            foreach (var fragment in SupportFragmentManager.Fragments)
+                fragment.ActivityResumed();
+        }
+
+        protected override void OnStop()
+        {
+            base.OnStop();
+            foreach (var fragment in SupportFragmentManager.Fragments)
+                fragment.ActivityStopped();
         }
     }
 
@@ -105,12 +143,43 @@ namespace AndroidX.Fragment.App
             }
             OnStart();
             OnResume();
+            started = resumed = true;
             IsVisible = true;
+        }
+
+        bool started, resumed;
+
+        internal void ActivityStarted()
+        {
+            if (!started)
+            {
+                started = true;
+                OnStart();
+            }
+        }
+
+        internal void ActivityResumed()
+        {
+            if (!resumed)
+            {
+                resumed = true;
+                OnResume();
+            }
+        }
+
+        internal void ActivityStopped()
+        {
+            if (started)
+            {
+                started = resumed = false;
+                OnStop();
+            }
         }
 
         internal void Remove()
         {
             IsVisible = false;
+            started = resumed = false;
             OnStop();
             if (View != null)
             {
@@ -151,6 +220,14 @@ namespace AndroidX.Fragment.App
         {
             var index = bundle.GetInt(key, -1);
             return index >= 0 && index < fragments.Count ? fragments[index] : null;
+        }
+
+        internal void Add(ViewGroup container, Fragment fragment)
+        {
+            if (fragments.Contains(fragment))
+                return;
+            fragments.Add(fragment);
+            fragment.Show(activity, container);
         }
 
         internal void Replace(int containerViewId, Fragment fragment)
@@ -204,10 +281,25 @@ namespace AndroidX.Fragment.App
 
     public abstract partial class FragmentPagerAdapter : AndroidX.ViewPager.Widget.PagerAdapter
     {
+        readonly FragmentManager fragmentManager;
+
         protected FragmentPagerAdapter(FragmentManager fm)
         {
+            fragmentManager = fm;
         }
 
         public abstract Fragment GetItem(int position);
+
+        // Each page's fragment goes into the pager through the manager, as Android's adapter adds it.
+        internal override void Populate(AndroidX.ViewPager.Widget.ViewPager pager)
+        {
+            for (int i = 0; i < Count; i++)
+                fragmentManager.Add(pager, GetItem(i));
+        }
+
+        internal override View PageView(int position)
+        {
+            return GetItem(position).View;
+        }
     }
 }

@@ -31,7 +31,35 @@ namespace AndroidX.ViewPager.Widget
     {
         readonly System.Collections.Generic.List<IOnPageChangeListener> pageChangeListeners = new System.Collections.Generic.List<IOnPageChangeListener>();
 
-        public PagerAdapter Adapter { get; set; }
+        PagerAdapter adapter;
+
+        // A fragments' adapter puts its pages in the pager once the activity starts (at once if it has); only the
+        // current page shows.
+        public PagerAdapter Adapter
+        {
+            get { return adapter; }
+            set
+            {
+                adapter = value;
+                (Context as AndroidX.Fragment.App.FragmentActivity)?.PopulateWhenStarted(this);
+            }
+        }
+
+        internal void Populate()
+        {
+            adapter?.Populate(this);
+            ShowCurrent();
+        }
+
+        void ShowCurrent()
+        {
+            for (int i = 0; adapter != null && i < adapter.Count; i++)
+            {
+                var page = adapter.PageView(i);
+                if (page != null)
+                    page.Visibility = i == CurrentItem ? ViewStates.Visible : ViewStates.Invisible;
+            }
+        }
 
         public int CurrentItem { get; private set; }
 
@@ -40,6 +68,7 @@ namespace AndroidX.ViewPager.Widget
             if (CurrentItem == item)
                 return;
             CurrentItem = item;
+            ShowCurrent();
             foreach (var listener in pageChangeListeners.ToArray())
                 listener.OnPageSelected(item);
         }
@@ -80,6 +109,15 @@ namespace AndroidX.ViewPager.Widget
 
         public void NotifyDataSetChanged()
         {
+        }
+
+        internal virtual void Populate(ViewPager pager)
+        {
+        }
+
+        internal virtual View PageView(int position)
+        {
+            return null;
         }
     }
 }

@@ -546,6 +546,7 @@ namespace BrateraServer
                 CountryCode = company.CountryCode,
                 Currency = company.Currency,
                 LocalCurrency = account.LocalCurrency,
+                LocalCountry = account.LocalCountry,
                 IsTOSSigned = account.IsTOSSigned,
                 HasPassword = account.Password != null,
                 UseGps = account.UseGps,

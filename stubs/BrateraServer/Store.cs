@@ -73,6 +73,9 @@ namespace BrateraServer
         public DateTime? ResetCodeExpiration;
         /// <summary>Sessions of this account opened by a delegate (switchUser): token -> the delegation's id.</summary>
         public Dictionary<string, Guid> DelegateSessions = new Dictionary<string, Guid>();
+
+        // Per diem: a user based in another country than the company's (LoginResult.LocalCountry), or none.
+        public string LocalCountry;
     }
 
     /// <summary>

@@ -28,6 +28,8 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
         {
             host.Db.AddMission(defaultMission, null);
             host.Db.AddCategory(mileage, null);
+            // The user's own vehicle, as the mileage form offers it (with the company's workflow by vehicles the save looks it up).
+            host.Db.AddVehicle(car, null);
         }
 
         public void Dispose() => host.Dispose();

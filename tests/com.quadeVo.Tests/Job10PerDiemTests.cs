@@ -1,0 +1,42 @@
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace com.quadeVo.Tests
+{
+    public class Job10PerDiemTests
+    {
+        [Fact]
+        public void Job10_ATwoDayTripIsCutIntoDaysPricedSavedAndListed()
+        {
+            var run = new AppRun();
+
+            // Lena works for the French company from Germany: the app's per diem form is the German one.
+            run.Run(
+                "tap lblSigninAction", "type UserLogin lena@acme.example", "type UserPassword Secret-2024", "tap btnLogin", "tap ux_understood_button",
+                "tap fabMenu", "tap layBottomOptionAddPerdiem",
+                "type edTxtPerdiemTitle Lyon visit",
+                "tap perDiem.tripsteps.departure.place.placeholder", "type mileage.form.search Paris", "tap \"Acme Paris : 1 rue de Rivoli, 75001, Paris\"",
+                "tap txtdatetimeView", "tap txtdatetimeView", "answer 2026-12-10", "answer 08:00",
+                "tap perDiem.tripsteps.step.place.placeholder", "type mileage.form.search Lyon", "tap \"Acme Lyon : 10 place Bellecour, 69002, Lyon\"",
+                "tap txtdatetimeView#2", "tap txtdatetimeView#2", "answer 2026-12-10", "answer 12:00",
+                // The return to Paris, the next day.
+                "tap txtdatetimeView#3", "tap txtdatetimeView#3", "answer 2026-12-11", "answer 18:00",
+                "tap appBar.list.add");
+
+            Assert.Equal(0, run.ExitCode);
+            Assert.Contains("screen: com.quadevo.bratera.AddOrUpdatePerdiemActivity", run.Screens);
+            Assert.Equal("screen: com.quadeVo.Fragments.SlidingMenuActivity", run.Screens.Last());
+            var end = run.Output.Substring(run.Output.LastIndexOf("> tap appBar.list.add"));
+            Assert.Contains("Lyon visit", end.Split('\n').Single(l => l.TrimStart().StartsWith("row:")));
+
+            // Held by the server: two days of the French table's rate (20.70 a day of more than 8 hours), the night left out.
+            var items = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json")))["Items"];
+            var perDiem = items.Single(i => (string)i["Kind"] == "Invoice")["Data"]["Item"];
+            var days = JObject.Parse((string)perDiem["CategoryExtraDataStr"])["PerDiemDailyExpensesList"];
+            Assert.Equal(("Lyon visit", 41.4m), ((string)perDiem["Name"], (decimal)perDiem["Value"]));
+            Assert.Equal(new[] { 20.7m, 20.7m }, days.Select(day => (decimal)day["TotalValue"]));
+        }
+    }
+}

@@ -85,11 +85,13 @@ namespace com.quadeVo.Tests
             return file;
         }
 
+        private const string AnnId = "7e2d4b6a-3c5e-4f70-9a1b-2c3d4e5f6a7b";
+
         private static JsonElement[] HeldItems(AppRun run, string kind)
         {
             using var state = JsonDocument.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json")));
             return state.RootElement.GetProperty("Items").EnumerateArray()
-                .Where(item => item.GetProperty("Kind").GetString() == kind).Select(item => item.Clone()).ToArray();
+                .Where(item => item.GetProperty("Kind").GetString() == kind && item.TryGetProperty("UserId", out var user) && user.GetString() == AnnId).Select(item => item.Clone()).ToArray();
         }
     }
 }

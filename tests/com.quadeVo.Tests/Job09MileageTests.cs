@@ -40,7 +40,7 @@ namespace com.quadeVo.Tests
             Assert.Contains("Paris-Lyon", end.Split('\n').Single(l => l.TrimStart().StartsWith("row:")));
 
             var items = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json")))["Items"];
-            JToken Held(string kind) => items.Single(i => (string)i["Kind"] == kind)["Data"];
+            JToken Held(string kind) => items.Single(i => (string)i["Kind"] == kind && (string)i["UserId"] == "7e2d4b6a-3c5e-4f70-9a1b-2c3d4e5f6a7b")["Data"];
             var vehicle = Held("Vehicle")["Item"];
             var trip = Held("Invoice")["Item"];
             Assert.Equal(("Clio", (string)vehicle["Id"]), ((string)vehicle["Name"], (string)Held("VehicleAssignment")["Item"]["Vehicle_Id"]));

@@ -33,7 +33,7 @@ namespace com.quadeVo.Tests
 
             // Held by the server: two days of the French table's rate (20.70 a day of more than 8 hours), the night left out.
             var items = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json")))["Items"];
-            var perDiem = items.Single(i => (string)i["Kind"] == "Invoice")["Data"]["Item"];
+            var perDiem = items.Single(i => (string)i["Kind"] == "Invoice" && (string)i["UserId"] == "5d7f9b1c-3e5a-4c7e-9f1b-3d5f7a9c1e3b")["Data"]["Item"];
             var days = JObject.Parse((string)perDiem["CategoryExtraDataStr"])["PerDiemDailyExpensesList"];
             Assert.Equal(("Lyon visit", 41.4m), ((string)perDiem["Name"], (decimal)perDiem["Value"]));
             Assert.Equal(new[] { 20.7m, 20.7m }, days.Select(day => (decimal)day["TotalValue"]));

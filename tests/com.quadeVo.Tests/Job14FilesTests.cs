@@ -33,6 +33,8 @@ namespace com.quadeVo.Tests
                 // A new expense, from the floating button's sheet; its attached files.
                 "tap fabMenu",
                 "tap layBottomOptionAddInvoice",
+                "answer alerteSeen.cancel",
+                "tap ux_understood_button",
                 "tap layoutAttachedFiles",
                 "tap btnAddNewAttachedFile",
                 "tap album",

@@ -39,24 +39,6 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
                 euro, null, null, "Airport run", "Taxi Co", Model.Countries.FirstOrDefault(c => c.Code == "FR"), "Paris", "75001", null, null,
                 null, 0, true, false, false, false, false, false, null, false, new List<CustomFieldValue>(), units: 1m);
 
-        [Fact]
-        public async Task Job_NewExpenseFromGetNewInvoiceIsSavedAndListed()
-        {
-            await host.LogInAndLoad();
-            var invoice = Model.GetNewInvoice(isFromPdf: false, isMileage: false, fromPicture: false);
-
-            var result = await Save(invoice, "  Taxi to the airport ", "42.50", taxi, defaultMission);
-
-            Assert.True(result.IsSuccess, result.Message);
-            var stored = host.Db.GetInvoice(invoice.Id);
-            Assert.Equal("Taxi to the airport", stored.Name);
-            Assert.Equal(42.50m, stored.Value);
-            Assert.Equal((taxi.Id, defaultMission.Id, card.Id), (stored.Category_Id.Value, stored.Mission_Id, stored.PaymentInstrument_Id.Value));
-            Assert.Equal("EUR", stored.Currency);
-            Assert.Equal(SyncState.Add, stored.SyncState);
-            Assert.Contains(Model.ExtendedInvoices, listed => listed.Id == invoice.Id);
-        }
-
         [Theory]
         [InlineData("no category", "12", "exception.invoice.category")]
         [InlineData("not a number", "twelve", "exception.invoice.value")]

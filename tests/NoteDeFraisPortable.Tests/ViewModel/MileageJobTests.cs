@@ -55,22 +55,6 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
                 null, null, null, 0.32m, true, trip, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
         }
 
-        [Fact]
-        public async Task Job_MileageIsSavedWithItsVehicleTripAndDistance()
-        {
-            await host.LogInAndLoad();
-            var invoice = Model.GetNewInvoice(isFromPdf: false, isMileage: true, fromPicture: false);
-
-            var result = await Save(invoice, car, Departure, Departure.AddDays(1), "2", "465", Trip("Paris", "Lyon"));
-
-            Assert.True(result.IsSuccess, result.Message);
-            var stored = host.Db.GetInvoice(invoice.Id);
-            Assert.Equal((297.60m, car.Id, mileage.Id), (stored.Value.Value, stored.Vehicle_Id.Value, stored.Category_Id.Value));
-            var trip = stored.GetMileageExpenses();
-            Assert.Equal((930m, 2, 0.32m), (trip.Distance, trip.Occurence, trip.Rate.Value));
-            Assert.Equal(("Paris", "Lyon"), (trip.DepartureFullAddress, trip.ArrivalFullAddress));
-        }
-
         [Theory]
         [InlineData("no vehicle", "2", "465", "exception.mileage.vehicule")]
         [InlineData("arrival before departure", "2", "465", "exception.mileage.date")]

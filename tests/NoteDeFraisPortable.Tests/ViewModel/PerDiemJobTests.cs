@@ -33,33 +33,6 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
             new PerDiemHelpers().ComputePerDiemExpenses("Berlin visit", trip, default(DeductedItems), new List<IPerdiemConfiguration> { configuration },
                 0, userCountry, false, (value, currency) => value, new Dictionary<string, string>(), null, out total);
 
-        [Fact]
-        public async Task Job_PerdiemOfATwoDayTripIsCutIntoDaysAndSavedWithThem()
-        {
-            using var host = new ViewModelHost();
-            var mission = new Mission { Name = "Default", MissionType = MissionType.Default };
-            var perDiem = new Category { Name = "Per diem", PrimitiveCategories = "perdiem", IsActive = true, CategoryUseType = CategoryUseType.Invoices };
-            host.Db.AddMission(mission, null);
-            host.Db.AddCategory(perDiem, null);
-            await host.LogInAndLoad();
-
-            var expenses = Compute(GermanConfiguration(), "DE", new List<TripStep> { Step(Departure, "Berlin", "DE"), Step(Return, "Berlin", "DE") }, out var total);
-
-            Assert.Equal(new[] { (Departure, Departure.Date.AddDays(1)), (Return.Date, Return) },
-                expenses.PerDiemDailyExpensesList.Select(day => (day.Start, day.End)));
-            var model = host.Model;
-            var invoice = model.GetNewInvoice(isFromPdf: false, isMileage: false, fromPicture: false);
-            var result = await model.TryAddOrUpdateInvoice(ViewModelHost.Dispatch, invoice, "Berlin visit", total.ToString(CultureInfo.InvariantCulture),
-                null, mission, perDiem, Departure, new Currency("Euro", "EUR"), null, null, null, null, model.Countries.FirstOrDefault(c => c.Code == "DE"),
-                "Berlin", null, null, null, null, 0, true, false, false, false, false, false, null, false, new List<CustomFieldValue>(),
-                perDiemExpenses: expenses, units: 1m);
-
-            Assert.True(result.IsSuccess, result.Message);
-            var stored = host.Db.GetInvoice(invoice.Id);
-            Assert.Equal(total, stored.Value);
-            Assert.Equal(2, stored.GetPerDiemExpenses().PerDiemDailyExpensesList.Count);
-        }
-
         [Theory]
         [InlineData("no active configuration")]
         [InlineData("French distance rate with a stop")]

@@ -450,6 +450,10 @@ sealed class ScreenReader
             case Forms.TableView table:
                 ReadTableView(table, items);
                 return;
+            case Forms.Image image when row != null && HasGestures(image):
+                // A row's picture that takes a touch (its delete icon): named by its picture's file, not shown in the row.
+                items.Add(new ScreenItem { Kind = "button", Name = name ?? System.IO.Path.GetFileNameWithoutExtension((image.Source as Forms.FileImageSource)?.File), Target = image, Owner = row });
+                return;
             case Forms.WebView web:
                 items.Add(new ScreenItem { Kind = "web", Name = name, Text = (web.Source as Forms.UrlWebViewSource)?.Url ?? "", Target = web, Owner = row });
                 return;

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.Json;
 using Xunit;
 
 namespace com.quadeVo.Tests
@@ -15,7 +16,7 @@ namespace com.quadeVo.Tests
             + "0000000058 00000 n \n0000000115 00000 n \ntrailer\n<< /Size 4 /Root 1 0 R >>\nstartxref\n186\n%%EOF\n";
 
         [Fact]
-        public void APdfAndAPictureAttachedToAnExpenseAreListedAndOpen_AReportExportsAsCsv()
+        public void APdfAndAPictureAttachedToAnExpenseAreListedKeptByTheServerOpenedAndDeleted_AReportExportsAsCsv()
         {
             var files = AppRun.NewDirectory();
             var pdf = Path.Combine(files, "bill.pdf");
@@ -25,51 +26,66 @@ namespace com.quadeVo.Tests
             var run = new AppRun();
 
             run.Run(
-                "tap lblSigninAction",
-                "type UserLogin ann@acme.example",
-                "type UserPassword Secret-2024",
-                "tap btnLogin",
+                "tap lblSigninAction", "type UserLogin ann@acme.example", "type UserPassword Secret-2024", "tap btnLogin",
                 "tap ux_understood_button",
-                // A new expense, from the floating button's sheet; its attached files.
-                "tap fabMenu",
-                "tap layBottomOptionAddInvoice",
+                // A new expense's attached files: a PDF (previewed before it is attached) and a picture (cropped).
+                "tap fabMenu", "tap layBottomOptionAddInvoice", "answer alerteSeen.cancel", "tap ux_understood_button",
                 "tap layoutAttachedFiles",
-                "tap btnAddNewAttachedFile",
-                "tap album",
-                "file " + pdf,
-                "tap attached.button.title",
-                "tap btnAddNewAttachedFile",
-                "tap album",
-                "file " + png,
-                "tap save",
-                "tap bill.pdf",
-                "tap receipt.png",
+                "tap btnAddNewAttachedFile", "tap album", "file " + pdf, "tap attached.button.title",
+                "tap btnAddNewAttachedFile", "tap album", "file " + png, "tap save",
                 "back",
-                "back",
+                // Saved: its files go to the server; opened again from the list, they come from there.
+                "pick spinnerCategory Transport", "type editTextInvoiceValue 12.50", "tap appBar.list.add",
+                "tap France", "tap layoutAttachedFiles", "tap bill.pdf", "tap receipt.png",
+                // The first row's delete icon: confirmed, the server drops the PDF.
+                "tap ic_delete_attached", "answer Ok", "answer Ok",
+                "back", "back",
                 // A report, exported in the server's format and mailed.
-                "tap main.menu.missions",
-                "tap appBar.list.add",
-                "tap ux_understood_button",
-                "type novo_tarefa_nomeTextView Trip",
-                "tap appBar.list.add",
-                "tap additem.appbar.exportMission",
-                "tap CSV",
-                "tap sendBottomButton");
+                "tap main.menu.missions", "tap appBar.list.add", "tap ux_understood_button",
+                "type novo_tarefa_nomeTextView Trip", "tap appBar.list.add",
+                "tap additem.appbar.exportMission", "tap CSV", "tap sendBottomButton");
 
             Assert.Equal(0, run.ExitCode);
             Assert.Contains("screen: com.quadevo.bratera.PdfViewerActivity", run.Screens);
-            var attached = run.Output.Substring(run.Output.IndexOf("> tap save"));
-            attached = attached.Substring(0, attached.IndexOf("> tap bill.pdf"));
-            Assert.Contains("row: bill.pdf", attached);
-            Assert.Contains("row: receipt.png", attached);
-            Assert.Contains("opened outside the app: view application/pdf", run.Output);
-            Assert.Contains("opened outside the app: view image/png", run.Output);
+            var onTheDevice = Between(run.Output, "> tap save", "> back");
+            Assert.Contains("row: bill.pdf", onTheDevice);
+            Assert.Contains("row: receipt.png", onTheDevice);
+            Assert.Contains("toast: invoice.create.notification", run.Output);
+
+            // The server got both files as they were, and holds the picture only once the PDF is deleted.
+            using (var state = JsonDocument.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json"))))
+            {
+                var held = state.RootElement.GetProperty("Items").EnumerateArray()
+                    .Where(i => i.GetProperty("Kind").GetString() == "AttachedFile")
+                    .ToDictionary(i => i.GetProperty("Data").GetProperty("Name").GetString());
+                Assert.Equal(new[] { "bill.pdf", "receipt.png" }, held.Keys.OrderBy(k => k));
+                Assert.True(held["bill.pdf"].GetProperty("Deleted").GetBoolean());
+                Assert.Equal(Encoding.ASCII.GetByteCount(Pdf), held["bill.pdf"].GetProperty("Data").GetProperty("SizeInByte").GetInt64());
+                Assert.False(held["receipt.png"].GetProperty("Deleted").GetBoolean());
+                Assert.Equal(File.ReadAllBytes(png), File.ReadAllBytes(Path.Combine(run.ServerDirectory, "files", "file-" + held["receipt.png"].GetProperty("Id").GetString())));
+            }
+
+            var fromTheServer = Between(run.Output, "> tap layoutAttachedFiles", "> tap ic_delete_attached", run.Output.IndexOf("> tap France", StringComparison.Ordinal));
+            Assert.Contains("row: bill.pdf", fromTheServer);
+            Assert.Contains("row: receipt.png", fromTheServer);
+            Assert.Contains("opened outside the app: view application/pdf", fromTheServer);
+            Assert.Contains("opened outside the app: view image/png", fromTheServer);
+            var afterDeleting = Between(run.Output, "> answer Ok", "> back", run.Output.IndexOf("> tap ic_delete_attached", StringComparison.Ordinal));
+            Assert.Contains("confirm: attached.delete.confirmation", Between(run.Output, "> tap ic_delete_attached", "> answer Ok"));
+            Assert.DoesNotContain("row: bill.pdf", afterDeleting);
+            Assert.Contains("row: receipt.png", afterDeleting);
 
             Assert.Contains("screen: QuadeVo.FormatSelectorActivity showing XamlForms.FormatSelectorPage", run.Screens);
             Assert.Contains("row: CSV", run.Output);
             Assert.Contains("opened outside the app: send message/rfc822", run.Output);
             var exported = Directory.GetFiles(run.DataDirectory, "*.csv", SearchOption.AllDirectories).Single();
             Assert.StartsWith("Date;Name;Category;Amount", File.ReadAllText(exported));
+        }
+
+        static string Between(string output, string from, string to, int startAt = 0)
+        {
+            var start = output.IndexOf(from, startAt, StringComparison.Ordinal);
+            return output.Substring(start, output.IndexOf(to, start, StringComparison.Ordinal) - start);
         }
     }
 }

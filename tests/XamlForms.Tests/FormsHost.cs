@@ -26,12 +26,10 @@ namespace XamlForms.Tests
 
     /// <summary>
     /// An implementation of an interface whose members do nothing and answer defaults (completed
-    /// tasks for async members), recording each call with its arguments.
+    /// tasks for async members).
     /// </summary>
     public class Recorder<T> : DispatchProxy where T : class
     {
-        private readonly List<(string Name, object[] Args)> calls = new List<(string Name, object[] Args)>();
-
         public static T Create(out Recorder<T> recorder)
         {
             var proxy = DispatchProxy.Create<T, Recorder<T>>();
@@ -41,26 +39,7 @@ namespace XamlForms.Tests
 
         protected override object Invoke(MethodInfo targetMethod, object[] args)
         {
-            lock (calls)
-                calls.Add((targetMethod.Name, args));
             return DefaultOf(targetMethod.ReturnType);
-        }
-
-        public List<(string Name, object[] Args)> Snapshot()
-        {
-            lock (calls)
-                return calls.ToList();
-        }
-
-        /// <summary>
-        /// Waits (at most ten seconds) for a call that matches.
-        /// </summary>
-        public async Task<bool> WaitFor(Func<(string Name, object[] Args), bool> match)
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(10);
-            while (!Snapshot().Any(match) && DateTime.UtcNow < deadline)
-                await Task.Delay(50);
-            return Snapshot().Any(match);
         }
 
         private static object DefaultOf(Type type)

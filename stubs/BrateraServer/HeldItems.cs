@@ -15,16 +15,14 @@ namespace BrateraServer
 {
     internal static class HeldItems
     {
-        private static readonly JsonSerializer Serializer = JsonSerializer.Create(Store.JsonSettings);
-
         /// <summary>The app's object inside the item's Sync* object, or null.</summary>
         public static JObject Inner(this Item item) => item?.Data?["Item"] as JObject;
 
-        public static T Inner<T>(this Item item) => item.Inner() is JObject inner ? inner.ToObject<T>(Serializer) : default(T);
+        public static T Inner<T>(this Item item) => item.Inner() is JObject inner ? inner.ToObject<T>(Store.Serializer) : default(T);
 
-        public static JObject ToJson(object value) => JObject.FromObject(value, Serializer);
+        public static JObject ToJson(object value) => JObject.FromObject(value, Store.Serializer);
 
-        public static T As<T>(this JObject value) => value.ToObject<T>(Serializer);
+        public static T As<T>(this JObject value) => value.ToObject<T>(Store.Serializer);
 
         public static Guid? GuidOf(this JObject value, string name) => value?[name]?.Type is JTokenType.Guid or JTokenType.String ? value[name].ToObject<Guid?>() : null;
 

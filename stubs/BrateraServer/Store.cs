@@ -93,7 +93,7 @@ namespace BrateraServer
         public bool Deleted;
         public JToken Data;
 
-        public T As<T>() => Data.ToObject<T>(JsonSerializer.Create(Store.JsonSettings));
+        public T As<T>() => Data.ToObject<T>(Store.Serializer);
     }
 
     public sealed class Store
@@ -103,6 +103,9 @@ namespace BrateraServer
             NullValueHandling = NullValueHandling.Ignore,
             Formatting = Formatting.Indented
         };
+
+        /// <summary>One serializer with those settings, for the items' data.</summary>
+        internal static readonly JsonSerializer Serializer = JsonSerializer.Create(JsonSettings);
 
         private string directory;
 
@@ -148,7 +151,7 @@ namespace BrateraServer
             item.CompanyId = companyId;
             item.UserId = userId;
             item.Deleted = deleted;
-            item.Data = data == null ? item.Data : JToken.FromObject(data, JsonSerializer.Create(JsonSettings));
+            item.Data = data == null ? item.Data : JToken.FromObject(data, Serializer);
             item.Version = ++Version;
             return item;
         }

@@ -1,17 +1,16 @@
 using System.Threading.Tasks;
+using Acr.UserDialogs;
 
 namespace NoteDeFraisPortable.Model
 {
     /// <summary>
-    /// Messages shown to the user through the device of the running view model.
+    /// Messages shown to the user in an alert, as the Forms pages show theirs.
     /// </summary>
     public class MessageService
     {
         public Task ShowError(string message)
         {
-            var model = ViewModel.Current;
-            model?.Device?.ShowMessage(model.Localization?.GetLocalizedString("error"), message);
-            return Task.CompletedTask;
+            return UserDialogs.Instance.AlertAsync(message, ViewModel.Current?.Localization?.GetLocalizedString("error"));
         }
     }
 }

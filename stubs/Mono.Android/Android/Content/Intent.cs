@@ -87,10 +87,12 @@ namespace Android.Content
 
         public Intent Selector { get; set; }
 
-        /// <summary>The activity that would handle the intent: its own component, when it names one.</summary>
+        /// <summary>The activity that would handle the intent: its own component, when it names one, or the host's
+        /// browser for a web link to view.</summary>
         public ComponentName ResolveActivity(Android.Content.PM.PackageManager pm)
         {
-            return Component == null ? null : new ComponentName();
+            var webLink = Action == ActionView && (Data?.Scheme == "http" || Data?.Scheme == "https");
+            return Component == null && !webLink ? null : new ComponentName();
         }
 
         public Intent SetAction(string action)

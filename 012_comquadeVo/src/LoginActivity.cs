@@ -131,7 +131,6 @@ namespace com.quadeVo
                 if (!string.IsNullOrWhiteSpace(loginMail) && ssoSettings != null)
                 {
                     var parent = BrateraApplication.GetCurrentActivity();
-                    var platformParameters = new PlatformParameters(PromptBehavior.Auto, null);
 
                     var isAreasClient = ViewModel.IsAreasClient(ssoSettings.CompanyDomain);
                     // Redirect-free SSO types end here with no page change and no message.
@@ -156,6 +155,8 @@ namespace com.quadeVo
                     }
                     else
                     {
+                        // Only the directory sign-in takes it: ADAL's constructor throws on Android (not implemented).
+                        var platformParameters = new PlatformParameters(PromptBehavior.Auto, null);
                         UserIdentifier userIdentifier = isAreasClient
                                                         ? new UserIdentifier(loginMail, UserIdentifierType.OptionalDisplayableId)
                                                         : new UserIdentifier(loginMail, UserIdentifierType.RequiredDisplayableId);

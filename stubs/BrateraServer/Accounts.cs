@@ -166,7 +166,7 @@ namespace BrateraServer
 
         #region SSO settings and theme, swap company, delegated access
 
-        /// <summary>ssoConfigurationAndCompanyTheme/: no SSO here; the theme of the mail's company when it has one.</summary>
+        /// <summary>ssoConfigurationAndCompanyTheme/: the SSO settings of the mail's company and its theme, where it has them.</summary>
         [Endpoint("ssoConfigurationAndCompanyTheme")]
         private object CompanySsoSettingsAndTheme(Call call)
         {
@@ -179,8 +179,26 @@ namespace BrateraServer
             {
                 CompanyTheme = theme,
                 IsDefaultTheme = theme == null,
+                SsoSettings = company?.Sso,
                 SsoSignOnForwardingInformation = new SsoSignOnForwardingInformation { SsoSignOnConfigs = new List<SsoSignOnConfig>() }
             });
+        }
+
+        /// <summary>
+        /// verifySSO/: where the mail's company signs its users on, the OpenID sign-in link of its identity provider
+        /// for that login, which returns the code to this server's openid/ with the mail and landing page as state.
+        /// </summary>
+        [Endpoint("verifySSO")]
+        private object VerifySso(Call call)
+        {
+            var account = Store.AccountByMail(call["email"]);
+            var sso = account == null ? null : Store.Company(account.CompanyId)?.Sso;
+            if (sso == null)
+                return new ExternalRedirectionLinkResponse(ResultCodeEnum.Success, null, false);
+            var link = $"{sso.AuthorityUri}authorize?client_id={Uri.EscapeDataString(sso.MobileClientId)}&response_type=code&scope=openid"
+                + $"&login_hint={Uri.EscapeDataString(account.Mail)}&redirect_uri={Uri.EscapeDataString(BaseAddress.TrimEnd('/') + ServicePath + "openid/")}"
+                + $"&state={Uri.EscapeDataString(account.Mail + ";" + call["landingPage"])}";
+            return new ExternalRedirectionLinkResponse(ResultCodeEnum.Success, null, true, link, sso.CompanyDomain);
         }
 
         /// <summary>multiCompanies/swapCompany/: a session of the same login's account in the other company.</summary>

@@ -37,6 +37,8 @@ namespace BrateraServer
         /// signed-up company, or one the data file gives without its own. Taken on its first login, then cleared.
         /// </summary>
         public Guid? ConfigurationFrom;
+        /// <summary>The company's single sign-on (its type, domain, identity provider and client id), or none.</summary>
+        public NoteDeFraisPortable.Model.SSOSettings Sso;
     }
 
     public sealed class Account

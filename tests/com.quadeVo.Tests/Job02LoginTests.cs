@@ -27,7 +27,9 @@ namespace com.quadeVo.Tests
                 "tap \"Acme Services ann@acme.example\"",
                 "answer Ok",
                 "tap main.menu.logOut",
-                "answer logout.alert.confirm");
+                "answer logout.alert.confirm",
+                "type UserLogin noah@northwind.example",
+                "tap btnLogin");
 
             Assert.Equal(0, run.ExitCode);
             // An empty mail is refused by the page, a wrong password by the server.
@@ -42,9 +44,13 @@ namespace com.quadeVo.Tests
             Assert.Contains("screen: com.quadeVo.Fragments.SlidingMenuActivity", swapped);
             Assert.Contains("label: Acme Services", swapped);
             // Logged out: the login page, and the server holds no session.
-            Assert.Equal("screen: com.quadeVo.LoginActivity showing XamlForms.LoginPage", run.Screens.Last());
+            Assert.StartsWith("screen: com.quadeVo.LoginActivity showing XamlForms.LoginPage", After(run.Output, "> answer logout.alert.confirm"));
             var state = JsonNode.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json")));
             Assert.Empty(state["Sessions"].AsObject());
+            // A mail of a company that signs on elsewhere: its identity provider's sign-in page, for that login.
+            Assert.StartsWith("screen: com.quadeVo.LoginActivity showing XamlForms.ExternalLoginWebViewPage\n"
+                + "  web Browser: https://id.northwind.example/authorize?client_id=bratera-mobile&response_type=code&scope=openid&login_hint=noah%40northwind.example&",
+                After(run.Output, "> tap btnLogin", 3).Replace("\r", ""));
         }
 
         /// <summary>What the run printed after the given action line (its nth time), up to the next action.</summary>

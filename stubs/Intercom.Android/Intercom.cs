@@ -1,6 +1,6 @@
 // Stand-in for the app's C# binding of the Intercom Android SDK (not served off an Android SDK): the
 // messenger client, user registration and push client the app calls. This host reaches no Intercom:
-// registering a user does nothing, and no push is Intercom's.
+// registering a user does nothing, no push is Intercom's, and the messenger opens as another app would.
 using System.Collections.Generic;
 
 namespace Binding.Intercom.Android
@@ -29,6 +29,7 @@ namespace Binding.Intercom.Android
 
         public void DisplayMessenger()
         {
+            global::Android.App.Application.Context.StartActivity(new global::Android.Content.Intent("Intercom messenger"));
         }
     }
 }

@@ -36,7 +36,7 @@ namespace com.quadeVo.Tests
                 "back",
                 // Saved: its files go to the server; opened again from the list, they come from there.
                 "pick spinnerCategory Transport", "type editTextInvoiceValue 12.50", "tap appBar.list.add",
-                "tap France", "tap layoutAttachedFiles", "tap bill.pdf", "tap receipt.png",
+                "tap France", "tap layoutAttachedFiles", "tap bill.pdf", "back", "tap receipt.png", "back",
                 // The first row's delete icon: confirmed, the server drops the PDF.
                 "tap ic_delete_attached", "answer Ok", "answer Ok",
                 "back", "back",
@@ -70,6 +70,8 @@ namespace com.quadeVo.Tests
             Assert.Contains("row: receipt.png", fromTheServer);
             Assert.Contains("opened outside the app: view application/pdf", fromTheServer);
             Assert.Contains("opened outside the app: view image/png", fromTheServer);
+            // Back returns from the PDF viewer to the attached files.
+            Assert.Contains("row: bill.pdf", Between(run.Output, "> back", "> tap receipt.png", run.Output.IndexOf("> tap bill.pdf", StringComparison.Ordinal)));
             var afterDeleting = Between(run.Output, "> answer Ok", "> back", run.Output.IndexOf("> tap ic_delete_attached", StringComparison.Ordinal));
             Assert.Contains("confirm: attached.delete.confirmation", Between(run.Output, "> tap ic_delete_attached", "> answer Ok"));
             Assert.DoesNotContain("row: bill.pdf", afterDeleting);

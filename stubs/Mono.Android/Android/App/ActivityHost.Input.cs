@@ -2,7 +2,8 @@
 // intent that names no component goes to another app (a camera, a gallery, a file picker, a browser,
 // a mail app): none is installed here, so a request for a result stays pending until a driver hands it
 // the result a picker would (ReturnResult) or the user comes back without one (back: Result.Canceled);
-// one that asks for no result is only noted. Also the empty menu Android hands a screen's OnCreateOptionsMenu.
+// one that asks for no result is noted and in front until back. Also the empty menu Android hands a
+// screen's OnCreateOptionsMenu.
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
@@ -38,7 +39,7 @@ namespace Android.App
             }
         }
 
-        /// <summary>The requests for a result sent to another app and not answered yet, oldest first.</summary>
+        /// <summary>The other apps in front, oldest first: requests for a result not answered yet, and apps opened for none.</summary>
         public static IReadOnlyList<OutsideRequest> OutsideRequests
         {
             get { lock (sync) return outsideRequests.ToArray(); }
@@ -63,14 +64,20 @@ namespace Android.App
                 if (!outsideRequests.Remove(request))
                     return;
             }
-            request.Caller?.PerformActivityResult(request.RequestCode, result, data);
+            if (request.RequestCode >= 0)
+                request.Caller?.PerformActivityResult(request.RequestCode, result, data);
         }
 
         // StartActivity of an intent naming no component: Android hands it to another app.
         static bool StartOutside(Intent intent, Activity caller, int requestCode)
         {
+            var request = new OutsideRequest(intent, caller, requestCode);
             lock (sync)
-                (requestCode >= 0 && caller != null ? outsideRequests : openedOutside).Add(new OutsideRequest(intent, caller, requestCode));
+            {
+                outsideRequests.Add(request);
+                if (requestCode < 0 || caller == null)
+                    openedOutside.Add(request);
+            }
             return true;
         }
 

@@ -11,9 +11,10 @@ namespace com.quadeVo.Tests
         [Fact]
         public void Job5_ANewMailSignsUpToTheMainScreenAndTheAccountSignsInOnAnotherPhone()
         {
-            // No mail is refused; the server mails a new address a validation code first; the user reads it, then signs up.
+            // The privacy link opens in the browser; no mail is refused; the server mails a new address a validation code first; the user reads it, then signs up.
             var asked = new AppRun();
-            asked.Run("tap btnContinueSignup", "answer Ok", "type UserMail zoe@newco.example", "tap btnContinueSignup");
+            asked.Run("tap lblPrivacy", "back", "tap btnContinueSignup", "answer Ok", "type UserMail zoe@newco.example", "tap btnContinueSignup");
+            Assert.Contains("opened outside the app: view https://www.bratera.example/en/privacy-policy", asked.Output);
             Assert.Contains("alert \"error\": message.oneClickSignup.emailAdresse.empty", asked.Output);
             var code = Regex.Match(asked.Output, @"server: mail to zoe@newco\.example: your validation code is (\d+)").Groups[1].Value;
             Assert.NotEmpty(code);

@@ -1,8 +1,8 @@
 // Stand-in for the product's server storage of receipts and attached files: a receipt picture is kept under its
 // expense's id (image/add, image/, image/delete), an attached file under a new file id with its metadata (file/add,
 // attachedFile/add, files/, attachedFiles/, attachedFile/, attachedFile/delete). The bytes live in the state
-// directory's files/, the metadata as Items ("Image", "AttachedFile"). Nothing is recognised or converted: a PDF asked
-// for as a preview picture comes back as it was sent.
+// directory's files/ (a picture the data file gives, in its Content), the metadata as Items ("Image", "AttachedFile").
+// Nothing is recognised or converted: a PDF asked for as a preview picture comes back as it was sent.
 using System;
 using System.Linq;
 using System.Text;
@@ -21,6 +21,8 @@ namespace BrateraServer
         public string ImageName;
         public Guid? MissionId;
         public string PhotoSource;
+        /// <summary>The bytes of a picture the data file gives (none in files/).</summary>
+        public byte[] Content;
     }
 
     public sealed partial class Server
@@ -57,7 +59,7 @@ namespace BrateraServer
             if (user == null)
                 return new Answer { Status = 401 };
             var held = Store.Find("Image", call["imageId"] ?? string.Empty);
-            var bytes = held == null || held.Deleted || held.CompanyId != user.CompanyId ? null : Store.ReadFile(ImageFile(held.Id));
+            var bytes = held == null || held.Deleted || held.CompanyId != user.CompanyId ? null : Store.ReadFile(ImageFile(held.Id)) ?? held.As<ImageData>().Content;
             return bytes == null ? Answer.NotFound() : Answer.Bytes(bytes, ContentTypeOf(held.As<ImageData>().FileType));
         }
 
@@ -139,7 +141,7 @@ namespace BrateraServer
             var held = Store.Find("AttachedFile", file.FileId.ToString());
             Store.Put("AttachedFile", held.Id, held.CompanyId, held.UserId, null, deleted: true);
             Store.DeleteFile(AttachedFile(file.FileId));
-            return new DeleteAttachedFileResponse(ResultCodeEnum.Success, string.Empty);
+            return new DeleteAttachedFileResponse(ResultCodeEnum.Success, $"File {file.Name} deleted.");
         }
 
         /// <summary>Keeps (or replaces) the receipt picture of that id.</summary>

@@ -49,7 +49,7 @@ namespace com.quadeVo.Tests
                 var items = state.RootElement.GetProperty("Items").EnumerateArray().ToList();
                 var contact = items.Single(i => i.GetProperty("Kind").GetString() == "Contact").GetProperty("Data").GetProperty("Item");
                 Assert.Equal("Petit", contact.GetProperty("LastName").GetString());
-                var expense = items.Single(i => i.GetProperty("Kind").GetString() == "Invoice").GetProperty("Data").GetProperty("Item");
+                var expense = items.Single(i => i.GetProperty("Kind").GetString() == "Invoice" && i.GetProperty("UserId").GetString() == "3b9f1c2d-5e6a-4b7c-8d9e-0f1a2b3c4d5e").GetProperty("Data").GetProperty("Item");
                 Assert.Contains("Lea Petit", expense.GetProperty("CoworkersStr").GetString());
                 Assert.Contains(contact.GetProperty("Id").GetString(), expense.GetProperty("CoworkersStr").GetString());
             }

@@ -73,6 +73,7 @@ namespace com.quadeVo.Tests
             var afterDeleting = Between(run.Output, "> answer Ok", "> back", run.Output.IndexOf("> tap ic_delete_attached", StringComparison.Ordinal));
             Assert.Contains("confirm: attached.delete.confirmation", Between(run.Output, "> tap ic_delete_attached", "> answer Ok"));
             Assert.DoesNotContain("row: bill.pdf", afterDeleting);
+            Assert.Contains("alert: File bill.pdf deleted. [Ok]", afterDeleting);
             Assert.Contains("row: receipt.png", afterDeleting);
 
             Assert.Contains("screen: QuadeVo.FormatSelectorActivity showing XamlForms.FormatSelectorPage", run.Screens);

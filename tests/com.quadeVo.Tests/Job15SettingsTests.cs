@@ -40,12 +40,15 @@ namespace com.quadeVo.Tests
             }
 
             var again = new AppRun(run.DataDirectory, run.ServerDirectory);
-            again.Run("tap main.menu.settings", "tap main.menu.about");
+            // Her account in the other company holds an expense whose picture the server flagged: its notifications.
+            again.Run("tap main.menu.settings", "tap main.menu.about", "back", "tap main.menu.swapAccount", "tap \"Acme Services ann@acme.example\"",
+                "answer Ok", "tap \"Cafe du Port\"", "tap ux_understood_button", "tap imageFeaturesInfoIcon");
 
             Assert.Equal(0, again.ExitCode);
             Assert.Contains("edit phoneNumber: 0102030405", again.Output);
             Assert.Contains("checkbox defaultToReimburseValue (off)", again.Output);
             Assert.Contains("label: about.form.lblVersion : 1.0", again.Output);
+            Assert.Contains("row (disabled): Poor picture quality The receipt's picture is too small to be read.", again.Output);
         }
 
         [Fact]

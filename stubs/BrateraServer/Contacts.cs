@@ -46,7 +46,7 @@ namespace BrateraServer
             if (held == null)
                 contact.CreationDate = DateTime.UtcNow;
             Store.PutSync("Contact", contact.Id, user.CompanyId, contact.IsShared ? (Guid?)null : user.Id, HeldItems.ToJson(contact));
-            return new BaseResponse<Contact>(ResultCodeEnum.Success, null, null, contact);
+            return new BaseResponse<Contact>(ResultCodeEnum.Success, $"Contact {$"{contact.FirstName} {contact.LastName}".Trim()} saved.", null, contact);
         }
 
         [Endpoint("contacts/paging")]

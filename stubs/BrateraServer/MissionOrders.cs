@@ -1,12 +1,13 @@
 // Stand-in for the product's back-end server: mission orders. An order is kept as the app keeps it, an expense
 // of use type MissionOrder in a report of type MissionOrder; saving, submitting (to a manager of the company),
 // approving, rejecting or cancelling it changes what the server holds, which the next sync brings. Bookings come
-// from travel agencies the server is not linked to: the list is empty.
+// from travel agencies the server is not linked to: those it holds are the data file's (kind "Booking", Data = the
+// Booking, its Mission_Id the order's report).
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Bratera.Service;
 using Bratera.Service.Client;
+using Bratera.Service.Common;
 using Newtonsoft.Json.Linq;
 using NoteDeFraisPortable.Model;
 
@@ -110,7 +111,11 @@ namespace BrateraServer
         {
             if (call.User == null)
                 return Fail<ListAndPagesCountResponse<ExtendedBooking>>(ResultCodeEnum.InvalidToken, "Session expired");
-            return new ListAndPagesCountResponse<ExtendedBooking>(ResultCodeEnum.Success, null, new List<ExtendedBooking>(), 0, 0);
+            // The user's bookings, or only those of the mission order asked for (by its report's id).
+            var missionOrderId = call.Json<BookingFilters>()?.MissionOrderId;
+            var bookings = Store.Of("Booking", call.User).Select(i => i.As<ExtendedBooking>())
+                .Where(b => missionOrderId == null || b.Mission_Id == missionOrderId).OrderBy(b => b.StartDate).ToList();
+            return new ListAndPagesCountResponse<ExtendedBooking>(ResultCodeEnum.Success, null, bookings, 1, bookings.Count);
         }
 
         /// <summary>The order itself: the expense of use type MissionOrder in the order's report.</summary>

@@ -37,15 +37,24 @@ namespace com.quadeVo.Tests
                 "answer alerteSeen.cancel",
                 "tap \"Lyon visit\"",
                 "tap Submit",
-                "answer alerteSeen.cancel");
+                "answer alerteSeen.cancel",
+                // Her account in Acme Consulting, a company with bookings: its approved order's bookings (the "2" line).
+                "back",
+                "tap main.menu.swapAccount",
+                "tap \"Acme Consulting ann@acme.example\"",
+                "answer Ok",
+                "tap main.menu.missionOrders",
+                "tap \"Berlin trade fair\"",
+                "tap 2");
 
             Assert.Equal(0, run.ExitCode);
             // An empty name is refused by the report form's own check.
             Assert.Contains("alert: exception.mission.errorName", run.Output);
             Assert.Contains("row: additem.appbar.exportMission Trip to Lyon mission.State.Draft", Between(run.Output, "> type novo_tarefa_budget 300", "> tap main.menu.missionOrders"));
             Assert.Contains("row: Lyon visit mission.State.Draft", Between(run.Output, "> tap Save", "> tap \"Lyon visit\""));
-            Assert.Equal("screen: com.quadevo.bratera.MissionsOrderListActivity showing XamlForms.Pages.MissionsOrderListPage", run.Screens[^1]);
+            Assert.Contains("screen: com.quadevo.bratera.MissionsOrderListActivity showing XamlForms.Pages.MissionsOrderListPage", Between(run.Output, "> tap Submit", "> back"));
             Assert.Contains("row: Lyon visit mission.State.InValidation", run.Output.Substring(run.Output.LastIndexOf("> answer alerteSeen.cancel")));
+            Assert.Matches(@"screen: com.quadevo.bratera.Activities.Forms.BookingsListActivity .*\n.*\n  row \(disabled\): Paris - Berlin Berlin Hbf .*\n  row \(disabled\): Hotel Messe Berlin Berlin ", run.Output.Substring(run.Output.IndexOf("> tap 2")));
 
             using (var state = JsonDocument.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json"))))
             {

@@ -41,6 +41,7 @@ namespace com.quadeVo.Tests
             Assert.Contains("label: Max Durand", After("answer Ok"));
             // The guests page lists the co-workers; the contact added there becomes a guest of the expense.
             Assert.Contains("row: Ann Martin ann@acme.example", After("tap viewCoworkers"));
+            Assert.Contains("alert: Contact Lea Petit saved. [Ok]", After("tap btnAdd"));
             Assert.Contains("tab (shown): tab.added (1)", After("tap btnAdd"));
             Assert.Contains("row: Lea Petit", After("tap btnAdd"));
             Assert.Equal("screen: com.quadeVo.Fragments.SlidingMenuActivity", run.Screens[^1]);
@@ -49,7 +50,7 @@ namespace com.quadeVo.Tests
                 var items = state.RootElement.GetProperty("Items").EnumerateArray().ToList();
                 var contact = items.Single(i => i.GetProperty("Kind").GetString() == "Contact").GetProperty("Data").GetProperty("Item");
                 Assert.Equal("Petit", contact.GetProperty("LastName").GetString());
-                var expense = items.Single(i => i.GetProperty("Kind").GetString() == "Invoice").GetProperty("Data").GetProperty("Item");
+                var expense = items.Single(i => i.GetProperty("Kind").GetString() == "Invoice" && i.GetProperty("UserId").GetString() == "3b9f1c2d-5e6a-4b7c-8d9e-0f1a2b3c4d5e").GetProperty("Data").GetProperty("Item");
                 Assert.Contains("Lea Petit", expense.GetProperty("CoworkersStr").GetString());
                 Assert.Contains(contact.GetProperty("Id").GetString(), expense.GetProperty("CoworkersStr").GetString());
             }

@@ -41,6 +41,7 @@ namespace com.quadeVo.Tests
             Assert.Contains("label: Max Durand", After("answer Ok"));
             // The guests page lists the co-workers; the contact added there becomes a guest of the expense.
             Assert.Contains("row: Ann Martin ann@acme.example", After("tap viewCoworkers"));
+            Assert.Contains("alert: Contact Lea Petit saved. [Ok]", After("tap btnAdd"));
             Assert.Contains("tab (shown): tab.added (1)", After("tap btnAdd"));
             Assert.Contains("row: Lea Petit", After("tap btnAdd"));
             Assert.Equal("screen: com.quadeVo.Fragments.SlidingMenuActivity", run.Screens[^1]);

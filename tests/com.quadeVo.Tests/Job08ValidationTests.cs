@@ -41,14 +41,18 @@ namespace com.quadeVo.Tests
                 "tap invoice.State.Validated",
                 "tap accessibility.invoice.save.button",
                 "answer choice.cancel",
+                "tap expand_collapse",
+                "back",
                 "back",
                 "hold invoice.State.Validated",
                 "tap appBar.list.sendToValidation",
                 "tap sendBtn");
 
             Assert.Equal(0, run.ExitCode);
-            // The company's meal rule shows on the expense over it.
-            Assert.Contains("label: Meal ceiling", Between(run.Output, "> type editTextInvoiceValue 40", "> tap appBar.list.add"));
+            // The expense is over both of the company's meal rules: its banner says so, and opens the list of them.
+            Assert.Contains("label: rule.multiple.broken", Between(run.Output, "> type editTextInvoiceValue 40", "> tap appBar.list.add"));
+            Assert.Contains("screen: com.quadevo.bratera.BrokenRulesListActivity showing XamlForms.Pages.RulesListPage\n  label: rule.multiple.broken\n  row (disabled): Meal ceiling\n  row (disabled): Meal approval threshold\n",
+                Between(run.Output, "> tap expand_collapse", "> back"));
             // The expense duplicated is listed beside it, and saving the copy offers it as a duplicate.
             Assert.Equal(2, Between(run.Output, "> tap btnDuplicate", "> tap invoice.State.Validated").Split('\n').Count(l => l.StartsWith("  row: ") && l.EndsWith("invoice.State.Validated")));
             Assert.Contains("confirm: invoice.duplicated.message", run.Output);

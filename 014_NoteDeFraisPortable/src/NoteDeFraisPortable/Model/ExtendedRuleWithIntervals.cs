@@ -10,6 +10,8 @@ namespace NoteDeFraisPortable.Model
 		[DataMember]
 		public RuleIntervals RuleIntervals { get; set; }
 
+		public ExtendedRuleWithIntervals () { }
+
 		/// <summary>
 		/// Copies the source rule field by field; a null rule leaves the base fields at their
 		/// defaults while the intervals are still set.
@@ -66,6 +68,8 @@ namespace NoteDeFraisPortable.Model
 	{
 		[DataMember]
 		public List<RuleInterval> BrokenRuleIntervals { get; set; }
+
+		public RuleIntervals() { }
 
 		public RuleIntervals(List<RuleInterval> intervals)
 		{

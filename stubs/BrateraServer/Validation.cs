@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Bratera.Helpers;
 using Bratera.Service;
 using Bratera.Service.Common;
 using Newtonsoft.Json.Linq;
@@ -199,6 +200,11 @@ namespace BrateraServer
                     result.IgnoredElements.Add(new ModifiedInvoice { Id = input.InvoiceId, Name = (string)original?["Name"], UserMessage = "This expense cannot be duplicated" });
                     continue;
                 }
+                if (input.InvoiceDate != null && IsTooFarInTheFuture(user.CompanyId, original, input.InvoiceDate.Value))
+                {
+                    result.IgnoredElements.Add(new ModifiedInvoice { Id = input.InvoiceId, Name = (string)original["Name"], UserMessage = "An expense cannot be dated in the future." });
+                    continue;
+                }
                 var copy = (JObject)original.DeepClone();
                 var id = Guid.NewGuid();
                 copy["Id"] = id;
@@ -227,6 +233,21 @@ namespace BrateraServer
             var code = result.IgnoredElements.Count == 0 ? ResultCodeEnum.Success : result.ModifiedElements.Count == 0 ? ResultCodeEnum.Failed : ResultCodeEnum.PartialSuccess;
             var message = code == ResultCodeEnum.Failed ? "No expense could be duplicated" : $"{result.ModifiedElements.Count} expense(s) duplicated";
             return new BaseResponse<ElementsMultiOperationsResult<ModifiedInvoice>>(code, message, message, result);
+        }
+
+        /// <summary>
+        /// The app's rule on expenses dated in the future (ViewModel.GetExpenseInTheFutureSettingValidationResult): under the
+        /// company's policy for that kind of expense, no more days after today than it allows; else no later than tomorrow.
+        /// </summary>
+        private bool IsTooFarInTheFuture(Guid companyId, JObject invoice, DateTime date)
+        {
+            var policy = Store.Company(companyId)?.Settings.GetExpensesInTheFutureConfigurations();
+            var categoryId = invoice.GuidOf("Category_Id");
+            var category = categoryId == null ? null : Store.FindLive("Category", categoryId.Value, companyId)?.Inner<Category>();
+            var kind = invoice.As<Invoice>().GetInvoiceUseTypeAsExpenseInFutureUseTypeEnum(category);
+            if (policy == null || !policy.IsActive || kind == null || !policy.IsExpenseInFutureUseTypeIncluded(kind.Value))
+                return date > DateTime.Today.AddDays(2).AddSeconds(-1);
+            return policy.MaxAllowedDurationInDays != null && (date.Date - DateTime.Today).TotalDays > policy.MaxAllowedDurationInDays;
         }
 
         /// <summary>The report goes to a manager of the company: in validation (submitted, with its validator).</summary>

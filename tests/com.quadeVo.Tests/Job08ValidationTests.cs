@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -37,7 +38,11 @@ namespace com.quadeVo.Tests
                 "tap ux_understood_button",
                 "hold invoice.State.Validated",
                 "tap appBar.list.duplicate.multipleDuplication",
+                "type EntryDuplicatedInvoiceCount 2",
+                "pick 2./40EUR " + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd"),
                 "tap btnDuplicate",
+                "back",
+                "back",
                 "tap invoice.State.Validated",
                 "tap accessibility.invoice.save.button",
                 "answer choice.cancel",
@@ -55,6 +60,9 @@ namespace com.quadeVo.Tests
                 Between(run.Output, "> tap expand_collapse", "> back"));
             // The expense duplicated is listed beside it, and saving the copy offers it as a duplicate.
             Assert.Equal(2, Between(run.Output, "> tap btnDuplicate", "> tap invoice.State.Validated").Split('\n').Count(l => l.StartsWith("  row: ") && l.EndsWith("invoice.State.Validated")));
+            // Of two copies, the one dated tomorrow is refused by the company's policy (no expense in the future) and listed.
+            Assert.Contains("screen: com.quadevo.bratera.Activities.Forms.InvoicesProblemsActivity showing XamlForms.Pages.InvoicesProblemsPage\n  label: invoice.multipleDuplicate.title\n  row (disabled): An expense cannot be dated in the future.\n",
+                Between(run.Output, "> tap btnDuplicate", "> back"));
             Assert.Contains("confirm: invoice.duplicated.message", run.Output);
             Assert.Equal("screen: com.quadeVo.Fragments.SlidingMenuActivity", run.Screens[^1]);
             // Sent: the server holds the report in validation, with Max as its validator.

@@ -298,7 +298,7 @@ public sealed partial class UserSession : IDisposable
         foreach (var item in items)
             yield return "  " + item;
         foreach (var request in ActivityHost.OutsideRequests)
-            yield return request.RequestCode < 0 || request.Caller == null ? $"  in front, outside the app: {Describe(request.Target)} (back)"
+            yield return !request.AsksForResult ? $"  in front, outside the app: {Describe(request.Target)} (back)"
                 : $"  waiting outside the app: {Describe(request.Target)} for {request.Caller.GetType().Name} (file PATH, or back)";
     }
 

@@ -32,6 +32,12 @@ namespace Android.App
 
             public int RequestCode { get; }
 
+            /// <summary>Whether the caller waits for a result (a request code of its own), or opened the app for none.</summary>
+            public bool AsksForResult
+            {
+                get { return RequestCode >= 0 && Caller != null; }
+            }
+
             /// <summary>The intent a chooser offers, else the intent itself.</summary>
             public Intent Target
             {
@@ -64,8 +70,8 @@ namespace Android.App
                 if (!outsideRequests.Remove(request))
                     return;
             }
-            if (request.RequestCode >= 0)
-                request.Caller?.PerformActivityResult(request.RequestCode, result, data);
+            if (request.AsksForResult)
+                request.Caller.PerformActivityResult(request.RequestCode, result, data);
         }
 
         // StartActivity of an intent naming no component: Android hands it to another app.
@@ -75,7 +81,7 @@ namespace Android.App
             lock (sync)
             {
                 outsideRequests.Add(request);
-                if (requestCode < 0 || caller == null)
+                if (!request.AsksForResult)
                     openedOutside.Add(request);
             }
             return true;

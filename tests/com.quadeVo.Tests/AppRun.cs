@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Xunit;
 
 namespace com.quadeVo.Tests
 {
@@ -63,6 +64,16 @@ namespace com.quadeVo.Tests
                 Output = output.Result + errors.Result;
             }
             return Output;
+        }
+
+        /// <summary>What the run printed from the first FROM (at or after startAt) up to the next TO after it.</summary>
+        public string Between(string from, string to, int startAt = 0)
+        {
+            var start = Output.IndexOf(from, startAt, StringComparison.Ordinal);
+            Assert.True(start >= 0, $"no \"{from}\" in the output");
+            var end = Output.IndexOf(to, start + from.Length, StringComparison.Ordinal);
+            Assert.True(end >= 0, $"no \"{to}\" after \"{from}\" in the output");
+            return Output.Substring(start, end - start);
         }
 
         /// <summary>The screen lines ("screen: ...") the run printed, in order.</summary>

@@ -55,14 +55,14 @@ namespace com.quadeVo.Tests
 
             Assert.Equal(0, run.ExitCode);
             // The expense is over both of the company's meal rules: its banner says so, and opens the list of them.
-            Assert.Contains("label: rule.multiple.broken", Between(run.Output, "> type editTextInvoiceValue 40", "> tap appBar.list.add"));
+            Assert.Contains("label: rule.multiple.broken", run.Between("> type editTextInvoiceValue 40", "> tap appBar.list.add"));
             Assert.Contains("screen: com.quadevo.bratera.BrokenRulesListActivity showing XamlForms.Pages.RulesListPage\n  label: rule.multiple.broken\n  row (disabled): Meal ceiling\n  row (disabled): Meal approval threshold\n",
-                Between(run.Output, "> tap expand_collapse", "> back"));
+                run.Between("> tap expand_collapse", "> back"));
             // The expense duplicated is listed beside it, and saving the copy offers it as a duplicate.
-            Assert.Equal(2, Between(run.Output, "> tap btnDuplicate", "> tap invoice.State.Validated").Split('\n').Count(l => l.StartsWith("  row: ") && l.EndsWith("invoice.State.Validated")));
+            Assert.Equal(2, run.Between("> tap btnDuplicate", "> tap invoice.State.Validated").Split('\n').Count(l => l.StartsWith("  row: ") && l.EndsWith("invoice.State.Validated")));
             // Of two copies, the one dated tomorrow is refused by the company's policy (no expense in the future) and listed.
             Assert.Contains("screen: com.quadevo.bratera.Activities.Forms.InvoicesProblemsActivity showing XamlForms.Pages.InvoicesProblemsPage\n  label: invoice.multipleDuplicate.title\n  row (disabled): An expense cannot be dated in the future.\n",
-                Between(run.Output, "> tap btnDuplicate", "> back"));
+                run.Between("> tap btnDuplicate", "> back"));
             Assert.Contains("confirm: invoice.duplicated.message", run.Output);
             Assert.Equal("screen: com.quadeVo.Fragments.SlidingMenuActivity", run.Screens[^1]);
             // Sent: the server holds the report in validation, with Max as its validator.
@@ -83,18 +83,11 @@ namespace com.quadeVo.Tests
                 "tap btnValidate");
 
             Assert.Equal(0, manager.ExitCode);
-            Assert.Contains("row: " + report.Name, Between(manager.Output, "> tap main.menu.manager", "> tap \""));
-            Assert.Contains("button btnValidate: company.mission.validate", Between(manager.Output, "> tap footer", "> tap btnValidate"));
+            Assert.Contains("row: " + report.Name, manager.Between("> tap main.menu.manager", "> tap \""));
+            Assert.Contains("button btnValidate: company.mission.validate", manager.Between("> tap footer", "> tap btnValidate"));
             Assert.Equal("screen: com.quadevo.bratera.CompanyMissionsActivity showing XamlForms.CompanyMissionsPage", manager.Screens[^1]);
             // Validated on the server.
             Assert.Equal(4, AnnsReport(run.ServerDirectory).State);
-        }
-
-        private static string Between(string output, string from, string to)
-        {
-            var start = output.IndexOf(from);
-            var end = output.IndexOf(to, start + from.Length);
-            return output.Substring(start, (end < 0 ? output.Length : end) - start);
         }
 
         /// <summary>The report sending made for Ann's expense: its name, state and validator as the server holds them.</summary>

@@ -27,12 +27,12 @@ namespace com.quadeVo.Tests
                 "tap appBar.list.add");
 
             Assert.Equal(0, run.ExitCode);
-            var vehicleList = Between(run.Output, "> answer choice.ok", "> back");
+            var vehicleList = run.Between("> answer choice.ok", "> back");
             Assert.Contains("screen: com.quadevo.bratera.VehicleListActivity", vehicleList);
             Assert.Contains("row: Clio vehicle.type.car 5 ", vehicleList);
             // The amount from the company's scale for a 5 CV car (0.636 a km), and its equation in the details.
-            Assert.Contains("edit txtMileageValue (disabled): 66.78", Between(run.Output, "> type txtMileageParcourueOccurence 105", "> tap mileage.calculation.details"));
-            var details = Between(run.Output, "> tap mileage.calculation.details", "> back");
+            Assert.Contains("edit txtMileageValue (disabled): 66.78", run.Between("> type txtMileageParcourueOccurence 105", "> tap mileage.calculation.details"));
+            var details = run.Between("> tap mileage.calculation.details", "> back");
             Assert.Contains("screen: com.quadevo.bratera.MileageCalculationDetailsActivity", details);
             Assert.Contains("label: (105km * 0.636) = 66.78 EUR", details);
             var end = run.Output.Substring(run.Output.LastIndexOf("> tap appBar.list.add"));
@@ -45,14 +45,6 @@ namespace com.quadeVo.Tests
             var trip = Held("Invoice")["Item"];
             Assert.Equal(("Clio", (string)vehicle["Id"]), ((string)vehicle["Name"], (string)Held("VehicleAssignment")["Item"]["Vehicle_Id"]));
             Assert.Equal((66.78m, (string)vehicle["Id"]), ((decimal)trip["Value"], (string)trip["Vehicle_Id"]));
-        }
-
-        private static string Between(string output, string from, string to)
-        {
-            var start = output.IndexOf(from);
-            Assert.True(start >= 0, $"no \"{from}\" in the output");
-            var end = output.IndexOf(to, start + from.Length);
-            return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
         }
     }
 }

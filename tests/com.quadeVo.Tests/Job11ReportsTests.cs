@@ -50,9 +50,9 @@ namespace com.quadeVo.Tests
             Assert.Equal(0, run.ExitCode);
             // An empty name is refused by the report form's own check.
             Assert.Contains("alert: exception.mission.errorName", run.Output);
-            Assert.Contains("row: additem.appbar.exportMission Trip to Lyon mission.State.Draft", Between(run.Output, "> type novo_tarefa_budget 300", "> tap main.menu.missionOrders"));
-            Assert.Contains("row: Lyon visit mission.State.Draft", Between(run.Output, "> tap Save", "> tap \"Lyon visit\""));
-            Assert.Contains("screen: com.quadevo.bratera.MissionsOrderListActivity showing XamlForms.Pages.MissionsOrderListPage", Between(run.Output, "> tap Submit", "> back"));
+            Assert.Contains("row: additem.appbar.exportMission Trip to Lyon mission.State.Draft", run.Between("> type novo_tarefa_budget 300", "> tap main.menu.missionOrders"));
+            Assert.Contains("row: Lyon visit mission.State.Draft", run.Between("> tap Save", "> tap \"Lyon visit\""));
+            Assert.Contains("screen: com.quadevo.bratera.MissionsOrderListActivity showing XamlForms.Pages.MissionsOrderListPage", run.Between("> tap Submit", "> back"));
             Assert.Contains("row: Lyon visit mission.State.InValidation", run.Output.Substring(run.Output.LastIndexOf("> answer alerteSeen.cancel")));
             Assert.Matches(@"screen: com.quadevo.bratera.Activities.Forms.BookingsListActivity .*\n.*\n  row \(disabled\): Paris - Berlin Berlin Hbf .*\n  row \(disabled\): Hotel Messe Berlin Berlin ", run.Output.Substring(run.Output.IndexOf("> tap 2")));
 
@@ -69,13 +69,6 @@ namespace com.quadeVo.Tests
                 Assert.Equal(2, order.GetProperty("State").GetInt32());
                 Assert.Equal("3b9f1c2d-5e6a-4b7c-8d9e-0f1a2b3c4d5e", order.GetProperty("CurrentValidator_Id").GetString());
             }
-        }
-
-        private static string Between(string output, string from, string to)
-        {
-            var start = output.IndexOf(from);
-            var end = output.IndexOf(to, start + from.Length);
-            return output.Substring(start, (end < 0 ? output.Length : end) - start);
         }
     }
 }

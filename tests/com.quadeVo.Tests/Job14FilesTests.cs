@@ -47,7 +47,7 @@ namespace com.quadeVo.Tests
 
             Assert.Equal(0, run.ExitCode);
             Assert.Contains("screen: com.quadevo.bratera.PdfViewerActivity", run.Screens);
-            var onTheDevice = Between(run.Output, "> tap save", "> back");
+            var onTheDevice = run.Between("> tap save", "> back");
             Assert.Contains("row: bill.pdf", onTheDevice);
             Assert.Contains("row: receipt.png", onTheDevice);
             Assert.Contains("toast: invoice.create.notification", run.Output);
@@ -65,15 +65,15 @@ namespace com.quadeVo.Tests
                 Assert.Equal(File.ReadAllBytes(png), File.ReadAllBytes(Path.Combine(run.ServerDirectory, "files", "file-" + held["receipt.png"].GetProperty("Id").GetString())));
             }
 
-            var fromTheServer = Between(run.Output, "> tap layoutAttachedFiles", "> tap ic_delete_attached", run.Output.IndexOf("> tap France", StringComparison.Ordinal));
+            var fromTheServer = run.Between("> tap layoutAttachedFiles", "> tap ic_delete_attached", run.Output.IndexOf("> tap France", StringComparison.Ordinal));
             Assert.Contains("row: bill.pdf", fromTheServer);
             Assert.Contains("row: receipt.png", fromTheServer);
             Assert.Contains("opened outside the app: view application/pdf", fromTheServer);
             Assert.Contains("opened outside the app: view image/png", fromTheServer);
             // Back returns from the PDF viewer to the attached files.
-            Assert.Contains("row: bill.pdf", Between(run.Output, "> back", "> tap receipt.png", run.Output.IndexOf("> tap bill.pdf", StringComparison.Ordinal)));
-            var afterDeleting = Between(run.Output, "> answer Ok", "> back", run.Output.IndexOf("> tap ic_delete_attached", StringComparison.Ordinal));
-            Assert.Contains("confirm: attached.delete.confirmation", Between(run.Output, "> tap ic_delete_attached", "> answer Ok"));
+            Assert.Contains("row: bill.pdf", run.Between("> back", "> tap receipt.png", run.Output.IndexOf("> tap bill.pdf", StringComparison.Ordinal)));
+            var afterDeleting = run.Between("> answer Ok", "> back", run.Output.IndexOf("> tap ic_delete_attached", StringComparison.Ordinal));
+            Assert.Contains("confirm: attached.delete.confirmation", run.Between("> tap ic_delete_attached", "> answer Ok"));
             Assert.DoesNotContain("row: bill.pdf", afterDeleting);
             Assert.Contains("alert: File bill.pdf deleted. [Ok]", afterDeleting);
             Assert.Contains("row: receipt.png", afterDeleting);
@@ -83,12 +83,6 @@ namespace com.quadeVo.Tests
             Assert.Contains("opened outside the app: send message/rfc822", run.Output);
             var exported = Directory.GetFiles(run.DataDirectory, "*.csv", SearchOption.AllDirectories).Single();
             Assert.StartsWith("Date;Name;Category;Amount", File.ReadAllText(exported));
-        }
-
-        static string Between(string output, string from, string to, int startAt = 0)
-        {
-            var start = output.IndexOf(from, startAt, StringComparison.Ordinal);
-            return output.Substring(start, output.IndexOf(to, start, StringComparison.Ordinal) - start);
         }
     }
 }

@@ -26,14 +26,15 @@ namespace BrateraServer
             var invoice = call.Json<ExtendedInvoice>();
             var broken = new List<ExtendedRuleWithIntervals>();
             invoice.Category = invoice.Category_Id == null ? null : Store.FindLive("Category", invoice.Category_Id.Value, user.CompanyId)?.Inner<Category>();
-            if (invoice.Category == null || invoice.DateInvoice == null)
+            var rules = Store.OfCompany("Rule", user.CompanyId).Select(i => i.Inner<Rule>()).Where(RulesHelpers.IsEligibleRuleByInterval).ToList();
+            if (invoice.Category == null || invoice.DateInvoice == null || rules.Count == 0)
                 return new BrokenRulesWithIntervalResponse(ResultCodeEnum.Success, broken);
             var ownerId = Guid.TryParse(call["ownerId"], out var owner) ? owner : user.Id;
             bool.TryParse(call["missionClosed"], out var missionClosed);
             var expenses = Store.OfCompany("Invoice", user.CompanyId).Where(i => i.UserId == ownerId && Guid.Parse(i.Id) != invoice.Id)
                 .Select(i => Store.ExtendedInvoice(i, user)).Where(i => i.Category != null).Append(invoice).ToList();
 
-            foreach (var rule in Store.OfCompany("Rule", user.CompanyId).Select(i => i.Inner<Rule>()).Where(RulesHelpers.IsEligibleRuleByInterval))
+            foreach (var rule in rules)
             {
                 // A company-wide rule counts in the company's currency, another in the expense's.
                 var extended = new ExtendedRule(rule, null, rule.ForAllCompany || string.IsNullOrEmpty(rule.CurrenciesWithBudgetStr) ? company.Currency : invoice.Currency);

@@ -26,6 +26,8 @@ namespace com.quadeVo.Tests
                 "answer Ok",
                 "type ValidationCode " + code,
                 "tap btnContinueSignup",
+                "tap lblCountryNotFound",
+                "back",
                 "type txtCompany Zoe Studio",
                 "tap btnSignup",
                 "answer signup.oneclick.sucessButton",
@@ -34,9 +36,15 @@ namespace com.quadeVo.Tests
                 "type position Founder",
                 "tap btnSubmit",
                 "pick acceptingCheckBox on",
-                "tap btnAccept");
+                "tap btnAccept",
+                "tap ux_understood_button",
+                "tap main.menu.customize",
+                "tap btnContact");
 
             Assert.Equal(0, signup.ExitCode);
+            // "Country not found" and, for the new admin, the Customize page's Contact button: the mail app, to support.
+            Assert.Contains("opened outside the app: send message/rfc822", signup.Between("> tap lblCountryNotFound", "> back"));
+            Assert.Contains("opened outside the app: send message/rfc822", signup.Between("> tap btnContact", "end of input"));
             Assert.Equal(new[]
             {
                 "screen: com.quadevo.bratera.OneClickSignup.BotValidationSignupActivity showing XamlForms.BotValidationSignupPage",

@@ -60,25 +60,29 @@ namespace NoteDeFraisPortable
         public static readonly Dictionary<string,object> EmailConstantsDE = new Dictionary<string, object>
         {
             { PrirenorConstants.ProductName, Bratera.Common.Localization.Localization.GetCultureString( PrirenorConstants.ProductName, PluginContext.GermanLanguageCulture)},
-            { BrateraConstants.CompanyName, Bratera.Common.Localization.Localization.GetCultureString( BrateraConstants.CompanyName, PluginContext.GermanLanguageCulture)}
+            { BrateraConstants.CompanyName, Bratera.Common.Localization.Localization.GetCultureString( BrateraConstants.CompanyName, PluginContext.GermanLanguageCulture)},
+            { "Bratera.Support.Address", "support@bratera.example" }
         };
 
         public static readonly Dictionary<string,object> EmailConstantsEN = new Dictionary<string, object>
         {
             { PrirenorConstants.ProductName, Bratera.Common.Localization.Localization.GetCultureString( PrirenorConstants.ProductName, PluginContext.EnglishLanguageCulture)},
-            { BrateraConstants.CompanyName, Bratera.Common.Localization.Localization.GetCultureString( BrateraConstants.CompanyName, PluginContext.EnglishLanguageCulture)}
+            { BrateraConstants.CompanyName, Bratera.Common.Localization.Localization.GetCultureString( BrateraConstants.CompanyName, PluginContext.EnglishLanguageCulture)},
+            { "Bratera.Support.Address", "support@bratera.example" }
         };
 
         public static readonly Dictionary<string, object> EmailConstantsFR = new Dictionary<string, object>
         {
             { PrirenorConstants.ProductName, Bratera.Common.Localization.Localization.GetCultureString( PrirenorConstants.ProductName, PluginContext.FrenchLanguageCulture) },
-            { BrateraConstants.CompanyName, Bratera.Common.Localization.Localization.GetCultureString( BrateraConstants.CompanyName, PluginContext.FrenchLanguageCulture)}
+            { BrateraConstants.CompanyName, Bratera.Common.Localization.Localization.GetCultureString( BrateraConstants.CompanyName, PluginContext.FrenchLanguageCulture)},
+            { "Bratera.Support.Address", "support@bratera.example" }
         };
 
         public static readonly Dictionary<string, object> EmailConstantsES = new Dictionary<string, object>
         {
             { PrirenorConstants.ProductName, Bratera.Common.Localization.Localization.GetCultureString( PrirenorConstants.ProductName, PluginContext.SpanishLanguageCulture)},
-            { BrateraConstants.CompanyName, Bratera.Common.Localization.Localization.GetCultureString( BrateraConstants.CompanyName, PluginContext.SpanishLanguageCulture)}
+            { BrateraConstants.CompanyName, Bratera.Common.Localization.Localization.GetCultureString( BrateraConstants.CompanyName, PluginContext.SpanishLanguageCulture)},
+            { "Bratera.Support.Address", "support@bratera.example" }
         };
 
         /// <summary>

@@ -51,6 +51,10 @@ namespace com.quadeVo.Tests
             Assert.StartsWith("screen: com.quadeVo.LoginActivity showing XamlForms.ExternalLoginWebViewPage\n"
                 + "  web Browser: https://id.northwind.example/authorize?client_id=bratera-mobile&response_type=code&scope=openid&login_hint=noah%40northwind.example&",
                 After(run.Output, "> tap btnLogin", 3).Replace("\r", ""));
+            // A second start after the logout: the login page, as for a returning user.
+            var again = new AppRun(run.DataDirectory, run.ServerDirectory);
+            again.Run();
+            Assert.Equal("screen: com.quadeVo.LoginActivity showing XamlForms.LoginPage", again.Screens.Last());
         }
 
         /// <summary>What the run printed after the given action line (its nth time), up to the next action.</summary>

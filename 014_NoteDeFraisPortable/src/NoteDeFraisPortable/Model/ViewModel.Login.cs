@@ -114,6 +114,7 @@ namespace NoteDeFraisPortable.Model
             LastSuccessfulLogin = DateTime.UtcNow;
             SetLoginResultForOfflineMode(loginResult.ToSerializedString(SerializationType.Json));
             Device.SetSetting(UserNameSettingKey, loginResult.Mail);
+            Device.SetSetting("ReturningUser", bool.TrueString);
             InitLocalization();
             Device.RegisterForNotifications();
 

@@ -1,8 +1,10 @@
 // Stand-in for the product's back-end server: contacts (guests and co-workers). A contact the app adds or changes
 // online is kept as the sync keeps contacts (kind "Contact", Data = SyncContact; its company, when external, kind
 // "ContactCompany"), the user's own or, when shared, the company's, and listed from what the server holds (the contacts,
-// with the company's other users as co-workers, and the contact companies the contact form offers).
+// with the company's other users as co-workers, and the contact companies the contact form offers), and one of them by
+// its id, as the contact form opens it.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Bratera.Service;
 using Bratera.Service.Client;
@@ -57,12 +59,7 @@ namespace BrateraServer
                 return new Answer { Status = 401 };
             var filters = call.Json<ContactAndCompanyContactFilters>();
             var search = filters?.NameStrOrMail?.Trim();
-            // The company's other users are its co-workers: contacts of their own id, with a login.
-            var coworkers = Store.Accounts.Where(a => a.CompanyId == user.CompanyId && a.Id != user.Id)
-                .Select(a => new ContactWithContactCompany { Id = a.Id, FirstName = a.FirstName, LastName = a.LastName, Mail = a.Mail, IsCoworker = true, IsShared = true, IsActive = true, IsBrateraUser = true });
-            var contacts = Store.Of("Contact", user).Where(i => i.Inner() != null)
-                .Select(i => i.Inner().As<ContactWithContactCompany>())
-                .Concat(coworkers)
+            var contacts = ContactsAndCoworkers(user)
                 .Where(c => c.IsActive != false)
                 .Where(c => string.IsNullOrEmpty(search)
                             || $"{c.FirstName} {c.LastName}".IndexOf(search, StringComparison.OrdinalIgnoreCase) >= 0
@@ -78,6 +75,26 @@ namespace BrateraServer
             return new ListAndPagesCountResponse<ContactWithContactCompany>(ResultCodeEnum.Success, null, list,
                 pageSize == null ? 1 : (contacts.Count + pageSize.Value - 1) / pageSize.Value, contacts.Count);
         }
+
+        [Endpoint("contact")]
+        private object GetContactDetails(Call call)
+        {
+            var user = call.User;
+            if (user == null)
+                return Fail<BaseResponse<ContactWithContactCompany>>(ResultCodeEnum.InvalidToken, "Session expired");
+            var contact = Guid.TryParse(call["contactId"], out var id) ? ContactsAndCoworkers(user).FirstOrDefault(c => c.Id == id) : null;
+            if (contact == null)
+                return Fail<BaseResponse<ContactWithContactCompany>>(ResultCodeEnum.NotFound, "Unknown contact");
+            contact.ContactCompany = contact.ContactCompany_Id == null ? null : Store.FindLive("ContactCompany", contact.ContactCompany_Id.Value, user.CompanyId)?.Inner<ContactCompany>();
+            return new BaseResponse<ContactWithContactCompany>(ResultCodeEnum.Success, null, null, contact);
+        }
+
+        /// <summary>The contacts the user sees, then the company's other users as co-workers: contacts of their own id, with a login.</summary>
+        private IEnumerable<ContactWithContactCompany> ContactsAndCoworkers(Account user) =>
+            Store.Of("Contact", user).Where(i => i.Inner() != null)
+                .Select(i => i.Inner().As<ContactWithContactCompany>())
+                .Concat(Store.Accounts.Where(a => a.CompanyId == user.CompanyId && a.Id != user.Id)
+                    .Select(a => new ContactWithContactCompany { Id = a.Id, FirstName = a.FirstName, LastName = a.LastName, Mail = a.Mail, IsCoworker = true, IsShared = true, IsActive = true, IsBrateraUser = true }));
 
         [Endpoint("contactCompanies")]
         private object GetContactCompaniesWithPaging(Call call)

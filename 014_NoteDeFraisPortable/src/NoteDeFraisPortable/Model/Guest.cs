@@ -34,6 +34,16 @@ namespace NoteDeFraisPortable.Model
         public bool? IsCoworker { get; set; }
 
         /// <summary>
+        /// The id as the guests list binds it (the remove icon's parameter), as Contact's; empty without one.
+        /// </summary>
+        public string IdStr => Id.GetValueOrDefault() != Guid.Empty ? Id.ToString() : string.Empty;
+
+        /// <summary>
+        /// What the guests list shows under the name: the mail, as Contact's (a guest keeps no company).
+        /// </summary>
+        public string ContactInfo => Mail;
+
+        /// <summary>
         /// True when this guest is the given contact.
         /// </summary>
         public bool IsSame(Contact contact)

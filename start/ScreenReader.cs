@@ -456,8 +456,8 @@ sealed class ScreenReader
             case Forms.TableView table:
                 ReadTableView(table, items);
                 return;
-            case Forms.Image image when row != null && HasGestures(image):
-                // A row's picture that takes a touch (its delete icon): named by its picture's file, not shown in the row.
+            case Forms.Image image when row != null && (HasGestures(image) || image.Parent is Forms.Layout layout && HasGestures(layout)):
+                // A row's picture that takes a touch, its own or its layout's (its delete or add icon): named by its picture's file, not shown in the row.
                 items.Add(new ScreenItem { Kind = "button", Name = name ?? System.IO.Path.GetFileNameWithoutExtension((image.Source as Forms.FileImageSource)?.File), Target = image, Owner = row });
                 return;
             case Forms.WebView web:

@@ -287,7 +287,7 @@ namespace BrateraServer
         }
 
         private Item DefaultMissionOf(Guid companyId, Guid? userId) =>
-            Store.OfCompany("Mission", companyId).FirstOrDefault(m => (m.UserId == userId || m.UserId == null) && (MissionType)m.Inner().IntOf("MissionType") == MissionType.Default);
+            Store.OfCompany("Mission", companyId).FirstOrDefault(m => (m.UserId == userId || m.UserId == null) && m.Inner<Mission>().MissionType == MissionType.Default);
 
         private string NextIdShort(Guid companyId) =>
             (Store.OfCompany("Mission", companyId).Count(m => (MissionType)m.Inner().IntOf("MissionType") != MissionType.Default) + 1).ToString(CultureInfo.InvariantCulture);

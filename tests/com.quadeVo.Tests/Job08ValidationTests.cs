@@ -9,6 +9,7 @@ namespace com.quadeVo.Tests
     public class Job08ValidationTests
     {
         private const string Max = "3b9f1c2d-5e6a-4b7c-8d9e-0f1a2b3c4d5e";
+        private const string AnnsDefaultReport = "a1550001-9d2e-4f3a-8b4c-7d8e9fa0b101";
 
         [Fact]
         public void Job08_AnExpenseOverTheMealRuleIsDuplicatedSentForValidationAndTheManagerValidatesIt()
@@ -50,6 +51,7 @@ namespace com.quadeVo.Tests
                 "back",
                 "back",
                 "hold invoice.State.Validated",
+                "tap invoiceCheckBox#2",
                 "tap appBar.list.sendToValidation",
                 "tap sendBtn");
 
@@ -79,15 +81,20 @@ namespace com.quadeVo.Tests
                 "tap ux_understood_button",
                 "tap main.menu.manager",
                 $"tap \"{report.Name}\"",
+                "tap btnReject",
                 "tap footer",
+                "type txtMessage Receipt missing",
                 "tap btnValidate");
 
             Assert.Equal(0, manager.ExitCode);
             Assert.Contains("row: " + report.Name, manager.Between("> tap main.menu.manager", "> tap \""));
             Assert.Contains("button btnValidate: company.mission.validate", manager.Between("> tap footer", "> tap btnValidate"));
             Assert.Equal("screen: com.quadevo.bratera.CompanyMissionsActivity showing XamlForms.CompanyMissionsPage", manager.Screens[^1]);
-            // Validated on the server.
+            // Validated on the server, and of its two expenses the one Max refused is back in Ann's default report.
             Assert.Equal(4, AnnsReport(run.ServerDirectory).State);
+            using (var state = JsonDocument.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json"))))
+                Assert.Single(state.RootElement.GetProperty("Items").EnumerateArray(), i => i.GetProperty("Kind").GetString() == "Invoice"
+                    && i.GetProperty("Data").GetProperty("Item").TryGetProperty("Mission_Id", out var mission) && mission.GetString() == AnnsDefaultReport);
         }
 
         /// <summary>The report sending made for Ann's expense: its name, state and validator as the server holds them.</summary>

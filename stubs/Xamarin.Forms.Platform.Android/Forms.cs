@@ -7,8 +7,8 @@
 // FormsApplicationActivity shows the application's main page as the Android platform does: a page
 // appears (OnAppearing) once the activity's window is on screen or, when it already is, as soon as
 // it is shown, and disappears when another takes its place or the activity is destroyed; modal pages
-// push and pop on the platform, a NavigationPage pushes and pops on its own stack, and a page's
-// PushAsync without a NavigationPage throws, as on Android.
+// push and pop on the platform, a NavigationPage pushes and pops on its own stack, a TabbedPage's
+// tab switch swaps its pages, and a page's PushAsync without a NavigationPage throws, as on Android.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -279,6 +279,11 @@ namespace Xamarin.Forms.Platform.Android
                 navigationPage.Popped += OnPopped;
                 navigationPage.PoppedToRoot += OnPopped;
             }
+            if (page is TabbedPage tabbedPage)
+            {
+                tabbedPage.PropertyChanging += OnTabChanging;
+                tabbedPage.PropertyChanged += OnTabChanged;
+            }
         }
 
         // A page that has its renderer is enabled on the platform: it sends its alerts instead of keeping them.
@@ -295,6 +300,11 @@ namespace Xamarin.Forms.Platform.Android
                 navigationPage.Pushed -= OnPushed;
                 navigationPage.Popped -= OnPopped;
                 navigationPage.PoppedToRoot -= OnPopped;
+            }
+            if (page is TabbedPage tabbedPage)
+            {
+                tabbedPage.PropertyChanging -= OnTabChanging;
+                tabbedPage.PropertyChanged -= OnTabChanged;
             }
         }
 
@@ -316,6 +326,19 @@ namespace Xamarin.Forms.Platform.Android
             var popped = e is PoppedToRootEventArgs toRoot ? toRoot.PoppedPages.LastOrDefault() : e.Page;
             popped?.SendDisappearing();
             ((NavigationPage)sender).CurrentPage?.SendAppearing();
+        }
+
+        // A TabbedPage shown here switches tabs: the page of the tab left disappears and the one shown appears.
+        void OnTabChanging(object sender, PropertyChangingEventArgs e)
+        {
+            if (attached && sender == Top && e.PropertyName == nameof(TabbedPage.CurrentPage))
+                ((TabbedPage)sender).CurrentPage?.SendDisappearing();
+        }
+
+        void OnTabChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (attached && sender == Top && e.PropertyName == nameof(TabbedPage.CurrentPage))
+                ((TabbedPage)sender).CurrentPage?.SendAppearing();
         }
     }
 

@@ -40,19 +40,24 @@ namespace com.quadeVo.Tests
                 Assert.Equal(120m, budget.GetProperty("Data").GetProperty("Item").GetProperty("Amount").GetDecimal());
             }
 
-            // Max's card transaction, synced with the expense it paid, is listed from that expense.
-            var transactions = new AppRun();
+            // Max, her manager, lists her request in his budgets tab; his card transaction, synced with the expense it
+            // paid, is listed from that expense.
+            var transactions = new AppRun(serverDirectory: run.ServerDirectory);
             transactions.Run(
                 "tap lblSigninAction",
                 "type UserLogin max@acme.example",
                 "type UserPassword Manager-2024",
                 "tap btnLogin",
                 "tap ux_understood_button",
+                "tap main.menu.manager",
+                "tap main.menu.budgets",
+                "back",
                 "tap \"Rail Co\"",
                 "tap ux_understood_button",
                 "tap viewTransactions");
 
             Assert.Equal(0, transactions.ExitCode);
+            Assert.Contains("row: virtualCard.State.PendingApproval virtualCard.amount 120.00 EUR", transactions.Between("> tap main.menu.budgets", "> back"));
             Assert.Equal("screen: com.quadevo.TransactionListActivity showing Xamarin.Forms.ContentPage", transactions.Screens[^1]);
             var listed = transactions.Output.Substring(transactions.Output.LastIndexOf("> tap viewTransactions"));
             Assert.Contains("tab (shown): tab.added (1)", listed);

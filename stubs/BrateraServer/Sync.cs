@@ -96,6 +96,7 @@ namespace BrateraServer
                 Keep<SyncMission, Mission>("Mission", ElementType.Mission, input.Missions, user, errors);
                 Keep<SyncPaymentInstrument, PaymentInstrument>("PaymentInstrument", ElementType.PaymentInstrument, input.PaymentInstruments, user, errors);
                 Keep<SyncVehicle, Vehicle>("Vehicle", ElementType.Vehicle, input.Vehicles, user, errors);
+                KeepVehiclesSaved(input.Vehicles, user);
                 Keep<SyncVehicleAssignment, VehicleAssignment>("VehicleAssignment", ElementType.VehicleAssignment, input.VehiclesAssignments, user, errors);
                 Keep<SyncContact, Contact>("Contact", ElementType.Contact, input.Contacts, user, errors, companyWide: true);
                 Keep<SyncContactCompany, ContactCompany>("ContactCompany", ElementType.CompanyContact, input.ContactCompanies, user, errors, companyWide: true);

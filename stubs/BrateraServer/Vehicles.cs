@@ -1,8 +1,9 @@
 // Stand-in for the product's back-end server: vehicles and the mileage amount. A vehicle the app creates and
 // submits is kept (with the user's assignment to it) and handed to a manager of the company; its state changes
-// as asked. The amount of a trip comes from the company's mileage scale for the vehicle's type and power and the
-// distance the vehicle has already done that year with the server's expenses. Route distances are not computed (no map
-// service: the user types the distance).
+// as asked. One the app saves and syncs is made the user's the same way, without being handed on. The amount of a
+// trip comes from the company's mileage scale for the vehicle's type and power and the distance the vehicle has
+// already done that year with the server's expenses. Route distances are not computed (no map service: the user
+// types the distance).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -184,6 +185,25 @@ namespace BrateraServer
                 // Not mileage details: the units stand for the distance.
             }
             return invoice.DecimalOf("Units");
+        }
+
+        /// <summary>
+        /// A vehicle the app saves comes by the sync without its kind nor its date: as one it creates and submits, it is
+        /// a personal one, created now, and the user's through an assignment.
+        /// </summary>
+        private void KeepVehiclesSaved(IEnumerable<SyncVehicle> changes, Account user)
+        {
+            foreach (var change in changes ?? Enumerable.Empty<SyncVehicle>())
+            {
+                var item = change?.Item == null || change.ChangeType != ChangeType.Add ? null : Store.FindLive("Vehicle", change.Item.Id, user.CompanyId);
+                var vehicle = item?.Inner<Vehicle>();
+                if (vehicle == null || item.UserId != user.Id || vehicle.InternalVehicleType != InternalVehicleType.None)
+                    continue;
+                vehicle.InternalVehicleType = InternalVehicleType.Personal;
+                if (vehicle.DateCreation == default)
+                    vehicle.DateCreation = DateTime.UtcNow;
+                AssignVehicle(Store.PutSync("Vehicle", vehicle.Id, user.CompanyId, user.Id, HeldItems.ToJson(vehicle)), user);
+            }
         }
 
         /// <summary>A vehicle is the user's through an active assignment, which the server makes for the vehicle's owner.</summary>

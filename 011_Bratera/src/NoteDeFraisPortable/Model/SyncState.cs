@@ -40,8 +40,8 @@ namespace NoteDeFraisPortable.Model
         Synchronized = Sync,
         IdenticalWithMobile = Sync,
         AllDone = Sync,
-        ToSend = Modified,
-        ToPublish = Modified,
+        ToSend = AddLocal,
+        ToPublish = AddLocal,
         NotSynced = Modified,
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the product's server storage of receipts and attached files: a receipt picture is kept under its
 // expense's id (image/add, image/, image/delete), an attached file under a new file id with its metadata (file/add,
-// attachedFile/add, files/, attachedFiles/, attachedFile/, attachedFile/delete). The bytes live in the state
-// directory's files/ (a picture the data file gives, in its Content), the metadata as Items ("Image", "AttachedFile").
+// attachedFile/add, vehicle/addFile, files/, attachedFiles/, vehicle/files/, attachedFile/, attachedFile/delete). The
+// bytes live in the state directory's files/ (a picture the data file gives, in its Content), the metadata as Items
+// ("Image", "AttachedFile").
 // Nothing is recognised or converted: a PDF asked for as a preview picture comes back as it was sent.
 using System;
 using System.Linq;
@@ -78,15 +79,16 @@ namespace BrateraServer
             return Bool(true);
         }
 
-        /// <summary>AddInvoiceAttachedFile (invoiceId) and AddAttachedFile (elementId): the file as the body.</summary>
+        /// <summary>AddInvoiceAttachedFile (invoiceId), AddAttachedFile (elementId) and AddVehicleAttachedFile (vehicleId): the file as the body.</summary>
         [Endpoint("file/add")]
         [Endpoint("attachedFile/add")]
+        [Endpoint("vehicle/addFile")]
         private object AddAttachedFile(Call call)
         {
             var user = call.User;
             if (user == null)
                 return Fail<AddAttachedFileResponse>(ResultCodeEnum.NotAllowed, "No live session.");
-            if (!Guid.TryParse(call["invoiceId"] ?? call["elementId"], out var elementId))
+            if (!Guid.TryParse(call["invoiceId"] ?? call["elementId"] ?? call["vehicleId"], out var elementId))
                 return Fail<AddAttachedFileResponse>(ResultCodeEnum.InvalidArgument, "No element to attach the file to.");
             if (call.Body.Length == 0)
                 return Fail<AddAttachedFileResponse>(ResultCodeEnum.InvalidArgument, "The file is empty.");
@@ -98,15 +100,16 @@ namespace BrateraServer
             return new AddAttachedFileResponse(ResultCodeEnum.Success, string.Empty, file.FileId);
         }
 
-        /// <summary>GetInvoiceAttachedFiles (invoiceId) and GetAttachedFiles (elementId): the files' metadata.</summary>
+        /// <summary>GetInvoiceAttachedFiles (invoiceId), GetAttachedFiles (elementId) and GetVehicleAttachedFiles (vehicleId): the files' metadata.</summary>
         [Endpoint("files")]
         [Endpoint("attachedFiles")]
+        [Endpoint("vehicle/files")]
         private object GetAttachedFiles(Call call)
         {
             var user = call.User;
             if (user == null)
                 return Fail<GetAttachedFilesMetadataResponse>(ResultCodeEnum.NotAllowed, "No live session.");
-            if (!Guid.TryParse(call["invoiceId"] ?? call["elementId"], out var elementId))
+            if (!Guid.TryParse(call["invoiceId"] ?? call["elementId"] ?? call["vehicleId"], out var elementId))
                 return Fail<GetAttachedFilesMetadataResponse>(ResultCodeEnum.InvalidArgument, "No element given.");
             var files = Store.Items
                 .Where(item => item.Kind == "AttachedFile" && !item.Deleted && item.CompanyId == user.CompanyId)

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -11,13 +12,19 @@ namespace com.quadeVo.Tests
         public void Job9_AVehicleAddedIsListedAndATripWithItIsPricedFromTheScaleSavedAndListed()
         {
             var run = new AppRun();
+            var png = Path.Combine(AppRun.NewDirectory(), "car.png");
+            File.WriteAllBytes(png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAEklEQVR4nGP4z8CAFWEXHbQSACj/P8Fu7N9hAAAAAElFTkSuQmCC"));
 
             run.Run(
                 "tap lblSigninAction", "type UserLogin ann@acme.example", "type UserPassword Secret-2024", "tap btnLogin", "tap ux_understood_button",
-                // A vehicle, saved and sent for validation (the company has a workflow by vehicles).
+                // A vehicle (refused while its power is 0), saved with the form's button, given a picture and sent for
+                // validation (the company has a workflow by vehicles).
                 "tap appBar.list.vehicleList", "tap appBar.list.add", "tap ux_understood_button",
-                "type editTextLibelleVehicle Clio", "type editTextPower 5", "tap appBar.list.sendToValidation", "answer choice.ok",
-                "back",
+                "type editTextLibelleVehicle Clio", "tap appBar.list.add", "answer choice.ok",
+                "type editTextPower 5", "type editTextDistanceTraveled 1000", "tap appBar.list.add", "tap Clio",
+                "tap btnAttachedFiles", "tap btnAddNewAttachedFile", "tap album", "file " + png, "tap save", "back",
+                "tap appBar.list.sendToValidation", "answer choice.ok",
+                "back", "back",
                 // A trip Paris - Lyon with it: the places from the company's, the distance typed.
                 "tap fabMenu", "tap layBottomOptionAddFraisKilometriques",
                 "tap mileage.tripsteps.departure.place.placeholder", "type mileage.form.search Paris", "tap \"Acme Paris : 1 rue de Rivoli, 75001, Paris\"",
@@ -30,6 +37,12 @@ namespace com.quadeVo.Tests
             var vehicleList = run.Between("> answer choice.ok", "> back");
             Assert.Contains("screen: com.quadevo.bratera.VehicleListActivity", vehicleList);
             Assert.Contains("row: Clio vehicle.type.car 5 ", vehicleList);
+            Assert.Contains("alert: exception.vehicle.errorPower", run.Between("> type editTextLibelleVehicle Clio", "> answer choice.ok"));
+            // Saved with the form's button: listed, with its distance in km; its picture then comes back from the server.
+            var saved = run.Between("> type editTextDistanceTraveled 1000", "> tap Clio");
+            Assert.Contains("row: Clio vehicle.type.car 5 ", saved);
+            Assert.Contains(" 1000 Km ", saved);
+            Assert.Contains("row: car.png", run.Between("> tap save", "> back"));
             // The amount from the company's scale for a 5 CV car (0.636 a km), and its equation in the details.
             Assert.Contains("edit txtMileageValue (disabled): 66.78", run.Between("> type txtMileageParcourueOccurence 105", "> tap mileage.calculation.details"));
             var details = run.Between("> tap mileage.calculation.details", "> back");

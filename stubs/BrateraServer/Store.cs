@@ -78,6 +78,8 @@ namespace BrateraServer
 
         // Per diem: a user based in another country than the company's (LoginResult.LocalCountry), or none.
         public string LocalCountry;
+        /// <summary>The user's own per diem tables as the app reads SyncResult.UserPerDiemConfigStr (they replace the company's), or none.</summary>
+        public JToken PerDiemConfig;
     }
 
     /// <summary>

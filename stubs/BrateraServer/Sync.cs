@@ -1,9 +1,10 @@
 // Stand-in for the product's server synchronisation (sync/, syncWithImage/) and its exchange rates (currencies/).
 // A sync keeps by id what the device sends (SyncInput: expenses, reports, vehicles, their assignments, payment
 // instruments, contacts, contact companies, transactions) as Items of the shared kinds, and answers a SyncResult: the
-// company's configuration (settings with the theme, mileage scale, per diem tables) and every item of the company and
-// of the user changed since the version the device was given last time (lastSyncDate; empty means all), the items it
-// has just sent included, marked synchronised (but for an expense whose picture the server does not hold yet).
+// company's configuration (settings with the theme, mileage scale, per diem tables), the user's own per diem tables
+// (where the user has some) and every item of the company and of the user changed since the version the device was
+// given last time (lastSyncDate; empty means all), the items it has just sent included, marked synchronised (but for
+// an expense whose picture the server does not hold yet).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -129,7 +130,8 @@ namespace BrateraServer
                 Company_Id = user.CompanyId,
                 CompanyConfigStr = company?.Settings?.ToSerializedString(SerializationType.Json),
                 MileageConfigStr = company?.MileageConfig?.ToString(Newtonsoft.Json.Formatting.None),
-                PerDiemConfigStr = company?.PerDiemConfig?.ToString(Newtonsoft.Json.Formatting.None)
+                PerDiemConfigStr = company?.PerDiemConfig?.ToString(Newtonsoft.Json.Formatting.None),
+                UserPerDiemConfigStr = user.PerDiemConfig?.ToString(Newtonsoft.Json.Formatting.None)
             };
             // An expense just sent with a picture the server does not hold yet comes back not synchronised (NotSynced),
             // so that the device uploads its picture; once the picture is held it comes back synchronised.

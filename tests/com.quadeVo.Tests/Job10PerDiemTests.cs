@@ -12,7 +12,8 @@ namespace com.quadeVo.Tests
         {
             var run = new AppRun();
 
-            // Lena works for the French company from Germany: the app's per diem form is the German one.
+            // Lena works for the French company from Germany: the server gives her own German per diem table, so the
+            // app's per diem form is the German one, and her saved per diem opens again to its days.
             run.Run(
                 "tap lblSigninAction", "type UserLogin lena@acme.example", "type UserPassword Secret-2024", "tap btnLogin", "tap ux_understood_button",
                 "tap fabMenu", "tap layBottomOptionAddPerdiem",
@@ -23,20 +24,23 @@ namespace com.quadeVo.Tests
                 "tap txtdatetimeView#2", "tap txtdatetimeView#2", "answer 2026-12-10", "answer 12:00",
                 // The return to Paris, the next day.
                 "tap txtdatetimeView#3", "tap txtdatetimeView#3", "answer 2026-12-11", "answer 18:00",
-                "tap appBar.list.add");
+                "tap appBar.list.add",
+                "tap \"Lyon visit\"", "tap ux_understood_button", "tap perdiemDetailsLayout");
 
             Assert.Equal(0, run.ExitCode);
             Assert.Contains("screen: com.quadevo.bratera.AddOrUpdatePerdiemActivity", run.Screens);
-            Assert.Equal("screen: com.quadeVo.Fragments.SlidingMenuActivity", run.Screens.Last());
-            var end = run.Output.Substring(run.Output.LastIndexOf("> tap appBar.list.add"));
+            var end = run.Between("> tap appBar.list.add", "> tap \"Lyon visit\"");
+            Assert.Contains("screen: com.quadeVo.Fragments.SlidingMenuActivity", end);
             Assert.Contains("Lyon visit", end.Split('\n').Single(l => l.TrimStart().StartsWith("row:")));
+            Assert.Equal("screen: com.quadevo.bratera.AddOrUpdatePerdiemActivity", run.Screens.Last());
 
-            // Held by the server: two days of the French table's rate (20.70 a day of more than 8 hours), the night left out.
+            // Held by the server: two days of her German table's rate in France (36.00 a first or last day of a trip over
+            // 8 hours), the night left out.
             var items = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json")))["Items"];
             var perDiem = items.Single(i => (string)i["Kind"] == "Invoice" && (string)i["UserId"] == "5d7f9b1c-3e5a-4c7e-9f1b-3d5f7a9c1e3b")["Data"]["Item"];
             var days = JObject.Parse((string)perDiem["CategoryExtraDataStr"])["PerDiemDailyExpensesList"];
-            Assert.Equal(("Lyon visit", 41.4m), ((string)perDiem["Name"], (decimal)perDiem["Value"]));
-            Assert.Equal(new[] { 20.7m, 20.7m }, days.Select(day => (decimal)day["TotalValue"]));
+            Assert.Equal(("Lyon visit", 72m), ((string)perDiem["Name"], (decimal)perDiem["Value"]));
+            Assert.Equal(new[] { 36m, 36m }, days.Select(day => (decimal)day["TotalValue"]));
         }
     }
 }

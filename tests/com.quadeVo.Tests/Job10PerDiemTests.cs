@@ -24,6 +24,8 @@ namespace com.quadeVo.Tests
                 "tap txtdatetimeView#2", "tap txtdatetimeView#2", "answer 2026-12-10", "answer 12:00",
                 // The return to Paris, the next day.
                 "tap txtdatetimeView#3", "tap txtdatetimeView#3", "answer 2026-12-11", "answer 18:00",
+                // Lunch was paid for: a deduction on each day.
+                "tap perDiem.deductedItems.lunch",
                 "tap appBar.list.add",
                 "tap \"Lyon visit\"", "tap ux_understood_button", "tap perdiemDetailsLayout");
 
@@ -35,12 +37,13 @@ namespace com.quadeVo.Tests
             Assert.Equal("screen: com.quadevo.bratera.AddOrUpdatePerdiemActivity", run.Screens.Last());
 
             // Held by the server: two days of her German table's rate in France (36.00 a first or last day of a trip over
-            // 8 hours), the night left out.
+            // 8 hours), less the lunch (40 % of the full day's 53.00: 21.20), the night left out.
             var items = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json")))["Items"];
             var perDiem = items.Single(i => (string)i["Kind"] == "Invoice" && (string)i["UserId"] == "5d7f9b1c-3e5a-4c7e-9f1b-3d5f7a9c1e3b")["Data"]["Item"];
             var days = JObject.Parse((string)perDiem["CategoryExtraDataStr"])["PerDiemDailyExpensesList"];
-            Assert.Equal(("Lyon visit", 72m), ((string)perDiem["Name"], (decimal)perDiem["Value"]));
-            Assert.Equal(new[] { 36m, 36m }, days.Select(day => (decimal)day["TotalValue"]));
+            Assert.Equal(("Lyon visit", 29.6m), ((string)perDiem["Name"], (decimal)perDiem["Value"]));
+            Assert.Equal(new[] { 14.8m, 14.8m }, days.Select(day => (decimal)day["TotalValue"]));
+            Assert.Equal(new[] { 10, 10 }, days.Select(day => (int)day["DeductedItemsFlag"]));
         }
     }
 }

@@ -5,5 +5,7 @@ namespace Android.Util
     public partial interface IAttributeSet
     {
         int GetAttributeResourceValue(string namespaceURI, string attribute, int defaultValue);
+
+        string GetAttributeValue(string namespaceURI, string name);
     }
 }

@@ -23,7 +23,7 @@ namespace Android.Views
         static Dictionary<string, Type> viewTypes;
         static readonly HashSet<string> unknownTags = new HashSet<string>();
 
-        // The attributes of the view's element: a reference one ("@layout/x") gives its id.
+        // The attributes of the view's element: a reference one ("@layout/x") gives its id, any one its text.
         sealed class LayoutAttributeSet : Java.Lang.Object, Android.Util.IAttributeSet
         {
             readonly XElement element;
@@ -37,6 +37,11 @@ namespace Android.Views
             {
                 var id = ResourceTable.GetReference((string)element.Attribute(XName.Get(attribute, namespaceURI ?? "")));
                 return id == 0 ? defaultValue : id;
+            }
+
+            public string GetAttributeValue(string namespaceURI, string name)
+            {
+                return (string)element.Attribute(XName.Get(name, namespaceURI ?? ""));
             }
         }
 

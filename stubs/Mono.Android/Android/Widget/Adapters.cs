@@ -1,8 +1,10 @@
 // Stand-in for Mono.Android (not on this host): Android.Widget's adapter views (lists, spinners) and
 // adapters. An adapter view keeps its adapter and selection; selecting an item from code raises the
-// same events the device would. A spinner given an adapter selects its first item, and its listeners
-// hear of it at the next layout, as on a device: once the host has settled the screens (after a
-// screen is started or finished), or shortly after when the adapter came outside such a step.
+// same events the device would. A list inflated with android:choiceMode="multipleChoice" toggles an
+// item's checked state on a click, before its listeners hear of it. A spinner given an adapter selects
+// its first item, and its listeners hear of it at the next layout, as on a device: once the host has
+// settled the screens (after a screen is started or finished), or shortly after when the adapter came
+// outside such a step.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -384,6 +386,8 @@ namespace Android.Widget
         protected AbsListView(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
+            if (attrs?.GetAttributeValue("http://schemas.android.com/apk/res/android", "choiceMode") == "multipleChoice")
+                ChoiceMode = ChoiceMode.Multiple;
         }
 
         protected AbsListView(Context context, IAttributeSet attrs, int defStyleAttr)
@@ -412,6 +416,14 @@ namespace Android.Widget
         public bool IsItemChecked(int position)
         {
             return checkedItems.Get(position, false);
+        }
+
+        /// <summary>A click on an item: a multiple-choice list first toggles the item's checked state.</summary>
+        public override bool PerformItemClick(View view, int position, long id)
+        {
+            if (ChoiceMode == ChoiceMode.Multiple)
+                SetItemChecked(position, !IsItemChecked(position));
+            return base.PerformItemClick(view, position, id);
         }
 
         public partial class RecyclerEventArgs : EventArgs

@@ -89,7 +89,7 @@ namespace com.quadeVo
 
 		private async Task<ABindableWithSyncStateAndReadOnly> FillOrUpdateFormWithOcrFields(Invoice invoice)
 		{
-			return await GetItemAndFillForm(invoice);
+			return await UpdateInvoiceModel(invoice);
 		}
 
 #if false // repeat: the fuller GetItemAndFillForm(Invoice) is in AddInvoiceActivity.10.cs

@@ -36,6 +36,8 @@ namespace com.quadeVo.Tests
                 "tap appBar.list.add", "answer choice.ok",
                 "type editTextInvoiceValue 12.50",
                 "tap pickDate", "answer 2025-06-30",
+                // The attached files opened and closed: the form keeps what was typed and chosen.
+                "tap layoutAttachedFiles", "back",
                 "tap appBar.list.add",
                 // Edited from the list: its amount.
                 "tap 6/30/2025", "type editTextInvoiceValue 20.00", "tap accessibility.invoice.save.button",
@@ -44,6 +46,7 @@ namespace com.quadeVo.Tests
 
             Assert.Equal(0, run.ExitCode);
             Assert.Contains("alert: exception.invoice.value [choice.ok]", run.Output);
+            Assert.Contains("edit editTextInvoiceValue: 12.50", run.Between("> back", "> tap appBar.list.add"));
             Assert.Contains("toast: invoice.create.notification", run.Output);
             Assert.Contains("toast: invoice.edit.notification", run.Output);
             Assert.Matches(@"row: .*6/30/2025 .*invoice\.State\.Validated", run.Output);

@@ -39,8 +39,8 @@ namespace com.quadeVo.Tests
                 // The attached files opened and closed: the form keeps what was typed and chosen.
                 "tap layoutAttachedFiles", "back",
                 "tap appBar.list.add",
-                // Edited from the list: its amount.
-                "tap 6/30/2025", "type editTextInvoiceValue 20.00", "tap accessibility.invoice.save.button",
+                // Edited from the list: its category, to meals, and its amount.
+                "tap 6/30/2025", "pick spinnerCategory Meals", "type editTextInvoiceValue 20.00", "tap accessibility.invoice.save.button",
                 "tap 6/30/2025"
             }).ToArray());
 
@@ -48,6 +48,8 @@ namespace com.quadeVo.Tests
             Assert.Contains("alert: exception.invoice.value [choice.ok]", run.Output);
             Assert.Contains("edit editTextInvoiceValue: 12.50", run.Between("> back", "> tap appBar.list.add"));
             Assert.Contains("toast: invoice.create.notification", run.Output);
+            // 20.00 GBP is under both of the company's meal rules (25 and 35 euros): none shows.
+            Assert.DoesNotContain("rule.", run.Between("> type editTextInvoiceValue 20.00", "> tap accessibility.invoice.save.button"));
             Assert.Contains("toast: invoice.edit.notification", run.Output);
             Assert.Matches(@"row: .*6/30/2025 .*invoice\.State\.Validated", run.Output);
             // Opened again from the list, the expense shows its new amount.

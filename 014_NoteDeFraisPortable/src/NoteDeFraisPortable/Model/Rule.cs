@@ -245,21 +245,23 @@ namespace NoteDeFraisPortable.Model
         }
 
         /// <summary>
-        /// The currency (or unit) and budget of the rule matching the given currency; (null, null)
-        /// when the rule has no budget in it.
+        /// The currency (or unit) and budget of the rule matching the given currency; without
+        /// budgets by currency, the rule's Budget as GetCurrenciesOrUnitWithBudget answers it;
+        /// (null, null) when the rule has no budget in it.
         /// </summary>
         public Tuple<string, decimal?> GetRuleCurrencyWithBudget(string currency)
         {
+            var key = RulesHelpers.IsAnAmountRule(Unit) ? currency : Unit?.ToString();
             if (!string.IsNullOrWhiteSpace(CurrenciesWithBudgetStr))
             {
                 var currenciesWithBudget = CurrenciesWithBudgetStr.FromSerializedString<Dictionary<string, decimal?>>(SerializationType.Json);
-                var key = RulesHelpers.IsAnAmountRule(Unit) ? currency : Unit?.ToString();
                 var match = currenciesWithBudget?.FirstOrDefault(kvp => key != null && string.Equals(kvp.Key, key, StringComparison.OrdinalIgnoreCase));
                 if (match?.Key != null)
                     return new Tuple<string, decimal?>(match.Value.Key, match.Value.Value);
             }
 
-            return new Tuple<string, decimal?>(null, null);
+            var budget = GetCurrenciesOrUnitWithBudget(currency).FirstOrDefault(kvp => key != null && string.Equals(kvp.Key, key, StringComparison.OrdinalIgnoreCase));
+            return new Tuple<string, decimal?>(budget.Key, budget.Value);
         }
 
         public string GetDescription(string language, string currency, Rule rule, bool forCredit = false, DistanceUnitEnum? userMileageDistanceUnit = null)

@@ -261,7 +261,7 @@ namespace NoteDeFraisPortable.Model
             }
 
             var budget = GetCurrenciesOrUnitWithBudget(currency).FirstOrDefault(kvp => key != null && string.Equals(kvp.Key, key, StringComparison.OrdinalIgnoreCase));
-            return new Tuple<string, decimal?>(budget.Key, budget.Value);
+            return new Tuple<string, decimal?>(budget.Key == null ? null : key, budget.Value);
         }
 
         public string GetDescription(string language, string currency, Rule rule, bool forCredit = false, DistanceUnitEnum? userMileageDistanceUnit = null)

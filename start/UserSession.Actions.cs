@@ -597,11 +597,12 @@ public sealed partial class UserSession
         }
 
         var wanted = name.Trim();
+        var shownAs = 0;
         foreach (var f in flat)
         {
             if (f.Item.Target == null)
                 continue;
-            if (string.Equals(f.Item.Text?.Trim(), wanted, StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(f.Item.Text?.Trim(), wanted, StringComparison.OrdinalIgnoreCase) && ++shownAs == nth)
             {
                 if (field && f.Item.Kind == "label" && !(f.Item.Target is View))
                 {

@@ -430,7 +430,7 @@ sealed class ScreenReader
                 items.Add(new ScreenItem { Kind = "button", Name = name, Text = button.Text, Note = Disabled(disabled), Target = button, Owner = row });
                 return;
             case Forms.ImageButton imageButton:
-                items.Add(new ScreenItem { Kind = "button", Name = name, Note = Disabled(disabled), Target = imageButton, Owner = row });
+                items.Add(new ScreenItem { Kind = "button", Name = name ?? System.IO.Path.GetFileNameWithoutExtension((imageButton.Source as Forms.FileImageSource)?.File), Note = Disabled(disabled), Target = imageButton, Owner = row });
                 return;
             case Forms.Picker picker:
                 items.Add(new ScreenItem { Kind = "picker", Name = name, Text = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "", Hint = picker.Title, Note = Disabled(disabled), Target = picker, Owner = row });

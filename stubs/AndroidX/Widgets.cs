@@ -78,6 +78,9 @@ namespace AndroidX.ViewPager.Widget
             ShowCurrent();
             foreach (var listener in pageChangeListeners.ToArray())
                 listener.OnPageSelected(item);
+            // Then the pages scroll to it: the listeners hear where the scroll ends.
+            foreach (var listener in pageChangeListeners.ToArray())
+                listener.OnPageScrolled(item, 0, 0);
         }
 
         public void AddOnPageChangeListener(IOnPageChangeListener listener)

@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Google.Android.Material (not served off an Android SDK): the Material views
 // the app uses, as plain views keeping what the app sets; a tab selected from code raises TabSelected;
+// a tab layout set up with a pager has a tab for each page, which turns the pager to it;
 // a navigation view inflates the header and menu its layout names.
 using System;
 using System.Collections.Generic;
@@ -43,8 +44,14 @@ namespace Google.Android.Material.Tabs
             return index >= 0 && index < tabs.Count ? tabs[index] : null;
         }
 
+        // As Android's: a tab for each of the pager's pages, with its page title; a tab selected turns the pager to its
+        // page (the tab of the page showing stays selected: selecting it again leaves the pager as it is).
         public void SetupWithViewPager(AndroidX.ViewPager.Widget.ViewPager viewPager)
         {
+            tabs.Clear();
+            for (int i = 0; viewPager.Adapter != null && i < viewPager.Adapter.Count; i++)
+                AddTab(NewTab().SetText(viewPager.Adapter.GetPageTitleFormatted(i)?.ToString()));
+            TabSelected += (sender, e) => viewPager.SetCurrentItem(e.Tab.Position, true);
         }
 
         public partial class Tab : Java.Lang.Object

@@ -40,13 +40,7 @@ namespace BrateraServer
             vehicle.Company_Id = user.CompanyId;
             vehicle.IsActive = true;
             vehicle.SyncState = SyncState.Synchronized;
-            // A vehicle a user adds is a personal one; a new one is created now.
-            if (vehicle.InternalVehicleType == InternalVehicleType.None)
-                vehicle.InternalVehicleType = InternalVehicleType.Personal;
-            if (vehicle.DateCreation == default)
-                vehicle.DateCreation = DateTime.UtcNow;
-            var item = Store.PutSync("Vehicle", vehicle.Id, user.CompanyId, user.Id, HeldItems.ToJson(vehicle));
-            AssignVehicle(item, user);
+            var item = KeepUsersVehicle(vehicle, user);
             SubmitVehicle(item, user);
             return new UpdateVehicleStateResponse(ResultCodeEnum.Success, null, item.Inner().As<ExtendedVehicle>());
         }
@@ -197,13 +191,21 @@ namespace BrateraServer
             {
                 var item = change?.Item == null || change.ChangeType != ChangeType.Add ? null : Store.FindLive("Vehicle", change.Item.Id, user.CompanyId);
                 var vehicle = item?.Inner<Vehicle>();
-                if (vehicle == null || item.UserId != user.Id || vehicle.InternalVehicleType != InternalVehicleType.None)
-                    continue;
-                vehicle.InternalVehicleType = InternalVehicleType.Personal;
-                if (vehicle.DateCreation == default)
-                    vehicle.DateCreation = DateTime.UtcNow;
-                AssignVehicle(Store.PutSync("Vehicle", vehicle.Id, user.CompanyId, user.Id, HeldItems.ToJson(vehicle)), user);
+                if (vehicle != null && item.UserId == user.Id && vehicle.InternalVehicleType == InternalVehicleType.None)
+                    KeepUsersVehicle(vehicle, user);
             }
+        }
+
+        /// <summary>A vehicle a user adds is a personal one (a new one created now), kept, and the user's through an assignment.</summary>
+        private Item KeepUsersVehicle(Vehicle vehicle, Account user)
+        {
+            if (vehicle.InternalVehicleType == InternalVehicleType.None)
+                vehicle.InternalVehicleType = InternalVehicleType.Personal;
+            if (vehicle.DateCreation == default)
+                vehicle.DateCreation = DateTime.UtcNow;
+            var item = Store.PutSync("Vehicle", vehicle.Id, user.CompanyId, user.Id, HeldItems.ToJson(vehicle));
+            AssignVehicle(item, user);
+            return item;
         }
 
         /// <summary>A vehicle is the user's through an active assignment, which the server makes for the vehicle's owner.</summary>

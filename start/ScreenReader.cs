@@ -430,7 +430,7 @@ sealed class ScreenReader
                 items.Add(new ScreenItem { Kind = "button", Name = name, Text = button.Text, Note = Disabled(disabled), Target = button, Owner = row });
                 return;
             case Forms.ImageButton imageButton:
-                items.Add(new ScreenItem { Kind = "button", Name = name ?? System.IO.Path.GetFileNameWithoutExtension((imageButton.Source as Forms.FileImageSource)?.File), Note = Disabled(disabled), Target = imageButton, Owner = row });
+                items.Add(new ScreenItem { Kind = "button", Name = name ?? PictureName(imageButton.Source), Note = Disabled(disabled), Target = imageButton, Owner = row });
                 return;
             case Forms.Picker picker:
                 items.Add(new ScreenItem { Kind = "picker", Name = name, Text = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "", Hint = picker.Title, Note = Disabled(disabled), Target = picker, Owner = row });
@@ -458,7 +458,7 @@ sealed class ScreenReader
                 return;
             case Forms.Image image when row != null && (HasGestures(image) || image.Parent is Forms.Layout layout && HasGestures(layout)):
                 // A row's picture that takes a touch, its own or its layout's (its delete or add icon): named by its picture's file, not shown in the row.
-                items.Add(new ScreenItem { Kind = "button", Name = name ?? System.IO.Path.GetFileNameWithoutExtension((image.Source as Forms.FileImageSource)?.File), Target = image, Owner = row });
+                items.Add(new ScreenItem { Kind = "button", Name = name ?? PictureName(image.Source), Target = image, Owner = row });
                 return;
             case Forms.WebView web:
                 items.Add(new ScreenItem { Kind = "web", Name = name, Text = (web.Source as Forms.UrlWebViewSource)?.Url ?? "", Target = web, Owner = row });
@@ -478,6 +478,12 @@ sealed class ScreenReader
     public static string LabelText(Forms.Label label)
     {
         return label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
+    }
+
+    // A picture that takes a touch and has no name is named by its picture's file.
+    static string PictureName(Forms.ImageSource source)
+    {
+        return System.IO.Path.GetFileNameWithoutExtension((source as Forms.FileImageSource)?.File);
     }
 
     static bool HasGestures(Forms.View view)

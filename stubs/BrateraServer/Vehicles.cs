@@ -150,13 +150,12 @@ namespace BrateraServer
             };
         }
 
-        /// <summary>The rate of the scale for the vehicle's power (the highest row not above it) and the distance of the year.</summary>
+        /// <summary>The rate of the scale for the vehicle's power (the first row whose bound is at or above it, else the last) and the distance of the year.</summary>
         private static MileageRate RateOf(MileageTable table, int power, decimal distance)
         {
             var row = 0;
-            for (var i = 0; table.ListOfPowers != null && i < table.ListOfPowers.Length && i < table.Configuration.Length; i++)
-                if (table.ListOfPowers[i] <= power)
-                    row = i;
+            while (table.ListOfPowers != null && row < table.ListOfPowers.Length - 1 && row < table.Configuration.Length - 1 && power > table.ListOfPowers[row])
+                row++;
             var rates = table.Configuration[row];
             var column = 0;
             while (table.ListOfDistances != null && column < table.ListOfDistances.Length - 1 && column < rates.Length - 1

@@ -1,7 +1,8 @@
 // Stand-in for the product's back-end server: payment cards and budgets. The server issues no card (that is the
 // card provider's work): asking for the user's card answers that there is none. A budget (virtual card) an
 // employee requests is kept as the sync keeps virtual cards (kind "VirtualCard", Data = SyncVirtualCard), waiting
-// for a manager of the company, and listed: the user's own, or the company's for a manager.
+// for a manager of the company, and listed: the user's own, or the company's for a manager. Its validator approves
+// or rejects it (the message kept), its owner or validator disables it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,6 +12,7 @@ using Bratera.Service.Client;
 using Bratera.Service.Common;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.Payment;
+using NoteDeFraisPortable.WebService;
 using NoteDeFraisPortable.WebService.Card;
 
 namespace BrateraServer
@@ -99,6 +101,46 @@ namespace BrateraServer
             }
             var item = Store.PutSync("VirtualCard", card.Id, user.CompanyId, held?.UserId ?? user.Id, HeldItems.ToJson(card));
             return new BaseResponse<ExtendedVirtualCard>(ResultCodeEnum.Success, null, null, Budget(item, user));
+        }
+
+        [Endpoint("virtualCard/updateVirtualCardState")]
+        private object UpdateVirtualCardState(Call call)
+        {
+            var user = call.User;
+            if (user == null)
+                return Fail<UpdateVirtualCardStateResponse>(ResultCodeEnum.InvalidToken, "Session expired");
+            var input = call.Json<UpdateCardStateInput>();
+            var item = input == null ? null : Store.FindLive("VirtualCard", input.Id, user.CompanyId);
+            if (item == null)
+                return Fail<UpdateVirtualCardStateResponse>(ResultCodeEnum.NotFound, "Unknown budget");
+            var isOwner = item.UserId == user.Id;
+            var isValidator = item.Inner().GuidOf("CurrentValidator_Id") == user.Id || (user.IsManager && !isOwner);
+            switch (input.Operation)
+            {
+                case OperationType.Approve when isValidator:
+                    SetBudgetState(item, CardState.Approved, input.Message);
+                    break;
+                case OperationType.Reject when isValidator:
+                    SetBudgetState(item, CardState.Rejected, input.Message);
+                    break;
+                case OperationType.Disable when isOwner || isValidator:
+                    SetBudgetState(item, CardState.Disabled, input.Message);
+                    break;
+                default:
+                    return Fail<UpdateVirtualCardStateResponse>(ResultCodeEnum.NotManager, "This operation is not allowed on this budget");
+            }
+            return new UpdateVirtualCardStateResponse(ResultCodeEnum.Success, null, Budget(item, user));
+        }
+
+        private void SetBudgetState(Item budget, CardState state, string message)
+        {
+            var json = budget.Inner();
+            json["State"] = (int)state;
+            json.Remove("CurrentValidator_Id");
+            json.Remove("CurrentValidatorName");
+            if (!string.IsNullOrWhiteSpace(message))
+                json["Comments"] = message;
+            Store.Touch(budget);
         }
 
         /// <summary>A kept budget as the app lists it, with who asked for it and what the caller may do with it.</summary>

@@ -40,8 +40,8 @@ namespace com.quadeVo.Tests
                 Assert.Equal(120m, budget.GetProperty("Data").GetProperty("Item").GetProperty("Amount").GetDecimal());
             }
 
-            // Max, her manager, lists her request in his budgets tab; his card transaction, synced with the expense it
-            // paid, is listed from that expense.
+            // Max, her manager, lists her request in his budgets tab and approves it; his card transaction, synced with
+            // the expense it paid, is listed from that expense.
             var transactions = new AppRun(serverDirectory: run.ServerDirectory);
             transactions.Run(
                 "tap lblSigninAction",
@@ -51,6 +51,7 @@ namespace com.quadeVo.Tests
                 "tap ux_understood_button",
                 "tap main.menu.manager",
                 "tap main.menu.budgets",
+                "tap company.mission.approveButtonTitle",
                 "back",
                 "tap \"Rail Co\"",
                 "tap ux_understood_button",
@@ -58,6 +59,10 @@ namespace com.quadeVo.Tests
 
             Assert.Equal(0, transactions.ExitCode);
             Assert.Contains("row: virtualCard.State.PendingApproval virtualCard.amount 120.00 EUR", transactions.Between("> tap main.menu.budgets", "> back"));
+            // His approval is kept on the server: the budget's state is Approved (CardState 2).
+            using (var state = JsonDocument.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json"))))
+                Assert.Equal(2, state.RootElement.GetProperty("Items").EnumerateArray()
+                    .Single(i => i.GetProperty("Kind").GetString() == "VirtualCard").GetProperty("Data").GetProperty("Item").GetProperty("State").GetInt32());
             Assert.Equal("screen: com.quadevo.TransactionListActivity showing Xamarin.Forms.ContentPage", transactions.Screens[^1]);
             var listed = transactions.Output.Substring(transactions.Output.LastIndexOf("> tap viewTransactions"));
             Assert.Contains("tab (shown): tab.added (1)", listed);

@@ -67,7 +67,7 @@ namespace BrateraServer
                     category,
                     invoice.DecimalOf("Value").ToString(CultureInfo.InvariantCulture),
                     (string)invoice["Currency"],
-                    invoice.DecimalOf("ValueToReimburse").ToString(CultureInfo.InvariantCulture),
+                    invoice.ToReimburse().ToString(CultureInfo.InvariantCulture),
                     (string)invoice["Description"]
                 }.Select(CsvField))).Append("\r\n");
             }

@@ -28,6 +28,9 @@ namespace com.quadeVo.Tests
             run.Run(
                 "tap lblSigninAction", "type UserLogin ann@acme.example", "type UserPassword Secret-2024", "tap btnLogin",
                 "tap ux_understood_button",
+                // A report, which the new expense goes in.
+                "tap main.menu.missions", "tap appBar.list.add", "tap ux_understood_button",
+                "type novo_tarefa_nomeTextView Trip", "tap appBar.list.add", "tap main.menu.invoice",
                 // A new expense's attached files: a PDF (previewed before it is attached) and a picture (cropped).
                 "tap fabMenu", "tap layBottomOptionAddInvoice", "answer alerteSeen.cancel", "tap ux_understood_button",
                 "tap layoutAttachedFiles",
@@ -35,15 +38,13 @@ namespace com.quadeVo.Tests
                 "tap btnAddNewAttachedFile", "tap album", "file " + png, "tap save",
                 "back",
                 // Saved: its files go to the server; opened again from the list, they come from there.
-                "pick spinnerCategory Transport", "type editTextInvoiceValue 12.50", "tap appBar.list.add",
+                "pick spinnerMission Trip", "pick spinnerCategory Transport", "type editTextInvoiceValue 12.50", "tap appBar.list.add",
                 "tap France", "tap layoutAttachedFiles", "tap bill.pdf", "back", "tap receipt.png", "back",
                 // The first row's delete icon: confirmed, the server drops the PDF.
                 "tap ic_delete_attached", "answer Ok", "answer Ok",
                 "back", "back",
-                // A report, exported in the server's format and mailed.
-                "tap main.menu.missions", "tap appBar.list.add", "tap ux_understood_button",
-                "type novo_tarefa_nomeTextView Trip", "tap appBar.list.add",
-                "tap additem.appbar.exportMission", "tap CSV", "tap sendBottomButton");
+                // The report that holds the expense, exported in the server's format and mailed.
+                "tap main.menu.missions", "tap additem.appbar.exportMission", "tap CSV", "tap sendBottomButton");
 
             Assert.Equal(0, run.ExitCode);
             Assert.Contains("screen: com.quadevo.bratera.PdfViewerActivity", run.Screens);
@@ -83,6 +84,7 @@ namespace com.quadeVo.Tests
             Assert.Contains("opened outside the app: send message/rfc822", run.Output);
             var exported = Directory.GetFiles(run.DataDirectory, "*.csv", SearchOption.AllDirectories).Single();
             Assert.StartsWith("Date;Name;Category;Amount", File.ReadAllText(exported));
+            Assert.Equal("12.5", File.ReadAllLines(exported)[1].Split(';')[5]);
         }
     }
 }

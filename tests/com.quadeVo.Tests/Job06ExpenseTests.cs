@@ -35,6 +35,8 @@ namespace com.quadeVo.Tests
                 // Saved with no amount: the form's own check refuses it.
                 "tap appBar.list.add", "answer choice.ok",
                 "type editTextInvoiceValue 12.50",
+                // A French rate, 10 %: the form checks it against France's rates and saves.
+                "type editTextVatRate 10", "tap ux_understood_button",
                 "tap pickDate", "answer 2025-06-30",
                 // The attached files opened and closed: the form keeps what was typed and chosen.
                 "tap layoutAttachedFiles", "back",
@@ -63,6 +65,7 @@ namespace com.quadeVo.Tests
             Assert.Equal(20.0m, item.GetProperty("Value").GetDecimal());
             Assert.Equal("GBP", item.GetProperty("Currency").GetString());
             Assert.True(item.GetProperty("HasPhoto").GetBoolean());
+            Assert.Equal(10m, item.GetProperty("VATAvgRate").GetDecimal());
             var id = invoice.GetProperty("Id").GetString();
             Assert.Contains(HeldItems(run, "Image"), image => image.GetProperty("Id").GetString() == id && !image.GetProperty("Deleted").GetBoolean());
             Assert.Equal(Receipt, File.ReadAllBytes(Path.Combine(run.ServerDirectory, "files", "image-" + id)));

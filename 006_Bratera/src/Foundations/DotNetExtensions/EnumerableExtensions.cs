@@ -25,11 +25,11 @@ namespace Bratera.Foundations.DotNetExtensions
         }
 
         /// <summary>
-        /// The elements of the first sequence, then those of the second.
+        /// The elements of the first sequence, then those of the second (a null sequence counts as empty).
         /// </summary>
         public static IEnumerable<T> ConcatList<T>(this IEnumerable<T> first, IEnumerable<T> second)
         {
-            return first.Concat(second);
+            return (first ?? Enumerable.Empty<T>()).Concat(second ?? Enumerable.Empty<T>());
         }
     
         /// <summary>

@@ -43,7 +43,7 @@ namespace Bratera.Common.Taxes
           return new List<decimal> { 5.5M, 7, 8, 10, 19.6M };
         case CountryCode.FR:
           // The extra rates come first and are not deduplicated. Mainland France is the only case
-          // that uses allowedExtraRates, and it is not null-checked here.
+          // that uses allowedExtraRates; a null one counts as none (ConcatList).
           return allowedExtraRates.ConcatList(new List<decimal> { 0.90M, 2.10M, 5.50M, 10, 13, 20 }).ToList();
         
         case CountryCode.MC when billDate is { Year: < 2014 }:

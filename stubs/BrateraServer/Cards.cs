@@ -118,29 +118,18 @@ namespace BrateraServer
             switch (input.Operation)
             {
                 case OperationType.Approve when isValidator:
-                    SetBudgetState(item, CardState.Approved, input.Message);
+                    SetItemState(item, CardState.Approved, input.Message);
                     break;
                 case OperationType.Reject when isValidator:
-                    SetBudgetState(item, CardState.Rejected, input.Message);
+                    SetItemState(item, CardState.Rejected, input.Message);
                     break;
                 case OperationType.Disable when isOwner || isValidator:
-                    SetBudgetState(item, CardState.Disabled, input.Message);
+                    SetItemState(item, CardState.Disabled, input.Message);
                     break;
                 default:
                     return Fail<UpdateVirtualCardStateResponse>(ResultCodeEnum.NotManager, "This operation is not allowed on this budget");
             }
             return new UpdateVirtualCardStateResponse(ResultCodeEnum.Success, null, Budget(item, user));
-        }
-
-        private void SetBudgetState(Item budget, CardState state, string message)
-        {
-            var json = budget.Inner();
-            json["State"] = (int)state;
-            json.Remove("CurrentValidator_Id");
-            json.Remove("CurrentValidatorName");
-            if (!string.IsNullOrWhiteSpace(message))
-                json["Comments"] = message;
-            Store.Touch(budget);
         }
 
         /// <summary>A kept budget as the app lists it, with who asked for it and what the caller may do with it.</summary>

@@ -66,13 +66,13 @@ namespace BrateraServer
                     break;
                 case OperationType.Validate when isValidator:
                 case OperationType.Approve when isValidator:
-                    SetVehicleState(item, VehicleState.Approved, input.Message);
+                    SetItemState(item, VehicleState.Approved, input.Message);
                     break;
                 case OperationType.Reject when isValidator:
-                    SetVehicleState(item, VehicleState.Rejected, input.Message);
+                    SetItemState(item, VehicleState.Rejected, input.Message);
                     break;
                 case OperationType.Disable when isOwner || isValidator:
-                    SetVehicleState(item, VehicleState.Disabled, input.Message);
+                    SetItemState(item, VehicleState.Disabled, input.Message);
                     json["IsActive"] = false;
                     Store.Touch(item);
                     break;
@@ -229,14 +229,16 @@ namespace BrateraServer
             Store.Touch(vehicle);
         }
 
-        private void SetVehicleState(Item vehicle, VehicleState state, string message)
+        /// <summary>A vehicle's or a budget's new state: no validator awaited any more, the message kept.</summary>
+        private void SetItemState<TState>(Item item, TState state, string message) where TState : Enum
         {
-            var json = vehicle.Inner();
-            json["State"] = (int)state;
+            var json = item.Inner();
+            json["State"] = Convert.ToInt32(state);
             json.Remove("CurrentValidator_Id");
+            json.Remove("CurrentValidatorName");
             if (!string.IsNullOrWhiteSpace(message))
                 json["Comments"] = message;
-            Store.Touch(vehicle);
+            Store.Touch(item);
         }
     }
 }

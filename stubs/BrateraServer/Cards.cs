@@ -114,7 +114,7 @@ namespace BrateraServer
             if (item == null)
                 return Fail<UpdateVirtualCardStateResponse>(ResultCodeEnum.NotFound, "Unknown budget");
             var isOwner = item.UserId == user.Id;
-            var isValidator = item.Inner().GuidOf("CurrentValidator_Id") == user.Id || (user.IsManager && !isOwner);
+            var isValidator = IsValidator(item, user, isOwner);
             switch (input.Operation)
             {
                 case OperationType.Approve when isValidator:

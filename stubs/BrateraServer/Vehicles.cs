@@ -57,7 +57,7 @@ namespace BrateraServer
                 return Fail<UpdateVehicleStateResponse>(ResultCodeEnum.NotFound, "Unknown vehicle");
             var json = item.Inner();
             var isOwner = item.UserId == null || item.UserId == user.Id;
-            var isValidator = json.GuidOf("CurrentValidator_Id") == user.Id || (user.IsManager && !isOwner);
+            var isValidator = IsValidator(item, user, isOwner);
             switch (input.Operation)
             {
                 case OperationType.Submit when isOwner:
@@ -228,6 +228,10 @@ namespace BrateraServer
                 json["CurrentValidator_Id"] = validator.Id;
             Store.Touch(vehicle);
         }
+
+        /// <summary>Who decides on a vehicle or a budget: the validator it awaits, or any manager but its owner.</summary>
+        private static bool IsValidator(Item item, Account user, bool isOwner) =>
+            item.Inner().GuidOf("CurrentValidator_Id") == user.Id || (user.IsManager && !isOwner);
 
         /// <summary>A vehicle's or a budget's new state: no validator awaited any more, the message kept.</summary>
         private void SetItemState<TState>(Item item, TState state, string message) where TState : Enum

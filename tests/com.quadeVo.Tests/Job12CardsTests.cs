@@ -23,12 +23,16 @@ namespace com.quadeVo.Tests
                 "type entryName Train tickets",
                 "type entryAmount 120",
                 "tap btnRequest",
+                "tap ic_delete_coworker",
+                "answer logout.alert.cancel",
                 "tap virtualCard.details");
 
             Assert.Equal(0, run.ExitCode);
             // No card yet: the card screen says so and offers to ask for one.
             Assert.Contains("label: virtualCard.list.noElements.Title", run.Output);
-            Assert.Contains("row: virtualCard.State.PendingApproval virtualCard.amount 120.00 EUR", run.Output);
+            Assert.Contains("row: Train tickets virtualCard.State.PendingApproval virtualCard.amount 120.00 EUR", run.Output);
+            // Her own budget offers to disable it: the disable prompt opens, and cancelling leaves it pending (Max's tab below).
+            Assert.Contains("prompt \"virtualCard.message.disable\"", run.Output);
             Assert.Equal("screen: com.quadevo.bratera.Activities.Forms.AddVirtualCardActivity showing XamlForms.Pages.VirtualCardPage", run.Screens[^1]);
             Assert.Contains("label: Train tickets", run.Output.Substring(run.Output.LastIndexOf("> tap virtualCard.details")));
             using (var state = JsonDocument.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json"))))
@@ -58,7 +62,7 @@ namespace com.quadeVo.Tests
                 "tap viewTransactions");
 
             Assert.Equal(0, transactions.ExitCode);
-            Assert.Contains("row: virtualCard.State.PendingApproval virtualCard.amount 120.00 EUR", transactions.Between("> tap main.menu.budgets", "> back"));
+            Assert.Contains("row: Train tickets virtualCard.State.PendingApproval virtualCard.amount 120.00 EUR", transactions.Between("> tap main.menu.budgets", "> back"));
             // His approval is kept on the server: the budget's state is Approved (CardState 2).
             using (var state = JsonDocument.Parse(File.ReadAllText(Path.Combine(run.ServerDirectory, "state.json"))))
                 Assert.Equal(2, state.RootElement.GetProperty("Items").EnumerateArray()

@@ -297,7 +297,7 @@ namespace NoteDeFraisPortable.Model
 
         public static decimal GetTaxableAmountFromRateAndVatValue(decimal rate, decimal vatValue, string currency, decimal? defaultValue)
         {
-            var htValue = (rate > 0) ? (vatValue / rate) : (defaultValue ?? 0);
+            var htValue = (rate > 0) ? (vatValue * 100.0m / rate) : (defaultValue ?? 0);
 
             return decimal.Round(htValue, CurrencyHelpers.GetCurrencyDigitsCount(currency));
         }

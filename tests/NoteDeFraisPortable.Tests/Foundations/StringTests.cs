@@ -9,10 +9,9 @@ namespace NoteDeFraisPortable.Tests.Foundations
         [Theory]
         [InlineData("john.doe@example.com", true)]
         [InlineData("john@localhost", false)]        // domain needs two labels
-        [InlineData("-john@example.com", false)]     // piece starts with a hyphen
-        [InlineData("jo-.hn@example.com", false)]    // hyphen ends a piece that is not the last
-        [InlineData("john-@example.com", true)]      // last piece may end with one hyphen
-        [InlineData("john--@example.com", false)]
+        [InlineData("-jo-.hn--@example.com", true)]  // the local part may hold hyphens anywhere
+        [InlineData("john@-example.com", false)]     // a domain label starts with a hyphen
+        [InlineData("john@example-.com", false)]     // a domain label ends with a hyphen
         [InlineData("aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa@example.com", false)] // 65 before '@'
         [InlineData(" ", false)]
         public void IsValidEmail(string email, bool expected)

@@ -147,9 +147,9 @@ namespace Bratera.Foundations.DotNetExtensions
                 }
 
                 var indexAtSymbol = email.IndexOf('@');
-                // This takes the part before the '@', not the domain. Each dot-separated piece is
+                // This takes the domain after the '@'. Each dot-separated piece is
                 // checked for hyphen placement.
-                var emailDomain = email.Substring(0, indexAtSymbol);
+                var emailDomain = email.Substring(indexAtSymbol + 1);
 
                 var dotDash = emailDomain.Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
 
@@ -160,7 +160,7 @@ namespace Bratera.Foundations.DotNetExtensions
                         return false;
 
                     if (item.EndsWith("-"))
-                        return index == dotDash.Length - 1 && !item.EndsWith("--");
+                        return false;
                 }
 
                 return true;

@@ -12,7 +12,7 @@ namespace Bratera.Foundations.Serialization {
 		}
 
 		public override bool CanConvert(Type objectType) {
-			return objectType == typeof ( decimal[] ) || objectType == typeof ( decimal? [] );
+			return objectType == typeof ( decimal[] );
 		}
 
 		public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) {

@@ -348,9 +348,10 @@ namespace Bratera.Service
     }
 
     /// <summary>
-    /// This class has no DataContract attribute, so the DataMember on Count is not in effect under
-    /// data contract serialization.
+    /// This class repeats the shared contract namespace so that Count is serialized alongside the
+    /// base members.
     /// </summary>
+    [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
     public class CountResponse : BaseResponse
     {
         [DataMember]

@@ -12,16 +12,19 @@ namespace Bratera.Service.Common
         /// <summary>
         /// Denied
         /// </summary>
+        [EnumMember]
         Forbidden = 0,
 
         /// <summary>
         /// Admin can only read
         /// </summary>
+        [EnumMember]
         ReadOnly = 1,
 
         /// <summary>
         /// Admin can  read/write
         /// </summary>
+        [EnumMember]
         ReadWrite = 2,
         None = Forbidden,
         NotAccessible = Forbidden,

@@ -91,7 +91,7 @@ namespace Bratera.Service.Common
             PaymentWalletStr = company.PaymentWalletStr;
             CompanyIndustry = company.CompanyIndustry;
             FieldsPositionsStr = company.FieldsPositionsStr;
-            FieldsPositionsSyncVersion = companySyncVersion.CustomFieldsSyncVersion;
+            FieldsPositionsSyncVersion = companySyncVersion.FieldsPositionsSyncVersion;
 	        IkRatesAssignmentsSyncVersion = companySyncVersion.IkRatesAssignmentsSyncVersion;
             AbsencesSyncVersion = companySyncVersion.AbsencesSyncVersion;
             Environment = company.Environment;

@@ -779,6 +779,7 @@ namespace NoteDeFraisPortable.Model
 		/// <summary>
 		/// Mission expirée
 		/// </summary>
+		[EnumMember]
 		[ElementTypeToEventType(
 			ElementType.Mission,
 			ElementType.Advance)]
@@ -862,6 +863,7 @@ namespace NoteDeFraisPortable.Model
 		/// <summary>
 		/// Ajouter un utilisateur
 		/// </summary>
+		[EnumMember]
 		[ElementTypeToEventType(ElementType.User)]
 		AddUser,
 		/// <summary>
@@ -873,6 +875,7 @@ namespace NoteDeFraisPortable.Model
 		/// <summary>
 		/// Synchronisation désactivée
 		/// </summary>
+		[EnumMember]
 		[ElementTypeToEventType(ElementType.User)]
 		DesyncUser,
 		[EnumMember]

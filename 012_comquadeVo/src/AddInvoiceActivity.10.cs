@@ -69,7 +69,7 @@ namespace com.quadeVo
                     context.UIContext.BillableCheckBox.IsChecked(), IsToReimburse(), context.SelectedCountry,
                     ViewModel.HasContactByType(selectedGuests, true),
                     ViewModel.HasContactByType(selectedGuests, false),
-                    context.SelectedDates?.Single(),
+                    context.SelectedDates?.First(),
                     GetSelectedReimbursementRate(), 
                     customFields: customFieldValueIds,
                     projectId: context.SelectedProject?.Id,

@@ -158,7 +158,7 @@ namespace com.quadeVo
                 shouldCheckDuplicatedInvoices,
                 ignoreVATValidation,
                 ignoreCIFNIFValidation,
-                addInvoiceByOcr: true,
+                addInvoiceByOcr: false,
                 exceptionAsked,
                 valueToReimburseFieldEnabled,
                 currentRulesResult,

@@ -240,6 +240,7 @@ namespace com.quadeVo
                 invoice.AmountToDisplay = invoice.AmountToDisplay == null ? null : ViewModel.Current.TrySettingsRoundValueByDecimalPlaces(invoice.AmountToDisplay);
                 invoice.RawValueToReimburse = amountToDisplay == null ? null : ViewModel.Current.TrySettingsRoundValueByDecimalPlaces(amountToDisplay);
             }
+            invoice.ValueToReimburse = valueToReimburse;
             // The rule check runs last, on the raw value, with a zero display amount when none was
             // produced.
             await CheckRuleFromReimbursableValue(invoice, invoice.RawValueToReimburse, units, invoice.AmountToDisplay ?? 0, rulesResult);

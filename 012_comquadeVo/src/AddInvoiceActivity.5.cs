@@ -669,13 +669,13 @@ namespace com.quadeVo
                             if (context.UIContext.TextFieldOCR.ContainsKey("IssueDate"))
                                 context.UIContext.TextFieldOCR["IssueDate"].ValueToCheck = invoice.InvoiceDate; // Valeur brute venant de OCR
                             if (context.UIContext.TextFieldOCR.ContainsKey("TotalAmountExcludingTax"))
-                                context.UIContext.TextFieldOCR["TotalAmountExcludingTax"].ValueToCheck = ViewModel.Current.TryProcessDecimalToString(invoice.InvoiceValue.Value, null); // Valeur brute venant de OCR
+                                context.UIContext.TextFieldOCR["TotalAmountExcludingTax"].ValueToCheck = invoice.InvoiceValue == null ? string.Empty : ViewModel.Current.TryProcessDecimalToString(invoice.InvoiceValue.Value, null); // Valeur brute venant de OCR
                             if (context.UIContext.TextFieldOCR.ContainsKey("nomComplet"))
                                 context.UIContext.TextFieldOCR["nomComplet"].ValueToCheck = invoice.MerchantName; // Valeur brute venant de OCR
                             if (context.UIContext.TextFieldOCR.ContainsKey("Country"))
                                 context.UIContext.TextFieldOCR["Country"].ValueToCheck = invoice.MerchantCity; // Valeur brute venant de OCR
                             if (context.UIContext.TextFieldOCR.ContainsKey("TotalVatAmount"))
-                                context.UIContext.TextFieldOCR["TotalVatAmount"].ValueToCheck = ViewModel.Current.TryProcessDecimalToString(invoice.VAT.Value, null); // Valeur brute venant de OCR
+                                context.UIContext.TextFieldOCR["TotalVatAmount"].ValueToCheck = invoice.VAT == null ? string.Empty : ViewModel.Current.TryProcessDecimalToString(invoice.VAT.Value, null); // Valeur brute venant de OCR
                             if (context.UIContext.TextFieldOCR.ContainsKey(nameof(Invoice.InvoiceMerchantVatNumber)))
                                 context.UIContext.TextFieldOCR[nameof(Invoice.InvoiceMerchantVatNumber)].ValueToCheck = invoice.InvoiceMerchantVatNumber; // Valeur brute venant de OCR
                             if (context.UIContext.TextFieldOCR.ContainsKey("ZipCode"))

@@ -348,6 +348,7 @@ namespace com.quadeVo
 			{
 				ViewModel.AppCenterTrackEvent("Mission.Update.Mileage.Clicked");
 				intent = new Intent(this, typeof(com.quadevo.bratera.AddMileageActivity));
+				intent.PutExtra("Guid", listItem.Id.ToString());
 			}
 			else
 			{

@@ -326,7 +326,7 @@ namespace com.quadeVo
                     containeur.SetFontAndApplyTheme(parentActivity);
 
                     title.Visibility = string.IsNullOrEmpty(toast.Title) ? ViewStates.Gone : ViewStates.Visible;
-                    image.SetImageResource(toast.State == ToastState.Error ? Resource.Drawable.ok_successed_toast_icon : (toast.State == ToastState.OK ? Resource.Drawable.warning_plain_icon : Resource.Drawable.no_circle_background_successed_toast));
+                    image.SetImageResource(toast.State == ToastState.Error ? Resource.Drawable.warning_plain_icon : (toast.State == ToastState.OK ? Resource.Drawable.ok_successed_toast_icon : Resource.Drawable.no_circle_background_successed_toast));
                     containeur.SetBackgroundResource(GetBackgroundToastFromStateType(toast.State));
                     title.Text = toast.Title;
                     text.Text = toast.Message;

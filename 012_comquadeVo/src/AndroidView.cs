@@ -24,7 +24,6 @@ namespace com.quadeVo
             // Stores the existing tag as its string form, so reading Tag afterwards gives the same
             // text as the string stored here.
             nativeView.Tag = view.Tag?.ToString();
-            GC.SuppressFinalize(nativeView);
         }
 
         Activity context;

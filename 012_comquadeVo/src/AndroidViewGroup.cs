@@ -60,7 +60,7 @@ namespace com.quadeVo
 
         public void RemoveViewInLayout(IView child)
         {
-            var childView = child as Android.Views.View;
+            var childView = (child as AndroidView).View;
             nativeViewGroup.RemoveViewInLayout(childView);
         }
 

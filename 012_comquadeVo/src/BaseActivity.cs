@@ -42,7 +42,7 @@ namespace com.quadeVo
         /// </summary>
         public BaseActivity(string titleRes)
         {
-            Current.Device.AppCenterTrackEvent("BaseActivity - " + GetType()?.Name);
+            Current?.Device.AppCenterTrackEvent("BaseActivity - " + GetType()?.Name);
             _title = titleRes;
         }
 
@@ -432,6 +432,7 @@ namespace com.quadeVo
         protected override void OnStop()
         {
             base.OnStop();
+            locMgr?.RemoveUpdates(this);
             // Hides the camera dialog when the screen stops, while its activity is still alive.
             TryHideCameraProgress();
         }

@@ -148,6 +148,8 @@ namespace com.quadeVo
                 holder.CheckBox.SetOnCheckedChangeListener(this);
 
                 holder.InvoiceName.Text = invoice.Name;
+                if (holder.InvoiceImage != null)
+                    holder.InvoiceImage.Tag = invoice.Id.ToString();
 
                 holder.InvoiceAttachment.Visibility = invoice.IsFileAttachedIconVisible ? ViewStates.Visible : ViewStates.Gone;
                 holder.InvoiceTag.Visibility = invoice.IsTagsIconVisible ? ViewStates.Visible : ViewStates.Gone;
@@ -193,7 +195,10 @@ namespace com.quadeVo
                     holder.InvoiceValueWithCurrency.SetTypeface(context.GetFont(), TypefaceStyle.Normal);
                 }
                 else
+                {
                     holder.InvoiceValue.Visibility = ViewStates.Gone;
+                    holder.InvoiceValueWithCurrency.Visibility = ViewStates.Gone;
+                }
 
                 if (!string.IsNullOrEmpty(invoice.CountryAndCity))
                 {
@@ -253,6 +258,7 @@ namespace com.quadeVo
                                 // The stored image is loaded and decoded off the UI thread. Only
                                 // the SetImageBitmap calls are sent back through RunOnUiThread,
                                 // because Android views may only be touched on the UI thread.
+                                string boundId = invoice.Id.ToString();
                                 Task.Factory.StartNew(async () =>
                                 {
                                     using (LockFileReaderStream imageFile = await new LockFileReaderStream(ViewModel.Current.GetImage(invoice.Id), invoice.Id.ToString()).LoadStream())
@@ -273,7 +279,7 @@ namespace com.quadeVo
 
                                                     Bitmap decodedStream = BitmapFactory.DecodeStream(imageFile.Stream, null, options);
 
-                                                    this.context.RunOnUiThread(() => { holder.InvoiceImage?.SetImageBitmap(decodedStream); });
+                                                    this.context.RunOnUiThread(() => { if (holder.InvoiceImage?.Tag?.ToString() == boundId) holder.InvoiceImage?.SetImageBitmap(decodedStream); });
                                                 }
                                                 catch (Exception ex)
                                                 {
@@ -287,7 +293,7 @@ namespace com.quadeVo
                                                 // The placeholder is applied only while the tracked
                                                 // adapter view still exists and contains an invoice
                                                 // image view.
-                                                if (SingletonAdapterView.GetAdapterView() != null && SingletonAdapterView.GetAdapterView().FindViewById<ImageView>(Resource.Id.invoice_image) != null)
+                                                if (SingletonAdapterView.GetAdapterView() != null && SingletonAdapterView.GetAdapterView().FindViewById<ImageView>(Resource.Id.invoice_image) != null && holder.InvoiceImage?.Tag?.ToString() == boundId)
                                                 {
                                                     holder.InvoiceImage?.SetImageResource(Resource.Drawable.notloaded);
                                                 }
@@ -370,6 +376,8 @@ namespace com.quadeVo
                     // label. The label's layout text is used as the localization key.
                     if (mission.InvoicesCount != 0)
                     {
+                        holder.MissionDetails.Visibility = ViewStates.Visible;
+                        holder.MissionIncompleteLabel.Visibility = ViewStates.Gone;
                         holder.MissionShortId.Text = ViewModel.Current.Localization.GetLocalizedString("mission.form.id") + mission.IdShort;
                         holder.MissionDate.Text = mission.StartAndEndDateStr;
                         holder.MissionValue.Text = mission.GetValueToReimburseInLocalCurrencyStr(ViewModel.Current);

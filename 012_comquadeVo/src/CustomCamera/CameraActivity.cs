@@ -383,7 +383,7 @@ namespace com.quadeVo.CustomCamera
             // The tabs are hidden while a multi-page invoice is in progress, so the mode cannot
             // change between pages.
             if (tabLayout != null)
-                tabLayout.Visibility = shouldHideBottomTab || isAnAttachedFile || (fastScanType == FastScanType.MultiPage && !currentMultiPageInvoiceId.Equals(Guid.Empty)) ? ViewStates.Gone : ViewStates.Visible;
+                tabLayout.Visibility = shouldHideBottomTab || isAnAttachedFile || ViewModel.Current.HasBrateraLegalArchiving(ViewModel.Current.User.GetLocalCountry()) || (fastScanType == FastScanType.MultiPage && !currentMultiPageInvoiceId.Equals(Guid.Empty)) ? ViewStates.Gone : ViewStates.Visible;
         }
 
         void cameraSurface_Click(object sender, EventArgs e)

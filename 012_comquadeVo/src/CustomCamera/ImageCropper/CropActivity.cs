@@ -575,7 +575,7 @@ namespace com.quadeVo.CustomCamera.ImageCropper
                     {
                         newInvoice.Name = invoiceName.Text;
                     }
-                    if (photoSource.Equals(PhotoSource.Import.ToString(), StringComparison.OrdinalIgnoreCase))
+                    if (string.Equals(photoSource, PhotoSource.Import.ToString(), StringComparison.OrdinalIgnoreCase))
                     {
                         newInvoice.PhotoSource = PhotoSource.Import;
                     }
@@ -593,12 +593,13 @@ namespace com.quadeVo.CustomCamera.ImageCropper
 
             Guid pictureSavedId = Guid.NewGuid();
             // An imported page added to a scanned invoice switches the whole invoice to Import.
-            if (photoSource.Equals(PhotoSource.Import.ToString(), StringComparison.OrdinalIgnoreCase) && newInvoice.PhotoSource != PhotoSource.Import)
+            if (string.Equals(photoSource, PhotoSource.Import.ToString(), StringComparison.OrdinalIgnoreCase) && newInvoice.PhotoSource != PhotoSource.Import)
             {
                 ViewModel.Current.UpdateInvoicePhotoSource(newInvoice.Id, PhotoSource.Import, RunOnUiThread);
             }
             // The picture file is written before its id is linked to the invoice.
             await ImageTools.SavePicture(pictureSavedId, croppedImage);
+            croppedImage.Recycle();
             ViewModel.Current.AssingImageToInvoice(pictureSavedId, newInvoice);
         }
 
@@ -645,7 +646,7 @@ namespace com.quadeVo.CustomCamera.ImageCropper
                     {
                         Android.OS.Bundle newExtras = new Android.OS.Bundle();                        
 
-                        newExtras.PutString("InvoiceName", invoiceName.Text);
+                        newExtras.PutString("InvoiceName", invoiceName?.Text);
                         newExtras.PutString("InvoicePhotoSource", photoSource);
 
                         Intent returnedData = new Intent();
@@ -847,7 +848,7 @@ namespace com.quadeVo.CustomCamera.ImageCropper
                 }
                 if (isShared)
                 {
-                    ImageTools.MovePictureToFinalDestinationForSharedFiles(new Java.IO.File(saveUri.Path), invoiceName.Text, mission, async (i) =>
+                    ImageTools.MovePictureToFinalDestinationForSharedFiles(new Java.IO.File(saveUri.Path), invoiceName?.Text ?? string.Empty, mission, async (i) =>
                     {
                         ViewModel.Current.AddNewInvoiceFromPictureAndSync(i, null, (action) => RunOnUiThread(action), i.PhotoSource, this);
                     });
@@ -864,7 +865,10 @@ namespace com.quadeVo.CustomCamera.ImageCropper
                 Log.Error(this.GetType().Name, "not defined image url");
             }
 
-            croppedImage.Recycle();
+            if (!isMultiPageInvoice || saveUri == null)
+            {
+                croppedImage.Recycle();
+            }
             Finish();
         }
 

@@ -747,6 +747,7 @@ public abstract class NewItemApplicationPage : BaseActivity
         {
             // GetCreditIntent returns null for an invoice without an ExtendedInvoice.
             Intent i = GetCreditIntent(invoice);
+            if (i == null) return;
 
             // Finishes before starting, so the credit form replaces this screen instead of being
             // stacked on top of it.

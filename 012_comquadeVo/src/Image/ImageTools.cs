@@ -302,7 +302,7 @@ namespace com.quadeVo.Image
                             }
                             else
                             {
-                                doCreateInvoiceFromPdfFile(invoice, filePath, null, gpsData);
+                                await doCreateInvoiceFromPdfFile(invoice, filePath, null, gpsData);
                             }
                         }
                         else
@@ -677,7 +677,7 @@ namespace com.quadeVo.Image
                             if (destinationFile != null)
                             {
                                 fullPath = destinationFile.AbsolutePath;
-                                SaveFileFromUri(context, uri, fullPath);
+                                Task.Run(() => SaveFileFromUri(context, uri, fullPath)).GetAwaiter().GetResult();
                             }
 
                             // If no destination file could be created, fullPath still holds the

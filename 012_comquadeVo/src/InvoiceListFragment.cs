@@ -533,6 +533,8 @@ namespace com.quadeVo
             // so the header count is subtracted to index into myListInvoice; without it every tap
             // would open the wrong invoice.
             var itemViewPosition = e.Position - listView.HeaderViewsCount;
+            if (itemViewPosition < 0)
+                return;
             var clickedItem = myListInvoice[itemViewPosition];
 
             if (listView.ChoiceMode == ChoiceMode.Multiple)

@@ -443,13 +443,14 @@ namespace com.quadeVo
 
                 var unfilteredInvoices = ViewModel.Current.GetFiltredInvoices(ViewModel.SelectedFilter, false);
 
-                // On position 0 the list is rebuilt only when the count has changed, since
+                // On position 0 the list is rebuilt only when the invoices have changed, since
                 // selecting the first filter also fires when the spinner adapter is set in
                 // ReloadListView; other positions always rebuild.
-                if ((e.Position == 0 && unfilteredInvoices.Count != myListInvoice.Count) || e.Position != 0)
+                if ((e.Position == 0 && !unfilteredInvoices.Select(i => i.Id).SequenceEqual(myListInvoice.Select(i => i.Id))) || e.Position != 0)
                 {
                     myListInvoice = unfilteredInvoices;
                     SetListView();
+                    listView.OnMenuItemClickListener = new InvoiceMenuItemClickListener(myListInvoice, Activity, () => { ReloadListView(); });
                 }
             }
         }

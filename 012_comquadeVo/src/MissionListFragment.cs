@@ -179,7 +179,7 @@ namespace com.quadeVo
                 {
                     SetListView();
                     // The creator and listener keep the list passed here. A later spinner change
-                    // replaces myListMission without replacing them.
+                    // replaces them together with myListMission.
                     var creator = new MissionSwipeCreator(myListMission, Activity);
                     listView.MenuCreator = creator;
                     listView.OnMenuItemClickListener = new MissionMenuItemClickListener(myListMission, Activity, ReloadListView);
@@ -230,12 +230,14 @@ namespace com.quadeVo
                 ViewModel.SelectedMissionFilter = listMissionStateFilter.FirstOrDefault(x => x.Value == selectedMissionState).Key;
                 var filtredMissions = ViewModel.Current.GetFiltredMissions(ViewModel.SelectedMissionFilter, false);
 
-                // At position 0 the list is rebuilt only when the count differs. When the counts
+                // At position 0 the list is rebuilt only when the missions differ. When they
                 // match, the already loaded list is kept.
-                if ((e.Position == 0 && filtredMissions.Count != myListMission.Count) || (e.Position != 0))
+                if ((e.Position == 0 && !filtredMissions.Select(m => m.Id).SequenceEqual(myListMission.Select(m => m.Id))) || (e.Position != 0))
                 {
                     myListMission = filtredMissions;
                     SetListView();
+                    listView.MenuCreator = new MissionSwipeCreator(myListMission, Activity);
+                    listView.OnMenuItemClickListener = new MissionMenuItemClickListener(myListMission, Activity, ReloadListView);
                 }
 
             }

@@ -257,8 +257,8 @@ namespace com.quadeVo
                 selectedProjectGuid = selectedProject.Id;
             }
 
-            // selectedProjectGuid is set only from a project picked on this screen. Until then the
-            // reset icon stays hidden, even when a default project name is shown.
+            // selectedProjectGuid holds the current default project or one picked on this screen.
+            // The reset icon is shown only while it has a value.
             resetDefaultProject.Visibility = selectedProjectGuid.HasValue ? ViewStates.Visible : ViewStates.Gone;
 
             ResetDefaultProject();

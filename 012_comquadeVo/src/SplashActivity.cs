@@ -181,7 +181,7 @@ namespace com.quadeVo
                     // Runs intent handling, shared-image set-up and the splash page's navigation
                     // off the UI thread, then finishes this activity; NoHistory also keeps it out
                     // of the back stack.
-                    await Task.Factory.StartNew(async () =>
+                    await Task.Run(async () =>
                     {
                         await HandleIntent();
 
@@ -205,10 +205,9 @@ namespace com.quadeVo
                 }
                 finally
                 {
-                    // Released only when the try block ends, which includes awaiting the outer
-                    // started task; Task.Factory.StartNew with an async lambda returns the outer
-                    // task, so the release can come before HandleIntent and SplashPage_Loaded
-                    // finish.
+                    // Released only when the try block ends, which includes awaiting the started
+                    // task; Task.Run unwraps the async lambda, so the release waits for
+                    // HandleIntent and SplashPage_Loaded to finish.
                     singleLaunchSemaphore.Release();
                 }
 

@@ -28,8 +28,13 @@ namespace ThemableViews
 				return;
 			}
 
-			// Repaints after every property change and throws if no company theme is loaded.
-			activity.ActionBar?.SetStackedBackgroundDrawable(new ColorDrawable(Color.ParseColor(ViewModel.Current.CompanyThemeHandler.CompanyTheme.PrimaryColor)));
+			// Repaints after every property change once a company theme is loaded.
+			var theme = ViewModel.Current.CompanyThemeHandler.CompanyTheme;
+			if (theme == null)
+			{
+				return;
+			}
+			activity.ActionBar?.SetStackedBackgroundDrawable(new ColorDrawable(Color.ParseColor(theme.PrimaryColor)));
 		}
 	}
 }

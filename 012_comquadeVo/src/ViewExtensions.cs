@@ -557,7 +557,7 @@ namespace com.quadeVo
 			notificationManager.Notify(notificationId, notification);
 			// Invoice follow-up runs only after the notification is posted, and only for a
 			// parseable non-empty invoiceId extra.
-			if (intent is not null && intent.HasExtra("invoiceId") && Guid.TryParse(intent.GetStringExtra("invoiceId"), out Guid result) && result != Guid.Empty)
+			if (ViewModel.Current is not null && intent is not null && intent.HasExtra("invoiceId") && Guid.TryParse(intent.GetStringExtra("invoiceId"), out Guid result) && result != Guid.Empty)
 			{
 				// Only a receipt still pending sync moves to in progress. Other states are left as
 				// they are.

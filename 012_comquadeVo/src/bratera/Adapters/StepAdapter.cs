@@ -72,6 +72,8 @@ namespace com.quadevo.bratera.Adapters
 
         private EventHandler<TextChangedEventArgs> cityChangedEvent;
 
+        private bool isBindingPlace;
+
 
         public StepAdapter(Context context, RecyclerView recyclerView, List<PerdiemOrMileageTripStep> steps, IStepAdapterListener stepAdapterListener, bool isMileageContext, bool isEnabled, TripStepsMobileHelper tripStepsMobileHelper)
         {
@@ -105,9 +107,9 @@ namespace com.quadevo.bratera.Adapters
                         return;
                     }
                     var editTextView = sender as EditText;
-                    // Window focus filters out text changes made by binding, so only typing by the
+                    // Text changes made by binding are skipped, so only typing by the
                     // user stores an offline address.
-                    if (editTextView != null && editTextView.HasWindowFocus)
+                    if (editTextView != null && editTextView.HasWindowFocus && !isBindingPlace)
                     {
                         var stepPosition = editTextView.Tag.ConvertTagToInt();
                         var placeOrCountry = e.Text.ToString();
@@ -263,6 +265,7 @@ namespace com.quadevo.bratera.Adapters
                 holderView.StepTitleLabel.Text = step.Title;
             }
 
+            isBindingPlace = true;
             if (step != null && step.TripStep.GoogleMapsData != null)
             {
                 UpdateLabel(holderView.TxtPlaceView,tripStepsMobileHelper.GetTripStepAddress(step, isMileageContext, position), false);
@@ -271,12 +274,17 @@ namespace com.quadevo.bratera.Adapters
             {
                 UpdateLabel(holderView.TxtPlaceView, string.Empty, false);
             }
+            isBindingPlace = false;
 
             // DateTime.MinValue counts as unset, and the hint stays visible.
             if (step != null && step.TripStep.TripDateTime is { } tripDateTime && tripDateTime > DateTime.MinValue)
             {
                 UpdateLabel(holderView.TxtdatetimeView, ViewModelHelpers
                     .ToLocalizedShortDateString(tripDateTime, ViewModel.Current.User.GetCulture(), "ddd dd MMM yyy HH:mm"), false);
+            }
+            else
+            {
+                UpdateLabel(holderView.TxtdatetimeView, string.Empty, false);
             }
 
             if (step != null)

@@ -305,8 +305,8 @@ namespace com.quadevo.bratera
             {
                 this.tripStepHelper.TryDeleteStep(position, false);
                 RefreshStepsRecyclerView();
-                // After deleting at 0, this scrolls to -1.
-                this.ScrollToPosition(position - 1);
+                // After deleting at 0, this scrolls to 0.
+                this.ScrollToPosition(Math.Max(position - 1, 0));
             }
         }
 

@@ -45,12 +45,12 @@ namespace com.quadevo.bratera
                 view.Destroy();
             }
 
-            // Splitting on '=' with empty entries removed means a value that itself contains '='
-            // keeps only its first piece, for example "a=b=c" gives "b".
+            // Each cookie is split on its first '=' only, so a value that itself contains '='
+            // is kept whole, for example "a=b=c" gives "b=c".
             char[] cookiesSeparator = { '=' };
             char[] cookiesSplitter = { ';' };
 
-            var cookiesDecompose = rawCookie?.Split(cookiesSplitter, StringSplitOptions.RemoveEmptyEntries)?.Select(s => s.Split(cookiesSeparator, StringSplitOptions.RemoveEmptyEntries));
+            var cookiesDecompose = rawCookie?.Split(cookiesSplitter, StringSplitOptions.RemoveEmptyEntries)?.Select(s => s.Split(cookiesSeparator, 2, StringSplitOptions.RemoveEmptyEntries));
             var cookiesDictionnary = new Dictionary<string, string>();
             if (cookiesDecompose?.Any() == true)
             {
@@ -58,8 +58,8 @@ namespace com.quadevo.bratera
                 {
                     if (cookie != null && cookie.Count() >= 2)
                     {
-                        // Add throws if the same name appears twice in the cookie string.
-                        cookiesDictionnary.Add(cookie[0].ToLowerInvariant().Trim(), cookie[1]);
+                        // The first entry with a name is kept; the most specific path comes first.
+                        cookiesDictionnary.TryAdd(cookie[0].ToLowerInvariant().Trim(), cookie[1]);
                     }
                 }
 

@@ -141,6 +141,7 @@ namespace com.quadevo.bratera.CustomWidget
             // FillAfter keeps the final frame. Any running animation is cleared before the new one
             // starts.
             animation.FillAfter = true;
+            animation.SetAnimationListener(this);
             ClearAnimation();
             StartAnimation(animation);
         }

@@ -8,6 +8,13 @@ namespace Android.Views.Animations
 
         public bool FillAfter { get; set; }
 
+        IAnimationListener listener;
+
+        public void SetAnimationListener(IAnimationListener listener)
+        {
+            this.listener = listener;
+        }
+
         public virtual void Initialize(int width, int height, int parentWidth, int parentHeight)
         {
         }
@@ -25,7 +32,9 @@ namespace Android.Views.Animations
         {
             var parent = view.Parent as View;
             Initialize(view.Width, view.Height, parent?.Width ?? 0, parent?.Height ?? 0);
+            listener?.OnAnimationStart(this);
             ApplyTransformation(1f, new Transformation());
+            listener?.OnAnimationEnd(this);
         }
 
         public partial interface IAnimationListener

@@ -21,6 +21,7 @@ namespace com.quadevo.bratera
 	public class LoadingScreenActivity : Activity
 	{
 		TextView loadingMessage;
+		bool firstSyncStarted;
 
 		protected override void OnCreate(Bundle bundle)
 		{
@@ -44,9 +45,13 @@ namespace com.quadevo.bratera
 
 		protected async override void OnStart()
 		{
-            ViewModel.Current.Device.AppCenterTrackEvent(nameof(LoadingScreenActivity), null);
+            ViewModel.Current?.Device.AppCenterTrackEvent(nameof(LoadingScreenActivity), null);
             base.OnStart();
-            await TryFirstSync();
+            if (!firstSyncStarted)
+            {
+                firstSyncStarted = true;
+                await TryFirstSync();
+            }
 		}
 
 		/// <summary>

@@ -197,7 +197,7 @@ namespace com.quadevo.bratera
                 }
                 else
                 {
-					lockView.SetCorrectPassword(defaultPassCode);
+					lockView.SetCorrectPassword(passwordFromFirstStep ?? defaultPassCode);
 				}
 				lockView.RightButton.Visibility = Android.Views.ViewStates.Visible;
 

@@ -47,6 +47,8 @@ namespace com.quadevo.bratera.MyRender
 
             Control.FocusChange += (a, b) =>
             {
+                if (Element == null) return;
+
                 VerifyFocus(Control);
 
                 // Element is null once the renderer is detached, so the unfocus notification is

@@ -128,11 +128,11 @@ namespace com.quadevo.bratera.PushNotifications
                     intent.PutExtra("BrateraCardAcceptInvitationUrl", brateraCardAcceptUrl);
                 }
 
-                // With no "alert", the first payload value is used as the text. This relies on
-                // Data being non-empty; First throws on an empty payload.
+                // With no "alert", the first payload value is used as the text. An empty payload
+                // leaves the text null.
                 if (string.IsNullOrEmpty(message_alert))
                 {
-                    message_alert = message.Data.Values.First();
+                    message_alert = message.Data.Values.FirstOrDefault();
                 }
 
                 // Tells listening receivers a push arrived, for example so a running screen can

@@ -62,8 +62,11 @@ namespace com.quadevo.bratera.Renderers
 
             scrollStopTimer.Elapsed += (sender, args) =>
             {
-                // The timer fires off the UI thread, so the index is set from a background thread.
-                UpdateSelectedIndex();
+                // The timer fires off the UI thread, so the index is set back on the UI thread.
+                scrollView.Post(new Java.Lang.Runnable(() =>
+                {
+                    UpdateSelectedIndex();
+                }));
             };
 
             e.NewElement.PropertyChanged += ElementPropertyChanged;

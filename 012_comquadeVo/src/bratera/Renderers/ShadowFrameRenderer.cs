@@ -19,7 +19,11 @@ namespace com.quadevo.bratera.Renderers
         protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.Frame> e)
         {
             base.OnElementChanged(e);
-            // Throws if the frame is not a ShadowFrame or the new element is null.
+            // Throws if the frame is not a ShadowFrame.
+            if (e.NewElement == null)
+            {
+                return;
+            }
             SetFrameShadow((ShadowFrame)e.NewElement);
         }
 

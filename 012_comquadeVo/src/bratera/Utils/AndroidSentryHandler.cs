@@ -28,8 +28,10 @@ namespace com.quadevo.bratera.Utils
         /// </summary>
         public void SentryReportException(Exception exception)
         {
-            SentryReportAttachement(Logger.GetLogsAsBytes(), "logs.txt");
-            SentrySdk.CaptureException(exception);
+            SentrySdk.CaptureException(exception, scope =>
+            {
+                scope.AddAttachment(Logger.GetLogsAsBytes(), "logs.txt");
+            });
         }
 
         public void SentryReportAttachement(Byte[] attachement, String fileName)

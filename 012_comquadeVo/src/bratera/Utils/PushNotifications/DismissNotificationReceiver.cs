@@ -12,14 +12,14 @@ namespace com.quadevo.bratera.Utils.PushNotifications
     public class DismissNotificationReceiver : BroadcastReceiver
     {
         /// <summary>
-        /// Request code 0 with UpdateCurrent means every call returns the same PendingIntent, with
-        /// its extra replaced by the latest notificationId.
+        /// The notificationId is used as the request code, so each notification gets its own
+        /// PendingIntent whose extra holds that notificationId.
         /// </summary>
         public static PendingIntent GetDismissNotificationIntent(int notificationId, Context context)
         {
             var dismissNotificationIntent = new Intent(context, typeof(DismissNotificationReceiver));
             dismissNotificationIntent.PutExtra("notificationId", notificationId);
-            return PendingIntent.GetBroadcast(context, 0, dismissNotificationIntent, Android.App.PendingIntentFlags.UpdateCurrent.ToImmutable());
+            return PendingIntent.GetBroadcast(context, notificationId, dismissNotificationIntent, Android.App.PendingIntentFlags.UpdateCurrent.ToImmutable());
         }
 
         public override void OnReceive(Context context, Intent intent)

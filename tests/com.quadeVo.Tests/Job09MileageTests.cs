@@ -36,6 +36,8 @@ namespace com.quadeVo.Tests
             Assert.Equal(0, run.ExitCode);
             var vehicleList = run.Between("> answer choice.ok", "> back");
             Assert.Contains("screen: com.quadevo.bratera.VehicleListActivity", vehicleList);
+            // With no vehicle yet, the list offers to add one.
+            Assert.Contains("button buttonNoVehicle", run.Between("> tap appBar.list.vehicleList", "> tap appBar.list.add"));
             Assert.Contains("row: Clio vehicle.type.car 5 ", vehicleList);
             Assert.Contains("alert: exception.vehicle.errorPower", run.Between("> type editTextLibelleVehicle Clio", "> answer choice.ok"));
             // Saved with the form's button: listed, with its distance in km; its picture then comes back from the server.

@@ -142,16 +142,21 @@ namespace com.quadevo.bratera
         }
 
         /// <summary>
-        /// Always builds a new adapter over the current filtered list, and it assumes at least one
-        /// vehicle exists, so the no-vehicle view is hidden.
+        /// Always builds a new adapter over the current filtered list, and it shows the no-vehicle
+        /// view only when there are no vehicles at all.
         /// </summary>
         public void RefreshListView()
         {
             this.customAdapter = new CustomAdapter<Tuple<ExtendedVehicle, ExtendedVehicleAssignment>>(this, this.myVehiclesWithAssignments);
             listView.Adapter = this.customAdapter;
 
-            this.noVehicleView.Visibility = ViewStates.Gone;
-            this.listView.Visibility = ViewStates.Visible;
+            bool noVehicles = this.myVehiclesWithAssignments.IsNullOrEmpty() && this.allVehiclesWithAssignments.IsNullOrEmpty();
+            if (noVehicles)
+            {
+                this.emptyFilterView.Visibility = ViewStates.Gone;
+            }
+            this.noVehicleView.Visibility = noVehicles ? ViewStates.Visible : ViewStates.Gone;
+            this.listView.Visibility = noVehicles ? ViewStates.Gone : ViewStates.Visible;
         }
 
         protected void OnListItemClick(object sender, AdapterView.ItemClickEventArgs e)
@@ -159,6 +164,8 @@ namespace com.quadevo.bratera
             // Header views count as list positions. With one filter header, the tap at position 1
             // is vehicle 0.
             var position = e.Position - listView.HeaderViewsCount;
+            if (position < 0)
+                return;
             ExtendedVehicle selectedVehicle = myVehiclesWithAssignments[position].Item1;
 
             // Only non-professional vehicles open the edit page; taps on professional ones are

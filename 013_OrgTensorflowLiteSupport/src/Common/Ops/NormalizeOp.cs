@@ -16,7 +16,7 @@ namespace Org.Tensorflow.Lite.Support.Common.Ops
 
         public Java.Lang.Object Apply (Java.Lang.Object p0)
         {
-            return Apply (p0 as Org.Tensorflow.Lite.Support.Tensorbuffer.TensorBuffer);
+            return Apply (p0.JavaCast<Org.Tensorflow.Lite.Support.Tensorbuffer.TensorBuffer> ());
         }
 
         [Register ("apply", "(Lorg/tensorflow/lite/support/tensorbuffer/TensorBuffer;)Lorg/tensorflow/lite/support/tensorbuffer/TensorBuffer;", "")]

@@ -26,11 +26,11 @@ namespace Org.Tensorflow.Lite.Support.Image.Ops
 		static Delegate cb_inverseTransform_Landroid_graphics_PointF_II;
 
 		/// <summary>
-		/// IOperator entry point. The 'as' turns a non-TensorImage argument into null, so Java
-		/// receives null instead of a cast failing here.
+		/// IOperator entry point. The argument is cast by its Java type, so a wrapper of a Java
+		/// TensorImage is passed through whatever its managed type; null stays null.
 		/// </summary>
 		public Java.Lang.Object Apply (Java.Lang.Object p0) {
-			return Apply (((Java.Lang.Object)p0) as TensorImage);
+			return Apply (Java.Interop.JavaObjectExtensions.JavaCast<TensorImage> (p0));
 		}
 
 		internal static IntPtr class_ref {

@@ -67,9 +67,9 @@ namespace Org.Tensorflow.Lite.Support.Image.Ops {
 
 		public global::Java.Lang.Object Apply (global::Java.Lang.Object p0)
 		{
-			// Any input that is not a TensorImage becomes null here and reaches Java as a null
-			// reference, instead of failing in the cast.
-			return Apply (p0 as global::Org.Tensorflow.Lite.Support.Image.TensorImage);
+			// A null input reaches Java as a null reference. Any other input is cast by its Java
+			// type, so a wrapper of a Java TensorImage is passed through whatever its managed type.
+			return Apply (global::Java.Interop.JavaObjectExtensions.JavaCast<global::Org.Tensorflow.Lite.Support.Image.TensorImage> (p0));
 		}
 
 		static Delegate cb_apply_Lorg_tensorflow_lite_support_image_TensorImage_;

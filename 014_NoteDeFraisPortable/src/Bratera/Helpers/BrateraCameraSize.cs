@@ -30,10 +30,12 @@ namespace Bratera.Helpers
 		public static BrateraCameraSize GetOptimalPictureSize(List<BrateraCameraSize> sizes, int screenWidth, int screenHeight)
 		{
 			double preferedRatio = Math.Round((double)screenHeight / (double)screenWidth, 1);
-			// A 1080x1920 screen gives 1.8. Only sizes taller than 1000 with a ratio at or below
-			// that are kept, nearest ratio first.
+			// A 1080x1920 screen gives 1.8. Sizes taller than 1000 with a ratio at or below
+			// that are kept, nearest ratio first; if none exist, all sizes are used.
 			IEnumerable<BrateraCameraSize> query = sizes.Where(size => (size.Height > 1000 && size.Ratio <= preferedRatio)).OrderBy(size => Math.Abs(preferedRatio - size.Ratio));
 			List<BrateraCameraSize> sz = query.ToList();
+			if (sz.Count == 0)
+				sz = sizes.OrderBy(size => Math.Abs(preferedRatio - size.Ratio)).ToList();
 
 			BrateraCameraSize result = null;
 			int minDiff = Math.Abs(2048 - sz[0].Height);

@@ -130,10 +130,9 @@ namespace Bratera.Helpers
 				.Select(cf => cf?.Key ?? Guid.Empty));
 			}
 
-			// Direct custom-field parents are added only when at least one parent value was found
-			// as well; with no parent values, direct custom-field parents alone are not walked
-			// here.
-			if (!visitedChildAtLeastOnce.IsNullOrEmpty() && !currentCustomFieldParents.IsNullOrEmpty())
+			// Direct custom-field parents are added to the fields of any parent values found, so
+			// they are walked even when no parent values were found.
+			if (!currentCustomFieldParents.IsNullOrEmpty())
 			{
 				visitedChildAtLeastOnce = new HashSet<Guid>(visitedChildAtLeastOnce?.Concat(currentCustomFieldParents
 					?.Select(cf => cf.Id)));
@@ -154,11 +153,12 @@ namespace Bratera.Helpers
 				if (visitedEdges.Add(edge))
 				{
 					currentCustomFieldParent = customFields.FirstOrDefault(cf => cf.Id.Equals(parentId));
-					var temp = GetCustomFieldsListSortedByOldestAncestorsAge(currentCustomFieldParent, customFields, model, ref numberOfParentPerCustomField, ref visitedCustomFieldsOrProjects, ref visitedEdges);
+					var parentVisitedCustomFieldsOrProjects = new HashSet<Guid> { parentId };
+					var temp = GetCustomFieldsListSortedByOldestAncestorsAge(currentCustomFieldParent, customFields, model, ref numberOfParentPerCustomField, ref parentVisitedCustomFieldsOrProjects, ref visitedEdges);
 					numberOfParentPerCustomField.AddOrUpdate(parentId, temp);
 					// A parent adds its own depth plus one only the first time it is reached from
-					// this top-level field, so a shared ancestor reached by two paths is not
-					// counted twice. Example: parents A (depth 0) and B (depth 2) give 1 + 3 = 4.
+					// this field, and its depth is computed independently of this field's walk.
+					// Example: parents A (depth 0) and B (depth 2) give 1 + 3 = 4.
 					if (visitedCustomFieldsOrProjects.Add(parentId)) // set as visited
 						maxAgeOfAncestors = maxAgeOfAncestors + (temp+1);
 				}

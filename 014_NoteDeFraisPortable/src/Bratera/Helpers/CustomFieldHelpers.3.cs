@@ -104,7 +104,10 @@ namespace Bratera.Helpers
                 {
                     foreach (var child in childrencells)
                     {
-                        MoveCellIfNeeded(uiContext.CellsToOrder, uiContext.CellsToOrder.IndexOf(child), GetInsertionPosition<TFieldViewCell, TCustomFieldViewCell>(uiContext.CellsToOrder, child));
+                        var oldIndex = uiContext.CellsToOrder.IndexOf(child);
+                        var newIndex = GetInsertionPosition<TFieldViewCell, TCustomFieldViewCell>(uiContext.CellsToOrder, child);
+                        // The target is computed on the full list, so a forward move is shifted to match the shortened list.
+                        MoveCellIfNeeded(uiContext.CellsToOrder, oldIndex, newIndex > oldIndex ? newIndex - 1 : newIndex);
                     }
                 }
 
@@ -119,10 +122,9 @@ namespace Bratera.Helpers
 
         public static void MoveCellIfNeeded<TFieldViewCell>(List<TFieldViewCell> cells, int oldPostion, int newPosition) where TFieldViewCell : IWithPosition
         {
-            // The old index must point at an existing row, but the new index may equal Count,
-            // since after the removal it becomes a valid end slot. Out-of-range or equal indices
-            // leave the list untouched.
-            if (oldPostion >= 0 && newPosition >= 0 && oldPostion < cells.Count && newPosition <= cells.Count && oldPostion != newPosition)
+            // Both indices must point at existing rows: after the removal the list is one shorter,
+            // so Count is no valid end slot. Out-of-range or equal indices leave the list untouched.
+            if (oldPostion >= 0 && newPosition >= 0 && oldPostion < cells.Count && newPosition < cells.Count && oldPostion != newPosition)
             {
                 // The row is removed before it is reinserted, so for a forward move the target
                 // index is taken against the shortened list.
@@ -152,8 +154,8 @@ namespace Bratera.Helpers
                     .OrderBy(cell => cell.Position)
                     .LastOrDefault();
 
-            // Because of the +1, the result can equal cellsToOrder.Count, which is why
-            // MoveCellIfNeeded accepts newPosition up to Count.
+            // Because of the +1, the result can equal cellsToOrder.Count, the end slot for an
+            // insert; a move into the list without the moved row takes one less.
             return lastCell != null ? cellsToOrder.IndexOf(lastCell) + 1 : 0;
         }
 

@@ -293,7 +293,7 @@ namespace Bratera.Helpers
                 {
                     // A date that cannot be parsed leaves the row's display unchanged, but the raw
                     // string is still recorded below.
-                    if (DateTime.TryParse(customFieldPair.Value, out var dateTime))
+                    if (DateTime.TryParse(customFieldPair.Value, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var dateTime))
                         customFieldViewCell.SetValue(dateTime.ToLocalizedShortDateString());
                 }
                 else

@@ -137,7 +137,7 @@ namespace Bratera.Helpers
                                 // initial Now value is never used; the text is only shown when a
                                 // value was stored.
                                 var dateCf = DateTime.Now;
-                                DateTime.TryParse(customFieldValue, out dateCf);
+                                DateTime.TryParse(customFieldValue, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dateCf);
 
                                 if (!customFieldValue.IsNullOrEmpty())
                                 {

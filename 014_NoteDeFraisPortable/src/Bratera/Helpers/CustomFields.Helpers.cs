@@ -200,7 +200,7 @@ namespace Bratera.Helpers
                                 var datePicker = context.UIContext.GetNewIDatePicker();
                                 DateTime dateFromSetting;
                                 customFieldsdic.TryGetValue(field.Id, out customFieldValueString);
-                                DateTime.TryParse(customFieldValueString, out dateFromSetting);
+                                DateTime.TryParse(customFieldValueString, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dateFromSetting);
                                 // Fallback date is 31 December of the current year. For example,
                                 // in 2025 an empty value shows and sets 2025-12-31.
                                 var minDate = new DateTime(DateTime.Now.Year, 12, 31);
@@ -383,7 +383,7 @@ namespace Bratera.Helpers
 
                     // An unparsable date leaves the picker's current date unchanged. An unparsable
                     // bool, by contrast, unchecks the box.
-                    if (DateTime.TryParse(customFieldPair.Value, out date))
+                    if (DateTime.TryParse(customFieldPair.Value, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date))
                         datePicker.Date = date;
                 }
                 else if (customFieldIView.IsITextBox())

@@ -89,9 +89,8 @@ namespace Bratera.Helpers
         /// </summary>
         public static Guid? GetSavedCustomFieldValueIdIfExisting(IWithCustomFields elementWithCustomFields, Guid CFId)
         {
-            // GetCustomFields is called before the null check, so a null element never reaches
-            // that check.
-            var dictionaryCFs = elementWithCustomFields.GetCustomFields();
+            // A null element yields a null dictionary, so it reaches the null return below.
+            var dictionaryCFs = elementWithCustomFields?.GetCustomFields();
             if (elementWithCustomFields != null && elementWithCustomFields.IsReadOnly && dictionaryCFs != null && dictionaryCFs.TryGetValue(CFId, out var tempCFV) && !tempCFV.IsNullOrEmpty() && Guid.TryParse(tempCFV, out var tempCFVGuid))
             {
                 return tempCFVGuid;

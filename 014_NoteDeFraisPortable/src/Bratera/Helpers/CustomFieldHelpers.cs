@@ -58,7 +58,7 @@ namespace Bratera.Helpers
                     // one bit above the entity type's value. An entity type of 3 gives a flag of 1
                     // << 4, which is 16. The result is null when the enum has no member for that
                     // number.
-                    result = (!Enum.IsDefined(typeof(CustomFieldUseTypeEnum), (int)(entityType + 1)) ? null : new CustomFieldUseTypeEnum?((CustomFieldUseTypeEnum)(1 << (int)entityType + 1)));
+                    result = (!Enum.IsDefined(typeof(CustomFieldUseTypeEnum), 1 << (int)entityType + 1) ? null : new CustomFieldUseTypeEnum?((CustomFieldUseTypeEnum)(1 << (int)entityType + 1)));
                     break;
             }
             return result;

@@ -354,9 +354,8 @@ namespace Bratera.Helpers
             };
             cfv.SetCustomFieldsStr(isExtendedMission ? elementWithCustomFields?.CustomFieldsStr : null);
 
-            // This dereferences elementWithCustomFields without a null check, unlike the
-            // initializer above, so a null element throws here.
-            if (elementWithCustomFields.GetIsInvoice() && shouldAddODMDetails)
+            // Like the initializer above, a null element is tolerated here.
+            if (elementWithCustomFields?.GetIsInvoice() == true && shouldAddODMDetails)
             {
                 cfv.ExtraData = (elementWithCustomFields as Invoice)?.CategoryExtraDataStr;
             }

@@ -386,10 +386,12 @@ namespace Bratera.Helpers
 
         public static MileageTable ConvertMileageTableListOfDistances(MileageTable mileageTable, DistanceUnitEnum unitTo)
         {
-            // Bounds are rounded to whole units. The -1 sentinel becomes -1 × 0.621371 ≈ -0.62,
-            // which rounds to -1 again, and -1.609 rounds to -2.
+            // Bounds are rounded to whole units. The -1 sentinel marks the open-ended final
+            // segment and is kept as it is.
             for (var i = 0; i < mileageTable.ListOfDistances?.Length; i++)
             {
+                if (mileageTable.ListOfDistances[i] == -1)
+                    continue;
                 mileageTable.ListOfDistances[i] =
                     unitTo == DistanceUnitEnum.Mile ? (int)Math.Round(ConvertDistanceFromKmToMile(mileageTable.ListOfDistances[i])) :
                     (int)Math.Round(ConvertDistanceFromMileToKm(mileageTable.ListOfDistances[i]));

@@ -229,9 +229,8 @@ namespace Bratera.Helpers
             var lastStepIndex = 0;
             DateTime? currentDate = null;
             var totalTripDuration = convertedTripSteps.Last().TripDateTime - convertedTripSteps.First().TripDateTime;
-            // Compares only the day-of-month. A trip from the 5th of one month to the 5th of the
-            // next counts as single-day here.
-            var isMultipleDaysTrip = convertedTripSteps.Last().TripDateTime.Day != convertedTripSteps.First().TripDateTime.Day;
+            // Compares the full calendar dates of the first and last steps.
+            var isMultipleDaysTrip = convertedTripSteps.Last().TripDateTime.Date != convertedTripSteps.First().TripDateTime.Date;
 
             // In 24-hour mode the periods start at the exact departure time. In calendar-day mode
             // they start at midnight of the departure date.
@@ -250,8 +249,9 @@ namespace Bratera.Helpers
                 var endOfTheDay = date.AddDays(1);
                 var startDateTime = isFirstDate ? initialTripStep.TripDateTime : date;
                 // In 24-hour mode the last period is the one whose end reaches or passes the trip
-                // end. In calendar mode it is the one on the trip's end date.
-                var isLastDate = calculateByTwentyFourHours ? endOfTheDay.CompareTo(endOfTheTrip) >= 0 : date.CompareTo(endOfTheTrip.Date) == 0;
+                // end. In calendar mode it is the one on the trip's end date, or the one whose end
+                // reaches the trip end.
+                var isLastDate = calculateByTwentyFourHours ? endOfTheDay.CompareTo(endOfTheTrip) >= 0 : date.CompareTo(endOfTheTrip.Date) == 0 || endOfTheDay.CompareTo(endOfTheTrip) >= 0;
                 endOfTheDay = isLastDate ? endOfTheTrip : endOfTheDay;
 
                 // Uses the config for the period's start year. For example, a trip from 31 Dec
@@ -604,7 +604,7 @@ namespace Bratera.Helpers
             var perDiemType = activePerDiemConfig.PerdiemType.GetValueOrDefault();
 
             var totalTimeOfThetrip = dailyExpenses.Last().End - dailyExpenses.First().Start;
-            var isMultipleDaysTrip = dailyExpenses.Last().End.Day != dailyExpenses.First().Start.Day;
+            var isMultipleDaysTrip = dailyExpenses.Last().End.Date != dailyExpenses.First().Start.Date;
             var perDiemConfigurationsByYear = dailyExpenses.GroupBy(dailyExpense => dailyExpense.Start.Date.Year)
                                                                .ToDictionary(group => group.Key,
                                                                              group => GetLastActivePerdiemConfig(perDiemConfigList, group.Key));

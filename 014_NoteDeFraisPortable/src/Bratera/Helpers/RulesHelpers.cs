@@ -1037,7 +1037,7 @@ namespace Bratera.Helpers
         private static bool checkDepartureAndArrivalRule(Rule rule, FavoriteTypeEnum? departureFavoriteType, FavoriteTypeEnum? arrivalFavoriteType, decimal? distanceInKm, decimal? ruleBudget)
         {
             var isLimitDepartureAndArrivalRuleBroken = departureFavoriteType.HasValue && arrivalFavoriteType.HasValue && rule.Departure == departureFavoriteType && rule.Arrival == arrivalFavoriteType &&
-                rule.RuleType == RuleType.ReimbursableByCeiling;
+                (rule.RuleType == RuleType.ReimbursableByCeiling || rule.RuleType == RuleType.ReimbursableByFlatRate);
             var isRuleWithoutAirport = !(rule.Departure.HasValue || rule.Arrival.HasValue);
             if (rule.RuleType != RuleType.ReimbursableByFlatRate)
             {

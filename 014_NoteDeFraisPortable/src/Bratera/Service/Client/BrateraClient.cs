@@ -66,6 +66,10 @@ namespace Bratera.Service.Client
         public bool TryGetRequestHeader(string key, out string? value)
         {
 
+            value = null;
+            if (LastRequestMessage == null || !LastRequestMessage.Headers.TryGetValues(key, out _))
+                return false;
+
             value = GetRequestHeader(key);
 
             return !value.IsNullOrEmpty();
@@ -74,13 +78,17 @@ namespace Bratera.Service.Client
 
         public string? GetRequestHeader(string key)
         {
-            // GetValues throws when the header is missing, so the Try wrapper does not suppress
-            // that case. LastRequestMessage reflects only the most recent GET or DELETE attempt.
+            // GetValues throws when the header is missing, so the Try wrapper checks for it
+            // first. LastRequestMessage reflects only the most recent GET or DELETE attempt.
             return String.Join(",", LastRequestMessage.Headers.GetValues(key));
         }
 
         public bool TryGetResponseHeader(string key, out string value)
         {
+            value = null;
+            if (key.Equals("ContentType") ? LastResponseMessage.Content?.Headers.ContentType == null : !LastResponseMessage.Headers.TryGetValues(key, out _))
+                return false;
+
             value = GetResponseHeader(key);
             return !value.IsNullOrEmpty();
         }

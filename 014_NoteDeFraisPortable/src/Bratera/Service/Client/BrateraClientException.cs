@@ -72,9 +72,9 @@ namespace Bratera.Service.Client
 		}
 
 		/// <summary>
-		/// The message embeds the enum name of the result code, but the ResultCode property is left
-		/// at its default value.
+		/// The message embeds the enum name of the result code, which is also stored in the
+		/// ResultCode property.
 		/// </summary>
-		public ExportException(ResultCodeEnum resultCode) : base(string.Format(ExportExceptionMessage, resultCode)) { }
+		public ExportException(ResultCodeEnum resultCode) : base(string.Format(ExportExceptionMessage, resultCode)) { this.ResultCode = resultCode; }
 	}
 }

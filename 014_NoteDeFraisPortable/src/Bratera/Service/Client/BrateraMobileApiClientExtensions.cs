@@ -40,11 +40,11 @@ namespace Bratera.Service.Client
       string softwareVersionName = null,
       UserFunction? userFunction = null)
     {
-      // fileName is put into the query string as given, without escaping.
+      // fileName is escaped before it is put into the query string.
       return client.CallPOSTSafe<NoteDeFraisPortable.WebService.AddAttachedFileResponse, Stream>(
         string.Format(CultureInfo.InvariantCulture,
           "v1/invoices/{0}/attachedFiles?isEncrypted={1}&photoSource={2}&fileName={3}&softwareVersionName={4}&userFunction={5}",
-          invoiceId, isEncrypted, photoSource, fileName, softwareVersionName, userFunction),
+          invoiceId, isEncrypted, photoSource, fileName == null ? null : Uri.EscapeDataString(fileName), softwareVersionName, userFunction),
         fileContent,
         TimeSpan.FromMinutes(3));
     }

@@ -81,7 +81,7 @@ namespace Bratera.Service.Client
 		}
 
 		public static ListAndPagesCountResponse<T> FromException(Exception ex, ILocalizer localizer = null, ResultCodeEnum? code = null, string details = null) =>
-			new ListAndPagesCountResponse<T>(BaseResponse.GetResultCodeFromException(ex), ex.Message ?? "generic.operation.failed", null, 0, 0, null).Localized(localizer);
+			new ListAndPagesCountResponse<T>(code ?? BaseResponse.GetResultCodeFromException(ex), ex.Message ?? "generic.operation.failed", null, 0, 0, details).Localized(localizer);
 	}
 
 	/// <summary>

@@ -133,15 +133,14 @@ namespace Bratera.Service.Client
 		{
 			fileType = ClientHelpers.GetFileType(fileType);
 			// Null arguments such as partnerId, imageName or photoSource become empty values, and
-			// booleans are written as "True"/"False". Values are inserted as they are, with no
-			// escaping.
+			// booleans are written as "True"/"False". The mail and the image name are escaped.
 			string uploadUrl = string.Format(CultureInfo.InvariantCulture, "partners/image/add/?mail={0}&partnerId={1}&doOcr={2}&doResize={3}&fileType={4}&imageName={5}&isRoaming={6}&photoSource={7}",
-				mail,
+				System.Net.WebUtility.UrlEncode(mail),
 				partnerId,
 				doOcr,
 				doResize,
 				fileType,
-				imageName,
+				System.Net.WebUtility.UrlEncode(imageName),
 				NoteDeFraisPortable.Model.ViewModel.Current != null && NoteDeFraisPortable.Model.ViewModel.Current.Device.GetIsRoaming(context), // isRoaming
 				photoSource);
 			// GPS parameters are appended only when gpsData is present. invoiceUseType is always
@@ -183,7 +182,7 @@ namespace Bratera.Service.Client
 				doOcr,
 				doResize,
 				fileType,
-				imageName,
+				System.Net.WebUtility.UrlEncode(imageName),
 				missionId,
 				NoteDeFraisPortable.Model.ViewModel.Current != null && NoteDeFraisPortable.Model.ViewModel.Current.Device.GetIsRoaming(context), // isRoaming
 				isEncrypted,
@@ -209,7 +208,7 @@ namespace Bratera.Service.Client
 			string uploadUrl = String.Format(culture, "vehicleRegistration/add/?userToken={0}&vehicleId={1}&imageName={2}&isViewAdminProVehicle={3}",
 				userToken,
 				vehicleId,
-				imageName,
+				System.Net.WebUtility.UrlEncode(imageName),
 				isViewAdminProVehicle);
 			return uploadUrl;
 		}
@@ -244,7 +243,7 @@ namespace Bratera.Service.Client
 				doOcr,
 				doResize,
 				ClientHelpers.GetFileType(fileType),
-				imageName,
+				System.Net.WebUtility.UrlEncode(imageName),
 				missionId,
 				NoteDeFraisPortable.Model.ViewModel.Current != null && NoteDeFraisPortable.Model.ViewModel.Current.Device.GetIsRoaming(context), // isRoaming
 				photoSource,
@@ -278,7 +277,7 @@ namespace Bratera.Service.Client
 			uploadUrl = String.Format(culture, uploadUrl,
 				userToken,
 				imageId,
-				imageName,
+				System.Net.WebUtility.UrlEncode(imageName),
 				doResize,
 				(int)invoiceSource,
 				(int?)photoSource,

@@ -158,7 +158,7 @@ namespace Bratera.Service.Client
             return client.CallPOST<SyncResult, SyncInput>(urlOfSync, syncInput, TimeSpan.FromMinutes(3));
         }
 
-        public static Task<SyncResult> SyncWithImage(this IBrateraBaseClient client, string userToken, string fileName, SyncInput syncInput, Stream imageContent, string lastSyncToken,
+        public static async Task<SyncResult> SyncWithImage(this IBrateraBaseClient client, string userToken, string fileName, SyncInput syncInput, Stream imageContent, string lastSyncToken,
             string clientVersion, bool noChanges = false, bool shouldRecomputeInvoiceValues = false, DateTime? overrideUtcNow = null, Guid? correlationId = null, bool isTest = false, bool withImage = false)
         {
             var form = new Dictionary<string, string>();
@@ -169,7 +169,7 @@ namespace Bratera.Service.Client
             var urlOfSync = GetRelativeUrlForSync(userToken, lastSyncToken, clientVersion, noChanges, shouldRecomputeInvoiceValues, overrideUtcNow, correlationId, isTest, withImage);
 
             using (var httpContent = imageContent.ToFormDataContent(fileName, form))
-                return client.CallPOST<SyncResult, HttpContent>(urlOfSync, httpContent, TimeSpan.FromMinutes(3));
+                return await client.CallPOST<SyncResult, HttpContent>(urlOfSync, httpContent, TimeSpan.FromMinutes(3));
         }
 
         public static Task<SyncResult> SyncWithImage(this IBrateraBaseClient client, string userToken, string lastSyncToken, string clientVersion,HttpContent httpContent = null, bool noChanges = false, bool shouldRecomputeInvoiceValues = false, DateTime? overrideUtcNow = null, Guid? correlationId = null, bool isTest = false, bool withImage = false)
@@ -270,7 +270,7 @@ namespace Bratera.Service.Client
         {
             return client.CallGETSafe<OneClickSignUpResult>(
                 string.Format(CultureInfo.InvariantCulture, "oneClick/?language={0}&email={1}&ip={2}&captchaToken={3}&captchaAction={4}&validationCode={5}",
-                    language, email, ip, captchaToken, captchaAction, validationCode));
+                    language, System.Net.WebUtility.UrlEncode(email), ip, captchaToken, captchaAction, validationCode));
         }
 
         public static Task<CreateCompanyResponse> CreateCompany(this IBrateraBaseClient client, CreateCompanyInput companyInput, bool setLightSession = false,
@@ -348,7 +348,7 @@ namespace Bratera.Service.Client
         {
             return client.CallPOST<AddAttachedFileResponse, Stream>(
                 string.Format(CultureInfo.InvariantCulture, "attachedFile/add/?userToken={0}&elementId={1}&isEncrypted={2}&photoSource={3}&fileName={4}&softwareVersionName={5}&elementType={6}",
-                userToken, elementId, isEncrypted, photoSource, fileName, softwareVersionName, elementType), fileContent, TimeSpan.FromMinutes(3));
+                userToken, elementId, isEncrypted, photoSource, System.Net.WebUtility.UrlEncode(fileName), softwareVersionName, elementType), fileContent, TimeSpan.FromMinutes(3));
         }
 
         public static Task<GetAttachedFilesMetadataResponse> GetAttachedFiles(this IBrateraBaseClient client, string userToken, Guid elementId, ElementType elementType, bool isCallerMobile = false)
@@ -383,7 +383,7 @@ namespace Bratera.Service.Client
         {
             return client.CallPOSTSafe<AddAttachedFileResponse, Stream>(
                 string.Format(CultureInfo.InvariantCulture, "file/add/?userToken={0}&invoiceId={1}&isEncrypted={2}&photoSource={3}&fileName={4}&softwareVersionName={5}&userFunction={6}",
-                userToken, invoiceId, isEncrypted, photoSource, fileName, softwareVersionName, userFunction), fileContent, TimeSpan.FromMinutes(3));
+                userToken, invoiceId, isEncrypted, photoSource, System.Net.WebUtility.UrlEncode(fileName), softwareVersionName, userFunction), fileContent, TimeSpan.FromMinutes(3));
         }
 
 
@@ -439,7 +439,7 @@ namespace Bratera.Service.Client
         {
             return client.CallPOSTSafe<AddAttachedFileResponse, Stream>(
                 string.Format(CultureInfo.InvariantCulture, "vehicle/addFile/?userToken={0}&vehicleId={1}&isEncrypted={2}&fileName={3}&photoSource={4}",
-                userToken, vehicleId, isEncrypted, fileName, photoSource), fileContent, TimeSpan.FromMinutes(3));
+                userToken, vehicleId, isEncrypted, System.Net.WebUtility.UrlEncode(fileName), photoSource), fileContent, TimeSpan.FromMinutes(3));
         }
         #endregion
 
@@ -460,7 +460,7 @@ namespace Bratera.Service.Client
         public static Task<ExternalRedirectionLinkResponse> VerifySSO(this IBrateraBaseClient client, string userMail, SsoLandingPage landingPage = SsoLandingPage.Default, string language = "EN")
         {
             return client.CallGETSafe<ExternalRedirectionLinkResponse>(
-                string.Format(CultureInfo.InvariantCulture, "verifySSO/?email={0}&landingPage={1}&language={2}", userMail, landingPage, language));
+                string.Format(CultureInfo.InvariantCulture, "verifySSO/?email={0}&landingPage={1}&language={2}", System.Net.WebUtility.UrlEncode(userMail), landingPage, language));
         }
 
         public static Task<string> GetSSOMailBySSOName(this IBrateraBaseClient client, string name)
@@ -1208,7 +1208,7 @@ namespace Bratera.Service.Client
         {
             return client.CallGET<ResendValidationMailResponse>(
                 string.Format(CultureInfo.InvariantCulture, "resendValidationCode/?mail={0}&language={1}",
-                mail, language));
+                System.Net.WebUtility.UrlEncode(mail), language));
         }
         #endregion
 
@@ -1221,12 +1221,12 @@ namespace Bratera.Service.Client
         public static Task<ResetUserPasswordResponse> ResetUserPassword(this IBrateraBaseClient client, string userMail, string language = null)
         {
             return client.CallGETSafe<ResetUserPasswordResponse>(
-                string.Format(CultureInfo.InvariantCulture, "forgetPassword/?userMail={0}&language={1}", userMail, language));
+                string.Format(CultureInfo.InvariantCulture, "forgetPassword/?userMail={0}&language={1}", System.Net.WebUtility.UrlEncode(userMail), language));
         }
 
         public static Task<BaseResponse> ReportDeviceEvent(this IBrateraBaseClient client, string userMail, string eventName)
         {
-            return client.CallGETSafe<BaseResponse>(string.Format(CultureInfo.InvariantCulture, "deviceEvent/?eventName={0}&userMail={1}", eventName, userMail));
+            return client.CallGETSafe<BaseResponse>(string.Format(CultureInfo.InvariantCulture, "deviceEvent/?eventName={0}&userMail={1}", eventName, System.Net.WebUtility.UrlEncode(userMail)));
         }
 
         public static Task<MobilePaymentResponse> MobilePayment(this IBrateraBaseClient client,

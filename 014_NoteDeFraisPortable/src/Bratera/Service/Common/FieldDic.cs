@@ -96,7 +96,7 @@ namespace Bratera.Service.Common
 
       if ((DefaultDic?.Count ?? 0) == 0)
         DefaultDic = dic.DefaultDic;
-      else
+      else if (dic.DefaultDic != null)
       {
         foreach (var key in dic.DefaultDic)
           DefaultDic[key.Key] = key.Value;

@@ -376,7 +376,7 @@ namespace Bratera.Service.Common
 
         /// <summary>
         /// Falls back from the company logo to the partner logo, then to fixed names chosen by the
-        /// company mail. Mail is read without a null check, so a null mail with no logo throws.
+        /// company mail. A null mail with no logo gives null.
         /// </summary>
         [JsonProperty(DefaultValueHandling = DefaultValueHandling.Include)]
         public string Logo
@@ -389,9 +389,9 @@ namespace Bratera.Service.Common
                         return Company.Logo;
                     if (!string.IsNullOrEmpty(Company?.Partner?.Logo))
                         return Company.Partner.Logo;
-                    if (Company.Mail.Equals("admin@customer-one.example"))
+                    if (Company.Mail?.Equals("admin@customer-one.example") == true)
                         return "solbetor";
-                    if (Company.Mail.EndsWith("@customer-two.example"))
+                    if (Company.Mail?.EndsWith("@customer-two.example") == true)
                         return "midezo";
                 }
                 return null;

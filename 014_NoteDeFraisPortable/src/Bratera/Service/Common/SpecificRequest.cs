@@ -641,14 +641,15 @@ namespace Bratera.Service.Common
 
         /// <summary>
         /// True when a filter reads login data: first name, last name, mail, the combined
-        /// mail/name/pay id search, or a non-empty UserMails list. The pay id substrings and
-        /// UserMailOrNameSubString are not checked here, so they add no login join.
+        /// mail/name search, the combined mail/name/pay id search, or a non-empty UserMails list.
+        /// The pay id substrings are not checked here, so they add no login join.
         /// </summary>
         public bool NeedsLoginTable()
         {
             if (!string.IsNullOrWhiteSpace(this.UserFirstNameSubString) ||
                 !string.IsNullOrWhiteSpace(this.UserLastNameSubString) ||
                 !string.IsNullOrWhiteSpace(this.UserMailSubString) ||
+                !string.IsNullOrWhiteSpace(this.UserMailOrNameSubString) ||
                 !string.IsNullOrWhiteSpace(this.UserMailOrNameOrPayIdSubString))
             {
                 return true;

@@ -40,11 +40,11 @@ namespace Bratera.Service.Common
         /// <summary>
         /// Order-sensitive hash over the validator list, ignoring ElementId so that chains of
         /// different elements with the same validators collide and compare equal. A null list
-        /// hashes to 0, but an empty list hashes to 17.
+        /// and an empty list both hash to 17.
         /// </summary>
         public override int GetHashCode()
         {
-            if (PartOneValidators == null) return 0;
+            if (PartOneValidators == null) return 17;
 
             int seed = 17;
 
@@ -61,8 +61,8 @@ namespace Bratera.Service.Common
             var objAsWorkflowChain = obj as WorkflowChain;
             if (objAsWorkflowChain == null) return false;
 
-            // A null list and an empty list count as equal here, yet their hash codes differ (0
-            // against 17).
+            // A null list and an empty list count as equal here, and their hash codes match
+            // (both 17).
             if (objAsWorkflowChain.PartOneValidators.IsNullOrEmpty() && PartOneValidators.IsNullOrEmpty()) return true;
             if (objAsWorkflowChain.PartOneValidators == null || PartOneValidators == null) return false;
             if (objAsWorkflowChain.PartOneValidators.Count != PartOneValidators.Count) return false;

@@ -476,8 +476,8 @@ namespace NoteDeFraisPortable
                 
                 var allMissionsInDic = extendedMissions.ToDictionary(m => m.Id, m => m);
                 Logger.Trace("ViewModel-MissionsDic");
-                // allProjects may be null here. That only works while no invoice has a Project_Id,
-                // because the TryGetValue below would then throw on the null dictionary.
+                // allProjects may be null here. Invoices with a Project_Id are then left out,
+                // because no project is known.
                 var allProjectsInDic = allProjects?.ToDictionary(p => p.Id, p => p);
 
                 var extendedInvoices = new List<ExtendedInvoice>();
@@ -491,7 +491,7 @@ namespace NoteDeFraisPortable
                     // both returned lists.
                     if (allMissionsInDic.TryGetValue(invoice.Mission_Id, out extendedMission) &&
                         (invoice.Project_Id == null ||
-                         allProjectsInDic.TryGetValue(invoice.Project_Id.Value, out project)))
+                         allProjectsInDic?.TryGetValue(invoice.Project_Id.Value, out project) == true))
                     {
                         var paymentInstrument = allPaymentInstruments.FirstOrDefault(p => p.Id == invoice.PaymentInstrument_Id);
                         // Each invoice awaits a conversion in turn, so the loop time grows with

@@ -97,7 +97,7 @@ namespace NoteDeFraisPortable.Helpers
 			{
 				foreach (var fileHeader in fileHeaders)
 				{
-					if (FileTypeHelpers.IsFileTypeValid(buffer, fileHeader))
+					if (!fileHeader.IsNullOrEmpty() && buffer.Length >= fileHeader.Length && fileHeader.SequenceEqual(buffer.Take(fileHeader.Length)))
 					{
 						return true;
 					}

@@ -656,6 +656,10 @@ namespace NoteDeFraisPortable.Helpers
                     {
                         locValues.Add(fieldName);
                     }
+                    else
+                    {
+                        locValues.Add(MakeItalianWordPlural(key, fieldName, GetItalianKeyGender(fieldName)));
+                    }
                 }
                 else
                 {

@@ -78,8 +78,8 @@ namespace NoteDeFraisPortable.Helpers.PerdiemStrategies
 
             // Fallback when nothing matched exactly: the last config with no country or one
             // containing the trip country, which after the sort is the least specific candidate.
-            return perdiemConfigurations.LastOrDefault(perDiemTable => string.IsNullOrWhiteSpace(perDiemTable.Location.Countries) ||
-                                 perDiemTable.Location.Countries.Contains(location.Countries));
+            return perdiemConfigurations.LastOrDefault(perDiemTable => perDiemTable != null && (string.IsNullOrWhiteSpace(perDiemTable.Location.Countries) ||
+                                 perDiemTable.Location.Countries.Contains(location.Countries)));
         }
         /// <summary>
         /// Returns the largest band key not above the distance, or -1 when the distance is below

@@ -69,7 +69,7 @@ namespace NoteDeFraisPortable.Helpers.PerdiemStrategies
             // Null when none of several tables covers the day, which the caller turns into an
             // empty result.
             return configs
-                .FirstOrDefault(p => IsTargetPerDiemTable(p, currentDay));
+                .FirstOrDefault(p => p != null && IsTargetPerDiemTable(p, currentDay));
 
 
         }

@@ -55,9 +55,9 @@ namespace NoteDeFraisPortable.Helpers.PerdiemStrategies
                     return config;
             }
 
-            // Falls back to the last table whose countries contain the country; a null entry here
-            // would throw because of the missing null check.
-            return configs.LastOrDefault(perDiemTable => perDiemTable.Location.Countries.Contains(location.Countries));
+            // Falls back to the last table whose countries contain the country; null entries are
+            // skipped here as in the loop above.
+            return configs.LastOrDefault(perDiemTable => perDiemTable != null && perDiemTable.Location.Countries.Contains(location.Countries));
         }
 
         private string MapCityIfNeeded(string city) => city?.ToLowerInvariant() switch

@@ -40,9 +40,11 @@ namespace NoteDeFraisPortable
                 return null;
 
             var ms = new MemoryStream();
-            // Copying leaves the source stream at its end, so the Bitmap below reads from that
-            // position onward, not from the copied data.
+            // Copying leaves the source stream at its end, so it is moved back to where the copy
+            // started before the Bitmap below reads it.
+            var startPosition = imageContent.Position;
             imageContent.CopyTo(ms);
+            imageContent.Position = startPosition;
 
             try
             {

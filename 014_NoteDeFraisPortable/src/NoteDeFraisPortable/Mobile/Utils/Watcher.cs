@@ -85,9 +85,9 @@ namespace NoteDeFraisPortable.Mobile.Utils
                     this.ExtraData = new Dictionary<string, string>();
                 }
 
-                // Add throws if the key already exists, for example when a caller's dictionary
+                // The indexer replaces any existing value, for example when a caller's dictionary
                 // already holds ElapsedTime.
-                this.ExtraData.Add("ElapsedTime", extraInformation);
+                this.ExtraData["ElapsedTime"] = extraInformation;
                 // Anything not reportable falls back to the trace log. This includes an empty name
                 // after trimming.
                 if (ViewModel.Current != null && ShouldReportEvent && !EventName.IsNullOrEmpty())

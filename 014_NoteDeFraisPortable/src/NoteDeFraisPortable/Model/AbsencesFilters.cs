@@ -26,12 +26,16 @@ namespace NoteDeFraisPortable.Model
         /// <summary>
         /// Holds a substring matched against a user's mail, name or pay ID, per its name.
         /// </summary>
+        [DataMember]
         public string UserMailOrNameOrPayIdSubString { get; set; }
 
+        [DataMember]
         public AbsenceState? AbsenceState { get; set; }
 
+        [DataMember]
         public string Label { get; set; }
 
+        [DataMember]
         public AbsenceTypes? AbsenceType { get; set; }
         
     }

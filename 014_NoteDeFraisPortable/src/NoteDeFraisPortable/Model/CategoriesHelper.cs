@@ -618,10 +618,8 @@ namespace NoteDeFraisPortable.Model
                   // skipped and result keeps its value from the country or city check.
                   continue;
                }
-               // Each comma-separated pattern is lowercased before matching. A merchant zip with
-               // upper-case letters is not lowercased, so it only matches if the pattern covers
-               // it.
-               if (zipCodes.ToLowerInvariant().Split(',').Any(zipCodePattern => MatchZipCodeRegex(zipCodePattern, merchantZipCode)))
+               // Each comma-separated pattern and the merchant zip are lowercased before matching.
+               if (zipCodes.ToLowerInvariant().Split(',').Any(zipCodePattern => MatchZipCodeRegex(zipCodePattern, merchantZipCode.ToLowerInvariant())))
                {
                   result = true;
                   scoreMultiplier = 2;

@@ -269,7 +269,7 @@ namespace NoteDeFraisPortable.Model
                 invoicesInSameYearOrPeriod = GetInvoicesByIkrate(ikRatesAssignmentsIds,
                     invoicesInSameYearOrPeriod,
                     computeMileagesInput?.InvoiceIdBeingEdited,
-                    vehicle?.InvoiceList);
+                    invoicesInSameYearOrPeriod);
             }
 
             // Credit notes and credited invoices are removed so cancelled amounts are not counted
@@ -304,7 +304,7 @@ namespace NoteDeFraisPortable.Model
                     var result = i.GetMileageExpenses()?.ToReimburse == true && computeMileagesInput.GetOnlyReimbursableInvoices
                         //ne doit pas prendre en compte les notes de frais non remboursables si le filtre sur les notes de frais remboursables est pas actif
                         || (!(i.GetMileageExpenses()?.ToReimburse == false) || !computeMileagesInput.GetOnlyReimbursableInvoices) ? i.Value : 0;
-                    return result.Value;
+                    return result.GetValueOrDefault();
                 });
 
                 // The edited invoice is in the list but is being replaced, so its old value is

@@ -185,7 +185,7 @@ namespace NoteDeFraisPortable.Model
                 invoicesWithExtraData = ComputesMileage.GetInvoicesByIkrate(cumulateByIkrateInfo.Value.Item2,
                                                                             invoicesWithExtraData,
                                                                             editedInvoiceId,
-                                                                            InvoiceList);
+                                                                            invoicesWithExtraData);
             }
             // Credits are removed last, after the date, mission and ikrate filters. A credit only
             // cancels its source if both survived those filters.

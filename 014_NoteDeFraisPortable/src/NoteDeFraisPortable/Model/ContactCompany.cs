@@ -13,8 +13,7 @@ namespace NoteDeFraisPortable.Model
 	public class ContactCompany : ABindableWithSyncState, IWithName, IWithLastChangedBy, IContactCompanyPublicAPI
 	{
         /// <summary>
-        /// CreationDate is not copied, so the result keeps the construction time rather than the
-        /// stored date.
+        /// CreationDate is copied, so the result keeps the stored date.
         /// </summary>
         public static ContactCompany GetFrom(ContactCompanyInDb contactCompanyInDb)
         {
@@ -32,13 +31,14 @@ namespace NoteDeFraisPortable.Model
                 SyncVersion = contactCompanyInDb.SyncVersion,
                 CreationVersion = contactCompanyInDb.CreationVersion,
                 SyncState = contactCompanyInDb.SyncState,
-                User_Id = contactCompanyInDb.User_Id
+                User_Id = contactCompanyInDb.User_Id,
+                CreationDate = contactCompanyInDb.CreationDate
             };
         }
 
 		/// <summary>
-		/// The creation stamp is UTC at construction; loaders that go through GetFrom keep this
-		/// value.
+		/// The creation stamp is UTC at construction; loaders that go through GetFrom replace it
+		/// with the stored value.
 		/// </summary>
 		public ContactCompany()
 		{

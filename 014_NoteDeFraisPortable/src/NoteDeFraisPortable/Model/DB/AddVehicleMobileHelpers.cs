@@ -203,7 +203,7 @@ namespace NoteDeFraisPortable.Model.DB
 
             // The name stays editable only when the lock comes from the company setting alone; a
             // vehicle used in a mileage expense also gets a read-only name.
-            this.VehicleName.SetReadOnly(!this.IsCurrentVehicleUsedInAnyMileageExpense());
+            this.VehicleName.SetReadOnly(this.IsCurrentVehicleUsedInAnyMileageExpense());
             this.VehicleTypeSpinner.SetReadOnly(true);
             this.AdministrativePower.SetReadOnly(true);
             this.EditTextDistance.SetReadOnly(true);

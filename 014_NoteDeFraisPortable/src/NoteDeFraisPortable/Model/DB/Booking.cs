@@ -69,10 +69,14 @@ namespace NoteDeFraisPortable.Model.DB
                 Mission_Id = existingBooking.Mission_Id;
 
                 // CancellationDate is stamped only on a transition into Cancelled. A booking that
-                // was already cancelled keeps whatever CancellationDate it has.
+                // was already cancelled keeps the stored CancellationDate when none comes in.
                 if (State == BookingStateEnum.Cancelled && State != existingBooking.State)
                 {
                     CancellationDate = DateTime.UtcNow;
+                }
+                else if (State == BookingStateEnum.Cancelled)
+                {
+                    CancellationDate = CancellationDate ?? existingBooking.CancellationDate;
                 }
             }
         }

@@ -19,7 +19,6 @@ namespace NoteDeFraisPortable.Model.DB
 		#region Properties
 
 		#region IInvoiceRawData
-		[Ignore]
 		[IgnoreDataMember]
 		[JsonIgnore]
 		public string RawOcrResult { get; set; }

@@ -789,7 +789,7 @@ namespace NoteDeFraisPortable.Model.DB
                 // Otherwise they keep their previous values.
                 if (!vehicle.IsProfessionalVehicle() || SettingsHelpers.HasVehicleProIkRates(model.CompanySettings))
                 {
-                    mileageValueToReimburse = await model.ApplyRulesAndGetInvoiceValueToReimburse(invoice, invoice.ToReimburse.GetValueOrDefault(), currentRulesResult, stringMileageValue, null, mileageCategory, model.User.Currency, NbOccurenceBox.Text, invoice.ValueToReimburse, null, Rate, null, null, vehicle, null, null, DateTo) ?? 0M;
+                    mileageValueToReimburse = await model.ApplyRulesAndGetInvoiceValueToReimburse(invoice, ToReimBurseCheckBox.IsChecked(), currentRulesResult, stringMileageValue, null, mileageCategory, model.User.Currency, NbOccurenceBox.Text, invoice.ValueToReimburse, null, Rate, null, null, vehicle, null, null, DateTo) ?? 0M;
                     ValueToReimburseBox.Text = TryProcessDecimalToString(model, mileageValueToReimburse, mileageCurrency);
 
                     // Compensation is rounded to the number of digits of the mileage currency.

@@ -134,7 +134,8 @@ namespace NoteDeFraisPortable.Model.DB
             {
                 if (!deductionItem.Equals(DeductedItems.OtherExpenses))
                 {
-                    if (this.PerdiemDailyExpenses[position].DeductedItemsFlag.HasFlag((DeductedItems) deductionItem.Item1))
+                    if (position < this.PerdiemDailyExpenses.Count
+                        && this.PerdiemDailyExpenses[position].DeductedItemsFlag.HasFlag((DeductedItems) deductionItem.Item1))
                     {
                         DailyExpenseDeductionItems.Add(Tuple.Create<int, string, bool>(deductionItem.Item1, deductionItem.Item2, true));
                     }
@@ -313,7 +314,7 @@ namespace NoteDeFraisPortable.Model.DB
             // The returned total is in the per-diem configuration currency, because day amounts
             // pass through GetConverterToPerdiemConfigCurrency.
             this.PerdiemExpenses = this.perdiemHelpers.ComputePerDiemExpenses(
-                this.titleBox.Text,
+                this.titleBox?.Text ?? this.Invoice?.Name,
                 this.tripStepsHelper.TripSteps,
                 this.selectedDeductionItems,
                 this.PerDiemConfig,
@@ -453,7 +454,7 @@ namespace NoteDeFraisPortable.Model.DB
             decimal totalValue = 0;
             this.selectedDeductionItems = (DeductedItems) this.DeductionItems.Where(d => d.Item3).Sum(d => d.Item1);
             this.PerdiemExpenses = this.perdiemHelpers.ComputePerDiemExpenses(
-                this.titleBox.Text,
+                this.titleBox?.Text ?? this.Invoice?.Name,
                 this.tripStepsHelper.TripSteps,
                 this.selectedDeductionItems,
                 this.PerDiemConfig,

@@ -35,13 +35,13 @@ namespace NoteDeFraisPortable.Model.DB
             foreach (var mT in PerdiemOrMileageTripSteps)
             {
                 if (mT.TripStep.GoogleMapsData != null)
-                    mT.TripStep.DateTimeOffset = (int)mT.TripStep.GoogleMapsData.TimeZone * 60;
+                    mT.TripStep.DateTimeOffset = (int)(mT.TripStep.GoogleMapsData.TimeZone * 60);
                 TripSteps.Add(mT.TripStep);
             }
         }
 
         /// <summary>
-        /// Only existing per-diem items with the options view shown are compared. The alert shows
+        /// Only existing per-diem items with the options view hidden are compared. The alert shows
         /// when the edited steps no longer serialize the same as the saved ones.
         /// </summary>
         public bool ShouldDisplayTripStepsEditAlert(bool isNewItem, bool optionsViewIsHidden, PerDiemExpenses perdiemExpenses)

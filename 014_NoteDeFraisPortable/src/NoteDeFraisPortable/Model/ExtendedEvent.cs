@@ -70,7 +70,7 @@ namespace NoteDeFraisPortable.Model
       {
         // Owner must be non-null whenever HasDelegation is true.
         if (HasDelegation())
-          additionalText = GetLocalizedString(locContext, "event.onBehalfOf", Owner.FullName);
+          additionalText = GetLocalizedString(locContext, "event.onBehalfOf", Owner.FullName.SanitizeHtmlInput());
         var userFullName = User.FullName.SanitizeHtmlInput();
 
         // When Details holds "Bratera", the actor is replaced by "Bratera" if Details equals the

@@ -1040,7 +1040,7 @@ namespace NoteDeFraisPortable.Model
 
 			// if Value < 8, DefaultRate was rounded to 0.001 because we send a max precision of 2 on Web so verify the calcul to get the right rate.
 			if (Value.Value < 8 && DefaultRate != null &&
-			    Math.Abs(ValueInCurrency.Value - Value.Value * DefaultRate.Value) <= new decimal(0.005))
+			    Math.Abs(ValueInLocalCurrency.Value - Value.Value * DefaultRate.Value) <= new decimal(0.005))
 				return DefaultRate.Value;
 
 			// For example, 123.45 local over 100 with DefaultRate 1.23 gives precision 2, so the

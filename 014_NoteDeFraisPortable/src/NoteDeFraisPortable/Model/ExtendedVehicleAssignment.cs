@@ -41,8 +41,8 @@ namespace NoteDeFraisPortable.Model
             get
             {
                 // Prefers the culture of the stored localization context and falls back to the
-                // current user's culture, which needs ViewModel.Current to be set.
-                var culture = BaseLocalizedResourceManager.GetCultureInfo(locContext?.UserLanguage) ?? ViewModel.Current.User.GetCulture();
+                // current user's culture, then to the current thread culture without a view model.
+                var culture = BaseLocalizedResourceManager.GetCultureInfo(locContext?.UserLanguage) ?? ViewModel.Current?.User.GetCulture() ?? CultureInfo.CurrentCulture;
                 
                 if (EndDate.HasValue && StartDate.HasValue) //#07197 je ne concatène pas dans les labels parce que je ne suis pas sûr de comment on traduirait, selon culture, "Début" et "Fin" dans ce label.
                 {

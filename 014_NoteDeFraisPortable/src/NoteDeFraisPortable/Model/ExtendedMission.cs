@@ -1429,14 +1429,14 @@ namespace NoteDeFraisPortable.Model
             {
                 if(MissionType == MissionType.Advance)
                 {
-                    return new BaseResponse(ResultCodeEnum.NotAllowed, locManager.GetLocalizedString("advanceUpdateStatus.admin.notAllowed"));
+                    return new BaseResponse(ResultCodeEnum.NotAllowed, locManager?.GetLocalizedString("advanceUpdateStatus.admin.notAllowed") ?? "advanceUpdateStatus.admin.notAllowed");
 
                 }
                 if (MissionType == MissionType.MissionOrder)
                 {
-                    return new BaseResponse(ResultCodeEnum.NotAllowed, locManager.GetLocalizedString("missionOrderUpdateStatus.admin.notAllowed"));
+                    return new BaseResponse(ResultCodeEnum.NotAllowed, locManager?.GetLocalizedString("missionOrderUpdateStatus.admin.notAllowed") ?? "missionOrderUpdateStatus.admin.notAllowed");
                 }
-                return new BaseResponse(ResultCodeEnum.NotAllowed, locManager.GetLocalizedString("missionUpdateStatus.admin.notAllowed"));
+                return new BaseResponse(ResultCodeEnum.NotAllowed, locManager?.GetLocalizedString("missionUpdateStatus.admin.notAllowed") ?? "missionUpdateStatus.admin.notAllowed");
             }
 
             UserFunction? billableFlagMandatoryFor = configurationSettings.BillableFlagMandatoryFor();

@@ -680,7 +680,7 @@ namespace NoteDeFraisPortable.Model
             // configuration settings.
             if (!SettingsHelpers.CanAdminUpdateHisOwnRequests(updateInput.Operation, configurationSettings, owner.Id, userFunction, ((IWithId)caller).Id))
             {
-                return new BaseResponse(ResultCodeEnum.OpNotAllowedOfCaller, locManager.GetLocalizedString("vehiclesUpdateStatus.admin.notAllowed"));
+                return new BaseResponse(ResultCodeEnum.OpNotAllowedOfCaller, locManager?.GetLocalizedString("vehiclesUpdateStatus.admin.notAllowed") ?? "vehiclesUpdateStatus.admin.notAllowed");
             }
             return null;
         }

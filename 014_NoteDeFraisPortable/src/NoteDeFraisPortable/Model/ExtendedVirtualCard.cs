@@ -28,6 +28,7 @@ namespace NoteDeFraisPortable.Model {
         [DataMember] public string TeamName { get; set; }
         [DataMember] public BrateraCardStatus? BrateraCardStatus { get; set; }
         [DataMember] public Project Project { get; internal set; }
+        readonly DateTime? utcNowOverride;
         /// <summary>
         /// Every constructor ends with ResetAvailableAmount, so AvailableAmount is never negative
         /// after construction.
@@ -39,7 +40,7 @@ namespace NoteDeFraisPortable.Model {
             string requesterFullName = null, Project project = null, bool callerCanUpdateState = false, bool callerCanUpdateVirtualCard = false, DateTime? overrideUtcNow = null, BudgetMembership budgetMembership = null, BrateraCard brateraCard = null)
             : this(virtualCardInDb, decryptFunc, requesterFullName, project, callerCanUpdateState, callerCanUpdateVirtualCard, overrideUtcNow, budgetMembership, brateraCard) {
             // Runs after the chained constructor, whose SetVirtualCardState call saw
-            // PaymentConfigs before it was assigned here.
+            // PaymentConfigs before it was assigned here, so the state is worked out again below.
             this.locContext = locContext;
             PaymentConfigs = paymentConfigs;
             // A config passed alongside a stored PaymentConfigsId must have the same Id; a null
@@ -47,6 +48,8 @@ namespace NoteDeFraisPortable.Model {
             if (paymentConfigs != null && PaymentConfigsId.HasValue && paymentConfigs.Id != PaymentConfigsId.Value) {
                 throw new ArgumentException("ExtendedVirtualCard_Error bad args: paymentConfig.Id and PaymentConfigsId does not point to the same value");
             }
+            State = virtualCardInDb.State;
+            SetVirtualCardState();
             ResetAvailableAmount();
         }
         public ExtendedVirtualCard(VirtualCardInDb virtualCardInDb, Func<string, string> decryptFunc,
@@ -57,8 +60,9 @@ namespace NoteDeFraisPortable.Model {
             Project = project;
             CallerCanUpdateState = callerCanUpdateState;
             CallerCanUpdateVirtualCard = callerCanUpdateVirtualCard;
-            // Expiry is worked out once at construction against the current UTC date; State is not
-            // updated later as time passes.
+            utcNowOverride = overrideUtcNow;
+            // Expiry is worked out once at construction against overrideUtcNow or else the current
+            // UTC date; State is not updated later as time passes.
             SetVirtualCardState();
             ResetAvailableAmount();
             TeamName = budgetMembership?.Name;
@@ -287,7 +291,7 @@ namespace NoteDeFraisPortable.Model {
         public BaseResponse IsAllowedToUpdateStatus(IUpdateWfElementStateInput updateInput, Dictionary<string, string> configurationSettings, UserAndCompany owner, UserFunction? userFunction, IUserAndLogin caller, bool userHasBankAccount = false) {
             var lm = GetLocalizationManager();
             if (!SettingsHelpers.CanAdminUpdateHisOwnRequests(updateInput.Operation, configurationSettings, owner.Id, userFunction, caller.Id)) {
-                return new BaseResponse(ResultCodeEnum.AuthenticationError, lm.GetLocalizedString("virtualCardsUpdateStatus.admin.notAllowed"));
+                return new BaseResponse(ResultCodeEnum.AuthenticationError, lm?.GetLocalizedString("virtualCardsUpdateStatus.admin.notAllowed") ?? "virtualCardsUpdateStatus.admin.notAllowed");
             }
             return null;
         }
@@ -394,11 +398,11 @@ namespace NoteDeFraisPortable.Model {
             if (State != CardState.Rejected && State != CardState.Disabled && IsNotRecurringBudget()) {
                 //The only time there is a need to compare the original card_expiration_date with the current state is when the are both the same
                 if (ActivationDate.Equals(CreationDate) && CardExpirationDate.HasValue && State == CardState.Approved) {
-                    // Compared with today's UTC date, so a card expires on the day after its
-                    // expiry date.
-                    State = CardExpirationDate.Value.CompareTo(DateTime.UtcNow.Date) < 0 ? CardState.Expired : State;
+                    // Compared with today's UTC date (or the override date), so a card expires on
+                    // the day after its expiry date.
+                    State = CardExpirationDate.Value.CompareTo((utcNowOverride ?? DateTime.UtcNow).Date) < 0 ? CardState.Expired : State;
                 } else if (ExpirationDate.HasValue) {
-                    State = ExpirationDate.Value.CompareTo(DateTime.UtcNow.Date) < 0 ? CardState.Expired : State;
+                    State = ExpirationDate.Value.CompareTo((utcNowOverride ?? DateTime.UtcNow).Date) < 0 ? CardState.Expired : State;
                 }
             }
         }

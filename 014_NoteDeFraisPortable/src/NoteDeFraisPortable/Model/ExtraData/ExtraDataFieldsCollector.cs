@@ -21,7 +21,7 @@ namespace NoteDeFraisPortable.Model.ExtraData
         /// </summary>
         public ExtraDataFieldsCollector(List<string> extraDataInDb, bool isMileageCategoryContext)
         {
-            fields = new Dictionary<string, List<string>>();
+            fields = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 
             foreach (var dataJson in extraDataInDb)
             {

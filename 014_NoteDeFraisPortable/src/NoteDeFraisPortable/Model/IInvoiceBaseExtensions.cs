@@ -232,7 +232,7 @@ namespace NoteDeFraisPortable.Model
             // zero instead of dividing by zero.
             if (invoice.ValueInCurrency == null || invoice.ValueInCurrency == 0)
                 return decimal.Zero;
-            return invoice.ValueInLocalCurrency.GetValueOrDefault() * invoice.ValueToReimburse.GetValueOrDefault() / invoice.ValueInCurrency.Value;
+            return invoice.ValueInLocalCurrency.GetValueOrDefault() * (invoice.ValueToReimburse ?? invoice.GetValueToReimburse().Value) / invoice.ValueInCurrency.Value;
         }
 
         /// <summary>

@@ -51,6 +51,7 @@ namespace NoteDeFraisPortable.Model
 		[DataMember] public string ResendOnboardingLinkEmailVisibility
 		{
 			get => OnboardingVerificationStatus == CompanyOnboardingVerificationStatus.WaitingForOnboarding ? "Visible" : "Hidden";
+			set { }
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace NoteDeFraisPortable.Model
 		/// </summary>
 		public string VanityUrlQueryParamName()
 		{
-			if (Constants.ExternalCustomFieldCodeToQueryParamName.TryGetValue(ExternalCode, out var queryParamName))
+			if (ExternalCode != null && Constants.ExternalCustomFieldCodeToQueryParamName.TryGetValue(ExternalCode, out var queryParamName))
 			{
 				return queryParamName;
 			}

@@ -552,7 +552,7 @@ namespace NoteDeFraisPortable.Model.Integrations.Imports
             // The Company_Id column is routed to the ownership check only when a companyId is
             // supplied, and that check always runs with validation forced on; otherwise it is
             // validated like any other column.
-            if (!string.IsNullOrWhiteSpace(companyId) && column.Name.FirstOrDefault() == "Company_Id")
+            if (!string.IsNullOrWhiteSpace(companyId) && column.Name?.FirstOrDefault() == "Company_Id")
             {
                 // Uniqueness, existing-value and canAddNewValues arguments are not passed on, so
                 // they have no effect on the Company_Id column.

@@ -802,7 +802,7 @@ namespace NoteDeFraisPortable.Model
 
         private decimal GetConversionRate(decimal? valueInToCurrency, string toCurrency)
         {
-            return this.Currency != toCurrency && Value != 0
+            return this.Currency != toCurrency && Value.HasValue && Value != 0 && valueInToCurrency.HasValue
                 ? valueInToCurrency.Value / Value.Value
                 : 1m;
         }
@@ -950,7 +950,7 @@ namespace NoteDeFraisPortable.Model
 
         public Guid GetElementIdForAttachementEvent()
         {
-            return UseType == InvoiceUseType.Invoice ? Id : Mission_Id;
+            return this.GetUseType() == InvoiceUseType.Invoice ? Id : Mission_Id;
         }
 
         public bool IsPerdiem()

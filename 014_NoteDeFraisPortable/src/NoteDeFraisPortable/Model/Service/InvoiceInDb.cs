@@ -134,7 +134,7 @@ namespace NoteDeFraisPortable.Model.Service
 		/// </summary>
 		public Guid GetElementIdForAttachementEvent()
 		{
-			return UseType == InvoiceUseType.Invoice ? Id : Mission_Id;
+			return this.GetUseType() == InvoiceUseType.Invoice ? Id : Mission_Id;
 		}
 
 		/// <summary>

@@ -328,6 +328,7 @@ namespace NoteDeFraisPortable.Model
                 LastSubmitDate = mission.LastSubmitDate,
                 SubStatus = mission.SubStatus,
                 AttachedFilesCount = mission.AttachedFilesCount,
+                ExtraData = mission.ExtraData,
             };
         }
 

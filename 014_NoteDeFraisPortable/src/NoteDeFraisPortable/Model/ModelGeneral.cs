@@ -85,7 +85,7 @@ namespace NoteDeFraisPortable.Model
 
         public bool IsFilterForProVehiclesOnly()
         {
-            return !InternalVehicleTypes.IsNullOrEmpty() && InternalVehicleTypes.Single() == InternalVehicleType.Public;
+            return !InternalVehicleTypes.IsNullOrEmpty() && InternalVehicleTypes.Count == 1 && InternalVehicleTypes[0] == InternalVehicleType.Public;
         }
     }
 

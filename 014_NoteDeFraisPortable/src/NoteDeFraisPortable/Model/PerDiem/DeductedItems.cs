@@ -6,6 +6,7 @@ namespace NoteDeFraisPortable.Model.PerDiem
 	/// Bit flags, one per power of two, so items combine: Breakfast | Dinner = 5. A new item needs
 	/// 512; zero means nothing deducted.
 	/// </summary>
+	[System.Flags]
 	[DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
 	public enum DeductedItems
 	{

@@ -140,6 +140,7 @@ namespace NoteDeFraisPortable.Model.PerDiem
     /// <summary>
     /// Database row that holds a company's list of configurations as one JSON string.
     /// </summary>
+    [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
     public class PerDiemConfigurationInDB : IWithId, IPersistentObject, IWithCompanyId, IWithLastChangedBy
     {
         [DataMember]

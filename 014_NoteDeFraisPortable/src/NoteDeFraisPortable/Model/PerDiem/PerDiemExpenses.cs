@@ -58,6 +58,7 @@ namespace NoteDeFraisPortable.Model.PerDiem
     /// <summary>
     /// Same expense with the optional extras attached for sending.
     /// </summary>
+    [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
     public class PerDiemExpensesWithExtraData : PerDiemExpenses
     {
         [DataMember]

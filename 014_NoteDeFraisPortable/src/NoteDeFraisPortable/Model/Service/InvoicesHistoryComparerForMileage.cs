@@ -36,6 +36,11 @@ namespace NoteDeFraisPortable.Model.Service
                     MileageExpenses firstMileageExpense = SerializationHelpers.FromSerializedString<MileageExpenses>(first.CategoryExtraDataStr, SerializationType.Json);
                     MileageExpenses secondMileageExpense = SerializationHelpers.FromSerializedString<MileageExpenses>(second.CategoryExtraDataStr, SerializationType.Json);
 
+                    if (firstMileageExpense == null || secondMileageExpense == null)
+                    {
+                        return true;
+                    }
+
                     bool areMileageExpensesPropertiesEqual = ArePropertiesEquals(firstMileageExpense, secondMileageExpense, GetPropertiesByFieldNames(firstMileageExpense, Constants.MileageExpensesFieldsNamesToCompare));
 
                     return areMileageExpensesPropertiesEqual;

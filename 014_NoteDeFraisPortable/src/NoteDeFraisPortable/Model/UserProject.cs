@@ -47,7 +47,7 @@ namespace NoteDeFraisPortable.Model
         /// </summary>
         public static UserProject GetUserProjectAsExactType(UserProject project)
         {
-            // ExtraData and read-only state are not copied, so a flattened copy loses ExtraData.
+            // Read-only state is not copied.
             var userProject = project.GetType() != typeof(UserProject)
                 ? new UserProject()
                 {
@@ -67,6 +67,7 @@ namespace NoteDeFraisPortable.Model
                     ElementType = project.ElementType,
                     Company_Id = project.Company_Id,
                     IKRates_Id = project.IKRates_Id,
+                    ExtraData = project.ExtraData,
 
                 }
                 : project;

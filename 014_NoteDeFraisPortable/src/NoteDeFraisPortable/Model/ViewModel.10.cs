@@ -100,7 +100,7 @@ namespace NoteDeFraisPortable.Model
 
                     if (!customFieldsWithDropDownList.IsNullOrEmpty())
                     {
-                        // This list is computed but not read in the loop below.
+                        // Projects tied to these selected values are kept in the loop below.
                         var selectedCustomFieldValuesIds = selectedCustomFieldValues?.Where(c => c != null)?.Select(c => c.Id)?.ToList();
                         foreach (var customField in customFieldsWithDropDownList)
                         {
@@ -122,8 +122,8 @@ namespace NoteDeFraisPortable.Model
                             }
 
                             // This reads the full CustomFieldsValues store, not only the selected
-                            // values, so every value of the field that is tied to a project
-                            // removes that project.
+                            // values, so every unselected value of the field that is tied to a
+                            // project removes that project.
                             var relatedCustomFieldValues = CustomFieldsValues?.Where(cfv => cfv.CustomField_Id == customField.Id).ToList();
 
                             //In this case, if a value is/are selected, an unselected project is/are removed from the list
@@ -131,7 +131,7 @@ namespace NoteDeFraisPortable.Model
                             {
                                 foreach (var customFieldValue in relatedCustomFieldValues)
                                 {
-                                    if (customFieldValue.Project_Id.HasValue)
+                                    if (customFieldValue.Project_Id.HasValue && selectedCustomFieldValuesIds?.Contains(customFieldValue.Id) != true)
                                     {
                                         var associatedProject = projects.FirstOrDefault(p => p.Id == customFieldValue.Project_Id.Value);
                                         projects.Remove(associatedProject);

@@ -159,7 +159,10 @@ namespace NoteDeFraisPortable.Model
             Func<Project, bool> projectTagsCondition = (p)=> TagsHelpers.IsMatched(userPayIds, GetObjectTags(tagAssignementsPerElementId ,p.Id), groupsExceptUserGroupsBasedOnSimpleTag);
             // When active projects are requested for a given project, that project passes even if
             // inactive, but still has to meet the other rules.
-            return takeActiveProjects && projectId != null ? (Func<Project, bool>) ((p) => (p.IsActive || p.Id == projectId) && IsEligibleDropDownValue(p, isMileage, isPerdiem, projectTagsCondition,customFieldContext,invoiceDates)) :
+            return takeActiveProjects && projectId != null ? (Func<Project, bool>) ((p) => p.IsActive
+                    ? IsEligibleDropDownValue(p, isMileage, isPerdiem, projectTagsCondition,customFieldContext,invoiceDates)
+                    : p.Id == projectId && p.ForAllCompany && GetDropDownValueUseType(p.ProjectUseType,isMileage,isPerdiem,customFieldContext) && projectTagsCondition(p)
+                      && (invoiceDates == null || NoteDeFraisPortable.Helpers.DropDownValuesHelpers.IsEligibleIntervalDate(p.StartDate,p.EndDate,invoiceDates,customFieldContext == CustomFieldContext.VirtualCard))) :
                 (p) => IsEligibleDropDownValue(p, isMileage, isPerdiem, projectTagsCondition,customFieldContext,invoiceDates);
         }
 
@@ -252,11 +255,13 @@ namespace NoteDeFraisPortable.Model
             }
             catch (Exception e)
             {
-                // Any failure, including a reader lock timeout after 100 ms or unreadable saved
-                // JSON, is reported with the raw JSON when it was read, and the queue is then
-                // reset to empty and saved, so the pending attached files are dropped.
+                // Any failure is reported with the raw JSON when it was read. A reader lock
+                // timeout leaves the queue untouched; other failures, such as unreadable saved
+                // JSON, reset the queue to empty and save it, so the pending attached files are dropped.
                 AppCenterReportException(e,
                     new Dictionary<string, string>(){{"AttachedFilesUploadQueue_Json",queueJson!=null?queueJson.ToString():"Null"}}, false);
+                if (e is ApplicationException)
+                    return AttachedFilesUploadQueue?.ToDictionary((p) => p.Key, (p) => p.Value) ?? new Dictionary<Guid, HashSet<AttachedFileUploadRequest>>();
                 AttachedFilesUploadQueue = new Dictionary<Guid, HashSet<AttachedFileUploadRequest>>();
                 SetAttachedFileUploadQueue(AttachedFilesUploadQueue);
             }
@@ -399,10 +404,7 @@ namespace NoteDeFraisPortable.Model
 
         public void SetNewImagesToAddInDownLoadQueue(Dictionary<Guid, ImageDownloadRequest> queue)
         {
-            // An empty dictionary is ignored, so the reset after UpdateDownLoadImageQueue leaves
-            // the previous pending dictionary in place.
-            if(queue.Any())
-                imageDownloadQueue = queue;
+            imageDownloadQueue = queue;
         }
 
         private async void LockAndDownloadPendingPictures()

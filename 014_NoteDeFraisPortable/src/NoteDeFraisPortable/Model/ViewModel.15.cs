@@ -492,13 +492,13 @@ namespace NoteDeFraisPortable.Model
         public void ReloadMealTime()
         {
             // Breakfast is kept as item 0 only in time-only meal mode. Calling this repeatedly
-            // adds or removes it based on the current item 0. The list must not be empty.
+            // adds or removes it based on the mode and the current item 0. The list must not be empty.
             if (MealTimeList[0].MealTime != MealTime.Breakfast && this.IsTimeOnlyMealsDetails())
             {
                 MealTimeList.Insert(0, new MealTimeHelper(MealTime.Breakfast,
                     Localization.GetLocalizedString("invoice.form.mealDetails.breakfast")));
             }
-            else if (MealTimeList[0].MealTime == MealTime.Breakfast)
+            else if (MealTimeList[0].MealTime == MealTime.Breakfast && !this.IsTimeOnlyMealsDetails())
             {
                 MealTimeList.RemoveAt(0);
             }

@@ -342,11 +342,11 @@ namespace NoteDeFraisPortable.Model
 
         private static void AddUserTokenToAppcenterReport(Dictionary<string, string> extraData)
         {
-            // The token is added only to an existing dictionary. It is never added when extraData
-            // is null.
+            // Only whether a token is present is added, and only to an existing dictionary. It is
+            // never added when extraData is null.
             if (extraData != null && Current?.User?.UserToken?.IsNullOrEmpty() == false)
             {
-                extraData["UserToken"] = Current.User.UserToken;
+                extraData["HasUserToken"] = bool.TrueString;
             }
         }
 

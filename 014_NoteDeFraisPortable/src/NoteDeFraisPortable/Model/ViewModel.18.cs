@@ -50,23 +50,18 @@ namespace NoteDeFraisPortable.Model
                 return gningValueResult;
             }
 
-            // From here on, distance holds the total typed by the user, not the (per-occurrence −
-            // work-home) × occurrences value from validation. The MileageExpenses built above
-            // already used the validated value, so the amount below and the stored distance can
-            // come from different figures. decimal.Parse throws on text that TryParseDecimal
-            // accepted but the invariant parse rejects.
-            distance = decimal.Parse(distanceTotal);
+            // From here on, distance holds the (per-occurrence − work-home) × occurrences value
+            // from validation, the same figure the MileageExpenses built above used.
 
             // The work-home distance is recomputed against the invoice country, replacing the
             // value returned by validation.
             workHomeDistanceNew = Helpers.MileageHelpers.GetWorkHomeDistance(invoice.Country, workHomeDistance, workHomeDistanceNew, gningValueResult.IsSuccess);
 
-            // When departure and arrival city are the same, the work-home distance is taken off
-            // before applying the rate, and the result goes through the credit conversion. For
-            // example, rate 0.5, distance 40, work-home 10 and 2 occurrences give 0.5 × 30 × 2 =
-            // 30. Otherwise no deduction or credit conversion is applied: 0.5 × 40 × 2 = 40. A
-            // missing rate counts as 0, so the amount is then 0.
-            var expensesInCurrency = cityFrom == cityTo ? GetDecimalCreditValueIfNeeded(category.IsExpenseReportMileageRefund(), mileageRate.GetValueOrDefault() * (distance - workHomeDistanceNew) * nbOccurence) : mileageRate.GetValueOrDefault() * distance * nbOccurence;
+            // The validated distance already has the work-home distance taken off, the occurrences
+            // applied and the credit conversion done, so the rate applies to it directly. For
+            // example, rate 0.5 and distance 60 give 30. A missing rate counts as 0, so the amount
+            // is then 0.
+            var expensesInCurrency = mileageRate.GetValueOrDefault() * distance;
             // The bike mobility amount is per unit of distance, so it scales with the total. For
             // example, 0.1 × 40 takes 4 off the amount.
             if (bikeMobilityValueInCurrency != null) expensesInCurrency -= bikeMobilityValueInCurrency.Value * distance;

@@ -432,7 +432,7 @@ namespace NoteDeFraisPortable.Model
                 || (mileageExpensesInvoice == null && newCountryFrom.Code != User.CountryCode)
                 || (invoice.Currency != null && invoice.Currency != newCurrency.Symbol)
                 || invoice.Mission_Id != newExtendedMission.Id
-                || (invoice.Vehicle_Id != null && invoice.Vehicle_Id != newVehicleMileage.Id) || (isNewItem && newVehicleMileage != null && newVehicleInDBMileage != newVehicleMileage.Id)
+                || (invoice.Vehicle_Id != null && invoice.Vehicle_Id != newVehicleMileage?.Id) || (isNewItem && newVehicleMileage != null && newVehicleInDBMileage != newVehicleMileage.Id)
                 || AreDictionariesDifferent(invoice.GetCustomFields(), newCustomFieldsValues);
         }
     }

@@ -67,8 +67,8 @@ namespace NoteDeFraisPortable.Model
                 }
 
                 // A name containing "_treated" is replaced by the treated keyword; a null name
-                // throws here.
-                if (category.Name.IndexOf("_treated") != -1)
+                // is left as is.
+                if (category.Name != null && category.Name.IndexOf("_treated") != -1)
                 {
                     category.Name = Category.TreatedKeyword;
                 }
@@ -275,10 +275,8 @@ namespace NoteDeFraisPortable.Model
             if (transactionToDelete != null)
             {
                 list.Remove(transactionToDelete); 
+                DeleteTransactionFromDB(transactionToDelete, updateInvoice);
             }
-
-            // Called even when no transaction matched, with null passed on.
-            DeleteTransactionFromDB(transactionToDelete, updateInvoice);
         }
 
         private void DeleteInvoiceTag(TagAssignment tagAssignment, bool updateInvoices)
@@ -479,11 +477,11 @@ namespace NoteDeFraisPortable.Model
 
         public int AssignedRulesCount(Category category)
         {
-            // Both sets are the rule list, so each matching rule is counted twice.
+            // Only the rule list is counted, so each matching rule is counted once.
             return CountAffectedObjects(
                 category,
                 InvoiceRules,
-                InvoiceRules,
+                Enumerable.Empty<IInvoiceBase>(),
                 x => x.ParentCategory_Id == category.Id);
         }
 

@@ -104,7 +104,7 @@ namespace NoteDeFraisPortable.Model
                     {
                         // The server message is translated when it matches a localization key;
                         // otherwise it is shown as it stands.
-                        var errorMessage = Localization.LocalizationStrings.ContainsKey(response?.UserMessage)
+                        var errorMessage = response?.UserMessage != null && Localization.LocalizationStrings.ContainsKey(response.UserMessage)
                             ? Localization.GetLocalizedString(response?.UserMessage)
                             : response?.UserMessage;
                         Device.ShowMessage(Localization.GetLocalizedString("vehicle.message.submit.title"),

@@ -133,7 +133,7 @@ namespace NoteDeFraisPortable.Model
         public List<ExtendedInvoice> GetSortedInvoices(bool hideClosedInvoices, bool clone = false)
         {
             if (hideClosedInvoices)
-                return DoCloneIfNeeded(ExtendedInvoices.Where(p => p.Mission.State != MissionState.Closed).OrderByDescending(p => p.DateCreation), clone).ToList();
+                return DoCloneIfNeeded(ExtendedInvoices.Where(p => p.Mission?.State != MissionState.Closed).OrderByDescending(p => p.DateCreation), clone).ToList();
             else
                 return DoCloneIfNeeded(ExtendedInvoices.OrderByDescending(p => p.DateCreation), clone).ToList();
         }

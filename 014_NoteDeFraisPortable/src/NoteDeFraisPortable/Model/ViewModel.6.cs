@@ -322,16 +322,19 @@ namespace NoteDeFraisPortable.Model
                             {
                                 // For a synced read-only expense the list shows a clone of the
                                 // incoming data, but with the sync state and photo version being
-                                // stored and the dates of the previous copy. This path reads
-                                // oldInvoice, so a null previous copy ends in the catch below.
+                                // stored and the dates of the previous copy. Without a previous
+                                // copy the incoming dates are kept.
                                 if (invoiceToUpdate.IsSyncedReadOnly)
                                 {
                                     //don't modify real values but display the informations to the user
                                     var syncInvoice = newInvoice.Clone();
                                     syncInvoice.SyncState = invoiceToUpdate.SyncState;
                                     syncInvoice.PhotoVersion = invoiceToUpdate.PhotoVersion;
-                                    syncInvoice.StartDate = oldInvoice.StartDate;
-                                    syncInvoice.EndDate = oldInvoice.EndDate;
+                                    if (oldInvoice != null)
+                                    {
+                                        syncInvoice.StartDate = oldInvoice.StartDate;
+                                        syncInvoice.EndDate = oldInvoice.EndDate;
+                                    }
                                     UpdateItemInObservableCollection(ExtendedInvoices, collectionCache, ExtendInvoice(syncInvoice));
                                 }
                                 else
@@ -373,10 +376,11 @@ namespace NoteDeFraisPortable.Model
                                             if (mission.Id == mission_id)
                                             {
                                                 // Tags are copied only when the trip's own list
-                                                // already holds this expense; the loop stops at the
+                                                // already holds this expense and the incoming one is
+                                                // an extended expense; the loop stops at the
                                                 // first trip whose id matches.
                                                 var internalInvoice = mission.InvoiceList.FirstOrDefault(i => i.Id == invoice.Id);
-                                                if (internalInvoice != null)
+                                                if (internalInvoice != null && userInvoice != null)
                                                 {
                                                     // Order matters: the incoming tags are indexed
                                                     // first, then toggled on the expense, then on the

@@ -347,15 +347,16 @@ namespace NoteDeFraisPortable.Model
 
         /// <summary>
         /// This is async void, so callers cannot await it, and exceptions do not reach them.
-        /// onSuccess runs after the call returns whatever the response says, while the loading mask
-        /// is still shown.
+        /// onSuccess runs only when the response reports success, while the loading mask is still
+        /// shown.
         /// </summary>
         public async void UpdateVirtualCardState(Guid virtualCardId, OperationType operationType, string message = null, Action onSuccess = null)
         {
             using (UserDialogs.Instance.Loading(this.Localization.GetLocalizedString("global.progress.loading"), maskType: MaskType.Black))
             {
-                await UpdateVirtualCardState(virtualCardId, message, operationType);
-                onSuccess?.Invoke();
+                var response = await UpdateVirtualCardState(virtualCardId, message, operationType);
+                if (response?.IsSuccess == true)
+                    onSuccess?.Invoke();
             }
         }
 

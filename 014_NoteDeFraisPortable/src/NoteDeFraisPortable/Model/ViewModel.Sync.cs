@@ -283,6 +283,7 @@ namespace NoteDeFraisPortable.Model
                 catch (Exception e)
                 {
                     Logger.Trace("############ SYNC::Exception: " + e.Message + " " + e.StackTrace);
+                    isDbDirty = true;
                     AppCenterReportException(e, new Dictionary<string, string>{
                         {"SyncCorrelationId", syncCorrelationId?.ToString() ?? "Null" },
                         {"SyncResult", syncResult != null ? string.Join(string.Empty, syncResult.GetChunkedLogs().ToArray()) : "Null" }
@@ -382,7 +383,7 @@ namespace NoteDeFraisPortable.Model
                         if (tryCount < 3)
                         {
                             tryCount++;
-                            (syncResult, shouldForceLogout) = await Task.Run(() => TryGetSyncResult(
+                            return await Task.Run(() => TryGetSyncResult(
                                 dispatch, uiContext,
                                 versionNameOverride,
                                 syncInput, syncCorrelationId,
@@ -403,9 +404,8 @@ namespace NoteDeFraisPortable.Model
                         }
                     }
 
-                    // When the nested retry has already produced a result, this line recomputes
-                    // the flag from that result and reaches the same value. After that the same
-                    // result is processed a second time here.
+                    // The flag is taken from the result read in this call, and that result is
+                    // then processed here.
                     shouldForceLogout = syncResult != null && syncResult.ShouldForceLogout;
 
                     await ProcessSyncResult(dispatch, uiContext, syncResult, syncToken, syncTransaction.GetTransaction());

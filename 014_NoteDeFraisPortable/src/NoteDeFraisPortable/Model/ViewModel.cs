@@ -479,8 +479,7 @@ namespace NoteDeFraisPortable.Model
 
         /// <summary>
         /// The partner id becomes the logo id, and a theme without a primary color gets a default
-        /// before it is saved. A null theme clears the setting. The MobileLogoId check below then
-        /// dereferences the null theme and throws.
+        /// before it is saved. A null theme clears the setting and no logo is downloaded.
         /// </summary>
         public async Task SetCompanyTheme(CompanyTheme companyTheme)
         {
@@ -496,7 +495,7 @@ namespace NoteDeFraisPortable.Model
             Device.SetSetting("CompanyTheme", companyTheme == null ? null : SerializationHelpers.ToSerializedString(companyTheme, SerializationType.Json, false));
             CompanyThemeHandler.CompanyTheme = companyTheme;
 
-            if (CompanyThemeHandler.CompanyTheme.MobileLogoId != null)
+            if (CompanyThemeHandler.CompanyTheme?.MobileLogoId != null)
             {
                 Guid logoId = CompanyThemeHandler.GetLogoId();
                 // An empty logo id means there is no logo to download.

@@ -570,9 +570,9 @@ namespace NoteDeFraisPortable.Model
         public IEnumerable<Category> GetCategoriesForReceiptType(ReceiptType receiptType)
         {
             var receiptTypesTagId = receiptType.GetIdOnServerCore(LocalDB.OriginServer());
-            // If no tag matches the receipt type, Find returns null and GetRelatedTags will throw
-            // reading its Id.
-            List<Tag> relatedTags = GetRelatedTags(new List<Tag>() { Tags.Find(tag => tag.Id == receiptTypesTagId) });
+            // If no tag matches the receipt type, no tag is related and only favorites remain.
+            Tag receiptTypeTag = Tags.Find(tag => tag.Id == receiptTypesTagId);
+            List<Tag> relatedTags = receiptTypeTag != null ? GetRelatedTags(new List<Tag>() { receiptTypeTag }) : new List<Tag>();
 
             var categories = Categories.Where(category => category.IsFavorite || relatedTags.Any(tag => tag.Id == category.Id));
             return categories;

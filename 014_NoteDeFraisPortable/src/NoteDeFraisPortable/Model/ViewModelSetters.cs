@@ -83,7 +83,7 @@ namespace NoteDeFraisPortable.Model
                 Logger.Trace("ExtendedMissions is null", null, true, "UpdateDBObject_Invoice");
             }
             // Falls back to Missions when the extended list does not hold the mission.
-            Mission mission = ExtendedMissions.FirstOrDefault(m => m.Id == newInvoice.Mission_Id) ?? GetMission(newInvoice.Mission_Id);
+            Mission mission = ExtendedMissions?.FirstOrDefault(m => m.Id == newInvoice.Mission_Id) ?? GetMission(newInvoice.Mission_Id);
             if (mission == null)
             {
                 Logger.Trace("mission is null", null, true, "UpdateDBObject_Invoice");
@@ -160,7 +160,14 @@ namespace NoteDeFraisPortable.Model
             if (category != null && paymentInstrument != null)
             {
                 extendedInvoice = invoice.PopulateExtendedInvoice(this);
-                ExtendedInvoices?.Add(extendedInvoice);
+                if (ExtendedInvoices.Any(i => i.Id == extendedInvoice.Id))
+                {
+                    this.UpdateItemInObservableCollection(ExtendedInvoices, collectionCache, extendedInvoice);
+                }
+                else
+                {
+                    ExtendedInvoices?.Add(extendedInvoice);
+                }
             }
 
             if (invoice.Vehicle_Id.HasValue)
@@ -171,12 +178,11 @@ namespace NoteDeFraisPortable.Model
 
             var missionId = invoice.Mission_Id;
 
-            // The raw invoice is added to every matching mission, without checking whether it is
-            // already there.
-            ExtendedMissions?.Where(extendedMission => extendedMission.Id == missionId)?.ForEach(m => m.InvoiceList.Add(invoice));
+            // The raw invoice is added to every matching mission that does not already hold it.
+            ExtendedMissions?.Where(extendedMission => extendedMission.Id == missionId)?.ForEach(m => { if (!m.InvoiceList.Any(i => i.Id == invoice.Id)) m.InvoiceList.Add(invoice); });
             // When no extended mission matches, the mission reached through the extended invoice
             // receives it instead.
-            if (extendedInvoice != null && !ExtendedMissions.Any(extendedMission => extendedMission.Id == missionId))
+            if (extendedInvoice != null && ExtendedMissions?.Any(extendedMission => extendedMission.Id == missionId) != true)
             {
                 extendedInvoice.Mission?.InvoiceList.Add(invoice);
             }

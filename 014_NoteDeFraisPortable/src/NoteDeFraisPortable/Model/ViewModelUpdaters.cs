@@ -187,22 +187,23 @@ namespace NoteDeFraisPortable.Model
         {
             if (PostProcessedImagesToUpload?.Any() == true)
             {
-                // Grouping by dictionary keys, already unique, mainly copies the requests into new
-                // sets.
-                var pppointsUploads = PostProcessedImagesToUpload.GroupBy(kvp => kvp.Key)
-                                                                 .ToDictionary(grouping => grouping.Key, grouping => new HashSet<AttachedFileUploadRequest>(grouping.SelectMany(g => g.Value)));
-                if (pppointsUploads.Any())
+                lock (syncAtt)
                 {
-                    lock (syncAtt)
+                    lock (pppUploadLock)
                     {
-                        attachedFileForUploadRequests.AddRange(ServiceTransferHelper.AttachmentItemsToUpload(ServiceHelper,
-                                                                                                             LocalDB,
-                                                                                           invoiceIdsToCheck: pppointsUploads.Keys,
-                                                                             knownPostProcessedAttachedFileDeclarations: pppointsUploads));
-                        // The pending uploads are cleared only after being queued, under both
-                        // locks.
-                        lock (pppUploadLock)
+                        if (PostProcessedImagesToUpload == null) return;
+                        // Grouping by dictionary keys, already unique, mainly copies the requests into new
+                        // sets.
+                        var pppointsUploads = PostProcessedImagesToUpload.GroupBy(kvp => kvp.Key)
+                                                                         .ToDictionary(grouping => grouping.Key, grouping => new HashSet<AttachedFileUploadRequest>(grouping.SelectMany(g => g.Value)));
+                        if (pppointsUploads.Any())
                         {
+                            attachedFileForUploadRequests.AddRange(ServiceTransferHelper.AttachmentItemsToUpload(ServiceHelper,
+                                                                                                                 LocalDB,
+                                                                                               invoiceIdsToCheck: pppointsUploads.Keys,
+                                                                                 knownPostProcessedAttachedFileDeclarations: pppointsUploads));
+                            // The pending uploads are cleared only after being queued, under both
+                            // locks.
                             PostProcessedImagesToUpload = null;
                         }
                     }

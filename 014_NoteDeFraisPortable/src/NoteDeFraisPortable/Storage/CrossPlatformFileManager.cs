@@ -60,8 +60,11 @@ namespace NoteDeFraisPortable.Storage
                     throw new Exception($"File {fileName} already exists");
                 }
 
-                // File.Create truncates any existing file and returns a read/write stream.
-                return (Stream)File.Create(filePath);
+                // OpenOrCreate keeps an existing file; File.Create truncates it. Both give a
+                // read/write stream.
+                return fileCollisionOptions == CollisionOptions.OpenOrCreate
+                    ? (Stream)File.Open(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite)
+                    : (Stream)File.Create(filePath);
             });
         }
 

@@ -84,12 +84,11 @@ namespace NoteDeFraisPortable.Storage
 
         public async Task<Stream> GetFileStreamFromExternalStorageAsync(string folderPath, string fileName, FileAccess fileAccess)
         {
-            if (!await CheckFolderExistsAsync(folderPath).ConfigureAwait(false))
+            IFolder folder = await FileSystem.Current.GetFolderFromPathAsync(folderPath);
+            if (folder == null)
             {
                 return null;
             }
-
-            IFolder folder = await FileSystem.Current.GetFolderFromPathAsync(folderPath);
             if (await folder.CheckExistsAsync(fileName) == ExistenceCheckResult.FileExists)
             {
                 IFile file = await folder.GetFileAsync(fileName);

@@ -71,10 +71,9 @@ namespace NoteDeFraisPortable.WebService.Api.Input
             this.Address = address;
             this.City = city;
             this.ZipCode = zipCode;
-            // A null date leaves the string null. Otherwise DateTime.ToString() formats the date
-            // in the current thread culture, not ISO 8601, and drops the fractional seconds. For
-            // example, 08:30:15.023 is kept only as 08:30:15.
-            this.AccountingYearClosureStr = accountingYearClosure?.ToString();
+            // A null date leaves the string null. Otherwise the round-trip format writes the date
+            // as ISO 8601, independent of the current culture, keeping fractional seconds and kind.
+            this.AccountingYearClosureStr = accountingYearClosure?.ToString("o");
             this.Mail = mail;
             this.PhoneNumber = phoneNumber;
             this.FaxNumber = faxNumber;

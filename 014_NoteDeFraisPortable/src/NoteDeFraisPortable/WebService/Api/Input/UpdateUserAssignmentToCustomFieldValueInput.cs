@@ -22,10 +22,9 @@ namespace NoteDeFraisPortable.WebService.Api.Input
 			// becomes ExternalId, so the two must not be swapped.
 			this.Id = externalId;
 			this.ExternalId = cfVExternalId;
-			// The dates are turned into text with the current culture's ToString, so they only
-			// read back correctly where the same culture is used for parsing.
-			this.StartDateStr = startDate?.ToString();
-			this.EndDateStr = endDate?.ToString();
+			// The round-trip format writes the dates as ISO 8601, independent of the current culture.
+			this.StartDateStr = startDate?.ToString("o");
+			this.EndDateStr = endDate?.ToString("o");
 			this.UserMail = userMail;
 			this.UserPayId = userPayId;
 			this.HasBillable = hasBillable;

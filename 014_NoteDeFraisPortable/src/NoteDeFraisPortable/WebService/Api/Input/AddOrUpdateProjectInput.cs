@@ -24,8 +24,8 @@ namespace NoteDeFraisPortable.WebService.Api.Input
         }
 
         /// <summary>
-        /// Copies each argument into its member. The start and end dates go to the DateTime
-        /// properties, whose setters discard their value.
+        /// Copies each argument into its member. The start and end dates are stored as ISO 8601
+        /// text in StartDateStr and EndDateStr.
         /// </summary>
         public AddOrUpdateProjectInput(
             bool hasBillable,
@@ -60,8 +60,8 @@ namespace NoteDeFraisPortable.WebService.Api.Input
         {
             // The assignments are independent, so their order is irrelevant.
             this.HasBillable = hasBillable;
-            this.StartDate = startDate;
-            this.EndDate = endDate;
+            this.StartDateStr = startDate?.ToString("o");
+            this.EndDateStr = endDate?.ToString("o");
             this.IsActive = isActive;
             // This string is serialized under the name "MileageConfigurations" and is passed
             // through unparsed.

@@ -51,10 +51,9 @@ namespace NoteDeFraisPortable.WebService.Api.Input
             ClientCode = clientCode;
             CardExternalId = cardExternalId;
             ExternalId = transactionExternalId;
-            // Without a format string, the invariant culture gives the general pattern, e.g.
-            // 06/04/2018 08:30:15. That drops milliseconds and the time zone marker, unlike the
-            // ISO 8601 form the description advertises.
-            TransactionDateStr = transactionDate.ToString(CultureInfo.InvariantCulture);
+            // The round-trip format gives the ISO 8601 form the description advertises, e.g.
+            // 2018-06-04T08:30:15.0230000Z, keeping milliseconds and the time zone marker.
+            TransactionDateStr = transactionDate.ToString("o", CultureInfo.InvariantCulture);
             // The direction and amounts are copied as given. Sign and currency consistency between
             // ValueInCurrency and ValueInLocalCurrency are not checked here.
             TransactionDirection = transactionDirection;

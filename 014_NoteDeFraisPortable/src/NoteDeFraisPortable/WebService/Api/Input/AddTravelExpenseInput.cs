@@ -93,9 +93,9 @@ namespace NoteDeFraisPortable.WebService.Api.Input
             // member if a binder skips it.
             TravelExpenseCategory = travelExpenseCategory;
             Vat = vat;
-            // The invariant general pattern has no time zone and no milliseconds, e.g. 08/08/2017
-            // 00:00:00. DateBooking reparses this text through the helper.
-            DateBookingStr = dateBooking.ToString(CultureInfo.InvariantCulture);
+            // The round-trip format gives the ISO 8601 form the description advertises, with
+            // milliseconds and time zone. DateBooking reparses this text through the helper.
+            DateBookingStr = dateBooking.ToString("o", CultureInfo.InvariantCulture);
             // The constructor always fills ToReimburse and IsBillable. The null defaults in the
             // descriptions (True and False) apply only to payloads deserialized without these
             // fields.

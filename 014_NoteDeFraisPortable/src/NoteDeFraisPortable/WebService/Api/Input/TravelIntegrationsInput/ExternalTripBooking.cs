@@ -208,7 +208,7 @@ namespace NoteDeFraisPortable.WebService.Api.Input.TravelIntegrationsInput
         /// Display label. A flight or train gives "departure city-arrival city", for example
         /// "Paris-London", using the first segment of the first leg with segments and the last
         /// segment of that same leg, so only the outbound leg is shown. Bus/taxi puts the vehicle
-        /// type first and needs Vehicle. Hotel needs Location and car needs Vehicle. Only Fee
+        /// type first when Vehicle is set. Hotel needs Location and car needs Vehicle. Only Fee
         /// bookings use Label.
         /// </summary>
         public string GetBookingLabel()
@@ -221,7 +221,7 @@ namespace NoteDeFraisPortable.WebService.Api.Input.TravelIntegrationsInput
                     // the last leg.
                     return string.Format(CultureInfo.InvariantCulture, "{0}-{1}", GetFirstSegment()?.Departure?.GetCityName(), OriginDestinations?.FirstOrDefault(x => !x.Segments.IsNullOrEmpty())?.GetLastSegment()?.Arrival?.GetCityName());
                 case ExpenseTypeEnum.BusOrTaxi:
-                    return string.Format(CultureInfo.InvariantCulture, "{0} {1}-{2}", Vehicle.Type, GetFirstSegment()?.Departure?.GetCityName(), GetLastSegment()?.Arrival?.GetCityName());
+                    return string.Format(CultureInfo.InvariantCulture, "{0} {1}-{2}", Vehicle?.Type, GetFirstSegment()?.Departure?.GetCityName(), GetLastSegment()?.Arrival?.GetCityName());
                 case ExpenseTypeEnum.Hotel:
                     return Location.Name;
                 case ExpenseTypeEnum.Car:

@@ -13,9 +13,10 @@ namespace NoteDeFraisPortable.WebService.Api.Input
 	using NoteDeFraisPortable.WebService.Api.Interfaces;
 
 	/// <summary>
-	/// This class has no DataContract attribute, so its DataMember names and required flags are not
+	/// This class has a DataContract attribute, so its DataMember names and required flags are
 	/// applied the way they are on the other inputs here.
 	/// </summary>
+	[DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
 	public class UpdateExpenseInput : IAddOrUpdateExpenseInput
 	{
         /// <summary>

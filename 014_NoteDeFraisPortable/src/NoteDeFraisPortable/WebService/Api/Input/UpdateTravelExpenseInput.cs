@@ -22,9 +22,8 @@ namespace NoteDeFraisPortable.WebService.Api.Input
 			this.Currency = currency;
 			this.TravelExpenseCategory = travelExpenseCategory;
 			this.Vat = vat;
-			// The date is stored in invariant-culture text, but DateBooking reads it back with the
-			// current culture, so the two may read day and month differently when the cultures
-			// differ.
+			// The date is stored in invariant-culture text, and DateBooking reads it back with the
+			// same invariant culture.
 			this.DateBookingStr = dateBooking.ToString(CultureInfo.InvariantCulture);
 			this.ToReimburse = toReimburse;
 			this.IsBillable = isBillable;
@@ -118,7 +117,7 @@ namespace NoteDeFraisPortable.WebService.Api.Input
 			{
 				// A missing or unreadable DateBookingStr gives the current UTC time, so this
 				// nullable property is never null.
-				if (DateTime.TryParse(this.DateBookingStr, out var resultDate))
+				if (DateTime.TryParse(this.DateBookingStr, CultureInfo.InvariantCulture, DateTimeStyles.None, out var resultDate))
 					return resultDate;
 				else
 					return DateTime.UtcNow;

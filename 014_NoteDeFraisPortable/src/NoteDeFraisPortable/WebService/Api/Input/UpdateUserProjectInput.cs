@@ -20,10 +20,10 @@ namespace NoteDeFraisPortable.WebService.Api.Input
 		{
 			this.ExternalId = externalId;
 			this.ProjectExternalId = projectExternalId;
-			// The StartDate and EndDate setters are empty, so these two assignments do nothing and
-			// the dates given to this constructor are lost; StartDateStr and EndDateStr stay null.
-			this.StartDate = startDate;
-			this.EndDate = endDate;
+			// The StartDate and EndDate setters are empty, so the dates given to this constructor
+			// are stored in StartDateStr and EndDateStr in ISO 8601 form.
+			this.StartDateStr = startDate?.ToString("o");
+			this.EndDateStr = endDate?.ToString("o");
 			this.UserMail = userMail;
 			this.UserPayId = userPayId;
 			this.HasBillable = hasBillable;

@@ -185,8 +185,9 @@ namespace NoteDeFraisPortable.WebService
     }
 
     /// <summary>
-    /// This type has no DataContract attribute of its own, and CorporateDocument has no DataMember.
+    /// This type has its own DataContract attribute, and CorporateDocument is a DataMember.
     /// </summary>
+    [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
     public class AddOrUpdateCorporateDocumentResponse : AddAttachedFileResponse
     {
         [JsonConstructor]
@@ -201,6 +202,7 @@ namespace NoteDeFraisPortable.WebService
             CorporateDocument = corporateDocument;
         }
 
+        [DataMember]
         public CorporateDocument CorporateDocument { get; set; }
     }
 

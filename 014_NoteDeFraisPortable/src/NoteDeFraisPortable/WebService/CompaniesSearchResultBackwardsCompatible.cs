@@ -38,9 +38,8 @@ namespace NoteDeFraisPortable.WebService
             CompanyInfoProvider = GetCompanyInfoProvider(companiesSearchResult?.CompanyInfoProviderName);
             IsSuccess = companiesSearchResult?.IsSuccess ?? true;
             Error = companiesSearchResult?.Error;
-            // A null result list gives null, but a null source list inside a non-null result
-            // throws, because Select is not null-guarded.
-            Result = companiesSearchResult?.Result
+            // A null result, or a null source list inside a non-null result, gives a null list.
+            Result = companiesSearchResult?.Result?
                 .Select(result => new CompanyAutoCompleteBackwardsCompatible(result.Id,
                     GetCompanyInfoProvider(result.CompanyInfoProviderName), result.Name,
                     result.Address, result.VatNumber, result.City, result.PostalCode,

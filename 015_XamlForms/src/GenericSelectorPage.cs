@@ -300,7 +300,10 @@ namespace XamlForms
         {
             if (string.IsNullOrEmpty(searchStr))
             {
-                InitItemsList();
+                if (fullListOfItems != null)
+                {
+                    InitItemsList();
+                }
             }
             else if (fullListOfItems == null && populateList != null)
             {
@@ -316,7 +319,7 @@ namespace XamlForms
 
                 // Any other item type, such as company suggestions, always passes the filter. The
                 // result is capped at 50, the same as the first page.
-                partialListOfItems = fullListOfItems
+                partialListOfItems = fullListOfItems?
                     .Where(item => item switch
                                     {
                                         Project project => project.FullNameWithClientName.ToLowerInvariant().Contains(lowerSearchStr),

@@ -30,6 +30,7 @@ namespace XamlForms
                 {
 				    ViewModel.NavigationService.GoBack();
 				};
+                header.GestureRecognizers.Add(tapGestureRecognizer);
             }
             else if (Device.RuntimePlatform == Device.iOS)
             {

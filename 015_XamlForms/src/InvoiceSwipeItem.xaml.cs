@@ -60,7 +60,7 @@ namespace XamlForms
                 // Only the first broken rule is examined. The exception switch appears only for an
                 // invoice-setting rule that allows exceptions, and only when the reimbursable
                 // value has been updated.
-                if (brokenRule != null && brokenRule.RuleType == RuleType.InvoiceSetting && brokenRule.AllowExceptions.HasValue && SwipedInvoice.IsValueToReimburseUpdated)
+                if (brokenRule != null && brokenRule.RuleType == RuleType.InvoiceSetting && brokenRule.AllowExceptions == true && SwipedInvoice.IsValueToReimburseUpdated)
                 {
                     exceptionStack.IsVisible = true;
 

@@ -54,7 +54,7 @@ namespace XamlForms
             // that allows exceptions and its amount to reimburse was changed. The list of invoices
             // is read from the carousel page type itself, not from the instance passed in.
             if (MissionInvoicesCarouselPage.Invoices.IsNullOrEmpty() == false &&
-                MissionInvoicesCarouselPage.Invoices.Any(i => i.BrokenRules.IsNullOrEmpty() == false && i.BrokenRules.Any(r => r.RuleType == RuleType.ValueToReimburse && r.AllowExceptions.HasValue)
+                MissionInvoicesCarouselPage.Invoices.Any(i => i.BrokenRules.IsNullOrEmpty() == false && i.BrokenRules.Any(r => r.RuleType == RuleType.ValueToReimburse && r.AllowExceptions == true)
                     && i.IsValueToReimburseUpdated) == true)
             {
                 exceptionStack.IsVisible = true;

@@ -110,7 +110,7 @@ namespace XamlForms
                 // Once the typed text matches the incoming address's label (ignoring case), the
                 // raw Address is queried instead of the text. Then the pre-filled label gives real
                 // results when the page opens.
-                nameFilter = addressToAutoComplete != null && addressToAutoComplete.NameWithFullAddress.Contains(nameFilter, StringComparison.OrdinalIgnoreCase) ? addressToAutoComplete.Address : nameFilter;
+                nameFilter = addressToAutoComplete != null && string.Equals(isForPerdiem ? addressToAutoComplete.FullAddress : addressToAutoComplete.NameWithFullAddress, nameFilter, StringComparison.OrdinalIgnoreCase) ? addressToAutoComplete.Address : nameFilter;
 
                 GoogleMapsDataResponse googleMapsResponse = await ViewModel.Current.RetrieveDataFromGoogleMaps(nameFilter, sourceLocation, vehicleType, isForPerdiem);
 

@@ -63,8 +63,8 @@ namespace XamlForms
 
             // The billable change of the invoice just left is pushed when the reviewer swipes
             // away, so it must be sent before previousInvoiceSwipeItem is replaced.
-            if (previousInvoiceSwipeItem != null)
-                Device.InvokeOnMainThreadAsync(() => UpdateInvoiceIfNeeded(previousInvoiceSwipeItem));
+            if (previousInvoiceSwipeItem is InvoiceSwipeItem leftInvoiceSwipeItem)
+                Device.InvokeOnMainThreadAsync(() => UpdateInvoiceIfNeeded(leftInvoiceSwipeItem));
             if (currentInvoiceSwipeItem != null)
                 previousInvoiceSwipeItem = currentInvoiceSwipeItem;
             else

@@ -267,6 +267,7 @@ public partial class OneClickSignupPage2 : ContentPage
         // Keep selected country
         string selectedCountryCode = oneClickSignupResult.SignupCountries[countryPicker.SelectedIndex].Code;
 
+        countryPicker.SelectedIndexChanged -= countryPicker_SelectedIndexChanged;
         countryPicker.Items.Clear();
 
         SortCountriesList(selectedLanguagePicker);
@@ -288,6 +289,7 @@ public partial class OneClickSignupPage2 : ContentPage
         }
 
         countryPicker.SelectedIndex = selectedCountryIndex;
+        countryPicker.SelectedIndexChanged += countryPicker_SelectedIndexChanged;
 
         // The localization is switched first so LocalizeViews picks up the new language's strings.
         ViewModel.Current.Localization = LocalizationManager.GetLocalizationManager(selectedLanguagePicker);

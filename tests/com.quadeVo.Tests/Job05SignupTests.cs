@@ -28,6 +28,9 @@ namespace com.quadeVo.Tests
                 "tap btnContinueSignup",
                 "tap lblCountryNotFound",
                 "back",
+                "pick currencyPicker US Dollar",
+                "pick languagePicker Français",
+                "pick languagePicker English",
                 "type txtCompany Zoe Studio",
                 "tap btnSignup",
                 "answer signup.oneclick.sucessButton",
@@ -45,6 +48,8 @@ namespace com.quadeVo.Tests
             // "Country not found" and, for the new admin, the Customize page's Contact button: the mail app, to support.
             Assert.Contains("opened outside the app: send message/rfc822", signup.Between("> tap lblCountryNotFound", "> back"));
             Assert.Contains("opened outside the app: send message/rfc822", signup.Between("> tap btnContact", "end of input"));
+            // Another language keeps the chosen currency.
+            Assert.Contains("picker currencyPicker (signup.form.currency): US Dollar", signup.Between("> pick languagePicker Français", "> pick languagePicker English"));
             Assert.Equal(new[]
             {
                 "screen: com.quadevo.bratera.OneClickSignup.BotValidationSignupActivity showing XamlForms.BotValidationSignupPage",

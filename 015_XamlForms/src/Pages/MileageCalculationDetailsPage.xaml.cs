@@ -85,7 +85,7 @@ namespace XamlForms.Pages
                 bool isMileUnit = distanceUnit == DistanceUnitEnum.Mile;
                 // The stored cumulative distance is in kilometres. It is converted only for mile
                 // users, and a zero total is kept unchanged.
-                if (cummulKm != decimal.Zero && isMileUnit)
+                if (cummulKm != null && cummulKm != decimal.Zero && isMileUnit)
                 {
                     cummulKm = MileageHelpers.ConvertDistanceFromKmToMile((decimal)cummulKm);
                 }
@@ -100,11 +100,11 @@ namespace XamlForms.Pages
                 // works in miles. Distance-type rates are expressed in the unit from the company
                 // setting, and they are converted only when that unit differs from the user's
                 // unit. A zero rate is left as is in both cases.
-                if (rateTableRateValue != decimal.Zero && isMileUnit && rateType == RateType.TAX_TABLES)
+                if (rateTableRateValue != null && rateTableRateValue != decimal.Zero && isMileUnit && rateType == RateType.TAX_TABLES)
                 {
                     rateTableRateValue = MileageHelpers.ConvertRateFromKmToMile((decimal)rateTableRateValue);
                 }
-                else if (rateTableRateValue != decimal.Zero && rateDistanceUnit != distanceUnit && rateType == RateType.DISTANCE_TYPES)
+                else if (rateTableRateValue != null && rateTableRateValue != decimal.Zero && rateDistanceUnit != distanceUnit && rateType == RateType.DISTANCE_TYPES)
                 {
 
                     // Only the two units exist here, so anything other than kilometres is treated
@@ -259,7 +259,7 @@ namespace XamlForms.Pages
                 {
                     if (this.mileageExpenses.IsByTrip != null && this.mileageExpenses.IsByTrip == true)
                     {
-                        this.newValueToReimburse.Text = NoteDeFraisPortable.Constants.EmptyEquation;
+                        this.totalValueToReimburse.Text = NoteDeFraisPortable.Constants.EmptyEquation;
                     }
                     else
                     {

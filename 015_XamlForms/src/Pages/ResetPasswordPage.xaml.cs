@@ -30,7 +30,7 @@ namespace XamlForms.Pages
             ViewModel.Current.Device.AppCenterTrackEvent(nameof(ResetPasswordPage));
             // Missing input starts navigation to Login, but the constructor does not return, so
             // the page is still built; updateInput may be null here, and OnResetPasswordClicked
-            // writes to it.
+            // then goes back to Login instead of writing to it.
             if (updateInputParam == null || string.IsNullOrEmpty(validationCodeParam) || string.IsNullOrEmpty(expirationDateInTicksStrParam))
             {
                 ViewModel.NavigationService.NavigateTo("Login");
@@ -135,6 +135,11 @@ namespace XamlForms.Pages
                 // a toast and a return to Login.
                 if (!string.IsNullOrWhiteSpace(pwd))
                 {
+                    if (updateInput == null)
+                    {
+                        ViewModel.NavigationService.NavigateTo("Login");
+                        return;
+                    }
                     UpdateUserPasswordResponse<Bratera.Service.Common.LoginResult> updateUserPasswordResult = null;
                     updateInput.Password = pwd;
                     using (UserDialogs.Instance.Loading(ViewModel.Current.Localization.GetLocalizedString("global.progress.loading")))

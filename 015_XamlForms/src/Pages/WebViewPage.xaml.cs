@@ -42,7 +42,7 @@ namespace XamlForms.Pages
 
         private void WebView_OnContentLoaded(object sender, EventArgs e)
         {
-            Logger.Trace("WebView_OnContentLoaded : " + WebView.CurrentUrl, null, true, nameof(WebView_OnContentLoaded));
+            Logger.Trace("WebView_OnContentLoaded : " + (Uri.TryCreate(WebView.CurrentUrl, UriKind.Absolute, out var loadedUri) ? loadedUri.GetLeftPart(UriPartial.Authority) : string.Empty), null, true, nameof(WebView_OnContentLoaded));
             // The web view stays hidden until loaded content is checked, so a disallowed page is
             // never shown; the spinner beneath it shows meanwhile.
             bool leftPage = LeaveIfURLNotAllowed(WebView.CurrentUrl);
@@ -71,7 +71,7 @@ namespace XamlForms.Pages
 
         private void WebView_OnNavigationStarted(object sender, DecisionHandlerDelegate e)
         {
-            Logger.Trace("WebView_OnNavigationStarted : " + e.Uri, null, true, nameof(WebView_OnNavigationStarted));
+            Logger.Trace("WebView_OnNavigationStarted : " + (Uri.TryCreate(e.Uri, UriKind.Absolute, out var startedUri) ? startedUri.GetLeftPart(UriPartial.Authority) : string.Empty), null, true, nameof(WebView_OnNavigationStarted));
             // The decision handler is not used to cancel; a disallowed start closes the page
             // instead.
             LeaveIfURLNotAllowed(e.Uri);
@@ -124,7 +124,7 @@ namespace XamlForms.Pages
 
         private void WebView_OnNavigationCompleted(object sender, string e)
         {
-            Logger.Trace("WebView_OnNavigationCompleted : " + e, null, true, nameof(WebView_OnNavigationCompleted));
+            Logger.Trace("WebView_OnNavigationCompleted : " + (Uri.TryCreate(e, UriKind.Absolute, out var completedUri) ? completedUri.GetLeftPart(UriPartial.Authority) : string.Empty), null, true, nameof(WebView_OnNavigationCompleted));
             
             LeaveIfURLNotAllowed(e);
         }

@@ -457,7 +457,7 @@ namespace XamlForms
             // box filters by text, passing the inverse of the switch.
             if (string.IsNullOrEmpty(this.SearchBarTransaction.Text))
             {
-                FilterFormSelected filterform = new FilterFormSelected() { TransactionOnly = this.switchHasPhoto.IsToggled, ShowFormMode = 0 };
+                FilterFormSelected filterform = new FilterFormSelected() { TransactionOnly = true, TransactionWithPhoto = this.switchHasPhoto.IsToggled, ShowFormMode = 0 };
                 this.BindingContext = TransactionsController.GetInstance().RefreshAccountLinesList(filterform);
                 this.CheckIfListViewEmpty(App.TransactionsController.CanDisplayTransaction);
                 return;
@@ -474,7 +474,7 @@ namespace XamlForms
         {
             // Toggling reloads from the controller and discards the current search text, so a
             // search stays active only until the switch changes.
-            FilterFormSelected filterform = new FilterFormSelected() { TransactionOnly = this.switchHasPhoto.IsToggled, ShowFormMode = 0 };
+            FilterFormSelected filterform = new FilterFormSelected() { TransactionOnly = true, TransactionWithPhoto = this.switchHasPhoto.IsToggled, ShowFormMode = 0 };
             this.BindingContext = TransactionsController.GetInstance().RefreshAccountLinesList(filterform);
             this.CheckIfListViewEmpty(App.TransactionsController.CanDisplayTransaction);
         }

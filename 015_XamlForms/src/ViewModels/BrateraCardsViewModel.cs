@@ -187,6 +187,7 @@ namespace XamlForms.ViewModels
             {
                 _canShowActivate = value;
                 RaisePropertyChanged(nameof(CanShowActivate));
+                OnActivatePhysicalCardCommand?.RaiseCanExecuteChanged();
             }
         }
 

@@ -714,6 +714,8 @@ namespace XamlForms.ViewModels
                             // syncs and goes back; no failure callback is passed.
                             await ViewModel.Current.UpdateMissionOrderState(MissionOrderToInvoice(ViewModel.Current), OperationType.Reject, !IsEmployeeContext, async () =>
                             {
+                                ViewModel.SelectedAddress = null;
+                                ViewModel.SelectedDepartureAddress = null;
                                 await CommonView.SyncAndGoBack(!IsEmployeeContext);
                             });
                         }
@@ -843,11 +845,8 @@ namespace XamlForms.ViewModels
                 DepartureEntry);
 
             invoice.SetCategoryExtraData<MissionOrderDetails>(missionOrderData);
-            // The shared addresses are cleared once copied into the payload, so the next order
-            // does not inherit them. Calling this method therefore has side effects and should be
-            // done once per send.
-            ViewModel.SelectedAddress = null;
-            ViewModel.SelectedDepartureAddress = null;
+            // The shared addresses are cleared only after a successful send, so the next order
+            // does not inherit them while a retry after a failure still has them.
 
             return invoice;
         }
@@ -923,6 +922,8 @@ namespace XamlForms.ViewModels
         {
             await ViewModel.Current.UpdateMissionOrderState(MissionOrderToInvoice(ViewModel.Current), operationType, !IsEmployeeContext, async () =>
             {
+                ViewModel.SelectedAddress = null;
+                ViewModel.SelectedDepartureAddress = null;
                 await UserDialogs.Instance.AlertAsync(null, successMessage, ViewModel.Current.Localization.GetLocalizedString("alerteSeen.cancel"));
                 await NavigateToMissionOrdersList();
             },

@@ -33,9 +33,15 @@ namespace XamlForms.ViewModels
         {
             Refresh = new AsyncCommand(async () =>
             {
-                await refreshTask();
-                // Not reached if the task throws, leaving the spinner shown.
-                IsRefreshing = false;
+                try
+                {
+                    await refreshTask();
+                }
+                finally
+                {
+                    // Cleared whether or not the task throws.
+                    IsRefreshing = false;
+                }
             });
         }
     }

@@ -210,9 +210,8 @@ namespace XamlForms.ViewModels
             }
             else
             {
-                // This loop has no null check, so a null list from the service throws here;
-                // OnGetVirtualCards turns that into the error toast.
-                foreach (VirtualCardUIModel budget in Budgets)
+                // A null list from the service leaves nothing to update here.
+                foreach (VirtualCardUIModel budget in Budgets ?? Enumerable.Empty<VirtualCardUIModel>())
                 {
                     budget.CallerCanUpdateVirtualCard = budget.EmployeeCanSubmit;
                 }

@@ -1,134 +1,72 @@
+using System;
 using System.Runtime.Serialization;
-using Bratera.Service.Common;
-using NoteDeFraisPortable.Helpers;
 
 namespace NoteDeFraisPortable.Model
 {
     /// <summary>
-    /// Object used for migration to keep old source properties names in memory from V2SourceInvoices table
+    /// Values 6 to 9 are unassigned; 10 onward covers the apps and later sources.
     /// </summary>
-    public enum InvoiceSourceV2 : byte
+    [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
+    public enum InvoiceSource
     {
-        /// <summary>
-        /// Legacy codes stored as bytes; InvoiceSource uses the same names with values multiplied
-        /// by 100.
-        /// </summary>
-        WebDesktopApp = 0,
-        WebMobileApp = 1,
-        TabletApp = 2,
-        MobileApp = 3
+        [EnumMember]
+        Email = 0,
+        [EnumMember]
+        Digidom = 1,
+        [EnumMember]
+        API = 2,
+        [EnumMember]
+        Travel = 3,
+        [EnumMember]
+        Card = 4,
+        [EnumMember]
+        Collector = 5,
+        [EnumMember]
+        Mobile = 10,
+        [EnumMember]
+        Web = 11,
+        [EnumMember]
+        Android = 12,
+        [EnumMember]
+        iOS = 13,
+        [EnumMember]
+        WindowsPhone = 14,
+        [EnumMember]
+        Transaction = 15,
+        [EnumMember]
+        Egencia = 16,
+        [EnumMember]
+        TravelPerk = 17,
+        [EnumMember]
+        BrateraCard = 18,
+        [EnumMember]
+        CustomImport = 19,
+        [EnumMember]
+        FlutterAndroidApp = 20,
+        [EnumMember]
+        FlutterIosApp = 21,
+        [EnumMember]
+        InvalidSource = 22,
+        [EnumMember]
+        SynchroFromAdvance = 23,
     }
 
     /// <summary>
-    /// Source of invoice creation
+    /// Combinable details about how a receipt was captured, each on its own bit.
     /// </summary>
-    [DataContract(Namespace = Constants.DataContract.Namespace)]
-    public enum InvoiceSource
+    [Flags]
+    [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
+    public enum InvoiceSourceDetails
     {
-        #region Properties
-        /// <summary>
-        /// Cloud Service
-        /// </summary>
         [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NaturesSources)]
-        CloudService = 0,
-        /// <summary>
-        /// WebDesktopApp
-        /// </summary>
+        None = 0,
         [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NaturesSources)]
-        WebDesktopApp = 100,
-        /// <summary>
-        /// WebMobileApp
-        /// </summary>
+        FastScan = 1 << 0,
         [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NaturesSources)]
-        WebMobileApp = 200,
-        /// <summary>
-        /// TabletApp
-        /// </summary>
+        Gallery = 1 << 1,
         [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NaturesSources)]
-        TabletApp = 300,
-        /// <summary>
-        /// MobileApp
-        /// </summary>
+        ManualEntry = 1 << 2,
         [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NaturesSources)]
-        MobileApp = 400,
-        /// <summary>
-        /// API
-        /// </summary>
-        [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NaturesSources)]
-        API = 500,
-        /// <summary>
-        /// HubPSA
-        /// </summary>
-        [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NaturesSources)]
-        HubPSA = 999,
-        /// <summary>
-        /// ERP
-        /// </summary>
-        [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NaturesSources)]
-        ERP = 1000,
-        /// <summary>
-        /// WebApi
-        /// </summary>
-        [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NaturesSources)]
-        WebApi = 1100,
-        /// <summary>
-        /// API key
-        /// </summary>
-        [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NaturesSources)]
-        APIKey = 1200,
-        /// <summary>
-        /// Standalone BI
-        /// </summary>
-        [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NaturesSources)]
-        StandaloneBI = 1300,
-        /// <summary>
-        /// BankTransaction
-        /// </summary>
-        [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NaturesSources)]
-        BankTransaction = 1400,
-        /// <summary>
-        /// BIMessage
-        /// </summary>
-        [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NaturesSources)]
-        BIMessage = 1500,
-        /// <summary>
-        /// Fees generated in manager app
-        /// </summary>
-        [EnumMember]
-        NoteDeFraisWeb = 1600,
-        /// <summary>
-        /// Fees generated in Mobile app
-        /// </summary>
-        [EnumMember]
-        NoteDeFraisMobile = 1700,
-        /// <summary>
-        /// Fees generated in Tablet app
-        /// </summary>
-        [EnumMember]
-        NoteDeFraisTablet = 1800,
-        /// <summary>
-        /// Fees generated with Anywhere
-        /// </summary>
-        [EnumMember]
-        Anywhere = 1900,
-        /// <summary>
-        /// Application for Vellatro team
-        /// </summary>
-        [EnumMember]
-        VellatroExplorer = 2000,
-        #endregion Properties
+        PDFSigned = 1 << 3,
     }
 }

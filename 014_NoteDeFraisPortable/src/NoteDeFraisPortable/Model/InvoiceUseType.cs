@@ -1,52 +1,40 @@
 using System.Runtime.Serialization;
-using Bratera.Service.Common;
-using NoteDeFraisPortable.Helpers;
 
 namespace NoteDeFraisPortable.Model
 {
     /// <summary>
-    /// Legacy use-type codes kept for migration.
+    /// Bit values let several use types be combined in one value.
     /// </summary>
-    public enum InvoiceUseTypeV2
-    {
-        NDF = 0,
-        AD = 1
-    }
-
-    [DataContract(Namespace = Constants.DataContract.Namespace)]
     public enum InvoiceUseType
     {
         [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NatureInvoiceUseType)]
-        NoteDeFrais = 0,
+        Invoice = 1 << 0,
         [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NatureInvoiceUseType)]
-        Advance = 1,
+        Advance = 1 << 1,
         [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NatureInvoiceUseType)]
-        Credit = 2,
-        /// <summary>
-        /// Per-diem and mileage types without daily expenses pass through a real invoice, as the
-        /// notes say.
-        /// </summary>
+        Purchase = 1 << 2,
         [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NatureInvoiceUseType)]
-        Perdiem = 3, // perdiem use type without daily expense are transit in a real invoice
+        Subscription = 1 << 3,
         [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NatureInvoiceUseType)]
-        Mileage = 4, // mileage use type without daily expense are transit in a real invoice
+        MissionOrder = 1 << 4,
+        Professional = Invoice,
+    }
 
-        /// <summary>
-        /// Bank-transaction types start at 100 to keep them apart from document types.
-        /// </summary>
+    /// <summary>
+    /// AllInvoices is 0 while the other bits are shifted one place from InvoiceUseType, so values
+    /// do not map across directly.
+    /// </summary>
+    public enum InvoiceUseTypeFilter
+    {
         [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NatureInvoiceUseType)]
-        BankTransaction = 100,
+        AllInvoices,
         [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NatureInvoiceUseType)]
-        AdBankTransaction = 101,
+        Invoice = 1 << 1,
         [EnumMember]
-        [LocalizationKey.LocalizedResource(LocalizationKey.NatureInvoiceUseType)]
-        NDFBankTransaction = 102,
+        Advance = 1 << 2,
+        [EnumMember]
+        Purchase = 1 << 3,
+        [EnumMember]
+        Subscription = 1 << 4
     }
 }

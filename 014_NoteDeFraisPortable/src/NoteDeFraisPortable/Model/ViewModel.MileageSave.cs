@@ -14,7 +14,7 @@ namespace NoteDeFraisPortable.Model
     public partial class ViewModel
     {
         /// <summary>
-        /// The form IViewModel declares (dispatch first), saved by the fuller form of ViewModel.24.cs; a mileage
+        /// The form IViewModel declares (dispatch first), saved by the fuller form of ViewModel.MileageProcess.cs; a mileage
         /// typed in the form has no GPS data.
         /// </summary>
         public Task<ValidationResult> TryProcessMileageExpenses(Action<Action> dispatch, Invoice invoice, string nbOccurenceTxt, string workHomeDistance, string distanceTotal, Vehicle vehicleMileage, DateTime? dateTo, string distanceOccurence, decimal? autoComputedDistance,
@@ -39,7 +39,7 @@ namespace NoteDeFraisPortable.Model
                 bikeMobilityValueInCurrency, mileageTripSteps, activity, isMileageTripDifferentFromODMTrip);
         }
             /// <summary>
-        /// The form ViewModel.24.cs saves a mileage with (its own argument names): saved by the
+        /// The form ViewModel.MileageProcess.cs saves a mileage with (its own argument names): saved by the
         /// main form (ViewModel.Invoices.cs). The delivery streets, location, sound, fuel, refund and duplicate
         /// flags have no counterpart in the check and are not used.
         /// </summary>

@@ -92,7 +92,7 @@ namespace com.quadeVo
 			return await UpdateInvoiceModel(invoice);
 		}
 
-#if false // repeat: the fuller GetItemAndFillForm(Invoice) is in AddInvoiceActivity.10.cs
+#if false // repeat: the fuller GetItemAndFillForm(Invoice) is in AddInvoiceActivity.FillForm.cs
 		private async Task<ABindableWithSyncStateAndReadOnly> GetItemAndFillForm(Invoice invoice)
 		{
 			try
@@ -695,7 +695,7 @@ namespace com.quadeVo
 			TakePicture(this);
 		}
 
-#if false // repeat: the fuller TryProcessForm is in AddInvoiceActivity.13.cs
+#if false // repeat: the fuller TryProcessForm is in AddInvoiceActivity.ProcessForm.cs
 		protected override async Task<ValidationResult> TryProcessForm(bool editMode, bool shouldCheckDuplicatedInvoices, bool ignoreVATValidation = false, bool saveAndSubmitVehicule = false, bool ignoreCIFNIFValidation = false, bool missionOrderTripWarningAlertAccepted = false)
 		{
 			var invoiceState = item.State;

@@ -378,7 +378,7 @@ namespace com.quadeVo
             }
         }
 
-#if false // repeat: the fuller OnStart is in AddInvoiceActivity.11.cs
+#if false // repeat: the fuller OnStart is in AddInvoiceActivity.ActivityResult.cs
         protected override async void OnStart()
         {
             base.OnStart();
@@ -419,7 +419,7 @@ namespace com.quadeVo
             }
         }
 
-#if false // repeat: the fuller ConnectivityChanged is in AddInvoiceActivity.8.cs
+#if false // repeat: the fuller ConnectivityChanged is in AddInvoiceActivity.ModelEvents.cs
         public override void ConnectivityChanged(object sender, Xamarin.Essentials.ConnectivityChangedEventArgs e)
         {
             base.ConnectivityChanged(sender, e);
@@ -614,7 +614,7 @@ namespace com.quadeVo
             OnIsCreditChanged(isFromRadioButton: true);
         }
 
-#if false // repeat: the fuller Current_ModelChanged is in AddInvoiceActivity.8.cs
+#if false // repeat: the fuller Current_ModelChanged is in AddInvoiceActivity.ModelEvents.cs
         async void Current_ModelChanged()
         {
             // Refreshes apply only while this page watches the model and the selection is an item.
@@ -643,7 +643,7 @@ namespace com.quadeVo
         }
 
 
-#if false // repeat: the fuller Current_ItemProcessingStateChanged is in AddInvoiceActivity.8.cs
+#if false // repeat: the fuller Current_ItemProcessingStateChanged is in AddInvoiceActivity.ModelEvents.cs
         public async void Current_ItemProcessingStateChanged()
         {
             if (watchingModel && ViewModel.Current.SelectedModelType == SelectedModelTypeEnum.Item)

@@ -19,7 +19,7 @@ namespace NoteDeFraisPortable.Model
 {
     public partial class ViewModel : BindableObject, IViewModel
     {
-#if LEGACY_EXPENSE_MODEL // left out of the build: the lesser repeat of TryProcessMileageExpenses in ViewModel.24.cs (it rests on an Expense model declared nowhere); ViewModel.MileageSave.cs routes this form there
+#if LEGACY_EXPENSE_MODEL // left out of the build: the lesser repeat of TryProcessMileageExpenses in ViewModel.MileageProcess.cs (it rests on an Expense model declared nowhere); ViewModel.MileageSave.cs routes this form there
         public async Task<ValidationResult> TryProcessMileageExpenses(System.Action<Action> dispatch, Invoice invoice, string nbOccurenceTxt, string workHomeDistance, string distanceTotal, Vehicle vehicleMileage, DateTime? dateTo, string distanceOccurence, decimal? autoComputedDistance,
             string cityFrom, Country countryFrom, List<PerdiemOrMileageTripStep> mileageTripSteps, string name, string valueBox, ExtendedMission extendedMission, Category category, DateTime? dateFrom, string mileageCurrencyStr, string description, Country countryTo, string cityTo,
             Project project, int? attachedFilesCount, List<Guest> contacts, bool? isBillable, bool shouldUpdate,

@@ -203,7 +203,7 @@ namespace com.quadeVo
             }
         }
 
-#if false // repeat: the fuller ReimbursableValueWithRateToDisplay is in AddInvoiceActivity.12.cs
+#if false // repeat: the fuller ReimbursableValueWithRateToDisplay is in AddInvoiceActivity.Recompute.cs
         public async Task ReimbursableValueWithRateToDisplay(Invoice invoice, decimal? units, RulesResult rulesResult, decimal? invoiceValueToReimburse)
         {
             // An explicit value to reimburse wins; otherwise it is computed from the invoice
@@ -247,7 +247,7 @@ namespace com.quadeVo
         }
 #endif
 
-#if false // repeat: the fuller SetDeductedValueToDisplay is in AddInvoiceActivity.13.cs
+#if false // repeat: the fuller SetDeductedValueToDisplay is in AddInvoiceActivity.ProcessForm.cs
         public async Task SetDeductedValueToDisplay(PaymentInstrument paymentInstrument, Invoice invoice, bool useValueToReimburse)
         {
             // Only for augmented debit-card amounts: the field is filled from the stored value or
@@ -296,7 +296,7 @@ namespace com.quadeVo
                 pickDate.Text = context.SelectedDates?.SingleOrDefault()?.ToLocalizedShortDateString();
             }
         }
-#if false // repeat: the fuller OnDateSet is in AddInvoiceActivity.11.cs
+#if false // repeat: the fuller OnDateSet is in AddInvoiceActivity.ActivityResult.cs
         private async void OnDateSet(object sender, DatePickerDialog.DateSetEventArgs e)
         {
             context.SelectedDates = new DateTime?[] { e.Date };

@@ -5,10 +5,10 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    public class Job11ReportsTests
+    public class ReportsTests
     {
         [Fact]
-        public void Job11_AReportWithABudgetIsListedAnEmptyNameIsRefusedAMissionOrderIsSavedAndSubmitted()
+        public void AReportWithABudgetIsListedAnEmptyNameIsRefusedAMissionOrderIsSavedAndSubmitted()
         {
             var run = new AppRun();
             run.Run(

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    public class Job16PushTests
+    public class PushTests
     {
         [Fact]
         public void APushReachesTheDeviceOnceItsTokenIsRegisteredAtLoginAndIsShown()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    public class Job14FilesTests
+    public class FilesTests
     {
         // An 8x8 red PNG and a one-page PDF, as a phone's gallery and files hold them.
         const string Png = "iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAEklEQVR4nGP4z8CAFWEXHbQSACj/P8Fu7N9hAAAAAElFTkSuQmCC";

@@ -3,8 +3,8 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    /// <summary>Job 7, the expense list and its sync: a fresh install lists what the server holds; a pull syncs.</summary>
-    public class Job07ListAndSyncTests
+    /// <summary>The expense list and its sync: a fresh install lists what the server holds; a pull syncs.</summary>
+    public class ListAndSyncTests
     {
         private static readonly string[] LogIn =
         {
@@ -13,7 +13,7 @@ namespace com.quadeVo.Tests
         };
 
         [Fact]
-        public void Job7_AFreshInstallListsTheExpensesTheServerHoldsAndAPullSyncsThem()
+        public void AFreshInstallListsTheExpensesTheServerHoldsAndAPullSyncsThem()
         {
             // The server comes to hold an expense: Ann adds it on a first phone.
             var seed = new AppRun();

@@ -5,10 +5,10 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    public class Job10PerDiemTests
+    public class PerDiemTests
     {
         [Fact]
-        public void Job10_ATwoDayTripIsCutIntoDaysPricedSavedAndListed()
+        public void ATwoDayTripIsCutIntoDaysPricedSavedAndListed()
         {
             var run = new AppRun();
 

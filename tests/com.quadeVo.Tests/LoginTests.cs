@@ -5,10 +5,10 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    public class Job02LoginTests
+    public class LoginTests
     {
         [Fact]
-        public void Job2_LogInRefusesBadInputSwapsCompanyAndLogsOut()
+        public void LogInRefusesBadInputSwapsCompanyAndLogsOut()
         {
             var run = new AppRun();
 

@@ -6,10 +6,10 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    public class Job09MileageTests
+    public class MileageTests
     {
         [Fact]
-        public void Job9_AVehicleAddedIsListedAndATripWithItIsPricedFromTheScaleSavedAndListed()
+        public void AVehicleAddedIsListedAndATripWithItIsPricedFromTheScaleSavedAndListed()
         {
             var run = new AppRun();
             var png = Path.Combine(AppRun.NewDirectory(), "car.png");

@@ -5,10 +5,10 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    public class Job12CardsTests
+    public class CardsTests
     {
         [Fact]
-        public void Job12_NoCardSaysSoABudgetRequestedIsKeptAndListedASyncedTransactionIsListed()
+        public void NoCardSaysSoABudgetRequestedIsKeptAndListedASyncedTransactionIsListed()
         {
             var run = new AppRun();
 

@@ -6,10 +6,10 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    public class Job03PinTests
+    public class PinTests
     {
         [Fact]
-        public void Job3_APinSetAtLoginIsAskedOnTheSecondStart()
+        public void APinSetAtLoginIsAskedOnTheSecondStart()
         {
             // The app asks for a PIN only when the company's setting HasPinCode is on: Acme's administrator turns it on.
             var first = new AppRun();

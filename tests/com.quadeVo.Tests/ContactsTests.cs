@@ -5,10 +5,10 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    public class Job13ContactsTests
+    public class ContactsTests
     {
         [Fact]
-        public void Job13_ADelegationIsSwitchedToThereCoWorkersAreListedAndANewContactIsAGuestOfAnExpense()
+        public void ADelegationIsSwitchedToThereCoWorkersAreListedAndANewContactIsAGuestOfAnExpense()
         {
             var run = new AppRun();
 

@@ -6,13 +6,13 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    public class Job08ValidationTests
+    public class ValidationTests
     {
         private const string Max = "3b9f1c2d-5e6a-4b7c-8d9e-0f1a2b3c4d5e";
         private const string AnnsDefaultReport = "a1550001-9d2e-4f3a-8b4c-7d8e9fa0b101";
 
         [Fact]
-        public void Job08_AnExpenseOverTheMealRuleIsDuplicatedSentForValidationAndTheManagerValidatesIt()
+        public void AnExpenseOverTheMealRuleIsDuplicatedSentForValidationAndTheManagerValidatesIt()
         {
             var run = new AppRun();
             run.Run(

@@ -6,10 +6,10 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    public class Job05SignupTests
+    public class SignupTests
     {
         [Fact]
-        public void Job5_ANewMailSignsUpToTheMainScreenAndTheAccountSignsInOnAnotherPhone()
+        public void ANewMailSignsUpToTheMainScreenAndTheAccountSignsInOnAnotherPhone()
         {
             // The privacy link opens in the browser; no mail is refused; the server mails a new address a validation code first; the user reads it, then signs up.
             var asked = new AppRun();

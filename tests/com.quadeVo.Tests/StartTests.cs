@@ -2,10 +2,10 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    public class StartJobTests
+    public class StartTests
     {
         [Fact]
-        public void Job1_AFreshInstallShowsTheSplashThenTheSignUpPage()
+        public void AFreshInstallShowsTheSplashThenTheSignUpPage()
         {
             var run = new AppRun();
 

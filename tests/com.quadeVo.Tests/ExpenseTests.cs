@@ -6,8 +6,8 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    /// <summary>Job 6, add / edit an expense: the expense form with a receipt picture, and a receipt shared to the app.</summary>
-    public class Job06ExpenseTests
+    /// <summary>Add / edit an expense: the expense form with a receipt picture, and a receipt shared to the app.</summary>
+    public class ExpenseTests
     {
         // A 40 x 60 PNG: the receipt picture the user picks (the host keeps a bitmap's bytes as they are).
         private static readonly byte[] Receipt = Convert.FromBase64String(
@@ -20,7 +20,7 @@ namespace com.quadeVo.Tests
         };
 
         [Fact]
-        public void Job6_AnExpenseWithItsReceiptIsSavedListedEditedAndSyncedWithItsPicture()
+        public void AnExpenseWithItsReceiptIsSavedListedEditedAndSyncedWithItsPicture()
         {
             var run = new AppRun();
             var picture = ReceiptFile(run);
@@ -72,7 +72,7 @@ namespace com.quadeVo.Tests
         }
 
         [Fact]
-        public void Job6_AReceiptSharedToTheAppBecomesAnExpenseWhosePictureTheServerHolds()
+        public void AReceiptSharedToTheAppBecomesAnExpenseWhosePictureTheServerHolds()
         {
             var run = new AppRun();
             var picture = ReceiptFile(run);

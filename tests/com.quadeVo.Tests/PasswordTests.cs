@@ -4,10 +4,10 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    public class Job04PasswordTests
+    public class PasswordTests
     {
         [Fact]
-        public void Job4_AForgottenPasswordIsMailedThenResetAtTheTemporaryLogin()
+        public void AForgottenPasswordIsMailedThenResetAtTheTemporaryLogin()
         {
             var run = new AppRun();
 

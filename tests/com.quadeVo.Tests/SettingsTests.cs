@@ -5,7 +5,7 @@ using Xunit;
 
 namespace com.quadeVo.Tests
 {
-    public class Job15SettingsTests
+    public class SettingsTests
     {
         static readonly string[] LogIn =
         {

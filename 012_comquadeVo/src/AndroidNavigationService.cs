@@ -91,20 +91,20 @@ namespace com.quadeVo
                     }
 
 
-                    Intent intent7 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(LoginActivity));
-					intent7.PutExtra("isErrorFromSocial", isErrorFromSocial);
-					intent7.PutExtra("userMessage", userMessage);
-					intent7.PutExtra("cannotUseApp", iscannotUseApp);
-					intent7.PutExtra("UserTokenFromDeeplink", userTokenFromDeeplink);
+                    Intent loginIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(LoginActivity));
+					loginIntent.PutExtra("isErrorFromSocial", isErrorFromSocial);
+					loginIntent.PutExtra("userMessage", userMessage);
+					loginIntent.PutExtra("cannotUseApp", iscannotUseApp);
+					loginIntent.PutExtra("UserTokenFromDeeplink", userTokenFromDeeplink);
 					// Login also clears the task, so a logout or an expired session cannot be
 					// undone with Back.
-					intent7.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask);
-					BrateraApplication.GetCurrentActivity().StartActivity(intent7);
+					loginIntent.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask);
+					BrateraApplication.GetCurrentActivity().StartActivity(loginIntent);
 					break;
 				case BrateraPages.ForgetPassword:
-					Intent intent2 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(ForgetPasswordActivity));
-					intent2.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask);
-					BrateraApplication.GetCurrentActivity().StartActivity(intent2);
+					Intent forgetPasswordIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(ForgetPasswordActivity));
+					forgetPasswordIntent.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask);
+					BrateraApplication.GetCurrentActivity().StartActivity(forgetPasswordIntent);
 					break;
 				case BrateraPages.FormOneClickSignup1:
 					string emailFromSocial = null;
@@ -125,38 +125,38 @@ namespace com.quadeVo
 						firstName = oneUISocialAuth.FirstName;
 						lastName = oneUISocialAuth.LastName;
 					}
-					Intent intent4 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(OneClickSignup.OneClickSignupActivity));
-					intent4.PutExtra("emailFromSocial", emailFromSocial);
-					intent4.PutExtra("tokenFromSocial", tokenFromSocial);
-					intent4.PutExtra("providerFromSocial", provider);
-					intent4.PutExtra("isPrivateEmailFromSocial", isPrivateEmailFromSocial);
-					intent4.PutExtra("lastName", lastName);
-					intent4.PutExtra("firstName", firstName);
-					BrateraApplication.GetCurrentActivity().StartActivity(intent4);
+					Intent oneClickSignupIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(OneClickSignup.OneClickSignupActivity));
+					oneClickSignupIntent.PutExtra("emailFromSocial", emailFromSocial);
+					oneClickSignupIntent.PutExtra("tokenFromSocial", tokenFromSocial);
+					oneClickSignupIntent.PutExtra("providerFromSocial", provider);
+					oneClickSignupIntent.PutExtra("isPrivateEmailFromSocial", isPrivateEmailFromSocial);
+					oneClickSignupIntent.PutExtra("lastName", lastName);
+					oneClickSignupIntent.PutExtra("firstName", firstName);
+					BrateraApplication.GetCurrentActivity().StartActivity(oneClickSignupIntent);
 					break;
 				case BrateraPages.FormOneClickSignup2:
-					Intent intent3 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(OneClickSignup.OneClickSignupActivity2));
-					BrateraApplication.GetCurrentActivity().StartActivity(intent3);
+					Intent oneClickSignup2Intent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(OneClickSignup.OneClickSignupActivity2));
+					BrateraApplication.GetCurrentActivity().StartActivity(oneClickSignup2Intent);
 					break;
 				case BrateraPages.OneClickSignupPage3:
-					Intent intent9 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(OneClickSignup.OneClickSignupActivity3));
-					BrateraApplication.GetCurrentActivity().StartActivity(intent9);
+					Intent oneClickSignup3Intent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(OneClickSignup.OneClickSignupActivity3));
+					BrateraApplication.GetCurrentActivity().StartActivity(oneClickSignup3Intent);
 					break;
 				case BrateraPages.FormBotValidationSignup:
-					Intent intent14 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(OneClickSignup.BotValidationSignupActivity));
-					BrateraApplication.GetCurrentActivity().StartActivity(intent14);
+					Intent botValidationSignupIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(OneClickSignup.BotValidationSignupActivity));
+					BrateraApplication.GetCurrentActivity().StartActivity(botValidationSignupIntent);
 					break;
 				case BrateraPages.TosPage:
-					Intent intent10 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(OneClickSignup.TosActivity));
-					BrateraApplication.GetCurrentActivity().StartActivity(intent10);
+					Intent tosIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(OneClickSignup.TosActivity));
+					BrateraApplication.GetCurrentActivity().StartActivity(tosIntent);
 					break;
 				case BrateraPages.BrokenRulesListPage:
-					Intent intent11 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(BrokenRulesListActivity));
-					BrateraApplication.GetCurrentActivity().StartActivity(intent11);
+					Intent brokenRulesListIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(BrokenRulesListActivity));
+					BrateraApplication.GetCurrentActivity().StartActivity(brokenRulesListIntent);
 					break;
 				case BrateraPages.MissionInvoicesCarouselPage:
-					Intent intent12 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(ValidateMissionActivity));
-					BrateraApplication.GetCurrentActivity().StartActivity(intent12);
+					Intent validateMissionIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(ValidateMissionActivity));
+					BrateraApplication.GetCurrentActivity().StartActivity(validateMissionIntent);
 					break;
 				case BrateraPages.CompanyMissionPage:
 					Guid? missionId = null;
@@ -174,28 +174,28 @@ namespace com.quadeVo
 							keySelectedTabIndex = (int)data;
 						}
 					}
-					Intent intent5 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(CompanyMissionsActivity));
-					intent5.PutExtra("MISSION_ID", missionId?.ToString());
-					intent5.PutExtra("KeySelectedTabIndex", keySelectedTabIndex);
-					BrateraApplication.GetCurrentActivity().StartActivity(intent5);
+					Intent companyMissionsIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(CompanyMissionsActivity));
+					companyMissionsIntent.PutExtra("MISSION_ID", missionId?.ToString());
+					companyMissionsIntent.PutExtra("KeySelectedTabIndex", keySelectedTabIndex);
+					BrateraApplication.GetCurrentActivity().StartActivity(companyMissionsIntent);
 					break;
 				case BrateraPages.CompaniesListPage:
-					Intent intent16 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(SwapAccountActivity));
-					BrateraApplication.GetCurrentActivity().StartActivity(intent16);
+					Intent swapAccountIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(SwapAccountActivity));
+					BrateraApplication.GetCurrentActivity().StartActivity(swapAccountIntent);
 					break;
 				case BrateraPages.BrateraCardsPage:
-					Intent intent17 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(BrateraCardActivity));
-					BrateraApplication.GetCurrentActivity().StartActivity(intent17);
+					Intent brateraCardIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(BrateraCardActivity));
+					BrateraApplication.GetCurrentActivity().StartActivity(brateraCardIntent);
 					break;
 
 				case BrateraPages.WelcomePageCarousel:
-					Intent intent20 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(WelcomeCarouselActivity));
-					BrateraApplication.GetCurrentActivity().StartActivity(intent20);
+					Intent welcomeCarouselIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(WelcomeCarouselActivity));
+					BrateraApplication.GetCurrentActivity().StartActivity(welcomeCarouselIntent);
 					break;
 				case BrateraPages.ProjectSelector:
 					DateTime? missionOrderStartDate = null;
 					string missionOrderPageHashCode = string.Empty;
-					Intent intent6 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(ProjectSelectorActivity));
+					Intent projectSelectorIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(ProjectSelectorActivity));
 					// The dictionary form comes from the mission order screen and carries its
 					// start date and the hash code of the calling page.
 					if (data is Dictionary<string, object>)
@@ -207,8 +207,8 @@ namespace com.quadeVo
 						// pattern with milliseconds and a literal Z. The receiver can then parse
 						// it whatever the device locale. A missing date is sent as an empty
 						// string, never as null.
-						intent6.PutExtra("ExpirationDate", missionOrderStartDate?.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture) ?? string.Empty);
-						intent6.PutExtra("MissionOrderPageHashCode", missionOrderPageHashCode);
+						projectSelectorIntent.PutExtra("ExpirationDate", missionOrderStartDate?.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture) ?? string.Empty);
+						projectSelectorIntent.PutExtra("MissionOrderPageHashCode", missionOrderPageHashCode);
 					}
 					else if (data != null)
 					{
@@ -218,17 +218,17 @@ namespace com.quadeVo
 						missionOrderStartDate = Convert.ToDateTime(data, CultureInfo.InvariantCulture);
 						if (missionOrderStartDate != null || !NoteDeFraisPortable.Model.ViewModel.Current.IsVirtualCardContext)
 						{
-							intent6.PutExtra("ExpirationDate", missionOrderStartDate?.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture) ?? string.Empty);
+							projectSelectorIntent.PutExtra("ExpirationDate", missionOrderStartDate?.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture) ?? string.Empty);
 						}
 					}
 					else
 					{
 						// With no data the company autocomplete extra is set to an empty string.
 						// ShowAutoCompleteCompaniesSelectorPage relies on this path.
-						intent6.PutExtra("CompanyAutoCompleteId", string.Empty);
+						projectSelectorIntent.PutExtra("CompanyAutoCompleteId", string.Empty);
 					}
 
-					BrateraApplication.GetCurrentActivity().StartActivity(intent6);
+					BrateraApplication.GetCurrentActivity().StartActivity(projectSelectorIntent);
 					break;
 				case BrateraPages.AddVirtualCardPage:
 					Guid? virtualCardId = null;
@@ -238,44 +238,44 @@ namespace com.quadeVo
 					{
 						virtualCardId = data as Guid?;
 					}
-					Intent intent18 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(AddVirtualCardActivity));
-					intent18.PutExtra("VirtualCardId", virtualCardId?.ToString());
-					intent18.PutExtra("AddBudgetSource", AddBudgetSourceEnum.FromVirtualCardsListView.ToString());
-					BrateraApplication.GetCurrentActivity().StartActivity(intent18);
+					Intent addVirtualCardIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(AddVirtualCardActivity));
+					addVirtualCardIntent.PutExtra("VirtualCardId", virtualCardId?.ToString());
+					addVirtualCardIntent.PutExtra("AddBudgetSource", AddBudgetSourceEnum.FromVirtualCardsListView.ToString());
+					BrateraApplication.GetCurrentActivity().StartActivity(addVirtualCardIntent);
 					break;
 				case BrateraPages.VirtualCardsPage:
-					Intent intent19 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(VirtualCardsActivity));
-					BrateraApplication.GetCurrentActivity().StartActivity(intent19);
+					Intent virtualCardsIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(VirtualCardsActivity));
+					BrateraApplication.GetCurrentActivity().StartActivity(virtualCardsIntent);
 					break;
 				case BrateraPages.NotificationMessagesXamlForm:
-					Intent intent21 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(NotificationMessagesActivity));
+					Intent notificationMessagesIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(NotificationMessagesActivity));
 					List<NotificationMessage> notifMessages = data as List<NotificationMessage>;
 					// Null data or an empty list leaves the extra out, and the messages are
 					// serialised only when there is at least one.
 					if (!notifMessages.IsNullOrEmpty())
 					{
-						intent21.PutExtra("notificationmessages", SerializationHelpers.ToSerializedString(notifMessages));
+						notificationMessagesIntent.PutExtra("notificationmessages", SerializationHelpers.ToSerializedString(notifMessages));
 					}
-					BrateraApplication.GetCurrentActivity().StartActivity(intent21);
+					BrateraApplication.GetCurrentActivity().StartActivity(notificationMessagesIntent);
 					break;
 
 				case BrateraPages.FormatSelector:
-					Guid? missionId1 = null;
+					Guid? exportMissionId = null;
 					if (data != null && data.GetType().Equals(typeof(Guid)))
 					{
-						missionId1 = data as Guid?;
+						exportMissionId = data as Guid?;
 					}
 
-					Activity activity3 = BrateraApplication.GetCurrentActivity();
-					Intent intent13 = new Intent(activity3, typeof(FormatSelectorActivity));
-					intent13.PutExtra("MISSION_ID", missionId1?.ToString());
+					Activity currentActivity = BrateraApplication.GetCurrentActivity();
+					Intent formatSelectorIntent = new Intent(currentActivity, typeof(FormatSelectorActivity));
+					formatSelectorIntent.PutExtra("MISSION_ID", exportMissionId?.ToString());
 					// Request code 5 routes the chosen format back to the caller's activity result
 					// handler, so it must match what that activity checks.
-					activity3.StartActivityForResult(intent13, 5);
+					currentActivity.StartActivityForResult(formatSelectorIntent, 5);
 					break;
 				case BrateraPages.MissionOrdersListPage:
-					Intent intent22 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(MissionsOrderListActivity));
-					BrateraApplication.GetCurrentActivity().StartActivity(intent22);
+					Intent missionsOrderListIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(MissionsOrderListActivity));
+					BrateraApplication.GetCurrentActivity().StartActivity(missionsOrderListIntent);
 					break;
 				case BrateraPages.MissionOrderPage:
 					NavigateToMissionOrder(data);
@@ -302,18 +302,18 @@ namespace com.quadeVo
 
 					// Item2 is a nullable Guid. Without a value it fails to parse and nothing
 					// opens, rather than opening an invoice with an empty id.
-					if (!Guid.TryParse(navigationInfo.Item2.ToString(), out Guid tmp))
+					if (!Guid.TryParse(navigationInfo.Item2.ToString(), out Guid invoiceId))
 					{
 						break;
 					}
-					Intent intent8AddInvoice = new Intent(templateActivity, typeof(AddInvoiceActivity));
-					intent8AddInvoice.PutExtra("Guid", tmp.ToString());
-					intent8AddInvoice.PutExtra("NotificationNaviagtionInvoiceFromCardTransaction", true);
-					intent8AddInvoice.PutExtra("NotificationNaviagtionSyncApplication", navigationInfo.Item1);
+					Intent addInvoiceIntent = new Intent(templateActivity, typeof(AddInvoiceActivity));
+					addInvoiceIntent.PutExtra("Guid", invoiceId.ToString());
+					addInvoiceIntent.PutExtra("NotificationNaviagtionInvoiceFromCardTransaction", true);
+					addInvoiceIntent.PutExtra("NotificationNaviagtionSyncApplication", navigationInfo.Item1);
 					// ReorderToFront brings an existing invoice screen forward instead of stacking
 					// a second copy on top of it.
-					intent8AddInvoice.AddFlags(ActivityFlags.ReorderToFront);
-					templateActivity.StartActivity(intent8AddInvoice);
+					addInvoiceIntent.AddFlags(ActivityFlags.ReorderToFront);
+					templateActivity.StartActivity(addInvoiceIntent);
 
 					break;
 				default:
@@ -346,13 +346,13 @@ namespace com.quadeVo
 
 		public void GoToMileageAutoComplete(bool isForODMDeparture)
 		{
-            Intent intent19 = new Intent(BrateraApplication.GetCurrentActivity(), typeof(MileageAutoCompleteActivity));
-            intent19.PutExtra("AddressAutoComplete", string.Empty);
-            intent19.PutExtra("LocationAutoComplete", string.Empty);
-            intent19.PutExtra("IsForPerdiem", false);
-            intent19.PutExtra("IsForODMDeparture", isForODMDeparture);
-            intent19.PutExtra("VehicleType", VehicleType.CarHorsePower.ToString());
-            BrateraApplication.GetCurrentActivity().StartActivity(intent19);
+            Intent intent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(MileageAutoCompleteActivity));
+            intent.PutExtra("AddressAutoComplete", string.Empty);
+            intent.PutExtra("LocationAutoComplete", string.Empty);
+            intent.PutExtra("IsForPerdiem", false);
+            intent.PutExtra("IsForODMDeparture", isForODMDeparture);
+            intent.PutExtra("VehicleType", VehicleType.CarHorsePower.ToString());
+            BrateraApplication.GetCurrentActivity().StartActivity(intent);
 		}
 
 		/// <summary>

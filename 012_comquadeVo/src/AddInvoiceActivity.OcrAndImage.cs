@@ -812,10 +812,10 @@ namespace com.quadeVo
 
 		private DateTime GetPickDateAsDateTime()
 		{
-			var date1 = ViewModelHelpers.TryFromLocalizedShortDateString(pickDate.Text);
+			var pickedDate = ViewModelHelpers.TryFromLocalizedShortDateString(pickDate.Text);
 
 			// Text that cannot be parsed as a localized short date falls back to now.
-			return date1 ?? DateTime.Now;
+			return pickedDate ?? DateTime.Now;
 		}
 
         protected override async Task<ABindableWithSyncStateAndReadOnly> GetItemAndFillForm(Guid id)

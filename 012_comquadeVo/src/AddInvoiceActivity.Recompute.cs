@@ -56,9 +56,9 @@ namespace com.quadeVo
             {
                 var spin = caller as Spinner;
 
-                var e2 = eventArgs as Android.Widget.AdapterView.ItemSelectedEventArgs;
+                var itemSelectedArgs = eventArgs as Android.Widget.AdapterView.ItemSelectedEventArgs;
 
-                if (spin == null || e2 == null)
+                if (spin == null || itemSelectedArgs == null)
                     return;
 
                 // A category change is processed only when the spinner flags that it was
@@ -71,7 +71,7 @@ namespace com.quadeVo
 
                     context.SelectedCategory = context.UIContext.SpinnerCategory.SelectedItem;
 
-                    if (e2.View != null && context.UIContext.SpinnerCategory.IsSpinnerTriggred == true)
+                    if (itemSelectedArgs.View != null && context.UIContext.SpinnerCategory.IsSpinnerTriggred == true)
                     {
                         if (previousCat?.Id != context.SelectedCategory?.Id)
                         {
@@ -167,7 +167,7 @@ namespace com.quadeVo
                 }
                 else if (spin.Id == this.spinnerPaymentInstrument.Id)
                 {
-                    if (e2.View != null && AndroidSpinnerPaymentInstrument.IsSpinnerTriggred)
+                    if (itemSelectedArgs.View != null && AndroidSpinnerPaymentInstrument.IsSpinnerTriggred)
                     {
                         var currentPaymentInstrument = GetSelectedPaymentInstrument(invoice);
 
@@ -192,7 +192,7 @@ namespace com.quadeVo
                 else if (spin.Id == context.UIContext.SpinnerIsReceipt.Id)
                 {
                     if (context.UIContext.SpinnerIsReceipt.IsSpinnerTriggred)
-                        OnIsReceiptChanged(spin, e2);
+                        OnIsReceiptChanged(spin, itemSelectedArgs);
                 }
             }
 

@@ -114,16 +114,16 @@ namespace com.quadevo
         protected override void OnElementChanged(Xamarin.Forms.Platform.Android.ElementChangedEventArgs<Xamarin.Forms.Label> e)
         {
             base.OnElementChanged(e);
-            var text = this.Control;
+            var textView = this.Control;
 
-            using (var content = new Android.Text.SpannableString(text.Text))
+            using (var content = new Android.Text.SpannableString(textView.Text))
             {
                 content.SetSpan(null, 0, content.Length(), 0);
 
-                text.TextFormatted = content;
-                text.SetSingleLine(true);
-                text.SetTextSize(Android.Util.ComplexUnitType.Dip, 12);
-                text.SetTypeface(com.quadeVo.ViewExtensions.GetFont(this.Context), Android.Graphics.TypefaceStyle.Normal);
+                textView.TextFormatted = content;
+                textView.SetSingleLine(true);
+                textView.SetTextSize(Android.Util.ComplexUnitType.Dip, 12);
+                textView.SetTypeface(com.quadeVo.ViewExtensions.GetFont(this.Context), Android.Graphics.TypefaceStyle.Normal);
             }
 
         }

@@ -18,15 +18,15 @@ namespace com.quadevo
 
 			if (Control != null)
 			{
-				var mbtnLayout = Control;
-				mbtnLayout.SetAllCaps(false);
+				var button = Control;
+				button.SetAllCaps(false);
 				// The dimension resource is in pixels, so dividing by density turns it back into a
 				// value for Sp sizing.
-				mbtnLayout.SetTextSize(Android.Util.ComplexUnitType.Sp, this.Resources.GetDimension(Resource.Dimension.button_text_size_M) / this.Resources.DisplayMetrics.Density);
-				mbtnLayout.SetTypeface(com.quadeVo.ViewExtensions.GetFont(this.Context), Android.Graphics.TypefaceStyle.Normal);
+				button.SetTextSize(Android.Util.ComplexUnitType.Sp, this.Resources.GetDimension(Resource.Dimension.button_text_size_M) / this.Resources.DisplayMetrics.Density);
+				button.SetTypeface(com.quadeVo.ViewExtensions.GetFont(this.Context), Android.Graphics.TypefaceStyle.Normal);
 				// Background follows the company primary colour; ParseColor throws if it cannot
 				// read the string.
-				mbtnLayout.SetBackgroundColor(Android.Graphics.Color.ParseColor(NoteDeFraisPortable.Model.ViewModel.Current.CompanyThemeHandler.CompanyTheme.PrimaryColor));
+				button.SetBackgroundColor(Android.Graphics.Color.ParseColor(NoteDeFraisPortable.Model.ViewModel.Current.CompanyThemeHandler.CompanyTheme.PrimaryColor));
 			}
 		}
 

@@ -24,14 +24,14 @@ namespace com.quadevo.bratera.CustomWidget.SwipeMenuListView
 
         public override void OnItemClick(SwipeMenuView view, SwipeMenu menu, int index)
         {
-            bool flag = false;
+            bool keepMenuOpen = false;
             if (listView.OnMenuItemClickListener != null)
             {
-                flag = listView.OnMenuItemClickListener.OnMenuItemClick(view.Position, menu, index);
+                keepMenuOpen = listView.OnMenuItemClickListener.OnMenuItemClick(view.Position, menu, index);
             }
             // A listener returning true keeps the menu open. Returning false, or having no
             // listener, closes it.
-            if (listView.TouchView != null && !flag)
+            if (listView.TouchView != null && !keepMenuOpen)
             {
                 listView.TouchView.SmoothCloseMenu();
             }

@@ -32,8 +32,6 @@ using System;
 using static NoteDeFraisPortable.Model.DB.MileageMobileHelpers;
 
 using Color = Android.Graphics.Color;
-using FileInfo = Java.IO.File;
-using Font = Android.Graphics.Typeface;
 using Debug = System.Diagnostics.Debug;
 using Application = Android.App.Application;
 using Bratera.Service.Common;

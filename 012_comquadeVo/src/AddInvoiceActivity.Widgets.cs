@@ -29,7 +29,6 @@ using Bratera.Helpers;
 using Android.App;
 using com.quadeVo.FormulaireAjout;
 using Bratera.Foundations.ExchangeRates;
-using User = Android.App.Dialog;
 using NoteDeFraisPortable.WebService;
 using Xamarin.Essentials;
 

@@ -6,7 +6,6 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Widget;
 using Android.OS;
-using ModalLayout = Android.App.AlertDialog;
 using NoteDeFraisPortable.Model;
 using Bratera.Helpers;
 

@@ -11,7 +11,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Java.IO;
-using ModalLayout = Android.App.AlertDialog;
 using NoteDeFraisPortable.Model;
 using System.Diagnostics;
 using com.quadevo.bratera.MyRenderers;

@@ -18,7 +18,6 @@ using Application = Android.App.Application;
 using AView = Android.Views.View;
 using Color = Android.Graphics.Color;
 using Class = Java.Lang.Class;
-using StringResult = Java.Lang.String;
 using NoteDeFraisPortable.Model;
 using AListView = Android.Widget.ListView;
 using AndroidX.AppCompat.Widget;
@@ -26,7 +25,6 @@ using Xamarin.Forms;
 using XamlForms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
-using _Image = Xamarin.Forms.Image;
 using Android.Text;
 
 [assembly: ExportRenderer(typeof(CompanyAutoCompletePicker), typeof(CompanyAutoCompletePickerRenderer))]

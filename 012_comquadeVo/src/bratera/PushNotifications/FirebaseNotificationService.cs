@@ -6,7 +6,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System;
 using Binding.Intercom.Android.Push;
-using IntentFlags = Android.Content.ActivityFlags;
 using Android.Gms.Extensions;
 using Bratera.Foundations.DotNetExtensions;
 using NoteDeFraisPortable.Model;

@@ -26,7 +26,6 @@ using XamlForms.Models;
 using XamlForms.Selector;
 using Task = System.Threading.Tasks.Task;
 using OneClickSignup = com.quadevo.bratera.OneClickSignup;
-using DictionaryWithNullValues = System.Collections.Generic.Dictionary<string, string>;
 
 namespace com.quadeVo
 {
@@ -510,7 +509,7 @@ namespace com.quadeVo
 
 		public void NavigateToResetPasswordActivity(object data)
         {
-            DictionaryWithNullValues parameters = null;
+            Dictionary<string, string> parameters = null;
             string updateInputStr = null;
             string expirationDateInTicksStr = null;
             string invitationKey = null;
@@ -520,10 +519,10 @@ namespace com.quadeVo
 
             var setLightSession = false;
 
-			// Without a DictionaryWithNullValues every extra keeps its null or false default.
+			// Without a Dictionary<string, string> every extra keeps its null or false default.
 			if (data != null)
             {
-                parameters = data as DictionaryWithNullValues;
+                parameters = data as Dictionary<string, string>;
             }
 
 			if (parameters != null)

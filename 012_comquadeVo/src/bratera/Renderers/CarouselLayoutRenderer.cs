@@ -11,7 +11,7 @@ using Android.Widget;
 using Xamarin.Forms.Platform.Android;
 using XamlForms.WelcomeCarouselFolder;
 using Math = Java.Lang.Math;
-using TimerModel = System.Timers.Timer;
+using Timer = System.Timers.Timer;
 using VisualElement = Xamarin.Forms.VisualElement;
 
 namespace com.quadevo.bratera.Renderers
@@ -28,8 +28,8 @@ namespace com.quadevo.bratera.Renderers
         int prevScrollX;
         int deltaX;
         bool motionDown;
-        TimerModel deltaXResetTimer;
-        TimerModel scrollStopTimer;
+        Timer deltaXResetTimer;
+        Timer scrollStopTimer;
         HorizontalScrollView scrollView;
         bool initialized;
 
@@ -44,7 +44,7 @@ namespace com.quadevo.bratera.Renderers
 
             // The last swipe direction is forgotten after 100 ms without movement, so a slow
             // release snaps to the nearest page.
-            deltaXResetTimer = new TimerModel(100)
+            deltaXResetTimer = new Timer(100)
             {
                 AutoReset = false
             };
@@ -55,7 +55,7 @@ namespace com.quadevo.bratera.Renderers
             };
 
             // 200 ms after release the index is read again, once the smooth scroll has finished.
-            scrollStopTimer = new TimerModel(200)
+            scrollStopTimer = new Timer(200)
             {
                 AutoReset = false
             };

@@ -215,7 +215,7 @@ namespace com.quadeVo
 					// On convertit en currency par défaut
 					await ConvertCurrencyAndDisplay(false);
 				}
-				else if (requestCode == 114)
+				else if (requestCode == Constants.PerdiemWebViewRequestCode)
 				{
 					// The flag is set in a continuation, after the full sync finishes, so it
 					// reflects attachments the sync left marked as modified for this item.

@@ -325,7 +325,7 @@ namespace com.quadeVo
             intent.PutExtra("KeyPerdiemExpenses", perDiemExpenses.ToSerializedString());
             // The request code 155 identifies this result when it returns. The per-diem data
             // travels as a serialized string in the intent.
-            StartActivityForResult(intent, 155);
+            StartActivityForResult(intent, (int)RequestCode.SelectPerdiem);
         }
 
         public PerDiemExpenses GetUpdatedPerdiemExpenses()

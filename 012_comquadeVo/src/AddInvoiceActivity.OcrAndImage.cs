@@ -623,7 +623,7 @@ namespace com.quadeVo
 				intent.PutExtra("CategoryId", ViewModel.GetCategoryIdStr(context.SelectedCategory));
 				intent.PutExtra("SelectedCustomFieldValues", context.GetSelectedCustomFieldValues()?.ToSerializedString(escapeNonASCII: false));
 
-				StartActivityForResult(intent, 7);
+				StartActivityForResult(intent, (int)RequestCode.PickProject);
 			};
 
 			radioGroupToReimburse.CheckedChange += RecomputeView;

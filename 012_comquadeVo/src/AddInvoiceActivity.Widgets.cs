@@ -373,7 +373,7 @@ namespace com.quadeVo
                 activity.PutExtra("RedirectionPath", current);
                 activity.PutExtra("PageTitle", ViewModel.Current.Localization.GetLocalizedString("perDiem.title"));
                 // 114 is the request code; the result handler has to check for the same value.
-                StartActivityForResult(activity, 114);
+                StartActivityForResult(activity, Constants.PerdiemWebViewRequestCode);
             }
             else
             {
@@ -412,7 +412,7 @@ namespace com.quadeVo
 
                 var activity = new Intent(this, typeof(quadevo.CoWorkerListActivity));
                 activity.PutExtra("invoiceId", item.Id.ToString("D"));
-                StartActivityForResult(activity, 6);
+                StartActivityForResult(activity, (int)RequestCode.ItemizedGuests);
             }
         }
         private void ImageFeaturesInfoIconClicked()

@@ -221,7 +221,7 @@ namespace com.quadeVo
             base.OnActivityResult(requestCode, resultCode, data);
             // 114 is the request code used when opening the per diem web page, so data is synced
             // once it closes.
-            if (requestCode == 114)
+            if (requestCode == Constants.PerdiemWebViewRequestCode)
             {
                 RefreshData();
             }  
@@ -402,7 +402,7 @@ namespace com.quadeVo
                 i.PutExtra("PageTitle", ViewModel.Current.Localization.GetLocalizedString("perDiem.title"));
                 // Started for a result under request code 114, which OnActivityResult uses to
                 // trigger a sync.
-                StartActivityForResult(i, 114);
+                StartActivityForResult(i, Constants.PerdiemWebViewRequestCode);
             }
         }
 

@@ -533,7 +533,7 @@ namespace com.quadeVo
             SetSetting(experienceKey, "showed");
             // Request code 0 marks the first-crop experience and 4 marks all others. The calling
             // activity tells them apart by these codes in its result handler.
-            activity.StartActivityForResult(intent, experienceKey == "FirstCrop" ? 0 : 4);
+            activity.StartActivityForResult(intent, experienceKey == "FirstCrop" ? Constants.UserExperienceWithoutRequestCode : Constants.UserExperienceRequestCode);
         }
 
         public object ShowChoiceMessage(string title, string message,

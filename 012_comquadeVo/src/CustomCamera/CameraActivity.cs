@@ -949,7 +949,7 @@ namespace com.quadeVo.CustomCamera
             // page carries the same id.
             cropIntent.PutExtra("KeyMultipageInvoiceId", currentMultiPageInvoiceId.ToString());
 
-            StartActivityForResult(cropIntent, 3);
+            StartActivityForResult(cropIntent, Constants.CropImgRequestCode);
             OverridePendingTransition(0, 0);
             TryHideProgressDialog();
         }
@@ -977,7 +977,7 @@ namespace com.quadeVo.CustomCamera
                     .SetType(string.Join("|", mimeTypes))
                     .PutExtra(Intent.ExtraMimeTypes, mimeTypes.ToArray());
 
-                StartActivityForResult(Intent.CreateChooser(intent, ViewModel.Current.Localization.GetLocalizedString("addphoto.selectphotoOrpdf.title")), 2);
+                StartActivityForResult(Intent.CreateChooser(intent, ViewModel.Current.Localization.GetLocalizedString("addphoto.selectphotoOrpdf.title")), Constants.PickFileRequestCode);
             }
             else
             {
@@ -991,7 +991,7 @@ namespace com.quadeVo.CustomCamera
 
             if (data != null)
             {
-                if (requestCode == 3)
+                if (requestCode == Constants.CropImgRequestCode)
                 {
                     var resultIntent = new Intent();
                     SetResult(resultCode, resultIntent);
@@ -1034,7 +1034,7 @@ namespace com.quadeVo.CustomCamera
                         Finish();
                     }
                 }
-                else if (requestCode == 2)
+                else if (requestCode == Constants.PickFileRequestCode)
                 {
                     string pathToFile = await ImageTools.CopyFileToCacheAndGetPath(this, data.Data);
 
@@ -1048,7 +1048,7 @@ namespace com.quadeVo.CustomCamera
                             intent.PutExtra("PickedFileUrl", pathToFile);
                             intent.PutExtra("FileName", System.IO.Path.GetFileName(pathToFile));
                             intent.PutExtra("IsAnAttachedFile", isAnAttachedFile);
-                            StartActivityForResult(intent, 113);
+                            StartActivityForResult(intent, Constants.AddOrAttachPDFFileRequestCode);
                         }
                         else if (Invoice.ImageFileTypes.Any(fileType => pathToFile.EndsWith(fileType)))
                         {
@@ -1078,7 +1078,7 @@ namespace com.quadeVo.CustomCamera
                         }
                     }
                 }
-                else if (requestCode == 113)
+                else if (requestCode == Constants.AddOrAttachPDFFileRequestCode)
                 {
                     var pathToFile = data.GetStringExtra("PickedFileUrl");
                     // The PDF viewer returns here. Only an explicit add or attach confirmation

@@ -359,7 +359,7 @@ namespace com.quadevo.bratera
                     var activityAddVehlice = new Intent(this, typeof(AddVehicleActivity));
                     // Request code 100 is handled in OnActivityResult, which selects the newly
                     // created vehicle.
-                    this.StartActivityForResult(activityAddVehlice, 100);
+                    this.StartActivityForResult(activityAddVehlice, com.quadeVo.Constants.vehicleRequestCode);
                 }
                 else
                     this.mileage.ShowOfflineToast();
@@ -475,7 +475,7 @@ namespace com.quadevo.bratera
                 var intent = new Intent(this, typeof(CoWorkerListActivity));
                 intent.PutExtra("invoiceId", this.item.Id.ToString());
                 // Request code 6 refreshes the coworker count in OnActivityResult.
-                this.StartActivityForResult(intent, 6);
+                this.StartActivityForResult(intent, com.quadeVo.Constants.CoworkerRequestCode);
             };
 
             this.layoutAttachedFiles.Click += (a, b) =>
@@ -952,7 +952,7 @@ namespace com.quadevo.bratera
         {
             base.OnActivityResult(requestCode, resultCode, data);
 
-            if (requestCode == 100)
+            if (requestCode == com.quadeVo.Constants.vehicleRequestCode)
             {
                 if (resultCode == Result.Ok)
                 {
@@ -966,7 +966,7 @@ namespace com.quadevo.bratera
                     }
                 }
             }
-            else if (requestCode == 7)
+            else if (requestCode == com.quadeVo.Constants.ProjectsRequestCode)
             {
                 // The project picker returns through the shared static; a null result sets
                 // shouldResetProject.
@@ -980,7 +980,7 @@ namespace com.quadevo.bratera
                             this.ShowHideRuleNotification(invoice, context.SelectedSpinnerCustomFieldValuesDic, isCategoryChanged);
                         }, ViewModel.Current);
             }
-            else if (requestCode == 6)
+            else if (requestCode == com.quadeVo.Constants.CoworkerRequestCode)
             {
                 this.RefreshCoworkers();
             }
@@ -1189,7 +1189,7 @@ namespace com.quadevo.bratera
                     intent.PutExtra("SelectedCustomFieldValues", this.context.GetSelectedCustomFieldValues()?.ToSerializedString(SerializationType.Binary));
 
                     // Request code 7 applies the chosen project in OnActivityResult.
-                    this.StartActivityForResult(intent, 7);
+                    this.StartActivityForResult(intent, com.quadeVo.Constants.ProjectsRequestCode);
                 };
             }
             else

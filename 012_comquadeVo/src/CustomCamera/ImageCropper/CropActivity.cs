@@ -876,7 +876,7 @@ namespace com.quadeVo.CustomCamera.ImageCropper
         {
             base.OnActivityResult(requestCode, resultCode, data);
 
-            if (requestCode == 4)
+            if (requestCode == Constants.UserExperienceRequestCode)
             {
                 var bitmapToSave = croppedImage;
                 BackgroundJob.StartBackgroundJob(this, null, ViewModel.Current.Localization.GetLocalizedString("crop.saving"), () =>

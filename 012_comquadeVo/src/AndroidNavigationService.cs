@@ -270,7 +270,7 @@ namespace com.quadeVo
 					formatSelectorIntent.PutExtra("MISSION_ID", exportMissionId?.ToString());
 					// Request code 5 routes the chosen format back to the caller's activity result
 					// handler, so it must match what that activity checks.
-					currentActivity.StartActivityForResult(formatSelectorIntent, 5);
+					currentActivity.StartActivityForResult(formatSelectorIntent, (int)ExportActivityRequestCode.ExportMission);
 					break;
 				case BrateraPages.MissionOrdersListPage:
 					Intent missionsOrderListIntent = new Intent(BrateraApplication.GetCurrentActivity(), typeof(MissionsOrderListActivity));

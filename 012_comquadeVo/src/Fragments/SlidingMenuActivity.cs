@@ -1135,7 +1135,7 @@ namespace com.quadeVo.Fragments
         {
             switch (requestCode)
             {
-                case 1:
+                case Constants.CameraRequestCode:
                     // Request code 1 is the camera or file pick. The last known location is
                     // captured for the new invoice.
                     NoteDeFraisPortable.Model.GpsData gpsData = BaseActivity.GetGpsDataFromLocation(BaseActivity.Location);
@@ -1217,7 +1217,7 @@ namespace com.quadeVo.Fragments
                     }
 
                     break;
-                case 5:
+                case (int)ExportActivityRequestCode.ExportMission:
                     //Mission export
                     BaseActivity.ProcessActivityResultExportMission(this, MissionBeingExported, () =>
                     {

@@ -145,9 +145,8 @@ namespace com.quadeVo
             LblTTCAugmentedWarning = FindViewById<TextView>(Resource.Id.lblTTCAugmentedWarning);
             LblLodging = FindViewById<TextView>(Resource.Id.lblLodging);
             imageFeaturesInfoIcon = FindViewById<ImageView>(Resource.Id.imageFeaturesInfoIcon);
-            // Build.VERSION.SdkInt is cast to int so it can be compared with API level 21. Below
-            // that level the layout keeps its default background.
-            if ((int)Build.VERSION.SdkInt >= 21)
+            // Below Lollipop (API level 21) the layout keeps its default background.
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
                 perdiemDetailsLayout.SetBackgroundResource(Resource.Drawable.add_invoice_footer_warning_background);
 
             addSubValueButton = FindViewById<ImageButton>(Resource.Id.addSubValueButton);

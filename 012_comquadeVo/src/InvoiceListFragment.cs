@@ -248,7 +248,7 @@ namespace com.quadeVo
             addPerdiemLayout = viewMenu.FindViewById<LinearLayout>(Resource.Id.layBottomOptionAddPerdiem);
             addVirtualCardLayout = viewMenu.FindViewById<LinearLayout>(Resource.Id.layBottomOptionAddVirtualCard);
 
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 bottomTitleSheetTakePicture.SetBackgroundResource(Resource.Drawable.material_ripple_effect_circular);
                 bottomTitleSheetAddInvoice.SetBackgroundResource(Resource.Drawable.material_ripple_effect_circular);
@@ -678,7 +678,7 @@ namespace com.quadeVo
                 {
                     appCompatActivity.SupportActionBar.SetBackgroundDrawable(background);
                     // SetHomeAsUpIndicator is applied only above API 16.
-                    if ((int)Android.OS.Build.VERSION.SdkInt > 16)
+                    if (Android.OS.Build.VERSION.SdkInt > Android.OS.BuildVersionCodes.JellyBean)
                         appCompatActivity.SupportActionBar.SetHomeAsUpIndicator(iconResourceId);
                 }
             }

@@ -620,7 +620,7 @@ namespace com.quadeVo.CustomCamera
                 {
                     // On this device model with SDK above 23, the decoded image is turned 180
                     // degrees before the orientation check below.
-                    Bitmap dst = ("Nexus 5X".Equals(Build.Model, StringComparison.InvariantCultureIgnoreCase) && (int)Build.VERSION.SdkInt > 23) ? Util.RotateImage(img, 180) : img;
+                    Bitmap dst = ("Nexus 5X".Equals(Build.Model, StringComparison.InvariantCultureIgnoreCase) && Build.VERSION.SdkInt > BuildVersionCodes.M) ? Util.RotateImage(img, 180) : img;
 
                     if (dst == null)
                     {

@@ -151,7 +151,7 @@ namespace com.quadeVo.Fragments
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
             // On API levels below 21 the home button gets an explicit menu icon instead of the
             // default indicator.
-            if ((int) Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
                 SupportActionBar.SetHomeAsUpIndicator(Resource.Drawable.menu_ic);
             }
@@ -348,7 +348,7 @@ namespace com.quadeVo.Fragments
         private void ProcessShortcutActionsIfAny()
         {
             //process shortcut actions if any
-            if ((int)Build.VERSION.SdkInt > 23) //Max API for shortcuts
+            if (Build.VERSION.SdkInt > BuildVersionCodes.M) //Max API for shortcuts
             {
                 // The action is cleared before it is handled, so it runs once even if the activity
                 // is created again.
@@ -501,7 +501,7 @@ namespace com.quadeVo.Fragments
 
             if (_content == null)
             {
-                if ((int)Build.VERSION.SdkInt > 21)
+                if (Build.VERSION.SdkInt > BuildVersionCodes.Lollipop)
                 {
                     SupportActionBar.Elevation = 0;
                 }
@@ -635,7 +635,7 @@ namespace com.quadeVo.Fragments
                 SupportFragmentManager.BeginTransaction().Replace(Resource.Id.content_frame, fragment)
                     .CommitAllowingStateLoss();
                 VerifyActionBarIcons();
-                if ((int)Build.VERSION.SdkInt > 21)
+                if (Build.VERSION.SdkInt > BuildVersionCodes.Lollipop)
                 {
                     SupportActionBar.Elevation = 0;
                 }
@@ -760,7 +760,7 @@ namespace com.quadeVo.Fragments
                     break;
                 case Resource.Id.menu_help:
                     NoteDeFraisPortable.Model.ViewModel.Current.Device.AppCenterTrackEvent("MenuActivity.menu_help");
-                    if ((int)Build.VERSION.SdkInt > 19 && NoteDeFraisPortable.Model.ViewModel.Current.ShouldShowIntercom())
+                    if (Build.VERSION.SdkInt > BuildVersionCodes.Kitkat && NoteDeFraisPortable.Model.ViewModel.Current.ShouldShowIntercom())
                     {
                         ShowIntercomChat();
                     }

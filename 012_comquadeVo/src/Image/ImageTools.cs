@@ -716,7 +716,7 @@ namespace com.quadeVo.Image
                         // SdkInt above 29 means API 30 and later. There, "document" media ids with
                         // an id part are copied to the cache through GetAbsolutePathFromDriveFile,
                         // instead of being looked up in MediaStore.
-                        if ((int)Build.VERSION.SdkInt > 29 && split.Length > 1)
+                        if (Build.VERSION.SdkInt > BuildVersionCodes.Q && split.Length > 1)
                         {
                             // One UI File Manager sends the documents content uri for image type.
                             // So we try to get the real path from Android/data/com.sec.android.app.myfiles/files

@@ -74,7 +74,7 @@ namespace ThemableViews
             var primaryColor = GetPrimaryColor(context);
             // The colour check runs only above API 23; on 23 and below only the stroke can be
             // applied.
-            if((int)Build.VERSION.SdkInt > 23)
+            if(Build.VERSION.SdkInt > BuildVersionCodes.M)
             {
                 var colors = drawable.GetColors();
                 // A gradient holding the primary colour anywhere gets a SrcIn filter over the

@@ -74,7 +74,7 @@ namespace com.quadevo.bratera
 
             // The toolbar elevation is cleared so the toolbar and the tab strip below it read as
             // one coloured bar.
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 SupportActionBar.Elevation = 0;
             }

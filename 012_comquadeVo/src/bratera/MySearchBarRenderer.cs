@@ -15,7 +15,7 @@ namespace com.quadevo.bratera
         {
             base.OnElementChanged(e);
             // Height is forced to 50 only above API 23; older versions keep the default height.
-            if ((int)Build.VERSION.SdkInt > 23) Element.HeightRequest = 50;
+            if (Build.VERSION.SdkInt > BuildVersionCodes.M) Element.HeightRequest = 50;
             var searchView = (global::Android.Views.View)Control;
             // Looks up the platform SearchView's internal ids by name, so these views must exist
             // in the SearchView layout.

@@ -26,7 +26,7 @@ namespace com.quadevo.bratera
 
             // API 26 throws when a translucent activity requests an orientation, so the portrait
             // lock is skipped on that level only.
-            if ((int)Android.OS.Build.VERSION.SdkInt != 26) // Error for Android 8.0:  Only fullscreen opaque activities can request orientation 
+            if (Android.OS.Build.VERSION.SdkInt != Android.OS.BuildVersionCodes.O) // Error for Android 8.0:  Only fullscreen opaque activities can request orientation 
             {
                 this.RequestedOrientation = Android.Content.PM.ScreenOrientation.Portrait;
             }

@@ -63,7 +63,7 @@ namespace com.quadevo.bratera
             if (shouldRestartApplication)
                 return;
             
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 this.ActionBar.Elevation = 0;
             }

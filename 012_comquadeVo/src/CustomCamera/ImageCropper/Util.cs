@@ -143,11 +143,11 @@ namespace com.quadeVo.CustomCamera.ImageCropper
 			if (activity == null)
 				return false;
 			//BUILD.VERSION_CODES.M = API 23
-			if ((int)Build.VERSION.SdkInt < 23) {
+			if (Build.VERSION.SdkInt < BuildVersionCodes.M) {
 				return true;
-			} else if ((int)Build.VERSION.SdkInt >= 23 && (int)Build.VERSION.SdkInt < 33) {
+			} else if (Build.VERSION.SdkInt >= BuildVersionCodes.M && Build.VERSION.SdkInt < BuildVersionCodes.Tiramisu) {
 				return (activity.CheckSelfPermission (Manifest.Permission.ReadExternalStorage) == Permission.Granted);
-			} else if ((int)Build.VERSION.SdkInt >= 33) {
+			} else if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu) {
 				return (activity.CheckSelfPermission (Manifest.Permission.ReadMediaImages) == Permission.Granted);
 			}
 			return false;
@@ -160,9 +160,9 @@ namespace com.quadeVo.CustomCamera.ImageCropper
 			if (activity == null)
 				return false;
 			//BUILD.VERSION_CODES.M = API 23
-			if ((int)Build.VERSION.SdkInt < 23) {
+			if (Build.VERSION.SdkInt < BuildVersionCodes.M) {
 				return true;
-			} else if ((int)Build.VERSION.SdkInt >= 23 ) {
+			} else if (Build.VERSION.SdkInt >= BuildVersionCodes.M ) {
 				return (activity.CheckSelfPermission (Manifest.Permission.AccessCoarseLocation) == Permission.Granted);
 			}
 			return false;
@@ -173,9 +173,9 @@ namespace com.quadeVo.CustomCamera.ImageCropper
 			if (activity == null)
 				return false;
 			//BUILD.VERSION_CODES.M = API 23
-			if ((int)Build.VERSION.SdkInt < 23) {
+			if (Build.VERSION.SdkInt < BuildVersionCodes.M) {
 				return true;
-			} else if ((int)Build.VERSION.SdkInt >= 23 ) {
+			} else if (Build.VERSION.SdkInt >= BuildVersionCodes.M ) {
 				return (activity.CheckSelfPermission (Manifest.Permission.Camera) == Permission.Granted);
 			}
 			return false;
@@ -191,7 +191,7 @@ namespace com.quadeVo.CustomCamera.ImageCropper
 				return false;
 
 			//For T
-			if ((int)Build.VERSION.SdkInt >= 33)
+			if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
 			{
 				return (activity.CheckSelfPermission(Manifest.Permission.PostNotifications) == Permission.Granted);
 			}
@@ -204,7 +204,7 @@ namespace com.quadeVo.CustomCamera.ImageCropper
 			if (activity == null)
 				return;
 			
-			if ((int)Build.VERSION.SdkInt >= 23) {
+			if (Build.VERSION.SdkInt >= BuildVersionCodes.M) {
 				// Request code 3 is what result handlers match for camera only; storage uses 2 and
 				// the combined request 4.
 				activity.RequestPermissions (new string[] { Manifest.Permission.Camera }, 3);
@@ -216,12 +216,12 @@ namespace com.quadeVo.CustomCamera.ImageCropper
 		{
 			if (activity == null)
 				return;
-			else if ((int)Build.VERSION.SdkInt >= 23 && (int)Build.VERSION.SdkInt < 33) {
+			else if (Build.VERSION.SdkInt >= BuildVersionCodes.M && Build.VERSION.SdkInt < BuildVersionCodes.Tiramisu) {
 				activity.RequestPermissions (new string[] { Manifest.Permission.Camera, Manifest.Permission.ReadExternalStorage }, 4);
 				return;
 			}
 			//For T
-			else if ((int)Build.VERSION.SdkInt >= 33) {
+			else if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu) {
 				activity.RequestPermissions (new string[] { Manifest.Permission.Camera, Manifest.Permission.ReadMediaImages }, 4);
 				return;
 			}
@@ -231,12 +231,12 @@ namespace com.quadeVo.CustomCamera.ImageCropper
 		{
 			if (activity == null)
 				return;
-			if ((int)Build.VERSION.SdkInt >= 23 && (int)Build.VERSION.SdkInt < 33) {
+			if (Build.VERSION.SdkInt >= BuildVersionCodes.M && Build.VERSION.SdkInt < BuildVersionCodes.Tiramisu) {
 				activity.RequestPermissions (new string[] { Manifest.Permission.ReadExternalStorage }, 2);
 				return;
 			}
 			//For T
-			else if ((int)Build.VERSION.SdkInt >= 33) {
+			else if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu) {
 				activity.RequestPermissions (new string[] { Manifest.Permission.ReadMediaImages }, 2);
 				return;
 			}

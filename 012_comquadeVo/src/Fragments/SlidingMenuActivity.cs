@@ -424,7 +424,7 @@ namespace com.quadeVo.Fragments
                 {
                     // Request code 1 is the value that OnRequestPermissionsResult checks to spot
                     // location grants.
-                    RequestPermissions(permissionsToAsk.ToArray(), 1);
+                    RequestPermissions(permissionsToAsk.ToArray(), Constants.MultiplePermission);
                 }
             }
             else if (!NoteDeFraisPortable.Model.ViewModel.Current.IsElrivioClient())
@@ -445,7 +445,7 @@ namespace com.quadeVo.Fragments
                 // matches the permission being checked.
                 foreach (string permission in permissions)
                 {
-                    if (requestCodePermission == 1)
+                    if (requestCodePermission == Constants.MultiplePermission)
                     {
                         // A granted location permission starts updates. Every other permission,
                         // including a denied location, goes to the shared error handler, which

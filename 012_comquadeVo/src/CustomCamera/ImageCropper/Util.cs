@@ -207,7 +207,7 @@ namespace com.quadeVo.CustomCamera.ImageCropper
 			if (Build.VERSION.SdkInt >= BuildVersionCodes.M) {
 				// Request code 3 is what result handlers match for camera only; storage uses 2 and
 				// the combined request 4.
-				activity.RequestPermissions (new string[] { Manifest.Permission.Camera }, 3);
+				activity.RequestPermissions (new string[] { Manifest.Permission.Camera }, Constants.CameraPermission);
 				return;
 			}
 		}
@@ -217,12 +217,12 @@ namespace com.quadeVo.CustomCamera.ImageCropper
 			if (activity == null)
 				return;
 			else if (Build.VERSION.SdkInt >= BuildVersionCodes.M && Build.VERSION.SdkInt < BuildVersionCodes.Tiramisu) {
-				activity.RequestPermissions (new string[] { Manifest.Permission.Camera, Manifest.Permission.ReadExternalStorage }, 4);
+				activity.RequestPermissions (new string[] { Manifest.Permission.Camera, Manifest.Permission.ReadExternalStorage }, Constants.CameraStoragePermission);
 				return;
 			}
 			//For T
 			else if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu) {
-				activity.RequestPermissions (new string[] { Manifest.Permission.Camera, Manifest.Permission.ReadMediaImages }, 4);
+				activity.RequestPermissions (new string[] { Manifest.Permission.Camera, Manifest.Permission.ReadMediaImages }, Constants.CameraStoragePermission);
 				return;
 			}
 		}
@@ -232,12 +232,12 @@ namespace com.quadeVo.CustomCamera.ImageCropper
 			if (activity == null)
 				return;
 			if (Build.VERSION.SdkInt >= BuildVersionCodes.M && Build.VERSION.SdkInt < BuildVersionCodes.Tiramisu) {
-				activity.RequestPermissions (new string[] { Manifest.Permission.ReadExternalStorage }, 2);
+				activity.RequestPermissions (new string[] { Manifest.Permission.ReadExternalStorage }, Constants.StoragePermission);
 				return;
 			}
 			//For T
 			else if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu) {
-				activity.RequestPermissions (new string[] { Manifest.Permission.ReadMediaImages }, 2);
+				activity.RequestPermissions (new string[] { Manifest.Permission.ReadMediaImages }, Constants.StoragePermission);
 				return;
 			}
 		}
@@ -251,7 +251,7 @@ namespace com.quadeVo.CustomCamera.ImageCropper
 			if (activity == null)
 				return;
 			//Test by modulo'ing it with 256 (255 + 1)
-			if ((requestCode & 0xff) != 1) {
+			if ((requestCode & 0xff) != Constants.MultiplePermission) {
 				if (permission == "android.permission.CAMERA" ||
 				    permission == "android.permission.READ_EXTERNAL_STORAGE" ||
 					permission == "android.permission.READ_MEDIA_IMAGES") {

@@ -234,27 +234,27 @@ namespace com.quadeVo
 			switch(buttonType)
 			{
 				case MissionButtonType.Delete:
-					menuItem = menu.Add(0, 1, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.delete"));
+					menuItem = menu.Add(0, Constants.itemIdDelete, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.delete"));
 					menuItem.SetShowAsAction(ShowAsAction.IfRoom);
 					menuItem.SetIcon(Resource.Drawable.delete);
 					break;
 				case MissionButtonType.Close:
-					menuItem = menu.Add(0, 4, order, ViewModel.Current.Localization.GetLocalizedString("additem.appbar.closeMission"));
+					menuItem = menu.Add(0, Constants.itemIdClose, order, ViewModel.Current.Localization.GetLocalizedString("additem.appbar.closeMission"));
 					menuItem.SetShowAsAction(ShowAsAction.IfRoom);
 					menuItem.SetIcon(Resource.Drawable.next);
 					break;
 				case MissionButtonType.Export:
-					menuItem = menu.Add(0, 3, order, ViewModel.Current.Localization.GetLocalizedString("additem.appbar.exportMission"));
+					menuItem = menu.Add(0, Constants.itemIdExport, order, ViewModel.Current.Localization.GetLocalizedString("additem.appbar.exportMission"));
 					menuItem.SetShowAsAction(ShowAsAction.IfRoom);
 					menuItem.SetIcon(Resource.Drawable.export);
 					break;
 				case MissionButtonType.Submit:
-					menuItem = menu.Add(0, 2, order, ViewModel.Current.Localization.GetLocalizedString("additem.appbar.submitMission"));
+					menuItem = menu.Add(0, Constants.itemIdValidateOrSubmit, order, ViewModel.Current.Localization.GetLocalizedString("additem.appbar.submitMission"));
 					menuItem.SetShowAsAction(ShowAsAction.IfRoom);
 					menuItem.SetIcon(Resource.Drawable.submited);
 					break;
 				case MissionButtonType.Validate:
-					menuItem = menu.Add(0, 2, order, ViewModel.Current.Localization.GetLocalizedString("additem.appbar.validateMission"));
+					menuItem = menu.Add(0, Constants.itemIdValidateOrSubmit, order, ViewModel.Current.Localization.GetLocalizedString("additem.appbar.validateMission"));
 					menuItem.SetShowAsAction(ShowAsAction.IfRoom);
 					menuItem.SetIcon(Resource.Drawable.submited);
 					break;
@@ -271,14 +271,14 @@ namespace com.quadeVo
 
 			if (invoice is not null && !invoice.GetIsCredit() && !isInvoiceInPaymentOcr)
 			{
-				IMenuItem duplicateMenuItem = menu.Add(0, 7, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.duplicate"));
+				IMenuItem duplicateMenuItem = menu.Add(0, Constants.itemIdDuplicate, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.duplicate"));
 				duplicateMenuItem.SetShowAsAction(ShowAsAction.Never);
 				menuItems.Add(duplicateMenuItem);
 			}
 
 			if (invoice is not null && invoice.IsEmailReconciledIconVisible && !isInvoiceInPaymentOcr)
 			{
-				IMenuItem dissociateMenuItem = menu.Add(0, 9, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.dissociate"));
+				IMenuItem dissociateMenuItem = menu.Add(0, Constants.itemIdDissociate, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.dissociate"));
 				dissociateMenuItem.SetShowAsAction(ShowAsAction.Never);
 				menuItems.Add(dissociateMenuItem);
 			}
@@ -287,7 +287,7 @@ namespace com.quadeVo
 			{
 				// Order + 1 places the credit entry after the overflow items added at the same
 				// order.
-				IMenuItem flagAsCreditMenuItem = menu.Add(0, 8, order + 1, ViewModel.Current.Localization.GetLocalizedString("invoice.form.isCredit"));
+				IMenuItem flagAsCreditMenuItem = menu.Add(0, Constants.itemIdCredit, order + 1, ViewModel.Current.Localization.GetLocalizedString("invoice.form.isCredit"));
 				flagAsCreditMenuItem.SetShowAsAction(ShowAsAction.Never);
 				menuItems.Add(flagAsCreditMenuItem);
 			}
@@ -295,13 +295,13 @@ namespace com.quadeVo
 			switch(buttonType)
 			{
 				case InvoiceButtonType.Delete:
-					IMenuItem deleteMenuItem = menu.Add(0, 1, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.delete"));
+					IMenuItem deleteMenuItem = menu.Add(0, Constants.itemIdDelete, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.delete"));
 					deleteMenuItem.SetShowAsAction(ShowAsAction.IfRoom);
 					deleteMenuItem.SetIcon(Resource.Drawable.delete);
 					menuItems.Add(deleteMenuItem);
 					break;
 				case InvoiceButtonType.Save:
-					IMenuItem saveMenuItem = menu.Add(0, 0, order, ViewModel.Current.Localization.GetLocalizedString("accessibility.invoice.save.button"));
+					IMenuItem saveMenuItem = menu.Add(0, Constants.itemIdAdd, order, ViewModel.Current.Localization.GetLocalizedString("accessibility.invoice.save.button"));
 					saveMenuItem.SetShowAsAction(ShowAsAction.IfRoom);
 					saveMenuItem.SetIcon(Resource.Drawable.save);
 					menuItems.Add(saveMenuItem);
@@ -310,7 +310,7 @@ namespace com.quadeVo
 					// ViewModel. A new, unsaved receipt gets Save alone.
 					if (invoice is not null && ViewModel.Current.GetInvoice(invoice.Id) is not null)
 					{
-						IMenuItem _deleteMenuItem = menu.Add(0, 1, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.delete"));
+						IMenuItem _deleteMenuItem = menu.Add(0, Constants.itemIdDelete, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.delete"));
 						_deleteMenuItem.SetShowAsAction(ShowAsAction.IfRoom);
 						_deleteMenuItem.SetIcon(Resource.Drawable.delete);
 						menuItems.Add(_deleteMenuItem);
@@ -331,19 +331,19 @@ namespace com.quadeVo
 			switch(buttonType)
 			{
 				case VehicleButtonType.Add:
-					IMenuItem addMenuItem = menu.Add(0, 5, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.add"));
+					IMenuItem addMenuItem = menu.Add(0, Constants.itemIdActive, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.add"));
 					addMenuItem.SetShowAsAction(ShowAsAction.IfRoom);
 					addMenuItem.SetIcon(Resource.Drawable.add);
 					menuItems.Add(addMenuItem);
 					break;
 				case VehicleButtonType.Desactivate:
-					IMenuItem desactivateMenuItem = menu.Add(0, 6, order, ViewModel.Current.Localization.GetLocalizedString("appBar.vehicle.disable"));
+					IMenuItem desactivateMenuItem = menu.Add(0, Constants.itemIdDisable, order, ViewModel.Current.Localization.GetLocalizedString("appBar.vehicle.disable"));
 					desactivateMenuItem.SetShowAsAction(ShowAsAction.IfRoom);
 					desactivateMenuItem.SetIcon(Resource.Drawable.cancel);
 					menuItems.Add(desactivateMenuItem);
 					break;
 				case VehicleButtonType.Save:
-					IMenuItem saveMenuItem = menu.Add(0, 0, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.addVehicle"));
+					IMenuItem saveMenuItem = menu.Add(0, Constants.itemIdAdd, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.addVehicle"));
 					saveMenuItem.SetShowAsAction(ShowAsAction.IfRoom);
 					saveMenuItem.SetIcon(Resource.Drawable.save);
 					menuItems.Add(saveMenuItem);
@@ -353,7 +353,7 @@ namespace com.quadeVo
 					// adds nothing.
 					if (hasWorkflow)
 					{
-						IMenuItem sendMenuItem = menu.Add(0, 2, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.sendToValidation"));
+						IMenuItem sendMenuItem = menu.Add(0, Constants.itemIdValidateOrSubmit, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.sendToValidation"));
 						sendMenuItem.SetShowAsAction(ShowAsAction.IfRoom);
 						sendMenuItem.SetIcon(Resource.Drawable.submited);
 						menuItems.Add(sendMenuItem);
@@ -599,7 +599,7 @@ namespace com.quadeVo
 			// no Save.
 			if (!mission.IsReadOnly)
 			{
-				IMenuItem saveMenuItem = menu.Add(0, 0, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.save"));
+				IMenuItem saveMenuItem = menu.Add(0, Constants.itemIdAdd, order, ViewModel.Current.Localization.GetLocalizedString("appBar.list.save"));
 				saveMenuItem.SetShowAsAction(ShowAsAction.IfRoom);
 				saveMenuItem.SetIcon(Resource.Drawable.save);
 			}

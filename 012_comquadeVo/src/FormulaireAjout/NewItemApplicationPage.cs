@@ -392,7 +392,7 @@ public abstract class NewItemApplicationPage : BaseActivity
             // for their type. Vehicles get their own menu in both cases, below.
             if (context.IsNewItem)
             {
-                var menuItem = menu.Add(0, 0, 0, ViewModel.Current.Localization.GetLocalizedString("appBar.list.add"));
+                var menuItem = menu.Add(0, Constants.itemIdAdd, 0, ViewModel.Current.Localization.GetLocalizedString("appBar.list.add"));
                 menuItem.SetShowAsAction(ShowAsAction.IfRoom);
                 menuItem.SetIcon(Resource.Drawable.ic_done_white_18dp);
             }
@@ -442,15 +442,15 @@ public abstract class NewItemApplicationPage : BaseActivity
         // ToVehicleMenu extensions and by the add item (0).
         switch (menuItem.ItemId)
         {
-            case 0:
+            case Constants.itemIdAdd:
                 AddFormItem(menuItem, true);
                 return true;
-            case 7:
+            case Constants.itemIdDuplicate:
                 DuplicateItem();
                 return true;
             // Credit note: a credit note cannot itself be credited, and an invoice can be credited
             // only once.
-            case 8:
+            case Constants.itemIdCredit:
                 var invoice = item as Invoice;
                 if (invoice?.ExtendedInvoice != null && invoice.ExtendedInvoice.GetIsCredit())
                 {
@@ -465,7 +465,7 @@ public abstract class NewItemApplicationPage : BaseActivity
                     CreateMileageItem(invoice);
                 }
                 return true;
-            case 1:
+            case Constants.itemIdDelete:
                 // A read-only item can still be deleted when its invoice menu type is 2. Otherwise
                 // the user only gets an explanation. For an editable item, delete does nothing
                 // while the item is still new.
@@ -492,13 +492,13 @@ public abstract class NewItemApplicationPage : BaseActivity
                     DeleteItem();
                 }
                 return true;
-            case 9:
+            case Constants.itemIdDissociate:
                 DissociateItem();
                 return true;
-            case 3:
+            case Constants.itemIdExport:
                 OpenExportedFormatList();
                 return true;
-            case 2:
+            case Constants.itemIdValidateOrSubmit:
                 // The exact type is compared, so a subclass of AddVehicleActivity does not take
                 // this path.
                 if (this.GetType() == typeof(AddVehicleActivity))
@@ -523,15 +523,15 @@ public abstract class NewItemApplicationPage : BaseActivity
                 }
 
                 return true;
-            case 4:
+            case Constants.itemIdClose:
                 DisableIconAndSendToValidation(menuItem);
                 return true;
-            case 5:
+            case Constants.itemIdActive:
                 // ID 5 disables the vehicle and reloads the page, while ID 6 asks for confirmation
                 // and then leaves.
                 DisableEnableVehicle(true);
                 return true;
-            case 6:
+            case Constants.itemIdDisable:
                 var title = "vehicle.form.disableTitle";
                 var body = "vehicle.form.edit.disableBody";
 

@@ -864,7 +864,7 @@ namespace com.quadeVo.Image
                     outStream = new FileOutputStream(absolutePath);
 
                     // 4 KB buffer
-                    int bufferSize = 4096;
+                    int bufferSize = FoundationsConstants.BufferSize;
                     int read = 0;
                     byte[] buffers = new byte[bufferSize];
                     // The Java-style Read returns -1 at the end of the data. The loop stops on any
@@ -972,7 +972,7 @@ namespace com.quadeVo.Image
             try
             {
                 bos = new BufferedOutputStream(System.IO.File.OpenWrite(destinationPath));
-                var bufferSize = 4096;
+                var bufferSize = FoundationsConstants.BufferSize;
                 var buffer = new byte[bufferSize];
                 while (true)
                 {

@@ -139,7 +139,7 @@ namespace com.quadeVo
 
         private void OnPickDateClicked(object a, EventArgs b)
         {
-            var dialog = OnCreateDialog(0);
+            var dialog = OnCreateDialog(DATEDIALOGID);
 
             if (dialog is null)
             {
@@ -157,7 +157,7 @@ namespace com.quadeVo
         {
             if (pickDate.HasFocus)
             {
-                var dialog = OnCreateDialog(0);
+                var dialog = OnCreateDialog(DATEDIALOGID);
 
                 if (dialog is null)
                 {

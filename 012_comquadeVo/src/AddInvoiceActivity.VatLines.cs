@@ -315,7 +315,7 @@ namespace com.quadeVo
         {
             switch (id)
             {
-                case 0:
+                case DATEDIALOGID:
                     // Dialog 0 is the date picker. An unreadable date falls back to the default
                     // date; the month is decreased by one because the Android picker counts months
                     // from zero.

@@ -260,8 +260,8 @@ namespace com.quadeVo
             // Not focusable, so the keyboard never opens and the date can only be chosen through
             // the dialog. The focus handler is a second path that opens the same dialog.
             pickDate.Focusable = false;
-            pickDate.Click += (a, b) => OnCreateDialog(0)?.ShowSafe(this);
-            pickDate.FocusChange += (a, b) => { if (pickDate.HasFocus) OnCreateDialog(0)?.ShowSafe(this); };
+            pickDate.Click += (a, b) => OnCreateDialog(DATEDIALOGID)?.ShowSafe(this);
+            pickDate.FocusChange += (a, b) => { if (pickDate.HasFocus) OnCreateDialog(DATEDIALOGID)?.ShowSafe(this); };
             detailsButton.Click += (a, b) => HideShowDetailElements();
             hideDetailsButton.Click += (a, b) => HideShowDetailElements();
             showVatFreeAmount.Click += (a, b) => ShowOrHideVatFreeAmount(vatFreeAmountLayout.Visibility != ViewStates.Visible);

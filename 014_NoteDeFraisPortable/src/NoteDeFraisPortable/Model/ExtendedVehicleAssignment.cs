@@ -44,7 +44,7 @@ namespace NoteDeFraisPortable.Model
                 // current user's culture, then to the current thread culture without a view model.
                 var culture = BaseLocalizedResourceManager.GetCultureInfo(locContext?.UserLanguage) ?? ViewModel.Current?.User.GetCulture() ?? CultureInfo.CurrentCulture;
                 
-                if (EndDate.HasValue && StartDate.HasValue) //#07197 je ne concatène pas dans les labels parce que je ne suis pas sûr de comment on traduirait, selon culture, "Début" et "Fin" dans ce label.
+                if (EndDate.HasValue && StartDate.HasValue) //je ne concatène pas dans les labels parce que je ne suis pas sûr de comment on traduirait, selon culture, "Début" et "Fin" dans ce label.
                 {
                     // Labels are looked up separately and joined with spaces, so "from" and "to"
                     // are not built into one translated string. Without a current view model,

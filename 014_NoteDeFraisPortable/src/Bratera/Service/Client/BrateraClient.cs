@@ -762,7 +762,6 @@ namespace Bratera.Service.Client
         public static string AddDateTimeOffsetWithMobileInstallIdIfNeed(string relativeUrl)
         {
             // Trim '/' from relativeUrl since the AbsolutePath of the received URL in GetHttpClient won't have one.
-            // https://github.com/Azure/azure-service-fabric-dotnet/issues/911
             relativeUrl = relativeUrl.TrimStart('/');
 
             // The offset is taken at the current instant, so it reflects daylight saving. For

@@ -2,8 +2,6 @@ using System;
 using Android.Runtime;
 using Java.Interop;
 
-using J = IO.Intercom.Android.Nexus.NexusClient;
-
 namespace IO.Intercom.Android.Nexus
 {
     // Metadata.xml XPath class reference: path="/api/package[@name='io.intercom.android.nexus']/class[@name='NexusClient']"
@@ -69,7 +67,7 @@ namespace IO.Intercom.Android.Nexus
         /// </summary>
         static bool n_IsConnected (IntPtr jnienv, IntPtr native__this)
         {
-            return global::Java.Lang.Object.GetObject<J>(jnienv, native__this, JniHandleOwnership.DoNotTransfer)!.IsConnected;
+            return global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusClient>(jnienv, native__this, JniHandleOwnership.DoNotTransfer)!.IsConnected;
         }
 #pragma warning restore 0169
 
@@ -99,7 +97,7 @@ namespace IO.Intercom.Android.Nexus
 
         static IntPtr n_GetTopics (IntPtr jnienv, IntPtr native__this)
         {
-            var __this = global::Java.Lang.Object.GetObject<J> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
+            var __this = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusClient> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
             // Converts the managed list into a new local reference that is returned to Java, which
             // then owns it.
             return global::Android.Runtime.JavaList<string>.ToLocalJniHandle (__this.Topics);
@@ -117,7 +115,7 @@ namespace IO.Intercom.Android.Nexus
 
         static void n_SetTopics_Ljava_util_List_ (IntPtr jnienv, IntPtr native__this, IntPtr native_newTopics)
         {
-            var __this = global::Java.Lang.Object.GetObject<J> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
+            var __this = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusClient> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
             // DoNotTransfer because the incoming handle belongs to the Java caller for the
             // duration of the callback; taking ownership would free a reference the caller still
             // uses.
@@ -176,7 +174,7 @@ namespace IO.Intercom.Android.Nexus
 
         static void n_AddEventListener_Lio_intercom_android_nexus_NexusListener_ (IntPtr jnienv, IntPtr native__this, IntPtr native_listener)
         {
-            var __this = global::Java.Lang.Object.GetObject<J> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
+            var __this = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusClient> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
             var listener = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.INexusListener> (native_listener, JniHandleOwnership.DoNotTransfer)!;
             __this.AddEventListener (listener);
         }
@@ -211,7 +209,7 @@ namespace IO.Intercom.Android.Nexus
 
         static void n_AddTopics_Ljava_util_List_ (IntPtr jnienv, IntPtr native__this, IntPtr native_newTopics)
         {
-            var __this = global::Java.Lang.Object.GetObject<J> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
+            var __this = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusClient> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
             var newTopics = global::Android.Runtime.JavaList<string>.FromJniHandle (native_newTopics, JniHandleOwnership.DoNotTransfer)!;
             __this.AddTopics (newTopics);
         }
@@ -246,7 +244,7 @@ namespace IO.Intercom.Android.Nexus
 
         static void n_ClearTopics (IntPtr jnienv, IntPtr native__this)
         {
-            var __this = global::Java.Lang.Object.GetObject<J> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
+            var __this = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusClient> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
             __this.ClearTopics ();
         }
 #pragma warning restore 0169
@@ -274,7 +272,7 @@ namespace IO.Intercom.Android.Nexus
 
         static void n_Connect_Lio_intercom_android_nexus_NexusConfig_Z (IntPtr jnienv, IntPtr native__this, IntPtr native_config, bool shouldSendPresence)
         {
-            var __this = global::Java.Lang.Object.GetObject<J> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
+            var __this = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusClient> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
             var config = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusConfig> (native_config, JniHandleOwnership.DoNotTransfer)!;
             __this.Connect (config, shouldSendPresence);
         }
@@ -312,7 +310,7 @@ namespace IO.Intercom.Android.Nexus
 
         static void n_Disconnect (IntPtr jnienv, IntPtr native__this)
         {
-            var __this = global::Java.Lang.Object.GetObject<J> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
+            var __this = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusClient> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
             __this.Disconnect ();
         }
 #pragma warning restore 0169
@@ -341,7 +339,7 @@ namespace IO.Intercom.Android.Nexus
 
         static void n_Fire_Lio_intercom_android_nexus_NexusEvent_ (IntPtr jnienv, IntPtr native__this, IntPtr native_e)
         {
-            var __this = global::Java.Lang.Object.GetObject<J> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
+            var __this = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusClient> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
             var e = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusEvent> (native_e, JniHandleOwnership.DoNotTransfer)!;
             __this.Fire (e);
         }
@@ -374,7 +372,7 @@ namespace IO.Intercom.Android.Nexus
 
         static void n_LocalUpdate_Lio_intercom_android_nexus_NexusEvent_ (IntPtr jnienv, IntPtr native__this, IntPtr native_e)
         {
-            var __this = global::Java.Lang.Object.GetObject<J> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
+            var __this = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusClient> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
             var e = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusEvent> (native_e, JniHandleOwnership.DoNotTransfer)!;
             __this.LocalUpdate (e);
         }
@@ -405,7 +403,7 @@ namespace IO.Intercom.Android.Nexus
 
         static void n_RemoveEventListener_Lio_intercom_android_nexus_NexusListener_ (IntPtr jnienv, IntPtr native__this, IntPtr native_listener)
         {
-            var __this = global::Java.Lang.Object.GetObject<J> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
+            var __this = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusClient> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
             var listener = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.INexusListener> (native_listener, JniHandleOwnership.DoNotTransfer)!;
             __this.RemoveEventListener (listener);
         }
@@ -436,7 +434,7 @@ namespace IO.Intercom.Android.Nexus
 
         static void n_RemoveTopics_Ljava_util_List_ (IntPtr jnienv, IntPtr native__this, IntPtr native_topicsToRemove)
         {
-            var __this = global::Java.Lang.Object.GetObject<J> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
+            var __this = global::Java.Lang.Object.GetObject<global::IO.Intercom.Android.Nexus.NexusClient> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
             var topicsToRemove = global::Android.Runtime.JavaList<string>.FromJniHandle (native_topicsToRemove, JniHandleOwnership.DoNotTransfer)!;
             __this.RemoveTopics (topicsToRemove);
         }

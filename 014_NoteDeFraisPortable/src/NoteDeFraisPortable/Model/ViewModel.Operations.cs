@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
 using Xamarin.Forms;
-using Device = Bratera.Device.IDevice;
 using Bratera.Service;
 using Bratera.Service.Common;
 using Bratera.Service.Client;

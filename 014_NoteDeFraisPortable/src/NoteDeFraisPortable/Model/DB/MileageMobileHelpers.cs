@@ -22,8 +22,6 @@ using NoteDeFraisPortable.Model.Mileage;
 using NoteDeFraisPortable.Model.PerDiem;
 using NoteDeFraisPortable.Mobile.Utils;
 using NoteDeFraisPortable.WebService;
-using LibDevice = NoteDeFraisPortable.Device;
-using MobileDeviceHelper = NoteDeFraisPortable.Helpers.MobileHelper;
 using static NoteDeFraisPortable.Model.ViewModelHelpers;
 
 namespace NoteDeFraisPortable.Model.DB
@@ -356,7 +354,7 @@ namespace NoteDeFraisPortable.Model.DB
 
         public void ShowOfflineToast()
         {
-            model.Device.ShowToast(model.Localization.GetLocalizedString("exception.form.internetError"), string.Empty, LibDevice.ToastState.Info, activity);
+            model.Device.ShowToast(model.Localization.GetLocalizedString("exception.form.internetError"), string.Empty, NoteDeFraisPortable.Device.ToastState.Info, activity);
         }
 
         public async Task OnVehicleSelectionChanged()
@@ -1082,7 +1080,7 @@ namespace NoteDeFraisPortable.Model.DB
                         ResetMileageValue();
                     }
 
-                    SetMileageDefaultTitle(DateTo.HasValue ? DateTo.Value : MobileDeviceHelper.GetDefaultDate(false, false));
+                    SetMileageDefaultTitle(DateTo.HasValue ? DateTo.Value : MobileHelper.GetDefaultDate(false, false));
                     ShowOrHideMileageCalculationDetails();
                     hideOrShowCompensation();
                     hideOrShowAlertWorkHomeDistance?.Invoke();
@@ -1378,8 +1376,8 @@ namespace NoteDeFraisPortable.Model.DB
                 selectedFromCountry = model.GetSelectedCountry(isNewItem, ViewModel.SelectedCountryFromXamlForms, mileageExpenses.DepartCountry);
                 selectedToCountry = model.GetSelectedCountry(isNewItem, ViewModel.SelectedCountryFromXamlForms, invoice.MerchantCountry);
 
-                DateFromPicker.Date = mileageExpenses.GetStartPeriod(invoice.DateUtcOffset) ?? MobileDeviceHelper.GetDefaultDate(false, false);
-                DateToPicker.Date = invoice.GetDateInvoice() ?? MobileDeviceHelper.GetDefaultDate(false, false);
+                DateFromPicker.Date = mileageExpenses.GetStartPeriod(invoice.DateUtcOffset) ?? MobileHelper.GetDefaultDate(false, false);
+                DateToPicker.Date = invoice.GetDateInvoice() ?? MobileHelper.GetDefaultDate(false, false);
                 DateFrom = DateFromPicker.Date;
                 DateTo = DateToPicker.Date;
 

@@ -8,7 +8,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
-using RequestToHttp = Bratera.Foundations.DotNetExtensions.HttpRequestMessageExtensions;
+using HttpRequestMessageExtensions = Bratera.Foundations.DotNetExtensions.HttpRequestMessageExtensions;
 
 namespace Bratera.Service.Client.Http.Handlers
 {
@@ -36,14 +36,14 @@ namespace Bratera.Service.Client.Http.Handlers
       // both places.
       if (hasUserTokenQueryParameter)
       {
-        mobileApiClientUserToken = RequestToHttp.RemoveQueryParameter(request, "userToken");
+        mobileApiClientUserToken = HttpRequestMessageExtensions.RemoveQueryParameter(request, "userToken");
         clientType = "user";
         InsertTokenInRequestHeaders(request, mobileApiClientUserToken, clientType);
       }
 
       if (hasPartnerUserTokenQueryParameter)
       {
-        mobileApiClientUserToken = RequestToHttp.RemoveQueryParameter(request, "partnerUserToken");
+        mobileApiClientUserToken = HttpRequestMessageExtensions.RemoveQueryParameter(request, "partnerUserToken");
         clientType = "partner";
         InsertTokenInRequestHeaders(request, mobileApiClientUserToken, clientType);
       }

@@ -260,9 +260,8 @@ namespace Bratera.Service.Client
 
             this.defaultTimeout = TimeSpan.FromSeconds(60);
             this.AllowAutoRedirect = true;
-            this.BaseUrls = ((IList<string>)baseUrls).Select(delegate (string b)
+            this.BaseUrls = baseUrls.Select(delegate (string b)
             {
-                string text = b;
                 string value;
                 if (!b.EndsWith("/", StringComparison.OrdinalIgnoreCase))
                 {
@@ -273,7 +272,7 @@ namespace Bratera.Service.Client
                     value = string.Empty;
                 }
 
-                return text + value;
+                return b + value;
             }).ToArray();
             // Requests start on the first address. Failover moves on from here.
             this.BaseUrl = this.BaseUrls[0];

@@ -262,17 +262,17 @@ namespace Bratera.Service.Client
             this.AllowAutoRedirect = true;
             this.BaseUrls = baseUrls.Select(delegate (string b)
             {
-                string value;
+                string trailingSlash;
                 if (!b.EndsWith("/", StringComparison.OrdinalIgnoreCase))
                 {
-                    value = "/";
+                    trailingSlash = "/";
                 }
                 else
                 {
-                    value = string.Empty;
+                    trailingSlash = string.Empty;
                 }
 
-                return b + value;
+                return b + trailingSlash;
             }).ToArray();
             // Requests start on the first address. Failover moves on from here.
             this.BaseUrl = this.BaseUrls[0];
@@ -388,26 +388,26 @@ namespace Bratera.Service.Client
         {
             // Staging hosts are renamed to their dedicated API hosts in addition to the path
             // rewrite. Other hosts only get the path change.
-            bool flag = client.BaseUrl.Contains("bratera-prod-appservice-staging");
-            bool flag2 = client.BaseUrl.Contains("bratera-appservice-staging-staging");
-            bool flag3 = client.BaseUrl.Contains("bratera-appservice-dev-staging");
-            string text = client.BaseUrl.Replace("/NoteFraisService.svc/", "/Api.svc/");
-            if (flag)
+            bool isProdStaging = client.BaseUrl.Contains("bratera-prod-appservice-staging");
+            bool isStagingStaging = client.BaseUrl.Contains("bratera-appservice-staging-staging");
+            bool isDevStaging = client.BaseUrl.Contains("bratera-appservice-dev-staging");
+            string apiUrl = client.BaseUrl.Replace("/NoteFraisService.svc/", "/Api.svc/");
+            if (isProdStaging)
             {
-                text = text.Replace("bratera-prod-appservice-staging", "bratera-prod-appservice-publicApi-staging");
+                apiUrl = apiUrl.Replace("bratera-prod-appservice-staging", "bratera-prod-appservice-publicApi-staging");
             }
 
-            if (flag2)
+            if (isStagingStaging)
             {
-                text = text.Replace("bratera-appservice-staging-staging", "bratera-appservice-staging-FastSnap-staging");
+                apiUrl = apiUrl.Replace("bratera-appservice-staging-staging", "bratera-appservice-staging-FastSnap-staging");
             }
 
-            if (flag3)
+            if (isDevStaging)
             {
-                text = text.Replace("bratera-appservice-dev-staging", "bratera-appservice-dev-FastSnap-staging");
+                apiUrl = apiUrl.Replace("bratera-appservice-dev-staging", "bratera-appservice-dev-FastSnap-staging");
             }
 
-            return new BrateraClient(new string[1] { text });
+            return new BrateraClient(new string[1] { apiUrl });
         }
 
         public static BrateraClient GetPartnerFromServiceUrl(InternalBrateraBaseClient client)

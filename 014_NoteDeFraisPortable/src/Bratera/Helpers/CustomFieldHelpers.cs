@@ -58,7 +58,7 @@ namespace Bratera.Helpers
                     // one bit above the entity type's value. An entity type of 3 gives a flag of 1
                     // << 4, which is 16. The result is null when the enum has no member for that
                     // number.
-                    result = (!Enum.IsDefined(typeof(CustomFieldUseTypeEnum), 1 << (int)entityType + 1) ? null : new CustomFieldUseTypeEnum?((CustomFieldUseTypeEnum)(1 << (int)entityType + 1)));
+                    result = (!Enum.IsDefined(typeof(CustomFieldUseTypeEnum), 1 << (int)entityType + 1) ? null : (CustomFieldUseTypeEnum)(1 << (int)entityType + 1));
                     break;
             }
             return result;
@@ -262,8 +262,7 @@ namespace Bratera.Helpers
                 // The project forced by a custom field value is still applied while the field is
                 // hidden, so the saved element keeps it.
                 context.SelectedProject = customFieldValueProjectId?.Item2 == null ? null : model.GetSortedProjects(new bool?(context.SelectedCategory.IsMileage()), new bool?(context.SelectedCategory.IsPerDiem()), new Guid?(customFieldValueProjectId.Item2.Value), null, context.CustomFieldContext, date)?.FirstOrDefault();
-                var projectCell2 = context.UIContext.ProjectCell;
-                projectCell2?.SetValue(model.Localization.GetLocalizedString("invoice.form.noneProject"));
+                context.UIContext.ProjectCell?.SetValue(model.Localization.GetLocalizedString("invoice.form.noneProject"));
             }
             // The mileage helper is given the final project so that its mileage rules are checked
             // against the same selection the form shows.

@@ -154,13 +154,13 @@ namespace Bratera.Helpers
 				{
 					currentCustomFieldParent = customFields.FirstOrDefault(cf => cf.Id.Equals(parentId));
 					var parentVisitedCustomFieldsOrProjects = new HashSet<Guid> { parentId };
-					var temp = GetCustomFieldsListSortedByOldestAncestorsAge(currentCustomFieldParent, customFields, model, ref numberOfParentPerCustomField, ref parentVisitedCustomFieldsOrProjects, ref visitedEdges);
-					numberOfParentPerCustomField.AddOrUpdate(parentId, temp);
+					var parentDepth = GetCustomFieldsListSortedByOldestAncestorsAge(currentCustomFieldParent, customFields, model, ref numberOfParentPerCustomField, ref parentVisitedCustomFieldsOrProjects, ref visitedEdges);
+					numberOfParentPerCustomField.AddOrUpdate(parentId, parentDepth);
 					// A parent adds its own depth plus one only the first time it is reached from
 					// this field, and its depth is computed independently of this field's walk.
 					// Example: parents A (depth 0) and B (depth 2) give 1 + 3 = 4.
 					if (visitedCustomFieldsOrProjects.Add(parentId)) // set as visited
-						maxAgeOfAncestors = maxAgeOfAncestors + (temp+1);
+						maxAgeOfAncestors = maxAgeOfAncestors + (parentDepth+1);
 				}
                 else
                 {

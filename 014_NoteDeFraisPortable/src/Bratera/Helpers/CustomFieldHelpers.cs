@@ -66,18 +66,18 @@ namespace Bratera.Helpers
 
         public static EntityTypeEnum CustomFieldUseTypeToEntityType(CustomFieldUseTypeEnum customFieldUseType)
         {
-            int num;
+            int exponent;
             // A single flag has a whole-number base-2 logarithm, so the parse succeeds only when
             // exactly one bit is set. With a combined value the log is fractional, the parse
             // fails, and the flag checks further down handle it.
-            if (int.TryParse(Math.Log((double)customFieldUseType, 2.0).ToString(), out num))
+            if (int.TryParse(Math.Log((double)customFieldUseType, 2.0).ToString(), out exponent))
             {
                 // Exponents 2 to 11 map back positionally to entity type exponent minus one, which
                 // reverses the shift used when converting the other way. Flags at other exponents
                 // fall through to the explicit cases below.
-                if (num > 1 && num < 12)
+                if (exponent > 1 && exponent < 12)
                 {
-                    return (EntityTypeEnum)(num - 1);
+                    return (EntityTypeEnum)(exponent - 1);
                 }
                 switch (customFieldUseType)
                 {

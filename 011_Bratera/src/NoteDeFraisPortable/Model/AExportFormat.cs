@@ -117,21 +117,21 @@ namespace NoteDeFraisPortable.Model
 		/// </summary>
 		public override bool Equals(object obj)
 		{
-			var obj2 = obj as AExportFormat;
+			var other = obj as AExportFormat;
 
-			if (obj2==null)
+			if (other==null)
 				return false;
 
-			return obj2.CodePath == CodePath &&
-				   obj2.SkipImages == SkipImages &&
-				   obj2.AutoExport == AutoExport &&
-				   obj2.MinimumMissionState == MinimumMissionState &&
-				   obj2.UserType == UserType &&
-				   obj2.MissionExport == MissionExport &&
-				   obj2.DraftExportConfigSettingsStr == DraftExportConfigSettingsStr &&
-				   obj2.ExportConfigSettingsStr == ExportConfigSettingsStr &&
-				   obj2.InvoicesExport == InvoicesExport &&
-				   obj2.UseType == UseType;
+			return other.CodePath == CodePath &&
+				   other.SkipImages == SkipImages &&
+				   other.AutoExport == AutoExport &&
+				   other.MinimumMissionState == MinimumMissionState &&
+				   other.UserType == UserType &&
+				   other.MissionExport == MissionExport &&
+				   other.DraftExportConfigSettingsStr == DraftExportConfigSettingsStr &&
+				   other.ExportConfigSettingsStr == ExportConfigSettingsStr &&
+				   other.InvoicesExport == InvoicesExport &&
+				   other.UseType == UseType;
 		}
 
 		public override int GetHashCode()

@@ -476,10 +476,10 @@ namespace NoteDeFraisPortable.Model
 
                 localDb.AddInvoice(invoiceToAdd, dbContext);
 
-                var mission1 = localDb.GetMission(invoiceToAdd.Mission_Id);
+                var invoiceMission = localDb.GetMission(invoiceToAdd.Mission_Id);
                 // This check only logs. The invoice has already been added by this point either
                 // way.
-                if (mission1 == null || mission1.SyncState == SyncState.SentLocalChanges)
+                if (invoiceMission == null || invoiceMission.SyncState == SyncState.SentLocalChanges)
                 {
                     Logger.Trace($"Rejecting invoice {invoiceToAdd.Id} add, mission {invoiceToAdd.Mission_Id} is non-existing", showToast: true, toastTitle: nameof(AddDBObject));
                 }

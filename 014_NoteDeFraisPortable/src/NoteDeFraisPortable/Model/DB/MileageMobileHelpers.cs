@@ -334,16 +334,16 @@ namespace NoteDeFraisPortable.Model.DB
         {
             if (!mileageTripSteps.IsNullOrEmpty())
             {
-                var oldDepartureggmdData = mileageTripSteps[0].TripStep.GoogleMapsData;
-                var oldArrivalggmdData = mileageTripSteps[mileageTripSteps.Count - 1].TripStep.GoogleMapsData;
+                var departureGoogleMapsData = mileageTripSteps[0].TripStep.GoogleMapsData;
+                var arrivalGoogleMapsData = mileageTripSteps[mileageTripSteps.Count - 1].TripStep.GoogleMapsData;
 
-                CityFrom = oldDepartureggmdData.City;
-                CountryFrom = model.GetCountryNameFromCountryCode(oldDepartureggmdData.CountryCode);
-                departureFavoriteType = oldDepartureggmdData.FavoriteType;
+                CityFrom = departureGoogleMapsData.City;
+                CountryFrom = model.GetCountryNameFromCountryCode(departureGoogleMapsData.CountryCode);
+                departureFavoriteType = departureGoogleMapsData.FavoriteType;
 
-                CityTo = oldArrivalggmdData.City;
-                CountryTo = model.GetCountryNameFromCountryCode(oldArrivalggmdData.CountryCode);
-                arrivalFavoriteType = oldArrivalggmdData.FavoriteType;
+                CityTo = arrivalGoogleMapsData.City;
+                CountryTo = model.GetCountryNameFromCountryCode(arrivalGoogleMapsData.CountryCode);
+                arrivalFavoriteType = arrivalGoogleMapsData.FavoriteType;
             }
         }
 

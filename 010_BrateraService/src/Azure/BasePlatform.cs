@@ -31,10 +31,10 @@ namespace Bratera.Service.Azure
         /// </summary>
         protected string GetEnvVariableOrNull(string envVariable)
         {
-            var temp = Environment.GetEnvironmentVariable(envVariable);
-            if (!string.IsNullOrWhiteSpace(temp))
+            var value = Environment.GetEnvironmentVariable(envVariable);
+            if (!string.IsNullOrWhiteSpace(value))
             {
-                return temp;
+                return value;
             }
             return null;
         }

@@ -481,11 +481,11 @@ namespace NoteDeFraisPortable.Helpers
             return (from p in CachedLocalizationStrings
                     where p.Key.Item1 == DefaultEnvironment
 
-                    let pair2 = (from pair in p.Value
-                                 where pair.Value.Equals(keyValue, StringComparison.OrdinalIgnoreCase)
-                                 select pair).FirstOrDefault()
-                    where !string.IsNullOrEmpty(pair2.Key)
-                    select pair2.Key).FirstOrDefault();
+                    let matchingPair = (from pair in p.Value
+                                        where pair.Value.Equals(keyValue, StringComparison.OrdinalIgnoreCase)
+                                        select pair).FirstOrDefault()
+                    where !string.IsNullOrEmpty(matchingPair.Key)
+                    select matchingPair.Key).FirstOrDefault();
         }
 
         public string ParseLocalizedString(string sentence)

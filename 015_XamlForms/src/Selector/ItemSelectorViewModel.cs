@@ -73,12 +73,12 @@ namespace XamlForms.Selector
             // Check marks are synced only when the caller explicitly passes true and the given
             // sequence is itself of ISelectable. Selected items are checked and every other item
             // is unchecked.
-            if ((items as IEnumerable<ISelectable>) is var items1 && isMultiItemSelector == true && items1 != null)
+            if ((items as IEnumerable<ISelectable>) is var selectableItems && isMultiItemSelector == true && selectableItems != null)
             {
                 foreach (var item in current.SelectedItems)
                     item.IsChecked = true;
 
-                foreach (var item in items1)
+                foreach (var item in selectableItems)
                     if (!current.SelectedItems.Contains(item))
                         item.IsChecked = false;
             }

@@ -213,7 +213,7 @@ namespace Bratera.Helpers
 
             // The offset is passed in minutes because TripStep.DateTimeOffset is compared and
             // subtracted in minutes during conversion. For example, 2 hours becomes 120.
-            var convertedTripSteps = PerdiemExtensions.AddFinalStepIfNeeded(ConvertTripStepsDateTimeToCompanyLocalTime(tripSteps, companyLocalDateTimeOffsetInHours * 60));
+            var convertedTripSteps = PerdiemExtensions.AddFinalStepIfNeeded(ConvertTripStepsDateTimeToCompanyLocalTime(tripSteps, companyLocalDateTimeOffsetInHours * FoundationsConstants.MinutesInOneHour));
             
             if (!IsValidTripSteps(convertedTripSteps)) return null;
             // Built from the raw trip steps rather than the converted ones, so these start times
@@ -280,7 +280,7 @@ namespace Bratera.Helpers
                         // moves that instant from the step's own offset into company local time.
                         date = otherLocationStartedBeforeEndOfTheDayTripDateTime.AddDays(-1);
                         var stepOffset = convertedTripSteps.FirstOrDefault(s => s.TripDateTime == otherLocationStartedBeforeEndOfTheDayTripDateTime).DateTimeOffset;
-                        date = date.AddMinutes(companyLocalDateTimeOffsetInHours * 60 - stepOffset);
+                        date = date.AddMinutes(companyLocalDateTimeOffsetInHours * FoundationsConstants.MinutesInOneHour - stepOffset);
                         // On the last period the end stays at the trip end. Otherwise the period
                         // is cut to 24 hours from the adjusted date, so this day's hours stop
                         // where the other country's stay begins.

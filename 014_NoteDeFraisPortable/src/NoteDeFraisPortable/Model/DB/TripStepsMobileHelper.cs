@@ -35,7 +35,7 @@ namespace NoteDeFraisPortable.Model.DB
             foreach (var mT in PerdiemOrMileageTripSteps)
             {
                 if (mT.TripStep.GoogleMapsData != null)
-                    mT.TripStep.DateTimeOffset = (int)(mT.TripStep.GoogleMapsData.TimeZone * 60);
+                    mT.TripStep.DateTimeOffset = (int)(mT.TripStep.GoogleMapsData.TimeZone * FoundationsConstants.MinutesInOneHour);
                 TripSteps.Add(mT.TripStep);
             }
         }

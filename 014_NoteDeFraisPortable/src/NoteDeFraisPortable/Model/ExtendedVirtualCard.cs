@@ -147,7 +147,7 @@ namespace NoteDeFraisPortable.Model {
                 // Only a 16-digit number is masked; the first twelve digits become bullets, so a
                 // number ending in 1234 shows as "•••• •••• •••• 1234".
                 if (DecryptedCardNumber != null && DecryptedCardNumber.Length == 16) {
-                    string cardNumber = DecryptedCardNumber.ToString();
+                    string cardNumber = DecryptedCardNumber;
                     // An explicitly set CardNumberStr always wins over the masked form.
                     return _cardNumberStr ?? new string('•', 4) + " " + new string('•', 4) + " " + new string('•', 4) + " " + cardNumber.Substring(cardNumber.Length - 4);
                 }

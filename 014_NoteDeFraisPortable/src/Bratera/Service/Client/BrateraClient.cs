@@ -316,13 +316,13 @@ namespace Bratera.Service.Client
         public static string GetApiDefaultUrlForSSO(string? customServiceUrl = null)
         {
             // Picks the last entry, which is the non-CDN address when no custom URL is given.
-            return ((IEnumerable<string>)GetApiDefaultUrl(customServiceUrl)).LastOrDefault();
+            return GetApiDefaultUrl(customServiceUrl).LastOrDefault();
         }
 
 
         public static string GetWebRedirectionLink(string userToken, string path)
         {
-            return ((IEnumerable<string>)GetApiDefaultUrl()).Last() + "redirect/web/?userToken=" + userToken + "&isForMobile=true&path=" + path;
+            return GetApiDefaultUrl().Last() + "redirect/web/?userToken=" + userToken + "&isForMobile=true&path=" + path;
         }
         public static string GetWebDefaultUrl()
         {

@@ -574,11 +574,11 @@ namespace NoteDeFraisPortable.Helpers
                     "fr" or "en" => false,// French and English projects names are feminine by default
                     _ => true,// Other projects names are masculine by default
                 },
-                CustomFieldName.Employee => (string)language switch
+                CustomFieldName.Employee => language switch
                 {
                     _ => true,// Employees names are masculine by default
                 },
-                CustomFieldName.Manager => (string)language switch
+                CustomFieldName.Manager => language switch
                 {
                     _ => true, // Manager names are masculine by default
                 },

@@ -78,7 +78,7 @@ namespace XamlForms
 			var addresses = NoteDeFraisPortable.Constants.GetEmailTemplateConstants(((ALoginResult)ViewModel.Current.User).Language);
 			// The indexer throws KeyNotFoundException if the template has no
 			// "Bratera.Support.Address" entry.
-			var mailContact = ((IDictionary<string, object>)addresses)["Bratera.Support.Address"] as string;
+			var mailContact = addresses["Bratera.Support.Address"] as string;
 			var userMail = ((ALoginResult)ViewModel.Current.User).Mail;
 			// The user's own address is passed to SendEmail so it is prefilled.
 			ViewModel.Current.Device.SendEmail(new string[] { mailContact }, userMail, ViewModel.Current.Localization.GetLocalizedString("customize.mail.subject"), null, null, this);

@@ -42,7 +42,7 @@ namespace XamlForms.Pages
 
         private void WebView_OnContentLoaded(object sender, EventArgs e)
         {
-            Logger.Trace("WebView_OnContentLoaded : " + (Uri.TryCreate(WebView.CurrentUrl, UriKind.Absolute, out var loadedUri) ? loadedUri.GetLeftPart(UriPartial.Authority) : string.Empty), null, true, nameof(WebView_OnContentLoaded));
+            Logger.Trace("WebView_OnContentLoaded : " + TracedUrl(WebView.CurrentUrl), null, true, nameof(WebView_OnContentLoaded));
             // The web view stays hidden until loaded content is checked, so a disallowed page is
             // never shown; the spinner beneath it shows meanwhile.
             bool leftPage = LeaveIfURLNotAllowed(WebView.CurrentUrl);
@@ -71,7 +71,7 @@ namespace XamlForms.Pages
 
         private void WebView_OnNavigationStarted(object sender, DecisionHandlerDelegate e)
         {
-            Logger.Trace("WebView_OnNavigationStarted : " + (Uri.TryCreate(e.Uri, UriKind.Absolute, out var startedUri) ? startedUri.GetLeftPart(UriPartial.Authority) : string.Empty), null, true, nameof(WebView_OnNavigationStarted));
+            Logger.Trace("WebView_OnNavigationStarted : " + TracedUrl(e.Uri), null, true, nameof(WebView_OnNavigationStarted));
             // The decision handler is not used to cancel; a disallowed start closes the page
             // instead.
             LeaveIfURLNotAllowed(e.Uri);
@@ -99,6 +99,13 @@ namespace XamlForms.Pages
             return true;
         }
 
+        /// <summary>
+        /// The scheme and host of a URL, as traced: its path and query, which may carry the token,
+        /// stay out of the logs.
+        /// </summary>
+        private static string TracedUrl(string url) =>
+            Uri.TryCreate(url, UriKind.Absolute, out var uri) ? uri.GetLeftPart(UriPartial.Authority) : string.Empty;
+
         private static bool IsUnderAllowedUrl(string url, string allowedUrl)
         {
             if (!Uri.TryCreate(url, UriKind.Absolute, out var uri)
@@ -124,7 +131,7 @@ namespace XamlForms.Pages
 
         private void WebView_OnNavigationCompleted(object sender, string e)
         {
-            Logger.Trace("WebView_OnNavigationCompleted : " + (Uri.TryCreate(e, UriKind.Absolute, out var completedUri) ? completedUri.GetLeftPart(UriPartial.Authority) : string.Empty), null, true, nameof(WebView_OnNavigationCompleted));
+            Logger.Trace("WebView_OnNavigationCompleted : " + TracedUrl(e), null, true, nameof(WebView_OnNavigationCompleted));
             
             LeaveIfURLNotAllowed(e);
         }

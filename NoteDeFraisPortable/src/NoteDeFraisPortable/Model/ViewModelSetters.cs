@@ -160,7 +160,7 @@ namespace NoteDeFraisPortable.Model
             if (category != null && paymentInstrument != null)
             {
                 extendedInvoice = invoice.PopulateExtendedInvoice(this);
-                if (ExtendedInvoices.Any(i => i.Id == extendedInvoice.Id))
+                if (ExtendedInvoices?.Any(i => i.Id == extendedInvoice.Id) == true)
                 {
                     this.UpdateItemInObservableCollection(ExtendedInvoices, collectionCache, extendedInvoice);
                 }

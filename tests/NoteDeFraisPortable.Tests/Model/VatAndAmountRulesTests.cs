@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using Bratera.Service.Common;
 using NoteDeFraisPortable.Model;
+using NoteDeFraisPortable.Model.Card;
 using Xunit;
 
 namespace NoteDeFraisPortable.Tests.Model
@@ -93,5 +94,16 @@ namespace NoteDeFraisPortable.Tests.Model
             // A rule without budgets per currency applies to the whole company.
             Assert.True(companyRule.ForAllCompany);
         }
+
+        [Fact]
+        public void TransactionAmountsAreShownInTheUserLanguage()
+        {
+            var transaction = new ExtendedTransaction(new TransactionInDb { ValueInCurrency = 12.5m, ValueInLocalCurrency = 12.5m }, null, null,
+                new UserAndLogin { Currency = "EUR" }, new PaymentInstrument(), null, new LocContext("fr"));
+
+            Assert.Equal("12,50 EUR", transaction.ValueInCurrencyWithCurrencyStr);
+            Assert.Equal("12,50 EUR", transaction.ValueInLocalCurrencyWithCurrencyStr);
+        }
+
     }
 }

@@ -60,15 +60,13 @@ namespace NoteDeFraisPortable.Model.Card
             UserPayId5    = userAndLogin.PayId5;
             UserPayId6    = userAndLogin.PayId6;
             CompanyCurrency    = userAndLogin.Currency;
-            // This runs before locContext is assigned on line 61, so the culture used here comes
-            // from a null language and not from the user's language. Moving the locContext
-            // assignment earlier would change this output.
+            // Set before the amounts below are formatted, so they use the user's language.
+            this.locContext     = locContext;
             ValueInCurrencyWithCurrencyStr = GetFormattedValueInCurrencyWithCurrencyStr(userAndLogin.Currency, ValueInCurrency);
             LocalCurrency       = userAndLogin.GetLocalCurrency();
             // The local currency amount is formatted with the same culture as the company currency
-            // amount on line 58.
+            // amount above.
             ValueInLocalCurrencyWithCurrencyStr = GetFormattedValueInCurrencyWithCurrencyStr(LocalCurrency, ValueInLocalCurrency);
-            this.locContext     = locContext;
             CardNumber = paymentInstrument.CardKey;
             ProjectName = project?.Name;
             BudgetName = budget?.Name;

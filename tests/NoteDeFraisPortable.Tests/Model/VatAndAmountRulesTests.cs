@@ -4,6 +4,7 @@ using System.Globalization;
 using Bratera.Service.Common;
 using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Model.Card;
+using NoteDeFraisPortable.Model.DB;
 using Xunit;
 
 namespace NoteDeFraisPortable.Tests.Model
@@ -105,5 +106,11 @@ namespace NoteDeFraisPortable.Tests.Model
             Assert.Equal("12,50 EUR", transaction.ValueInLocalCurrencyWithCurrencyStr);
         }
 
+        [Fact]
+        public void ValueFormatFlagsDoNotOverlap()
+        {
+            Assert.False(ValueFormat.Centimes.HasFlag(ValueFormat.Sign));
+            Assert.False(ValueFormat.Millieme.HasFlag(ValueFormat.Absolue));
+        }
     }
 }

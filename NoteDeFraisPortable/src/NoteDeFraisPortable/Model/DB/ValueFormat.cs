@@ -4,8 +4,8 @@ using System.Runtime.Serialization;
 namespace NoteDeFraisPortable.Model.DB
 {
     /// <summary>
-    /// A flags enum. Members are written as hex literals, so None = 0x00000001 is 1 and Centimes =
-    /// 0x00000016 is 22. Keep the exact literals, because stored values depend on them.
+    /// A flags enum. Members are written as hex literals, one bit each, so None = 0x00000001 is 1 and
+    /// Centimes = 0x00000010 is 16. Keep these literals, because stored values depend on them.
     /// </summary>
     [DataContract(Namespace = "http://schemas.datacontract.org/2014/01/GarvoDexData")]
     [Flags]
@@ -23,18 +23,18 @@ namespace NoteDeFraisPortable.Model.DB
         [EnumMember]
         Dixieme = 0x00000008,
         [EnumMember]
-        Centimes = 0x00000016,
+        Centimes = 0x00000010,
         [EnumMember]
-        Millieme = 0x00000032,
+        Millieme = 0x00000020,
         [EnumMember]
-        Millionth = 0x00000064,
+        Millionth = 0x00000040,
         [EnumMember]
-        MultipleDix = 0x00000128,
+        MultipleDix = 0x00000080,
         [EnumMember]
-        MultipleCent = 0x00000256,
+        MultipleCent = 0x00000100,
         [EnumMember]
-        MultipleMille = 0x00000512,
+        MultipleMille = 0x00000200,
         [EnumMember]
-        MultipleMillionth = 0x00001024
+        MultipleMillionth = 0x00000400
     }
 }

@@ -25,8 +25,8 @@ namespace com.quadeVo
             this.nativeSpinner = nativeSpinner;
 
             this.context = context;
-            LoadSpinnerData();
             this.isDisabled = isDisabled;
+            LoadSpinnerData();
             this.nativeSpinner.ItemSelected += NativeSpinnerItemSelected;
             this.nativeSpinner.NothingSelected += NativeSpinnerNothingSelected;
             this.nativeSpinner.ViewDetachedFromWindow += NativeSpinnerDetachedFromWindow;

@@ -34,9 +34,9 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
 
         private string Localized(string key) => Model.Localization?.GetLocalizedString(key) ?? key;
 
-        private Task<ValidationResult> Save(Invoice invoice, string name, string value, Category category, Mission mission) =>
+        private Task<ValidationResult> Save(Invoice invoice, string name, string value, Category category, Mission mission, Currency currency) =>
             Model.TryAddOrUpdateInvoice(ViewModelHost.Dispatch, invoice, name, value, card, mission, category, new DateTime(2024, 3, 5),
-                euro, null, null, "Airport run", "Taxi Co", Model.Countries.FirstOrDefault(c => c.Code == "FR"), "Paris", "75001", null, null,
+                currency, null, null, "Airport run", "Taxi Co", Model.Countries.FirstOrDefault(c => c.Code == "FR"), "Paris", "75001", null, null,
                 null, 0, true, false, false, false, false, false, null, false, new List<CustomFieldValue>(), units: 1m);
 
         [Theory]
@@ -45,12 +45,14 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
         [InlineData("too large", "100000000", "exception.invoice.value")]
         [InlineData("zero without a flat-rate rule", "0", "exception.invoice.value")]
         [InlineData("no expense report", "12", "exception.invoice.mission")]
+        [InlineData("no currency", "12", "exception.invoice.currency")]
         public async Task ExpenseRules_RefuseWhatCannotBeSavedAndKeepNothing(string caseName, string value, string expectedKey)
         {
             await host.LogInAndLoad();
             var invoice = Model.GetNewInvoice(isFromPdf: false, isMileage: false, fromPicture: false);
 
-            var result = await Save(invoice, "Taxi", value, caseName == "no category" ? null : taxi, caseName == "no expense report" ? null : defaultMission);
+            var result = await Save(invoice, "Taxi", value, caseName == "no category" ? null : taxi, caseName == "no expense report" ? null : defaultMission,
+                caseName == "no currency" ? null : euro);
 
             Assert.Equal(ValidationResultState.Failure, result.State);
             Assert.Equal(Localized(expectedKey), result.Message);

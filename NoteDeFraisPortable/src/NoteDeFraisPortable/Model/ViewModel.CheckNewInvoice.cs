@@ -186,6 +186,12 @@ namespace NoteDeFraisPortable.Model
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.billable", true, "choice.ok");
             }
 
+            // Comes before the conversion below, which reads currency.Symbol.
+            if (currency == null)
+            {
+                return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.currency", true, "choice.ok");
+            }
+
             string convertedValue = string.Empty;
             string iso4217CurrencyReference = string.Empty;
             bool needConvertValue = true;
@@ -264,13 +270,6 @@ namespace NoteDeFraisPortable.Model
                  (exceptionAsked && IsValueToReimburseDifferentFromRule(valueToReimburse, rulesResult.Budget))))
             {
                 return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.description", true, "choice.ok");
-            }
-
-            // Comes after currency.Symbol has already been read during conversion, so a null
-            // currency throws before it reaches this check.
-            if (currency == null)
-            {
-                return new ValidationResult(ValidationResultState.Failure, exceptionTitle, "exception.invoice.currency", true, "choice.ok");
             }
 
             if (IsFieldMandatory(nameof(FieldsState.InvoiceMerchantName), hiddenFields, category, merchantCountry, updateOnOffline) && string.IsNullOrWhiteSpace(merchantName))

@@ -60,6 +60,18 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
         }
 
         [Fact]
+        public async Task NewExpense_WithNoDefaultExpenseReportAnywhereHasNoReportYet()
+        {
+            await host.LogInAndLoad();
+            host.Db.GetMissions().ForEach(mission => host.Db.DeleteMission(mission, null));
+            Model.ExtendedMissions.Clear();
+
+            var invoice = Model.GetNewInvoice(isFromPdf: false, isMileage: false, fromPicture: false);
+
+            Assert.Equal(Guid.Empty, invoice.Mission_Id);
+        }
+
+        [Fact]
         public async Task Job_NewExpenseReportIsSavedTrimmedWithItsBudget()
         {
             await host.LogInAndLoad();

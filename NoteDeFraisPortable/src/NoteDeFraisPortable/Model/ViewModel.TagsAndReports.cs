@@ -555,14 +555,14 @@ namespace NoteDeFraisPortable.Model
                 }
             }
 
-            // When no default mission exists anywhere, mission stays null, and reading mission.Id
-            // throws after the exception has been reported.
+            // When no default mission exists anywhere, mission stays null after the exception has
+            // been reported, and the invoice gets no mission (an empty id) for the form to fill.
             var invoice = new Invoice()
             {
                 PaymentInstrument_Id = GetDefaultOrEmptyPaymentInstrument(SettingsHelpers.GetReimbursableDefaultValue(this.User.UserConfigurationSettings))?.Id,
                 MerchantCountry = GetDefaultCountryCode(),
                 Currency = isMileage ? this.User.Currency : this.User.GetLocalCurrency(),
-                Mission_Id = mission.Id,
+                Mission_Id = mission?.Id ?? Guid.Empty,
                 HasPhoto = fromPicture,
                 FileType = isFromPdf ? @"pdf" : null,
                 DateInvoice = invoiceDate ?? GetDefaultDate(false, false),

@@ -57,6 +57,18 @@ namespace com.quadeVo.Tests
             Assert.Equal("screen: com.quadeVo.LoginActivity showing XamlForms.LoginPage", again.Screens.Last());
         }
 
+        [Fact]
+        public void TheLoginPageKeepsTheThemeOfTheMailsCompany()
+        {
+            var run = new AppRun();
+
+            run.Run("tap lblSigninAction", "type UserLogin ann@acme.example", "type UserPassword Secret-2024");
+
+            Assert.Equal(0, run.ExitCode);
+            // Ann's company has a theme of its own: kept on the phone once the page knows her mail, before any login.
+            Assert.Contains("#1E5AA8", File.ReadAllText(Path.Combine(run.DataDirectory, "shared_prefs", "Bratera.xml")));
+        }
+
         /// <summary>What the run printed after the given action line (its nth time), up to the next action.</summary>
         private static string After(string output, string action, int nth = 0)
         {

@@ -252,10 +252,11 @@ namespace NoteDeFraisPortable.Model
                 }
             }
 
-            // A company-specific theme is returned as it stands. Only the default theme clears the
-            // stored company theme before the same response is returned.
+            // A company-specific theme is stored and applied before the response is returned. The
+            // default theme clears the stored company theme instead.
             if (!companyThemeAndSsoSettings.IsDefaultTheme)
             {
+                await SetCompanyTheme(companyThemeAndSsoSettings.CompanyTheme);
                 return new BaseResponse<CompanyThemeAndSsoSettings>(companyThemeResponse.ResultCode, companyThemeResponse.UserMessage, resultItem: companyThemeAndSsoSettings);
             }
 

@@ -196,7 +196,7 @@ namespace NoteDeFraisPortable.Model
         /// Up the new paymentInstrument in the viewModel
         /// </summary>
         /// <param name="paymentInstrument"></param>
-        public void UpdateDBObject(PaymentInstrument paymentInstrument)
+        public async Task UpdateDBObject(PaymentInstrument paymentInstrument)
         {
             // After updating the instrument, every invoice using it is updated and re-inserted in
             // the view so the new instrument shows.
@@ -208,7 +208,7 @@ namespace NoteDeFraisPortable.Model
             List<Invoice> invoices = ExtendedInvoices.Where(i => i.PaymentInstrument_Id == paymentInstrument.Id).Select(i => (Invoice)i).ToList();
             foreach (Invoice invoice in invoices)
             {
-                UpdateDBObject(invoice);
+                await UpdateDBObject(invoice);
                 InvoiceInsertedInView(invoice);
             }
 

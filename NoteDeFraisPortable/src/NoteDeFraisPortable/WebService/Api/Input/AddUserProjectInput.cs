@@ -121,11 +121,11 @@ namespace NoteDeFraisPortable.WebService.Api.Input
                 if (string.IsNullOrWhiteSpace(EndDateStr))
                     return null;
 
-                // The TryParse result is not checked. Text that is not blank but cannot be parsed
-                // returns DateTime.MinValue instead of null.
-                DateTime.TryParse(EndDateStr, out DateTime endDate);
+                // Text that is not blank but cannot be parsed is no end date either.
+                if (DateTime.TryParse(EndDateStr, out DateTime endDate))
+                    return endDate;
 
-                return endDate;
+                return null;
             }
             // Assignments are ignored. EndDate is always derived from EndDateStr.
             set { }

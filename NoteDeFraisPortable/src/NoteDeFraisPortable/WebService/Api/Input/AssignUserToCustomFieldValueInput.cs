@@ -117,11 +117,11 @@ namespace NoteDeFraisPortable.WebService.Api.Input
                 if (string.IsNullOrWhiteSpace(EndDateStr))
                     return null;
 
-                // The TryParse result is ignored. Unparseable text that is not blank returns
-                // DateTime.MinValue, not null.
-                DateTime.TryParse(EndDateStr, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime endDate);
+                // Text that is not blank but cannot be parsed is no end date either.
+                if (DateTime.TryParse(EndDateStr, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime endDate))
+                    return endDate;
 
-                return endDate;
+                return null;
             }
             // Assignments are ignored. EndDate is always derived from EndDateStr.
             set { }

@@ -41,8 +41,8 @@ namespace com.quadeVo
         public IView FindViewWithTag(string str)
         {
             // Results are wrapped in a new AndroidView each time, so two calls never return the
-            // same wrapper.
-            return new AndroidView(nativeViewGroup.FindViewWithTag(new Java.Lang.String(str)));
+            // same wrapper; null when no view carries the tag.
+            return nativeViewGroup.FindViewWithTag(new Java.Lang.String(str)) is View view ? new AndroidView(view) : null;
         }
 
         public IView GetChildAt(int position)

@@ -34,6 +34,7 @@ namespace NoteDeFraisPortable.Model
 			IntegrationStep = integrationCompanySettings.IntegrationStep;
 			PartnerIntegration_Id = integrationCompanySettings.PartnerIntegration_Id;
 			PasswordHash = integrationCompanySettings.PasswordHash;
+			Template_Id = integrationCompanySettings.Template_Id;
 		}
 
 		/// <summary>

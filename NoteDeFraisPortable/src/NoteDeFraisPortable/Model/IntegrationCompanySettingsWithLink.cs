@@ -23,8 +23,8 @@ namespace NoteDeFraisPortable.Model
         }
 
         /// <summary>
-        /// Template_Id is not copied, and this class redeclares Template_Id, hiding the base one,
-        /// so the base value is lost here.
+        /// This class redeclares Template_Id, hiding the base one, so the base value is copied
+        /// into it here.
         /// </summary>
         public IntegrationCompanySettingsWithLink(IntegrationCompanySetting integrationCompanySettings, CompanyLink companyLink)
         {
@@ -46,6 +46,7 @@ namespace NoteDeFraisPortable.Model
             IntegrationStep = integrationCompanySettings.IntegrationStep;
             PartnerIntegration_Id = integrationCompanySettings.PartnerIntegration_Id;
             PasswordHash = integrationCompanySettings.PasswordHash;
+            Template_Id = integrationCompanySettings.Template_Id;
         }
 
         [DataMember]

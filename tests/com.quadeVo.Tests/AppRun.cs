@@ -30,6 +30,9 @@ namespace com.quadeVo.Tests
 
         public string Output { get; private set; }
 
+        /// <summary>The phone's time zone (TZ), when not the machine's.</summary>
+        public string TimeZone { get; set; }
+
         public static string NewDirectory()
         {
             var directory = Path.Combine(Path.GetTempPath(), "ndf-app-" + Guid.NewGuid().ToString("N"));
@@ -50,6 +53,8 @@ namespace com.quadeVo.Tests
             start.ArgumentList.Add(Path.GetFullPath(StartDll));
             start.ArgumentList.Add(DataDirectory);
             start.ArgumentList.Add(ServerDirectory);
+            if (TimeZone != null)
+                start.Environment["TZ"] = TimeZone;
             using (var process = Process.Start(start))
             {
                 var output = process.StandardOutput.ReadToEndAsync();

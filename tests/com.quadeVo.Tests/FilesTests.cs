@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace com.quadeVo.Tests
@@ -85,6 +86,29 @@ namespace com.quadeVo.Tests
             var exported = Directory.GetFiles(run.DataDirectory, "*.csv", SearchOption.AllDirectories).Single();
             Assert.StartsWith("Date;Name;Category;Amount", File.ReadAllText(exported));
             Assert.Equal("12.5", File.ReadAllLines(exported)[1].Split(';')[5]);
+        }
+
+        [Fact]
+        public void ASignedReceiptShowsItsSignatureTimeInThePhonesZone()
+        {
+            string[] logIn = { "tap lblSigninAction", "type UserLogin ann@acme.example", "type UserPassword Secret-2024", "tap btnLogin", "tap ux_understood_button" };
+            var png = Path.Combine(AppRun.NewDirectory(), "receipt.png");
+            File.WriteAllBytes(png, Convert.FromBase64String(Png));
+            var seed = new AppRun();
+            seed.Run(logIn.Concat(new[] { "share " + png, "tap ux_understood_button", "tap save", "tap ux_understood_button" }).ToArray());
+            // The server signs Ann's receipt at 10:00 UTC (the stand-in does not sign: its state is given the signature).
+            var statePath = Path.Combine(seed.ServerDirectory, "state.json");
+            var state = JsonNode.Parse(File.ReadAllText(statePath));
+            state["Items"].AsArray().Single(i => (string)i["Kind"] == "Invoice" && (string)i["UserId"] == "7e2d4b6a-3c5e-4f70-9a1b-2c3d4e5f6a7b")["Data"]["Item"]["SignatureInfoStr"]
+                = "{\"SignatureDate\":\"2025-01-15T10:00:00Z\",\"LocalCountry\":\"FR\"}";
+            File.WriteAllText(statePath, state.ToJsonString());
+
+            // A fresh install on a phone in India (UTC+05:30) opens the receipt's signature details.
+            var run = new AppRun(serverDirectory: seed.ServerDirectory) { TimeZone = "Asia/Kolkata" };
+            run.Run(logIn.Concat(new[] { "tap invoice.default.name", "tap ux_understood_button", "tap imageViewPhotoSignature" }).ToArray());
+
+            Assert.Contains("screen: com.quadevo.bratera.DocumentInformationsActivity showing XamlForms.Pages.DocumentInformationsPage", run.Screens);
+            Assert.Matches(@"row: invoice\.legalArchiving\.signatureDate Wednesday, January 15, 2025 3:30\sPM", run.Output);
         }
     }
 }

@@ -106,11 +106,10 @@ namespace XamlForms.Pages
                     )
                 );
 
-                // Passes only the whole-hour part of the device's current UTC offset, so the
-                // minutes of an offset such as +05:30 are dropped. Because the offset is read now,
-                // not at the signature date, a date signed before a daylight-saving change can be
-                // shifted by an hour. A null result leaves the date blank.
-                DateTime? signatureDate = DateTimeExtension.GetDateWithOffset(signatureInfoObject.SignatureDate, DateTimeOffset.Now.Offset.Hours);
+                // Passes the device's whole UTC offset (minutes of an offset such as +05:30
+                // included) as it stood at the signature date, so a date signed before a
+                // daylight-saving change keeps its hour. A null result leaves the date blank.
+                DateTime? signatureDate = DateTimeExtension.GetDateWithOffset(signatureInfoObject.SignatureDate, TimeZoneInfo.Local.GetUtcOffset(signatureInfoObject.SignatureDate).TotalHours);
                 dateTxt.Text = signatureDate.HasValue
                     ? signatureDate.Value.ToLocalizedShortDateString(ViewModel.Current.User.GetCulture(), "f").UppercaseFirstChar()
                     : string.Empty;

@@ -288,7 +288,7 @@ namespace com.quadeVo
 			// differs from the user's local currency. invoice.Currency must be non-null here.
 			if (invoice != null && invoice.ValueInLocalCurrency != null && (!invoice.Currency.Equals(ViewModel.Current.User.GetLocalCurrency())))
 			{
-				invoiceValueInCompanyCurrency = invoice.ExtendedInvoice.ValueInCurrencyStr;
+				invoiceValueInCompanyCurrency = invoice.ExtendedInvoice?.ValueInCurrencyStr;
 
 				viewConversion.Visibility = ViewStates.Visible;
 				editTextConversion.Text = ViewModel.Current.TryProcessDecimalToString(invoice.ValueInLocalCurrency.Value);

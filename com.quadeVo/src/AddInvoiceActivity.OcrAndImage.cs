@@ -221,11 +221,11 @@ namespace com.quadeVo
 					EditTextConvertedValue.Clickable = true;
 					EditTextConvertedValue.LongClickable = false;
 
-					if (invoice.ExtendedInvoice.Rate.HasValue)
+					if (invoice.ExtendedInvoice?.Rate.HasValue ?? false)
 						UIContext.EditTextConvertedValue.SetTextWithNotification(ViewModelHelpers.GetLocalizedDecimalToString(invoice.ExtendedInvoice.Rate.Value, "F2", ViewModel.Current));
 				}
 
-				if (invoice.ExtendedInvoice.Rate.HasValue)
+				if (invoice.ExtendedInvoice?.Rate.HasValue ?? false)
 				{
 					// For example, an amount of 12.50 at a rate of 1.1 shows 13.750. A missing
 					// amount or rate counts as 0.

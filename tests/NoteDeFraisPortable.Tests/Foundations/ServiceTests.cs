@@ -70,7 +70,7 @@ namespace NoteDeFraisPortable.Tests.Foundations
         [Fact]
         public void FromCode_FallsBackToTheCodesDefaultMessage()
         {
-            Assert.Equal("generic.operation.success", BaseResponse.FromCode(ResultCodeEnum.Failed).UserMessage);
+            Assert.Equal("generic.operation.failed", BaseResponse.FromCode(ResultCodeEnum.Failed).UserMessage);
             Assert.Equal("generic.operation.failed", BaseResponse.FromCode(ResultCodeEnum.Failed, userMessage: null).UserMessage);
             Assert.Equal("generic.operation.notAllowed", BaseResponse<object>.FromCode(ResultCodeEnum.NotAllowed).UserMessage);
             Assert.Null(BaseResponse<object>.FromCode(ResultCodeEnum.NotFound).UserMessage);

@@ -78,10 +78,9 @@ namespace Bratera.Service
         /// <param name="userMessage">The translation key to use for the User message.</param>
         /// <param name="details">Additional technical details you wish to output.</param>
         /// <returns></returns>
-        public static BaseResponse FromCode(ResultCodeEnum code, ILocalizer localizer = null, string userMessage = "generic.operation.success", string details = null)
+        public static BaseResponse FromCode(ResultCodeEnum code, ILocalizer localizer = null, string userMessage = null, string details = null)
         {
-            // The default userMessage is the success key, so the default table is consulted only
-            // when a caller passes null or an empty string explicitly.
+            // The default userMessage is null, so omitting it picks the code's default key.
             if (string.IsNullOrEmpty(userMessage))
             {
                 // When the code has no entry in the table, TryGetValue sets userMessage to null
@@ -273,8 +272,8 @@ namespace Bratera.Service
         /// <returns></returns>
         public static new BaseResponse<T> FromCode(ResultCodeEnum code, ILocalizer localizer = null, string userMessage = null, string details = null, T resultItem = null)
         {
-            // Here the default userMessage is null, so omitting it picks the code's default key;
-            // the base FromCode defaults to the success key instead.
+            // As in the base FromCode, the default userMessage is null, so omitting it picks the
+            // code's default key.
             if (string.IsNullOrEmpty(userMessage))
             {
                 DefaultUserMessages.TryGetValue(code, out userMessage);

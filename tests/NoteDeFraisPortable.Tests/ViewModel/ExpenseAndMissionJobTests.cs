@@ -113,5 +113,19 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
             Assert.True(result.IsSuccess, result.Message);
             Assert.Null(host.Db.GetMission(mission.Id).Budget);
         }
+
+        [Fact]
+        public async Task MissionOrderFieldOffersAnOrderHoldingTwoExpenses()
+        {
+            var order = new Mission { Id = Guid.NewGuid(), Name = "Lyon order", MissionType = MissionType.MissionOrder, State = MissionState.APPROVED };
+            host.Db.AddMission(order, null);
+            host.Db.AddInvoice(new Invoice { Id = Guid.NewGuid(), Mission_Id = order.Id }, null);
+            host.Db.AddInvoice(new Invoice { Id = Guid.NewGuid(), Mission_Id = order.Id }, null);
+            await host.LogInAndLoad();
+
+            var values = Model.GetCustomFieldsValues(new CustomField { Id = Guid.NewGuid(), FieldType = FieldTypeEnum.MissionOrder }, null, false, false);
+
+            Assert.Equal("Lyon order", Assert.Single(values).Value);
+        }
     }
 }

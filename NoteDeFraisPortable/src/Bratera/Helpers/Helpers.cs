@@ -379,8 +379,8 @@ namespace Bratera.Helpers
         {
             var cfvs = new List<CustomFieldValue>();
 
-            // ToDictionary throws if two invoices share the same Mission_Id.
-            var invoicesForMissions = invoices?.ToDictionary(i => i.Mission_Id, i => i);
+            // When several invoices share a Mission_Id, the first one is kept for that mission.
+            var invoicesForMissions = invoices?.GroupBy(i => i.Mission_Id).ToDictionary(i => i.Key, i => i.First());
             // Without both missions and invoices, an empty list is returned rather than null.
             if (missions.IsNullOrEmpty() || invoicesForMissions.IsNullOrEmpty()) return cfvs;
 

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Globalization;
+using NoteDeFraisPortable.Model;
 using NoteDeFraisPortable.Utils.MathematicalExpression;
 using NoteDeFraisPortable.Utils.Mileage;
 using Xunit;
@@ -75,6 +77,15 @@ namespace NoteDeFraisPortable.Tests.Model
             Assert.Equal("[(1 + 2)] * 3", new MathOperation(sum, new MathTerm<int>(3), MathOperator.Multiplication).ToString());
             format.RemoveOuterGroupingSymbol();
             Assert.Equal("(1 + 2) * 3", new MathOperation(sum, new MathTerm<int>(3), MathOperator.Multiplication).ToString());
+        }
+
+        [Fact]
+        public void BikeAllowanceOfAYearWithoutItsOwnEntryIsThatOfTheNewestYearBefore()
+        {
+            var settings = new Dictionary<string, string> { ["MobilityAllowance"] = "{\"2020\":300,\"2022\":500}" };
+
+            Assert.Equal(300m, ComputesMileage.GetMobilityAllowanceFranceOnly(settings, 2021));
+            Assert.Equal(500m, ComputesMileage.GetMobilityAllowanceFranceOnly(settings, 2024));
         }
     }
 }

@@ -2642,15 +2642,14 @@ namespace Bratera.Helpers
                     }
 
                     // This relies on the integer year keys. Example: the stored {2020:100,
-                    // 2022:120} gives 120 for 2022 and null for 2021, since 2021 is below the
-                    // newest key. For 2024 it gives 100, because the value taken is that of the
-                    // lowest key.
-                    if (yearToUse < mobilityAllowanceDictionary.OrderByDescending(i => i.Key).FirstOrDefault().Key)
+                    // 2022:120} gives 100 for 2021 and 120 for 2024, the value of the newest key
+                    // below the year, and null for 2019, since 2019 is below the oldest key.
+                    if (yearToUse < mobilityAllowanceDictionary.OrderBy(i => i.Key).FirstOrDefault().Key)
                     {
                         return null;
                     }
 
-                    return mobilityAllowanceDictionary.OrderBy(i => i.Key).FirstOrDefault().Value;
+                    return mobilityAllowanceDictionary.Where(i => i.Key < yearToUse).OrderByDescending(i => i.Key).FirstOrDefault().Value;
                 }
                 catch (Exception ex)
                 {

@@ -77,6 +77,15 @@ namespace NoteDeFraisPortable.Tests.Foundations
         }
 
         [Fact]
+        public void SettingsHasChanged_ReportsACheckedSettingTheNewConfigurationDropped()
+        {
+            var old = new Dictionary<string, string> { ["HasImportCard"] = "False" };
+
+            Assert.True(Bratera.Helpers.SettingsHelpers.SettingsHasChanged(new Dictionary<string, string>(), old, new[] { "HasImportCard" }, out var changed));
+            Assert.Null(changed["HasImportCard"]);
+        }
+
+        [Fact]
         public void LanguageCodes_RoundTripForEveryLanguage()
         {
             foreach (Language language in Enum.GetValues(typeof(Language)))

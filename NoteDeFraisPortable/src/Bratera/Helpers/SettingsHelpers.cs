@@ -2586,11 +2586,11 @@ namespace Bratera.Helpers
         public static bool SettingsHasChanged(Dictionary<string, string> newConfiguration, Dictionary<string, string> oldConfiguration, string[] settingsToCheck, out Dictionary<string, string> changedSettings)
         {
             changedSettings = new Dictionary<string, string>();
-            // The recorded value comes from newConfiguration. The comparison uses HasSetting, so a
-            // missing key compares by its default.
+            // The recorded value comes from newConfiguration, null when it lacks the key. The
+            // comparison uses HasSetting, so a missing key compares by its default.
             foreach (var settingName in settingsToCheck)
                 if (SettingHasChanged(newConfiguration, oldConfiguration, settingName))
-                    changedSettings.Add(settingName, newConfiguration[settingName]);
+                    changedSettings.Add(settingName, GetSettingValue(newConfiguration, settingName));
 
             return changedSettings.Any();
         }

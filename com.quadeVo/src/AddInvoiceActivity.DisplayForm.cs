@@ -177,10 +177,10 @@ namespace com.quadeVo
 
             var shouldConvertCurrency = ViewModel.SelectedCurrencyFromXamlForms != null || ViewModel.SelectedCountryFromXamlForms != null;
 
-            // The rate must be recomputed when the transactions chosen on the Forms page include
-            // every one of the current selectedTransactions.
+            // The rate must be recomputed when the transactions chosen on the Forms page leave out
+            // any of the current selectedTransactions.
             var mustComputeConversionRate = ViewModel.SelectedTransactionsFromXamlForms != null &&
-                ViewModel.SelectedTransactionsFromXamlForms.ContainsAllItemsOf(selectedTransactions);
+                !ViewModel.SelectedTransactionsFromXamlForms.ContainsAllItemsOf(selectedTransactions);
 
             // Currency and country selections are cleared only after the conversion, because
             // ConvertCurrencyAndDisplay may still read them.

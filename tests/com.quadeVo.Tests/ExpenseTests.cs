@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace com.quadeVo.Tests
@@ -84,6 +85,26 @@ namespace com.quadeVo.Tests
             Assert.Matches(@"row: .*invoice\.default\.name .*invoice\.State\.Uploaded", run.Output);
             var id = HeldItems(run, "Invoice").Single().GetProperty("Id").GetString();
             Assert.Equal(Receipt, File.ReadAllBytes(Path.Combine(run.ServerDirectory, "files", "image-" + id)));
+        }
+
+        [Fact]
+        public void AConvertedValueTypedForACurrencyWithoutARateIsKeptWhenTheFormShowsAgain()
+        {
+            // Acme's administrator lets users edit the converted value; the company has no rate for Canadian dollars.
+            var run = new AppRun();
+            var data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "..", "..", "Start", "debug", "data.json")));
+            data["Companies"][0]["Settings"]["CanUpdateValueInCurrency"] = "True";
+            File.WriteAllText(Path.Combine(run.ServerDirectory, "state.json"), data.ToJsonString());
+
+            run.Run(LogIn.Concat(new[]
+            {
+                "tap fabMenu", "tap layBottomOptionAddInvoice", "answer alerteSeen.cancel", "tap ux_understood_button",
+                "tap currencyLabel", "tap \"CAD Canadian Dollar\"", "type editTextInvoiceValue 12.50",
+                "type editTextConversion 20.01", "tap layoutAttachedFiles", "back"
+            }).ToArray());
+
+            Assert.Equal(0, run.ExitCode);
+            Assert.Contains("edit editTextConversion: 20.01", run.Output.Substring(run.Output.LastIndexOf("> back", StringComparison.Ordinal)));
         }
 
         private static string ReceiptFile(AppRun run)

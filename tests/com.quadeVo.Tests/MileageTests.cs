@@ -61,5 +61,33 @@ namespace com.quadeVo.Tests
             Assert.Equal(("Clio", (string)vehicle["Id"]), ((string)vehicle["Name"], (string)Held("VehicleAssignment")["Item"]["Vehicle_Id"]));
             Assert.Equal((66.78m, (string)vehicle["Id"]), ((decimal)trip["Value"], (string)trip["Vehicle_Id"]));
         }
+
+        [Fact]
+        public void ASavedTripOpenedAgainKeepsItsOwnHomeWorkDistanceAndAmount()
+        {
+            // Acme turns the home-work deduction on; a trip saved with 10 km, then another with 25 km (now the
+            // user's default): the first opened again still shows its 10 km and its amount.
+            var run = new AppRun();
+            var data = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "..", "..", "Start", "debug", "data.json")));
+            data["Companies"][0]["Settings"]["HasMileageHomeDistance"] = "True";
+            File.WriteAllText(Path.Combine(run.ServerDirectory, "state.json"), data.ToJsonString());
+            string[] Trip(string name, string homeDistance) => new[] {
+                "tap fabMenu", "tap layBottomOptionAddFraisKilometriques",
+                "tap mileage.tripsteps.departure.place.placeholder", "type mileage.form.search Paris", "tap \"Acme Paris : 1 rue de Rivoli, 75001, Paris\"",
+                "tap mileage.tripsteps.step.place.placeholder", "type mileage.form.search Lyon", "tap \"Acme Lyon : 10 place Bellecour, 69002, Lyon\"",
+                "type txtMileageParcourueOccurence 105", "tap checkBoxHasMileageHomeDistance", "type txtMileageHomeDistance " + homeDistance,
+                "type txtMileageName " + name, "tap appBar.list.add" };
+
+            run.Run(new[] {
+                "tap lblSigninAction", "type UserLogin ann@acme.example", "type UserPassword Secret-2024", "tap btnLogin", "tap ux_understood_button",
+                "tap appBar.list.vehicleList", "tap appBar.list.add", "tap ux_understood_button",
+                "type editTextLibelleVehicle Clio", "type editTextPower 5", "tap appBar.list.add", "back" }
+                .Concat(Trip("TripA", "10")).Concat(Trip("TripB", "25")).Append("tap TripA").ToArray());
+
+            Assert.Equal(0, run.ExitCode);
+            var opened = run.Output.Substring(run.Output.LastIndexOf("> tap TripA"));
+            Assert.Contains("edit txtMileageHomeDistance: 10", opened);
+            Assert.Contains("edit txtMileageValue (disabled): 60.42", opened);
+        }
     }
 }

@@ -378,10 +378,11 @@ namespace com.quadevo.bratera
                     if (this.checkBoxHasMileageHomeDistance.Checked)
                     {
                         var distance = this.mileage.GetMileageExpensesWorkHomeDistance();
-                        // The field is filled from the user's default home-work distance only when
-                        // the helper reports a distance; a missing default becomes 0.
+                        // A claim that holds its own home-work distance keeps it; otherwise the field
+                        // is filled from the user's default, a missing default becoming 0.
                         if (distance.HasValue)
                             this.txtMileageHomeDistance.Text = ViewModel.Current.TryProcessDecimalToString(
+                            this.mileage.CheckHasWorkHomeDistanceValue() ? distance.Value :
                             MileageHelpers.GetUserDefaultWorkHomeDistance(ViewModel.Current.User.UserConfigurationSettings)
                             .GetValueOrDefault());
                     }

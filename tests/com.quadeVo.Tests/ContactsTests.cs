@@ -69,5 +69,23 @@ namespace com.quadeVo.Tests
                 Assert.Contains(contact.GetProperty("Id").GetString(), expense.GetProperty("CoworkersStr").GetString());
             }
         }
+
+        [Fact]
+        public void BackInADelegationThatAddsInvoicesAndGrantsInvoiceRightsReturnsToItsExpenseList()
+        {
+            // Max's delegation to Ann grants the invoice right besides the employee's (4 + 1024): its home is the expense list.
+            var run = new AppRun();
+            var data = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "..", "..", "Start", "debug", "data.json")));
+            data["Items"].AsArray().Single(i => (string)i["Kind"] == "Delegation")["Data"]["UserRights"] = 1028;
+            File.WriteAllText(Path.Combine(run.ServerDirectory, "state.json"), data.ToJsonString());
+
+            run.Run(
+                "tap lblSigninAction", "type UserLogin ann@acme.example", "type UserPassword Secret-2024", "tap btnLogin", "tap ux_understood_button",
+                "tap main.menu.swapAccount", "tap list.user.delegatedAccess", "tap \"Max Durand\"", "answer Ok",
+                "tap main.menu.missions", "back");
+
+            Assert.Equal(0, run.ExitCode);
+            Assert.Contains("row: appBar.list.delete Rail Co", run.Output.Substring(run.Output.LastIndexOf("> back")));
+        }
     }
 }

@@ -712,11 +712,12 @@ namespace com.quadeVo.Fragments
         }
 
         /// <summary>
-        /// True in delegated mode when the delegation grants invoice or mission rights.
+        /// True in delegated mode when the delegation grants invoice or mission rights but not the
+        /// adding of invoices, so that the delegated default page is its home.
         /// </summary>
         public bool IsDelegationManagerOnly()
         {
-            return NoteDeFraisPortable.Model.ViewModel.Current.IsDelegatedMode() &&
+            return NoteDeFraisPortable.Model.ViewModel.Current.IsDelegatedMode() && !NoteDeFraisPortable.Model.ViewModel.Current.HasAccessToAddInvoice() &&
                    (NoteDeFraisPortable.Model.ViewModel.Current.User.DelegatedUserRights.HasFlag(global::Bratera.Service.Common.ModelExtensions.UserRightsEnum.Invoice) 
                     || NoteDeFraisPortable.Model.ViewModel.Current.User.DelegatedUserRights.HasFlag(global::Bratera.Service.Common.ModelExtensions.UserRightsEnum.Mission));
         }

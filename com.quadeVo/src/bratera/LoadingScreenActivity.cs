@@ -70,10 +70,11 @@ namespace com.quadevo.bratera
 					StartActivityForResult(intent, 0);
                 }
 
-                // Each retry awaits a new recursive call with no limit, so the screen waits as
-                // long as missions stay empty.
+                // Each retry waits as FirstSync does after a failed sync, then awaits a new
+                // recursive call with no limit, so the screen waits as long as missions stay empty.
                 if (ViewModel.Current.ExtendedMissions.IsNullOrEmpty())
 				{
+					await Task.Delay(500);
 					await TryFirstSync();
 				}
 				else

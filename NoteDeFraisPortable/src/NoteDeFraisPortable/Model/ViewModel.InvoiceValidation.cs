@@ -58,8 +58,8 @@ namespace NoteDeFraisPortable.Model
             // the policy.
             if (expensesInTheFutureSettings == null || !expensesInTheFutureSettings.IsActive || currentExpenseInFutureUseTypeEnum == null || !expensesInTheFutureSettings.IsExpenseInFutureUseTypeIncluded(currentExpenseInFutureUseTypeEnum.Value))
             {
-                // dateInvoice must have a value on this path, or reading .Value throws.
-                if (dateInvoice.Value > max)
+                // A null date passes, as under a policy.
+                if (dateInvoice > max)
                 {
                     return new ValidationResult(ValidationResultState.Failure, errorTitle, "exception.invoice.date.future", true);
                 }

@@ -34,8 +34,8 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
 
         private string Localized(string key) => Model.Localization?.GetLocalizedString(key) ?? key;
 
-        private Task<ValidationResult> Save(Invoice invoice, string name, string value, Category category, Mission mission, Currency currency) =>
-            Model.TryAddOrUpdateInvoice(ViewModelHost.Dispatch, invoice, name, value, card, mission, category, new DateTime(2024, 3, 5),
+        private Task<ValidationResult> Save(Invoice invoice, string name, string value, Category category, Mission mission, Currency currency, bool dated = true) =>
+            Model.TryAddOrUpdateInvoice(ViewModelHost.Dispatch, invoice, name, value, card, mission, category, dated ? new DateTime(2024, 3, 5) : (DateTime?)null,
                 currency, null, null, "Airport run", "Taxi Co", Model.Countries.FirstOrDefault(c => c.Code == "FR"), "Paris", "75001", null, null,
                 null, 0, true, false, false, false, false, false, null, false, new List<CustomFieldValue>(), units: 1m);
 
@@ -57,6 +57,21 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
             Assert.Equal(ValidationResultState.Failure, result.State);
             Assert.Equal(Localized(expectedKey), result.Message);
             Assert.Null(host.Db.GetInvoice(invoice.Id));
+        }
+
+        [Theory]
+        [InlineData("Taxi", false)]
+        public async Task Expense_IsSavedWithoutADateItMayNotChangeOrATitleItNeedNotHave(string name, bool dated)
+        {
+            await host.LogInAndLoad();
+            if (!dated)
+                taxi.SetFieldsStates(new Dictionary<string, FieldState> { ["InvoiceDate"] = new FieldState { FieldStateType = FieldStateEnum.ReadOnly } });
+            var invoice = Model.GetNewInvoice(isFromPdf: false, isMileage: false, fromPicture: false);
+
+            var result = await Save(invoice, name, "12", taxi, defaultMission, euro, dated);
+
+            Assert.True(result.IsSuccess, result.Message);
+            Assert.NotNull(host.Db.GetInvoice(invoice.Id));
         }
 
         [Fact]

@@ -237,10 +237,10 @@ namespace NoteDeFraisPortable.Model
             var hasBeerContact = HasContactByType(contacts, isInternal: true);
             var hasCompanyContact = HasContactByType(contacts, isInternal: false);
 
-            // dateInvoice.Value throws when the date field was read-only and left null, because
-            // the date checks above were skipped. The invoice's own stored currency is passed, not
-            // the currency chosen here.
-            var rulesResult = await this.CheckRules(category, units, convertedValue, invoice.Currency, isBillable == true, toReimburse, merchantCountry, hasBeerContact, hasCompanyContact, dateInvoice.Value, reimbursementRate,
+            // The date may be null when the date field was read-only, because the date checks
+            // above were skipped. The invoice's own stored currency is passed, not the currency
+            // chosen here.
+            var rulesResult = await this.CheckRules(category, units, convertedValue, invoice.Currency, isBillable == true, toReimburse, merchantCountry, hasBeerContact, hasCompanyContact, dateInvoice, reimbursementRate,
                                                null, null, mileageExpenses?.DepartureFavoriteType, mileageExpenses?.ArrivalFavoriteType, mileageExpenses?.Distance,
                                      customFieldsValuesTosaveDic, project?.Id, false, value, invoice.Id, contacts, true, invoice.DateCreation);
 

@@ -61,6 +61,7 @@ namespace NoteDeFraisPortable.Tests.ViewModelJobs
 
         [Theory]
         [InlineData("Taxi", false)]
+        [InlineData(null, true)]
         public async Task Expense_IsSavedWithoutADateItMayNotChangeOrATitleItNeedNotHave(string name, bool dated)
         {
             await host.LogInAndLoad();

@@ -488,9 +488,8 @@ namespace NoteDeFraisPortable.Model
             // value rather than from the local-currency amount.
             invoice.ValueInLocalCurrency = HasSameCurrencyAsCompany() ? convertedValueInDecimal : valueInLocalCurrency;
 
-            // name is not null here only because the title check above ran. If the title is not
-            // mandatory and the name is null, this throws.
-            invoice.Name = name.Trim();
+            // name may be null here when the title is not mandatory.
+            invoice.Name = name?.Trim();
             invoice.Value = valueInDecimal;
             invoice.Units = units;
             invoice.Description = description?.Trim();

@@ -89,5 +89,20 @@ namespace com.quadeVo.Tests
             Assert.Contains("edit txtMileageHomeDistance: 10", opened);
             Assert.Contains("edit txtMileageValue (disabled): 60.42", opened);
         }
+
+        [Fact]
+        public void AStartDateChangedAfterComingBackFromTheAttachedFilesWarnsOnce()
+        {
+            // In Paris the first of January of last year, the earliest the picker offers, counts as two years
+            // old (the check compares UTC years): the form warns once, not once more for each earlier showing.
+            var run = new AppRun { TimeZone = "Europe/Paris" };
+            run.Run("tap lblSigninAction", "type UserLogin ann@acme.example", "type UserPassword Secret-2024", "tap btnLogin", "tap ux_understood_button",
+                "tap fabMenu", "tap layBottomOptionAddFraisKilometriques", "type txtMileageOccurence 2",
+                "tap layoutAttachedFiles", "back", "tap BtnMileageFrom", $"answer {DateTime.Now.Year - 1}-01-01");
+
+            Assert.Equal(0, run.ExitCode);
+            var picked = run.Output.Substring(run.Output.LastIndexOf("> answer"));
+            Assert.Single(picked.Split('\n').Where(l => l.Contains("alert: mileage.old.readOnly")));
+        }
     }
 }

@@ -113,6 +113,7 @@ namespace com.quadevo.bratera
         private StepAdapter stepAdapter;
         private TripStepsMobileHelper tripStepHelper;
         private ViewGroup rootLayout;
+        private EventHandler<Android.Text.TextChangedEventArgs> mileageFromTextChanged;
 
         private int elementHeight;
         private int lastElementHeigt;
@@ -670,7 +671,8 @@ namespace com.quadevo.bratera
 
             // Changing the start date re-checks the two-year read-only limit, rebuilds the menu
             // and reloads the vehicles valid for the new dates.
-            this.BtnMileageFrom.TextChanged += (a, b) =>
+            this.BtnMileageFrom.TextChanged -= this.mileageFromTextChanged;
+            this.mileageFromTextChanged = (a, b) =>
             {
                 this.CheckIfMileageIsOlderThanTwoYears(this.invoice);
                 this.InvalidateOptionsMenu();
@@ -679,6 +681,7 @@ namespace com.quadevo.bratera
                 this.mileage?.RefreshVehicleSpinner(this.RunOnUiThread, GetMileageDateAsDateTime(this.BtnMileageFrom.Text),
                     GetMileageDateAsDateTime(this.BtnMileageTo.Text), out vehicles);
             };
+            this.BtnMileageFrom.TextChanged += this.mileageFromTextChanged;
 
             Bratera.Helpers.CustomFieldHelpers.SetReadOnlyBillableCheckBox(context.SelectedProject, context.UIContext.BillableCheckBox);
 

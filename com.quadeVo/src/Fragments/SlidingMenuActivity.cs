@@ -554,6 +554,8 @@ namespace com.quadeVo.Fragments
             BrateraApplication.SetCurrentActivity(this);
             // The receiver is registered in OnResume but only unregistered in OnDestroy.
             ViewExtensions.RegisterToRemoteNotice(this, receiver);
+            // Location updates removed in OnPause are requested again when they had been started.
+            if (locationManager != null) GetLocation();
             base.OnResume();
         }
 

@@ -351,9 +351,9 @@ namespace com.quadeVo.Image
                     "File Upload failed",
                     new Dictionary<string, string> { { "invoiceId", invoice?.Id.ToString() }, { "Exception", ex.GetType().ToString() }, { "Message", ex.Message } });
             }
-            // After an exception is logged, the method also returns an empty string, the same
-            // value as success.
-            return string.Empty;
+            // After an exception is logged, the method returns the generic failure key, which
+            // callers show through ShowPdfError.
+            return NoteDeFraisPortable.Constants.UserMessage.GenericOperationFailedKey;
         }
 
         public static void ShowPdfError(this Context context, string message, EventHandler<DialogClickEventArgs> eventHandler)

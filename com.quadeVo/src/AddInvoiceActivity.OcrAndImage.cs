@@ -534,7 +534,9 @@ namespace com.quadeVo
 			ShowOrHideReimbursementRates(invoice);
 
 			// Add invoice listeners for RecomputeView call
+			context.UIContext.SpinnerCategory.ItemChanged -= RecomputeView;
 			context.UIContext.SpinnerCategory.ItemChanged += RecomputeView;
+			context.UIContext.SpinnerIsReceipt.ItemChanged -= RecomputeView;
 			context.UIContext.SpinnerIsReceipt.ItemChanged += RecomputeView;
 
 			if (AndroidSpinnerMission == null)
@@ -613,7 +615,8 @@ namespace com.quadeVo
 
 			// The current project is handed over through ViewModel before the selector opens. The
 			// result comes back under request code 7.
-			context.UIContext.EditTextProject.TextClicked += () =>
+			context.UIContext.EditTextProject.TextClicked -= projectTextClicked;
+			projectTextClicked = () =>
 			{
 				var intent = new Intent(this, typeof(ProjectSelectorActivity));
 				var date = context.SelectedDates.FirstOrDefault() ?? DateTime.Now;
@@ -625,7 +628,9 @@ namespace com.quadeVo
 
 				StartActivityForResult(intent, (int)RequestCode.PickProject);
 			};
+			context.UIContext.EditTextProject.TextClicked += projectTextClicked;
 
+			radioGroupToReimburse.CheckedChange -= RecomputeView;
 			radioGroupToReimburse.CheckedChange += RecomputeView;
 
 			context.SuitableCustomFields = ViewModel.Current.GetSuitableCustomFields(context.SelectedCategory, CustomFieldUseTypeEnum.InvoiceProjectCategory);

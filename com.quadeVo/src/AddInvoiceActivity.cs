@@ -146,6 +146,7 @@ namespace com.quadeVo
         private Guid? oldPaymentInstrumentId;
         private string valueToReimburseToSave;
         private Currency SelectedCurrency;
+        private ITextBoxTextClicked projectTextClicked;
 
         public AddInvoiceActivity() : base("invoice.form.title")
         {

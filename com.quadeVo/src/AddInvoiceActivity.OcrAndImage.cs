@@ -863,10 +863,12 @@ namespace com.quadeVo
 					imageViewPhotoSignature.ContentDescription = ViewModel.Current.Localization.GetLocalizedString("accessibility.invoice.isLegallyArchivedNotActive");
 				}
 
-				imageViewPhotoSignature.Click += (a, b) =>
+				imageViewPhotoSignature.Click -= photoSignatureClick;
+				photoSignatureClick = (a, b) =>
 				{
 					ViewModel.NavigationService.NavigateToSignatureInfoPage(invoice.Id, invoice.SignatureInfoStr, lockDisplayResult.Item2, false, this);
 				};
+				imageViewPhotoSignature.Click += photoSignatureClick;
 			}
 			else
 				imageViewPhotoSignature.Visibility = ViewStates.Gone;

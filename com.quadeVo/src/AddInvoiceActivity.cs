@@ -147,6 +147,7 @@ namespace com.quadeVo
         private string valueToReimburseToSave;
         private Currency SelectedCurrency;
         private ITextBoxTextClicked projectTextClicked;
+        private EventHandler photoSignatureClick;
 
         public AddInvoiceActivity() : base("invoice.form.title")
         {

@@ -451,10 +451,16 @@ namespace com.quadeVo
 					var reimbursementRateUiModels = reimbursementRates.Select(r => new DecimalRateUIModel(r)).ToList();
 					ShowOrHideReimbursementRate(true);
 
-					// The adapter is created only once. Later calls reuse the list and read-only
-					// flag from the first call.
+					// The adapter is created only once, as setting a new one fires the selection
+					// again. Later calls give it this category's rates and keep the read-only flag
+					// from the first call.
 					if (spinnerRate.Adapter == null)
 						spinnerRate.Adapter = new CustomAdapterSpinner<DecimalRateUIModel>(this, reimbursementRateUiModels, invoice.IsReadOnly);
+					else
+					{
+						((CustomAdapterSpinner<DecimalRateUIModel>)spinnerRate.Adapter).Items = reimbursementRateUiModels;
+						((CustomAdapterSpinner<DecimalRateUIModel>)spinnerRate.Adapter).NotifyDataSetChanged();
+					}
 
 					var selectedReimbursementRate = ViewModel.Current.GetSelectedReimbursementRate(context.SelectedCategory, reimbursementRates, invoice?.ReimbursementRate);
 

@@ -107,6 +107,28 @@ namespace com.quadeVo.Tests
             Assert.Contains("edit editTextConversion: 20.01", run.Output.Substring(run.Output.LastIndexOf("> back", StringComparison.Ordinal)));
         }
 
+        [Fact]
+        public void TheReimbursementRatesOfferedAreThoseOfTheCategoryLastChosen()
+        {
+            // Acme reimburses transport at 50 or 100 % and hotels at 20, 30 or 80 %.
+            var run = new AppRun();
+            var data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "..", "..", "Start", "debug", "data.json")));
+            data["Companies"][0]["Settings"]["HasCategoriesReimbursementRates"] = "true";
+            var categories = data["Items"].AsArray().Where(item => (string)item["Kind"] == "Category").Select(item => item["Data"]["Item"]).ToList();
+            categories.Single(category => (string)category["Name"] == "Transport")["ReimbursementRatesStr"] = "[50,100]";
+            categories.Single(category => (string)category["Name"] == "Hotel")["ReimbursementRatesStr"] = "[20,30,80]";
+            File.WriteAllText(Path.Combine(run.ServerDirectory, "state.json"), data.ToJsonString());
+
+            run.Run(LogIn.Concat(new[]
+            {
+                "tap fabMenu", "tap layBottomOptionAddInvoice", "answer alerteSeen.cancel", "tap ux_understood_button",
+                "pick spinnerCategory Transport", "pick spinnerCategory Hotel", "pick spinnerRate \"30 %\""
+            }).ToArray());
+
+            Assert.Equal(0, run.ExitCode);
+            Assert.Contains("spinner spinnerRate: 30 %", run.Output.Substring(run.Output.LastIndexOf("> pick spinnerRate", StringComparison.Ordinal)));
+        }
+
         private static string ReceiptFile(AppRun run)
         {
             var file = Path.Combine(AppRun.NewDirectory(), "receipt.png");

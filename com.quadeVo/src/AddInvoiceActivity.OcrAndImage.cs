@@ -93,6 +93,8 @@ namespace com.quadeVo
 		}
 
 #if false // repeat: the fuller GetItemAndFillForm(Invoice) is in AddInvoiceActivity.FillForm.cs
+		private EventHandler<AdapterView.ItemClickEventArgs> ratesIndicatorItemClick;
+
 		private async Task<ABindableWithSyncStateAndReadOnly> GetItemAndFillForm(Invoice invoice)
 		{
 			try
@@ -121,12 +123,14 @@ namespace com.quadeVo
 					ShowHideRatesResults(invoice.RatesIndicators);
 				}
 				// This handler captures this invoice and reopens the rates results with the second
-				// flag set. It is added on every call, independent of whether indicators exist at
-				// load time.
-				ratesIndicator.ItemClick += (indicatorSender, args) =>
+				// flag set. It replaces the one of the previous fill, and is attached whether or not
+				// indicators exist at load time.
+				ratesIndicator.ItemClick -= ratesIndicatorItemClick;
+				ratesIndicatorItemClick = (indicatorSender, args) =>
 				{
 					ShowHideRatesResults(invoice.RatesIndicators, true);
 				};
+				ratesIndicator.ItemClick += ratesIndicatorItemClick;
 
 				ShowStartAndEndDate();
 

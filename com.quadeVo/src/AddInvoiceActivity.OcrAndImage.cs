@@ -94,6 +94,7 @@ namespace com.quadeVo
 
 #if false // repeat: the fuller GetItemAndFillForm(Invoice) is in AddInvoiceActivity.FillForm.cs
 		private EventHandler<AdapterView.ItemClickEventArgs> ratesIndicatorItemClick;
+		private ITextBoxTextClicked categoryTextClicked;
 
 		private async Task<ABindableWithSyncStateAndReadOnly> GetItemAndFillForm(Invoice invoice)
 		{
@@ -237,7 +238,8 @@ namespace com.quadeVo
 					txtAmountChangedValue.Text = amountInLocalCurrency.ToString();
 				}
 
-				UIContext.EditTextCategory.TextClicked += () =>
+				UIContext.EditTextCategory.TextClicked -= categoryTextClicked;
+				categoryTextClicked = () =>
 				{
 					var intent = new Intent(this, typeof(CategorySelectorActivity));
 					var date = context.SelectedDates.FirstOrDefault() ?? DateTime.Now;
@@ -249,6 +251,7 @@ namespace com.quadeVo
 
 					StartActivityForResult(intent, pickCategoryResultCode);
 				};
+				UIContext.EditTextCategory.TextClicked += categoryTextClicked;
 			}
 			catch (System.Exception e)
 			{

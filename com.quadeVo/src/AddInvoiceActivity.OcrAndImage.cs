@@ -94,7 +94,7 @@ namespace com.quadeVo
 
 #if false // repeat: the fuller GetItemAndFillForm(Invoice) is in AddInvoiceActivity.FillForm.cs
 		private EventHandler<AdapterView.ItemClickEventArgs> ratesIndicatorItemClick;
-		private ITextBoxTextClicked categoryTextClicked;
+		private ITextBoxTextClicked categoryTextClicked, merchantTextClicked, vatMerchantNumberTextClicked;
 
 		private async Task<ABindableWithSyncStateAndReadOnly> GetItemAndFillForm(Invoice invoice)
 		{
@@ -336,7 +336,8 @@ namespace com.quadeVo
 			// In both branches, the selected currency ends up as whatever the spinner now holds.
 			SelectedCurrency = UIContext.SpinnerCurrency.SelectedItem;
 
-			UIContext.EditTextMerchant.TextClicked += () =>
+			UIContext.EditTextMerchant.TextClicked -= merchantTextClicked;
+			merchantTextClicked = () =>
 			{
 				var intent = new Intent(this, typeof(TextSelectorActivity));
 				var serializedValue = item.GetNormalizedStringValue(NormalizerFieldType.Merchant, false);
@@ -346,8 +347,10 @@ namespace com.quadeVo
 
 				StartActivityForResult(intent, 1337);
 			};
+			UIContext.EditTextMerchant.TextClicked += merchantTextClicked;
 
-			UIContext.EditTextVatMerchantNumber.TextClicked += () =>
+			UIContext.EditTextVatMerchantNumber.TextClicked -= vatMerchantNumberTextClicked;
+			vatMerchantNumberTextClicked = () =>
 			{
 				var intent = new Intent(this, typeof(TextSelectorActivity));
 
@@ -358,6 +361,7 @@ namespace com.quadeVo
 
 				StartActivityForResult(intent, 1337);
 			};
+			UIContext.EditTextVatMerchantNumber.TextClicked += vatMerchantNumberTextClicked;
 
 			UIContext.EditTextCategory.Lockable = isReadOnly;
 			

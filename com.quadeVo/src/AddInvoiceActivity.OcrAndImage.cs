@@ -95,6 +95,7 @@ namespace com.quadeVo
 #if false // repeat: the fuller GetItemAndFillForm(Invoice) is in AddInvoiceActivity.FillForm.cs
 		private EventHandler<AdapterView.ItemClickEventArgs> ratesIndicatorItemClick;
 		private ITextBoxTextClicked categoryTextClicked, merchantTextClicked, vatMerchantNumberTextClicked;
+		private EventHandler convertedValueLostFocus, amountConvLostFocus;
 
 		private async Task<ABindableWithSyncStateAndReadOnly> GetItemAndFillForm(Invoice invoice)
 		{
@@ -436,15 +437,20 @@ namespace com.quadeVo
 			}
 			else
 			{
-				EditTextConvertedValue.LostFocus += (_, __) =>
+				EditTextConvertedValue.LostFocus -= convertedValueLostFocus;
+				convertedValueLostFocus = (_, __) =>
 				{
 					if (ViewModel.Current.CompanySettings.ExchangeRateEdition == ExchangeRateEdition.EditableWithWarningFromAdmin)
 						exchangeRateApplyButton.CallOnClick();
 					else
 						UpdateConvertedAmount();
 				};
-				EditTextAmountConvQuantity.LostFocus += (_, __) => UpdateConvertedAmount();
-				EditTextAmountConvDecimals.LostFocus += (_, __) => UpdateConvertedAmount();
+				EditTextConvertedValue.LostFocus += convertedValueLostFocus;
+				EditTextAmountConvQuantity.LostFocus -= amountConvLostFocus;
+				EditTextAmountConvDecimals.LostFocus -= amountConvLostFocus;
+				amountConvLostFocus = (_, __) => UpdateConvertedAmount();
+				EditTextAmountConvQuantity.LostFocus += amountConvLostFocus;
+				EditTextAmountConvDecimals.LostFocus += amountConvLostFocus;
 			}
 
 			return invoice;

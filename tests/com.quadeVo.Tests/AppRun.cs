@@ -40,6 +40,14 @@ namespace com.quadeVo.Tests
             return directory;
         }
 
+        /// <summary>Starts the server stand-in from its shipped data (the start's data.json), changed as given.</summary>
+        public void SeedServer(Action<System.Text.Json.Nodes.JsonNode> change)
+        {
+            var data = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(StartDll), "data.json")));
+            change(data);
+            File.WriteAllText(Path.Combine(ServerDirectory, "state.json"), data.ToJsonString());
+        }
+
         /// <summary>Runs the start with these actions on its input and returns what it printed.</summary>
         public string Run(params string[] actions)
         {

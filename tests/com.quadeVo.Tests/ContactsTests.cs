@@ -75,9 +75,7 @@ namespace com.quadeVo.Tests
         {
             // Max's delegation to Ann grants the invoice right besides the employee's (4 + 1024): its home is the expense list.
             var run = new AppRun();
-            var data = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "..", "..", "Start", "debug", "data.json")));
-            data["Items"].AsArray().Single(i => (string)i["Kind"] == "Delegation")["Data"]["UserRights"] = 1028;
-            File.WriteAllText(Path.Combine(run.ServerDirectory, "state.json"), data.ToJsonString());
+            run.SeedServer(data => data["Items"].AsArray().Single(i => (string)i["Kind"] == "Delegation")["Data"]["UserRights"] = 1028);
 
             run.Run(
                 "tap lblSigninAction", "type UserLogin ann@acme.example", "type UserPassword Secret-2024", "tap btnLogin", "tap ux_understood_button",

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
-using System.Text.Json.Nodes;
 using Xunit;
 
 namespace com.quadeVo.Tests
@@ -92,9 +91,7 @@ namespace com.quadeVo.Tests
         {
             // Acme's administrator lets users edit the converted value; the company has no rate for Canadian dollars.
             var run = new AppRun();
-            var data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "..", "..", "Start", "debug", "data.json")));
-            data["Companies"][0]["Settings"]["CanUpdateValueInCurrency"] = "True";
-            File.WriteAllText(Path.Combine(run.ServerDirectory, "state.json"), data.ToJsonString());
+            run.SeedServer(data => data["Companies"][0]["Settings"]["CanUpdateValueInCurrency"] = "True");
 
             run.Run(LogIn.Concat(new[]
             {
@@ -112,12 +109,13 @@ namespace com.quadeVo.Tests
         {
             // Acme reimburses transport at 50 or 100 % and hotels at 20, 30 or 80 %.
             var run = new AppRun();
-            var data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "..", "..", "Start", "debug", "data.json")));
-            data["Companies"][0]["Settings"]["HasCategoriesReimbursementRates"] = "true";
-            var categories = data["Items"].AsArray().Where(item => (string)item["Kind"] == "Category").Select(item => item["Data"]["Item"]).ToList();
-            categories.Single(category => (string)category["Name"] == "Transport")["ReimbursementRatesStr"] = "[50,100]";
-            categories.Single(category => (string)category["Name"] == "Hotel")["ReimbursementRatesStr"] = "[20,30,80]";
-            File.WriteAllText(Path.Combine(run.ServerDirectory, "state.json"), data.ToJsonString());
+            run.SeedServer(data =>
+            {
+                data["Companies"][0]["Settings"]["HasCategoriesReimbursementRates"] = "true";
+                var categories = data["Items"].AsArray().Where(item => (string)item["Kind"] == "Category").Select(item => item["Data"]["Item"]).ToList();
+                categories.Single(category => (string)category["Name"] == "Transport")["ReimbursementRatesStr"] = "[50,100]";
+                categories.Single(category => (string)category["Name"] == "Hotel")["ReimbursementRatesStr"] = "[20,30,80]";
+            });
 
             run.Run(LogIn.Concat(new[]
             {

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using Xunit;
 
 namespace com.quadeVo.Tests
@@ -13,9 +12,7 @@ namespace com.quadeVo.Tests
         {
             // The app asks for a PIN only when the company's setting HasPinCode is on: Acme's administrator turns it on.
             var first = new AppRun();
-            var data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "..", "..", "Start", "debug", "data.json")));
-            data["Companies"][0]["Settings"]["HasPinCode"] = "True";
-            File.WriteAllText(Path.Combine(first.ServerDirectory, "state.json"), data.ToJsonString());
+            first.SeedServer(data => data["Companies"][0]["Settings"]["HasPinCode"] = "True");
 
             first.Run(
                 "tap lblSigninAction",
